@@ -1,0 +1,25 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace MyTV.RestService.Requests
+{
+  /// <summary>
+  /// Guide query for one channel. StartDate is always sent, while EndDate may be null.
+  /// </summary>
+  [DataContract]
+  public class ProgrammeChannelRequest
+  {
+    DateTime startDate;
+    DateTime? endDate;
+    string channel;
+
+    [DataMember]
+    public DateTime StartDate { set => startDate = value; }
+
+    [DataMember]
+    public DateTime? EndDate { set => endDate = value; }
+
+    [DataMember]
+    public string Channel { set => channel = value; }
+  }
+}

@@ -1,0 +1,33 @@
+using System.Runtime.Serialization;
+
+namespace MyTV.RestService.Requests
+{
+  /// <summary>
+  /// Same fields as MovieInfoRequest, kept as its own type for TV show lookups. Year is nullable,
+  /// and season and episode are strings.
+  /// </summary>
+  [DataContract]
+  public class TvShowInfoRequest
+  {
+    string name;
+    string language;
+    int? year;
+    string season;
+    string episode;
+
+    [DataMember]
+    public string Name { set => name = value; }
+
+    [DataMember]
+    public string Language { set => language = value; }
+
+    [DataMember]
+    public int? Year { set => year = value; }
+
+    [DataMember]
+    public string Season { set => season = value; }
+
+    [DataMember]
+    public string Episode { set => episode = value; }
+  }
+}

@@ -1,0 +1,82 @@
+using MelviTra.Contracts.Core.QueuedTaskProcessor;
+using MelviTra.ServiceModel.Core;
+using Microsoft.Extensions.Logging;
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace MelviTra.QueuedTaskProcessor.Core
+{
+    public class QueuedTaskProcessor : IQueuedTaskProcessor, IDisposable
+    {
+        private readonly ConcurrentQueue<QueueJob> queue = new ConcurrentQueue<QueueJob>();
+        private readonly ILogger<QueuedTaskProcessor> logger;
+        private bool stopped;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public QueuedTaskProcessor(ILogger<QueuedTaskProcessor> logger)
+        {
+            this.logger = logger;
+            // The loop starts as soon as the instance is built and is not awaited, so it runs
+            // until Dispose sets stopped.
+            this.Loop().Ignore();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task Loop()
+        {
+            while (!this.stopped)
+            {
+                if (this.queue.IsEmpty)
+                {
+                    // Polling while idle means a job added to an empty queue may wait up to 500 ms
+                    // to start.
+                    await Task.Delay(500).ConfigureAwait(false);
+                    continue;
+                }
+
+                if (!this.queue.TryDequeue(out var queueJob))
+                {
+                    continue;
+                }
+
+                var stopwatch = Stopwatch.StartNew();
+                try
+                {
+                    await queueJob.Work(queueJob.CancellationToken).ConfigureAwait(false);
+                    // An exception from OnCompleted is caught below too, so OnFail can run for a
+                    // job whose Work succeeded.
+                    queueJob.OnCompleted?.Invoke(queueJob.CompletionData);
+                }
+                catch (Exception e)
+                {
+                    queueJob.OnFail?.Invoke(e);
+                    this.logger.LogError($"{e.Message} | {e.StackTrace}");
+                }
+                finally
+                {
+                    // Run time is logged for failed jobs as well.
+                    this.logger.LogInformation($"Completed job in {stopwatch.ElapsedMilliseconds} ms");
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Enqueue(QueueJob queueJob, CancellationToken token = default)
+        {
+            queueJob.CancellationToken = token;
+            this.queue.Enqueue(queueJob);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+            // A job already running still finishes; the loop exits at its next check.
+            this.queue.Clear();
+            this.stopped = true;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace MelviTra.ServiceModel.Core.EventArgs
+{
+    public class MediaPlayerBufferingMediaEventArgs : System.EventArgs
+    {
+        /// <summary>
+        /// Set only in the constructor. No range is enforced on the value.
+        /// </summary>
+        public readonly float Cache;
+
+        public MediaPlayerBufferingMediaEventArgs(float cache)
+        {
+            Cache = cache;
+        }
+    }
+}

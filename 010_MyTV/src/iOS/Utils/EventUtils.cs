@@ -1,0 +1,43 @@
+using System.Linq;
+using EventKit;
+using Foundation;
+
+namespace MyTV.iOS.Utils
+{
+    /// <summary>
+    /// An event matches when the identifier appears anywhere inside its Notes text.
+    /// </summary>
+    public static class EventUtils
+    {
+        /// <summary>
+        /// Search if an event is present in the users calendar
+        /// </summary>
+        /// <param name="identifier"></param>
+        /// <returns></returns>
+        public static bool SearchCalendarEvent(EKEventStore store, string identifier)
+        {
+            // A null or empty identifier returns false without querying the store.
+            if (string.IsNullOrEmpty(identifier))
+                return false;
+
+            // The whole time range in all calendars is searched, because a null calendar list
+            // means every calendar. A null result counts as no events.
+            return (store.EventsMatching(store.PredicateForEvents(NSDate.DistantPast, NSDate.DistantFuture, null)) ?? new EKEvent[0])
+                    .Where((EKEvent matched) => matched.Notes != null && matched.Notes.Contains(identifier)).Any();
+        }
+
+        public static void RemoveEventByUrl(EKEventStore store, string identifier)
+        {
+            if (string.IsNullOrEmpty(identifier))
+                return;
+            foreach (var calendar in (store.EventsMatching(
+                store.PredicateForEvents(NSDate.DistantPast, NSDate.DistantFuture, null)) ?? new EKEvent[0])
+                .Where((EKEvent matched) => matched.Notes != null && matched.Notes.Contains(identifier)))
+            {
+                // Each matching event is removed and committed at once. Any error from the removal
+                // is discarded.
+                store.RemoveEvent(calendar, EKSpan.ThisEvent, true, out NSError _);
+            }
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System.Threading;
+using System.Threading.Tasks;
+using MelviTra.Contracts.Core.AppInfo;
+using MyTV.Core.Contracts;
+using MyTV.DataModel.Contracts;
+
+namespace MyTV.Core
+{
+    /// <summary>
+    /// Base for rate-the-app prompts. Subclasses decide how ShowAsync presents the prompt; the app
+    /// info and playlist query are kept for their use.
+    /// </summary>
+    public abstract class BaseRateReviewer : IRateReviewer
+    {
+        private readonly IAppInfo appInfo;
+        private readonly IPlaylistQuery playlistQuery;
+
+        protected string AppVersion
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get
+            {
+                // Example: Version "2.1", BuildNumber 45 and an OperatingSystem that prints as
+                // "Android" give "v2.1.45 android".
+                return
+                    $"v{this.appInfo.Version}.{this.appInfo.BuildNumber} {this.appInfo.OperatingSystem.ToString().ToLower()}";
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected BaseRateReviewer(IAppInfo appInfo, IPlaylistQuery playlistQuery)
+        {
+            this.appInfo = appInfo;
+            this.playlistQuery = playlistQuery;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public abstract Task ShowAsync(CancellationToken token = default);
+    }
+}

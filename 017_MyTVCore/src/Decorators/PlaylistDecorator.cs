@@ -1,0 +1,41 @@
+using MyTV.Core.Enums;
+using MyTV.ServiceModel;
+
+namespace MyTV.Core.Decorators
+{
+   public partial class PlaylistDecorator : System.IEquatable<PlaylistDecorator>
+   {
+      Playlist _playlist;
+      public Playlist Playlist
+      {
+         set => _playlist = value;
+      }
+
+      int _numberOfChannels;
+      public int NumberOfChannels
+      {
+         set => _numberOfChannels = value;
+      }
+
+      PlaylistAction _playlistAction;
+      public PlaylistAction PlaylistAction
+      {
+         set => _playlistAction = value;
+      }
+
+      /// <summary>
+      /// Ready only with at least one channel. A count of zero or less means not ready.
+      /// </summary>
+      public bool IsReady => _numberOfChannels > 0;
+
+      bool isSelected;
+      public bool IsSelected
+      {
+         set => isSelected = value;
+      }
+
+      public PlaylistDecorator()
+      {
+      }
+   }
+}

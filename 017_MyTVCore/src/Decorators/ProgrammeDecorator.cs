@@ -1,0 +1,101 @@
+using System;
+using MelviTra.Contracts.Core.Messages;
+using MelviTra.Contracts.Core.RestService;
+using MelviTra.ServiceModel.Core.Enums;
+using MyTV.Core.Contracts;
+using MyTV.RestService.Contracts;
+using MyTV.ServiceModel;
+using MelviTra.ServiceModel.Core;
+using MvvmCross.ViewModels;
+
+namespace MyTV.Core.Decorators
+{
+   public partial class ProgrammeDecorator : MvxNotifyPropertyChanged, IDownloadItemDecorator
+   {
+      /// <summary>
+      /// Subscription to download status changes. It is disposed in UnsubscribeFromProgress.
+      /// </summary>
+      IDisposable downloadStatusChangedSubscription;
+      readonly string _placeholder;
+      Programme programme;
+      Channel channel;
+      DownloadItem downloadItem;
+
+      readonly IMyTVServiceMapping serviceMapping;
+      readonly IDownloadManager downloadManager;
+
+      /// <summary>
+      /// This constructor leaves serviceMapping and downloadManager null. DownloadStatus and
+      /// ChannelPiconUrl need the other constructor.
+      /// </summary>
+      ProgrammeDecorator()
+      {
+      }
+
+      ProgrammeDecorator(IMyTVServiceMapping serviceMapping, IDownloadManager downloadManager)
+      {
+         this.serviceMapping = serviceMapping;
+         this.downloadManager = downloadManager;
+      }
+
+      public Programme Programme
+      {
+         set
+         {
+            programme = value;
+         }
+      }
+
+      public Channel Channel
+      {
+         set
+         {
+            channel = value;
+         }
+      }
+
+      public DownloadItem DownloadItem
+      {
+         set => downloadItem = value;
+      }
+
+      /// <summary>
+      /// Read from the download manager on every get, with no caching. The nullable type allows no
+      /// status.
+      /// </summary>
+      public DownloadStatus? DownloadStatus
+      {
+         get
+         {
+            return downloadManager.GetDownloadStatus(channel);
+         }
+      }
+
+      public string Placeholder => _placeholder;
+
+      public string ChannelPiconUrl =>
+         serviceMapping.GenerateCompositeUri(MyTVServiceStore.LogoRetriverStore, channel).ToString();
+
+      DownloadProgress CurrentProgress =>
+         downloadManager.GetDownloadProgress(channel);
+
+      /// <summary>
+      /// Removes the progress handler and disposes the status subscription. The subscription must
+      /// be assigned before this runs.
+      /// </summary>
+      public void UnsubscribeFromProgress()
+      {
+         downloadManager.ProgressChanged -= UpdateProgress;
+         downloadStatusChangedSubscription.Dispose();
+      }
+
+      /// <summary>
+      /// The status argument is not used. The change notice makes bindings query the manager again
+      /// through DownloadStatus.
+      /// </summary>
+      void DownloadStatusChangedEvent(object sender, DownloadStatus downloadStatus)
+      {
+         RaisePropertyChanged(nameof(DownloadStatus));
+      }
+   }
+}

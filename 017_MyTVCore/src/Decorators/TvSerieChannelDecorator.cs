@@ -1,0 +1,176 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using MelviTra.Contracts.Core.Components;
+using MelviTra.Contracts.Core.RestService;
+using MelviTra.ServiceModel.Core;
+using MyTV.DataModel.Contracts;
+using MyTV.RestService.Contracts;
+using MyTV.ServiceModel;
+using Microsoft.Extensions.Logging;
+using MelviTra.ServiceModel.Core.Events;
+
+namespace MyTV.Core.Decorators
+{
+	/// <summary>
+	/// Decorator for a TV series channel that loads series metadata on demand and raises
+	/// LoadCompleted when a load ends, whether it succeeded, failed or was cancelled.
+	/// </summary>
+	public class TvSerieChannelDecorator : BaseChannelDecorator, ILoadableEntity
+	{
+		private readonly IMyTVRestService restService;
+		private readonly IChannelCommand channelCommand;
+		private readonly IBackgroundDownloadManager downloadManager;
+		private readonly IDownloadItemQuery downloadItemQuery;
+		private readonly ILogger<TvSerieChannelDecorator> logger;
+		private EventHandler loadCompleted;
+
+		public event EventHandler LoadCompleted
+		{
+			add => loadCompleted += value;
+			remove => loadCompleted -= value;
+		}
+
+		private MovieInfo movieInfo;
+		public MovieInfo MovieInfo
+		{
+			get => movieInfo;
+			// Assigning null stores it but keeps the previous poster, backdrop and title; only a
+			// non-null value refreshes them.
+			set
+			{
+				movieInfo = value;
+
+				if (movieInfo is null)
+					return;
+
+				PosterUrl = movieInfo?.Info?.MoviePic;
+				HasPoster = !string.IsNullOrWhiteSpace(PosterUrl);
+
+				// Only the first backdrop is used; a missing or empty array leaves BackdropUrl
+				// null.
+				BackdropUrl = movieInfo?.Info?.Backdrops is string[] backdrop && backdrop.Length > 0
+					? backdrop[0]
+					: null;
+				HasBackdropUrl = !string.IsNullOrWhiteSpace(BackdropUrl);
+
+				BackdropRawUrl = BackdropUrl;
+
+				// The channel's own Name is used when the info has no name.
+				Title = movieInfo?.Info?.Name ?? Name;
+			}
+		}
+
+		private bool isSelected;
+		public bool IsSelected
+		{
+			set => isSelected = value;
+		}
+
+		public bool HasPoster { get; private set; }
+		public bool HasBackdropUrl { get; private set; }
+
+		public string Title { get; private set; }
+		public string PosterUrl { get; private set; }
+		public string BackdropUrl { get; private set; }
+		public string BackdropRawUrl { get; private set; }
+
+		private bool isLoading;
+		public bool IsLoading
+		{
+			get => isLoading;
+			private set => SetProperty(ref isLoading, value);
+		}
+
+		public TvSerieChannelDecorator(
+			IMyTVRestService restService,
+			IChannelCommand channelCommand,
+			IBackgroundDownloadManager downloadManager,
+			IDownloadItemQuery downloadItemQuery,
+			ILogger<TvSerieChannelDecorator> logger)
+		{
+			this.restService = restService;
+			this.channelCommand = channelCommand;
+			this.downloadManager = downloadManager;
+			this.downloadItemQuery = downloadItemQuery;
+			this.logger = logger;
+		}
+
+		CancellationTokenSource cancellationTokenSource;
+		public void LoadIfNeededAsync()
+		{
+			LoadAsync();
+		}
+
+		public void CancelLoadingIfNeeded() => cancellationTokenSource?.Cancel();
+
+		async void LoadAsync()
+		{
+			// Returns without raising LoadCompleted when the user, channel or section is unset.
+			if (LoggedUser == null || ChannelId == default || SectionId == default)
+				return;
+
+			if (IsDisposed)
+				return;
+
+			IsLoading = true;
+			cancellationTokenSource = new CancellationTokenSource();
+			// Cancelling clears IsLoading and raises LoadCompleted here, and the finally block
+			// raises it again, so handlers must tolerate more than one call per load.
+			cancellationTokenSource.Token.Register(() =>
+			{
+				logger.LogTrace("Cancelling load of tv serie ({Name}, {Url})...", Name, Url);
+				IsLoading = false;
+				loadCompleted?.Invoke(this, EventArgs.Empty);
+			}, true);
+
+			try
+			{
+				RestResult<Uri, Error> uriResult = default;
+				Channel channel = default;
+
+				uriResult = await restService.GetVodSeriesInfoEndpointAsync(LoggedUser.CurrentPlaylist, LoggedUser.AuthenticationInfo, SectionId, ChannelId, true, cancellationTokenSource.Token);
+
+				// Go on when the endpoint is valid, or, if it is not, when a channelCommand can
+				// fetch the metadata instead.
+				if (uriResult?.IsValid is true || ((uriResult is null || !uriResult.IsValid) && channelCommand != default))
+				{
+					if (IsDisposed)
+						return;
+
+					if (uriResult is null || !uriResult.IsValid)
+						channel = await channelCommand.UpsertMetadata(ChannelId, cancellationToken: cancellationTokenSource.Token);
+
+					if (IsDisposed)
+						return;
+
+					// Metadata from the upserted channel wins; otherwise it is read from the
+					// endpoint URI.
+					MovieInfo = channel?.MovieInfo ?? restService.GetVodSeriesInfo(new(uriResult.Value, false));
+				}
+
+				if (MovieInfo is null)
+					return;
+
+				if (IsDisposed)
+					return;
+
+				logger.LogTrace("Tv serie ({Name}, {Url}) metadata loaded successfully", Name, Url);
+			}
+			catch (TaskCanceledException ex)
+			{
+				logger.LogWarning(ex, "Task for loading tv serie ({Name}, {Url}) cancelled", Name, Url);
+			}
+			catch (Exception ex)
+			{
+				logger.LogError(ex, "Exception while loading video on demand metadata ({Name}, {Url})", Name, Url);
+			}
+			finally
+			{
+				logger.LogTrace("Finished loading tv serie ({Name}, {Url})", Name, Url);
+				IsLoading = false;
+				loadCompleted?.Invoke(this, EventArgs.Empty);
+			}
+		}
+	}
+}

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using MelviTra.Contracts.Core.Adapter;
+using MelviTra.Contracts.Core.Network;
+using MelviTra.Contracts.Core.QueuedTaskProcessor;
+using MelviTra.Contracts.Core.RestService;
+using MelviTra.Contracts.Core.Screen;
+using MelviTra.Contracts.Core.Utils;
+using MelviTra.Player.Core;
+using MelviTra.QueuedTaskProcessor.Core;
+using MelviTra.RestService.Core;
+using MelviTra.ServiceModel.Core.RestService;
+using MelviTra.ServiceModel.Core.Utils;
+using MelviTra.ServiceDesk.Core;
+using AutoMapper;
+using MvvmCross.Localization;
+using MyTV.Backend.Parser.Contracts;
+using MyTV.ServiceModel.MapperProfiles;
+using MyTV.Core.Contracts;
+using MvvmCross;
+using MvvmCross.IoC;
+using MyTV.Backend.Enums;
+using MyTV.RestService;
+using Plugin.InAppBilling;
+using Acr.UserDialogs;
+using Humanizer;
+using MyTV.Backend.ServiceModel;
+using MvvmCross.Plugin.Messenger;
+using MyTV.Backend.Parser;
+using MelviTra.ServiceModel.Core.QueuedTaskProcessor.Jobs;
+using MelviTra.Contracts.Core.ServiceDesk;
+using MelviTra.Contracts.Core.Zipper;
+using MyTV.Core.Contracts.QueuedTaskProcessor.Jobs;
+using MyTV.Core.Contracts.RealtimeServices;
+using MyTV.Core.Contracts.Services;
+using MyTV.Core.Contracts.Utils;
+using Newtonsoft.Json;
+using MyTV.DataModel.Contracts;
+using MyTV.DataModel.Query;
+using MyTV.DataModel.Command;
+using MelviTra.Contracts.Core.Reachability;
+using MelviTra.Contracts.Core.FileSystem;
+using Plugin.InAppBilling.Contracts;
+using MelviTra.NotificationService.Core;
+using MelviTra.Contracts.Core.QueuedTaskProcessor.Jobs;
+using MelviTra.Contracts.Core.KeyValueStore;
+
+namespace MyTV.Core
+{
+    /// <summary>
+    /// Registers the shared services with the MvvmCross IoC provider. Each platform subclass adds
+    /// its own in RegisterNative.
+    /// </summary>
+    public abstract class IoCRegistry : IIocRegistry
+    {
+        /// <summary>
+        /// The groups run in a fixed order. A group that resolves a type while registering needs an
+        /// earlier group to have registered it already.
+        /// </summary>
+        public void RegisterCore(IMvxIoCProvider iocProvider,
+            IEnumerable<Type> additionalProfiles = null)
+        {
+            IoCRegistry.RegisterUtils(iocProvider);
+            IoCRegistry.RegisterServices(iocProvider);
+            IoCRegistry.RegisterDataModel(iocProvider);
+            IoCRegistry.RegisterQueuedTaskProcessor(iocProvider);
+            IoCRegistry.RegisterPlayer(iocProvider);
+            // The caller's profile types, which may be null, go only to the AutoMapper
+            // registration.
+            IoCRegistry.RegisterAutoMapper(iocProvider, additionalProfiles);
+            IoCRegistry.RegisterParsers(iocProvider);
+            IoCRegistry.RegisterJobs(iocProvider);
+            IoCRegistry.RegisterRealtimeService(iocProvider);
+        }
+
+        /// <summary>
+        /// Platform-specific registrations. RegisterCore does not call this, so the caller has to
+        /// call it separately.
+        /// </summary>
+        public abstract void RegisterNative(IMvxIoCProvider iocProvider);
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void RegisterAutoMapper(IMvxIoCProvider iocProvider,
+            IEnumerable<Type> additionalProfiles)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void RegisterRealtimeService(IMvxIoCProvider iocProvider)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void RegisterServices(IMvxIoCProvider iocProvider)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void RegisterDataModel(IMvxIoCProvider iocProvider)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void RegisterPlayer(IMvxIoCProvider iocProvider)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void RegisterQueuedTaskProcessor(IMvxIoCProvider iocProvider)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void RegisterUtils(IMvxIoCProvider iocProvider)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void RegisterParsers(IMvxIoCProvider iocProvider)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void RegisterJobs(IMvxIoCProvider iocProvider)
+        {
+        }
+        
+        /// <summary>
+        /// Protected, so only platform subclasses create a registry.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected IoCRegistry()
+        {
+        }
+    }
+}

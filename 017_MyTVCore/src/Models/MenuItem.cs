@@ -1,0 +1,25 @@
+using MyTV.Core.Enums;
+using MvvmCross.Commands;
+using System.ComponentModel;
+
+namespace MyTV.Core.Models
+{
+    /// <summary>
+    /// Describes one menu entry by its title, description, image path, MenuItemGroup and bound
+    /// command.
+    /// </summary>
+    public class MenuItem
+    {
+        private string title;
+        private string description;
+        private string imagePath;
+        private MenuItemGroup menuItemGroup;
+        private IMvxCommand command;
+
+        public string Title { set => title = value; }
+        public string Description { set => description = value; }
+        public string ImagePath { set => imagePath = value; }
+        public MenuItemGroup MenuItemGroup { set => menuItemGroup = value; }
+        public IMvxCommand Command { set => command = value; }
+    }
+}

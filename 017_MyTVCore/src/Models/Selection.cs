@@ -1,0 +1,17 @@
+namespace MyTV.Core.Models
+{
+    /// <summary>
+    /// Wraps one result of any type, given at construction.
+    /// </summary>
+    public class Selection<TResult>
+    {
+        private TResult result;
+
+        public TResult Result { set => result = value; }
+
+        public Selection(TResult result)
+        {
+            this.result = result;
+        }
+    }
+}

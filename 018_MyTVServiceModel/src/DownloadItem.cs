@@ -1,0 +1,63 @@
+using System;
+using System.Runtime.Serialization;
+using MelviTra.ServiceModel.Core.Enums;
+
+namespace MyTV.ServiceModel
+{
+    // D - DOWNLOAD ITEM
+    // -----------------------
+
+    [DataContract]
+    public class DownloadItem : BaseServiceModel
+    {
+        // F - FIELDS
+        // -----------------------
+
+        private string _name;
+        private string _path;
+        private string _url;
+        private string _notes;
+        private DownloadStatus _downloadStatus;
+        private string _entityUrn;
+        private DateTime? _startDate;
+        private DateTime? _endDate;
+
+        // P - PROPERTIES
+        // -----------------------
+
+        [DataMember]
+        public string Name { set => _name = value; }
+
+        [DataMember]
+        public string Path { set => _path = value; }
+
+        [DataMember]
+        public string Url { set => _url = value; }
+
+        [DataMember]
+        public string Notes { set => _notes = value; }
+
+        [DataMember]
+        public DownloadStatus DownloadStatus { set => _downloadStatus = value; }
+
+        /// <summary>
+        /// The URN and both dates are ignored by the data contract. Only name, path, URL, notes and
+        /// status are serialized.
+        /// </summary>
+        [IgnoreDataMember]
+        public string EntityUrn { set => _entityUrn = value; }
+
+        [IgnoreDataMember]
+        public DateTime? StartDate { set => _startDate = value; }
+
+        [IgnoreDataMember]
+        public DateTime? EndDate { set => _endDate = value; }
+
+        /// <summary>
+        /// True only when both dates are set. A start without an end is not a range, and start is
+        /// not checked to come before end.
+        /// </summary>
+        [IgnoreDataMember]
+        public bool IsRange => _startDate.HasValue && _endDate.HasValue;
+    }
+}

@@ -1,0 +1,9 @@
+namespace MyTV.ServiceModel
+{
+    // P - PLAYLIST VALIDATION ERROR
+    // -----------------------
+
+    public class PlaylistValidationError : Error
+    {
+    }
+}

@@ -1,0 +1,23 @@
+using UIKit;
+using CoreGraphics;
+using System.Threading.Tasks;
+using System.Drawing;
+using Color = System.Drawing.Color;
+
+namespace MelviTra.Components.Apple.Extensions
+{
+    public static class UIViewExtensions
+    {
+        #region Methods
+
+        public static Task<UIImage> CaptureUIImage(this UIView view) =>
+            Task<UIImage>.Factory.StartNew(() =>
+            {
+                // The image has the size of the view's bounds, in points.
+                var renderer = new UIGraphicsImageRenderer(view.Bounds.Size);
+                return renderer.CreateImage(ctx => { view.Layer.RenderInContext(ctx.CGContext); });
+            });
+
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+using MyTV.Backend.Parser.Contracts;
+using MyTV.Backend.ServiceModel;
+
+namespace MyTV.Backend.Parser
+{
+    public partial class NameParser : INameParser
+    {
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using MelviTra.Core.Utils;
+using AutoMapper;
+using Microsoft.Extensions.Logging;
+using MyTV.DataModel.Contracts;
+using MyTV.DataModel.Dao;
+using ServiceModel = MyTV.ServiceModel;
+
+namespace MyTV.DataModel.Queries
+{
+    public class MovieInfoQuery : BaseQuery<ServiceModel.MovieInfo, DbMovieInfo>, IMovieInfoQuery
+    {
+        private readonly IDatabaseManager databaseManager;
+        private readonly IMapper mapper;
+        /// <summary>
+        /// Any exception from the query or the mapping is swallowed. Callers get null both for a
+        /// missing row and for a database failure, and cannot tell the two apart.
+        /// </summary>
+        public async Task<ServiceModel.MovieInfo> GetByIdAsync(string entityUrn)
+        {
+            try
+            {
+                var item = (await databaseManager
+                                .Query<DbMovieInfo>("SELECT * FROM [DbMovieInfo] WHERE [EntityUrn] = ?", entityUrn)
+                                .ConfigureAwait(false)).ThrowIfNull()
+                    .FirstOrDefault().ThrowIfNull();
+                return mapper.Map<ServiceModel.MovieInfo>(item);
+            }
+            catch(Exception e)
+            {
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using MelviTra.Contracts.Core.DataModel;
+using AutoMapper;
+using MyTV.DataModel.Contracts;
+using MyTV.DataModel.Dao;
+using MyTV.DataModel.Managers;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Contracts;
+using MyTV.ServiceModel.Enums;
+using System;
+using System.Collections.Concurrent;
+using System.Reflection.Emit;
+using System.Threading.Tasks;
+
+namespace MyTV.DataModel.Queries
+{
+    public class SettingQuery : BaseQuery<Setting, DbSetting>, ISettingQuery
+    {
+        private readonly IDatabaseManager databaseManager;
+        private readonly IMapper mapper;
+        /// <summary>
+        /// Returns null when no row exists for this setting type.
+        /// </summary>
+        public async Task<Setting> GetSetting(SettingType settingType)
+        {
+            // At most one row per setting type is expected here.
+            var dbEntity = await this.databaseManager.GetSingleByConditionAsync<DbSetting>(e => e.SettingType == settingType).ConfigureAwait(false);
+            return dbEntity == null ? null : this.ConvertToContract(dbEntity);
+        }
+    }
+}
