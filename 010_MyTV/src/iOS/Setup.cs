@@ -63,6 +63,11 @@ namespace MyTV.iOS
             // services on first request.
             iocProvider.LazyConstructAndRegisterSingleton<IMvxNavigationService, IMvxViewModelLoader, IMvxViewDispatcher, IMvxIoCProvider>(
                 (loader, dispatcher, ioc) => new MvxNavigationService(loader, dispatcher, ioc));
+
+            // The shared services, then the platform's own.
+            var registry = new IosIoCRegistry();
+            registry.RegisterCore(iocProvider);
+            registry.RegisterNative(iocProvider);
         }
     }
 }

@@ -1,0 +1,18 @@
+using System.Linq;
+using System.Threading.Tasks;
+using MyTV.Core.ViewModels;
+using Xunit;
+
+namespace MyTV.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public async Task StartShowsLandingFirst()
+        {
+            using var host = await AppHost.StartAsync();
+
+            Assert.IsType<LandingViewModel>(host.Setup.Presenter.Stack.First());
+        }
+    }
+}
