@@ -1,6 +1,9 @@
 // Stand-in for 010_MyTV's IosIoCRegistry: registers the phone's services, as stand-ins, where
 // the iOS registry registers the native ones.
 using Acr.UserDialogs;
+using MelviTra.Contracts.Core.AppInfo;
+using MelviTra.Contracts.Core.DeviceInfo;
+using MelviTra.Contracts.Core.FileSystem;
 using MvvmCross.IoC;
 using MyTV.Core;
 
@@ -8,8 +11,20 @@ namespace MyTV.Host
 {
     public class HostIoCRegistry : IoCRegistry
     {
+        private readonly string dataFolder;
+
+        public HostIoCRegistry(string dataFolder)
+        {
+            this.dataFolder = dataFolder;
+        }
+
         public override void RegisterNative(IMvxIoCProvider iocProvider)
         {
+            iocProvider.LazyConstructAndRegisterSingleton<IAppInfo, HostAppInfo>();
+            iocProvider.RegisterSingleton<IFileSystem>(() => new HostFileSystem(this.dataFolder));
+            iocProvider.RegisterSingleton<IDeviceInfo>(() => new HostDeviceInfo(this.dataFolder));
+
+            // Nuget dependencies
             iocProvider.RegisterSingleton<IUserDialogs>(() => UserDialogs.Instance);
         }
     }

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using MvvmCross;
+using MvvmCross.Base;
 using MvvmCross.IoC;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
@@ -43,8 +44,9 @@ namespace MyTV.Host
             iocProvider.RegisterSingleton<IMvxViewPresenter>(this.Presenter);
             iocProvider.LazyConstructAndRegisterSingleton<IMvxNavigationService, MvxNavigationService>();
             iocProvider.LazyConstructAndRegisterSingleton<IMvxMessenger, MvxMessengerHub>();
+            iocProvider.RegisterSingleton<IMvxMainThreadAsyncDispatcher>(new MvxMainThreadAsyncDispatcher());
 
-            var registry = new HostIoCRegistry();
+            var registry = new HostIoCRegistry(this.DataFolder);
             registry.RegisterCore(iocProvider);
             registry.RegisterNative(iocProvider);
 

@@ -45,6 +45,33 @@ namespace MvvmCross.Base
         Task ExecuteOnMainThreadAsync(Action action, bool maskExceptions = true);
         Task ExecuteOnMainThreadAsync(Func<Task> action, bool maskExceptions = true);
     }
+
+    /// <summary>
+    /// The host has no UI thread: each action runs at once on the caller's thread. An exception
+    /// is swallowed when maskExceptions is set, as a UI dispatcher would.
+    /// </summary>
+    public class MvxMainThreadAsyncDispatcher : IMvxMainThreadAsyncDispatcher
+    {
+        public bool IsOnMainThread => true;
+
+        public Task ExecuteOnMainThreadAsync(Action action, bool maskExceptions = true) =>
+            this.ExecuteOnMainThreadAsync(() =>
+            {
+                action();
+                return Task.CompletedTask;
+            }, maskExceptions);
+
+        public async Task ExecuteOnMainThreadAsync(Func<Task> action, bool maskExceptions = true)
+        {
+            try
+            {
+                await action().ConfigureAwait(false);
+            }
+            catch (Exception) when (maskExceptions)
+            {
+            }
+        }
+    }
 }
 
 namespace MvvmCross.Presenters.Attributes

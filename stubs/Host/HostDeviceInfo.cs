@@ -1,0 +1,25 @@
+// Stand-in for the phone's device info (028's BaseDeviceInfo): this machine, with an identifier
+// kept in the data folder so it stays the same across starts.
+using System;
+using System.IO;
+using MelviTra.Contracts.Core.DeviceInfo;
+
+namespace MyTV.Host
+{
+    public class HostDeviceInfo : IDeviceInfo
+    {
+        public HostDeviceInfo(string dataFolder)
+        {
+            var idFile = Path.Combine(dataFolder, "device-id");
+            if (!File.Exists(idFile))
+            {
+                File.WriteAllText(idFile, Guid.NewGuid().ToString());
+            }
+
+            this.Id = File.ReadAllText(idFile);
+        }
+
+        public string Id { get; }
+        public string Model => Environment.MachineName;
+    }
+}
