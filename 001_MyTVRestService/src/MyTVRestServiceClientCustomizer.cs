@@ -31,7 +31,7 @@ namespace MyTV.RestService
       client.DefaultRequestHeaders.UserAgent.Add(new ProductInfoHeaderValue("TvBridgeV2", appInfo.Version.Value));
 #pragma warning restore 618
       // Assigning here replaces any Authorization header already set on the client.
-      client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(restServiceConfig.BasicAuth);
+      client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", restServiceConfig.BasicAuth);
     }
   }
 }

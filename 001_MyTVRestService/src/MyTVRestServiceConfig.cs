@@ -1,7 +1,6 @@
 using System;
 using MelviTra.Contracts.Core.RestService;
 using MelviTra.Extensions;
-using MyTV.Resources;
 
 namespace MyTV.RestService
 {
@@ -14,6 +13,16 @@ namespace MyTV.RestService
     readonly string userName;
     readonly string password;
 
+    /// <summary>
+    /// apiRoot is the backend's root address (the API root setting), without a trailing slash.
+    /// </summary>
+    public MyTVRestServiceConfig(string apiRoot)
+    {
+      BaseUrl = apiRoot;
+      ContentType = MediaTypes.Application.Json;
+    }
+
+    public string BaseUrl { get; }
     public int MaxResponseContentBufferSize { get; }
     public TimeSpan RequestTimeout { get; }
     public int MaxRetryCountForUnauthorizedRequest { get; }

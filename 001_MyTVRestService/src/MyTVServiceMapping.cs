@@ -9,6 +9,30 @@ namespace MyTV.RestService
   /// </summary>
   public class MyTVServiceMapping : IMyTVServiceMapping
   {
+    /// <summary>
+    /// apiRoot is the backend's root address (the API root setting); each call's path is given
+    /// under it, to be added to BaseUrl.
+    /// </summary>
+    public MyTVServiceMapping(string apiRoot)
+    {
+      BaseUrl = apiRoot;
+      PlaylistUrl = "/api/playlist";
+      SharePlaylistUrl = "/api/playlist/share";
+      ProgrammeUrl = "/api/programmes/channel";
+      ProgrammeChannelsUrl = "/api/programmes/channels";
+      PiconByChannelUrl = "/api/picon";
+      PiconIdUrl = "/api/picon/id";
+      MovieInfoUrl = "/api/movie/info";
+      MoviePosterUrl = "/api/movie/poster";
+      TvShowInfoUrl = "/api/tvshow/info";
+      TvShowPosterUrl = "/api/tvshow/poster";
+      GetCountriesUrl = "/api/countries";
+      DemoChannelsUrl = "/api/demo.m3u";
+      FreeIptvChannelsUrl = "/api/freeiptv";
+      GetSharedPlaylistUrl = "/api/playlist/shared";
+      CustomEpgUrl = "/api/customepg";
+    }
+
     public string BaseUrl { get; }
     public string PlaylistUrl { get; }
     public string SharePlaylistUrl { get; }
@@ -27,5 +51,6 @@ namespace MyTV.RestService
     /// Address used to fetch a playlist that was shared through SharePlaylistUrl.
     /// </summary>
     public string GetSharedPlaylistUrl { get; }
+    public string CustomEpgUrl { get; }
   }
 }

@@ -10,6 +10,10 @@ namespace MelviTra.ServiceModel.Core
         TItem _result;
         HttpStatusCode? _httpStatus;
         TError _error;
+        bool _hasErrorToken;
+        bool _noInternetAccess;
+        string _errorToken;
+        string _errorMessage;
 
         #region Public Properties
 
@@ -18,9 +22,18 @@ namespace MelviTra.ServiceModel.Core
         /// ignored.
         /// </summary>
         public bool IsValid => _error is null;
-        public TItem Result { set => _result = value; }
-        public HttpStatusCode? HttpStatusCode { set => _httpStatus = value; }
-        public TError Error { set => _error = value; }
+        public TItem Result { get => _result; set => _result = value; }
+        public HttpStatusCode? HttpStatusCode { get => _httpStatus; set => _httpStatus = value; }
+        public TError Error { get => _error; set => _error = value; }
+
+        /// <summary>
+        /// Set when the call failed before a reply could be read as TItem or TError. ErrorToken
+        /// then says why, or NoInternetAccess is set when the server could not be reached.
+        /// </summary>
+        public bool HasErrorToken { get => _hasErrorToken; set => _hasErrorToken = value; }
+        public bool NoInternetAccess { get => _noInternetAccess; set => _noInternetAccess = value; }
+        public string ErrorToken { get => _errorToken; set => _errorToken = value; }
+        public string ErrorMessage { get => _errorMessage; set => _errorMessage = value; }
 
         #endregion
     }

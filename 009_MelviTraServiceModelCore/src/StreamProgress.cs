@@ -1,3 +1,5 @@
+using MelviTra.ServiceModel.Core.Contracts;
+
 namespace MelviTra.ServiceModel.Core
 {
     /// <summary>
@@ -11,6 +13,21 @@ namespace MelviTra.ServiceModel.Core
         double _progress;
         long _bytes;
         long _totalBytes;
+        IDownloadProgress _downloadProgress;
+
+        #region Constructors
+
+        /// <summary>
+        /// Progress of a stream of totalBytes (null when the size is unknown), reported to
+        /// downloadProgress.
+        /// </summary>
+        public StreamProgress(long? totalBytes, IDownloadProgress downloadProgress)
+        {
+            _totalBytes = totalBytes ?? 0;
+            _downloadProgress = downloadProgress;
+        }
+
+        #endregion
 
         #region Public Properties
 
@@ -19,6 +36,20 @@ namespace MelviTra.ServiceModel.Core
         public long Bytes { set => _bytes = value; }
 
         public long TotalBytes { set => _totalBytes = value; }
+
+        #endregion
+
+        #region Public Methods
+
+        /// <summary>
+        /// Records the bytes received so far, with their share of the total, and reports them.
+        /// </summary>
+        public void Report(long bytes)
+        {
+            _bytes = bytes;
+            _progress = _totalBytes > 0 ? (double)bytes / _totalBytes : 0;
+            _downloadProgress?.Report(this);
+        }
 
         #endregion
     }

@@ -57,11 +57,11 @@ namespace MelviTra.RestService.Core
 
                 if (response.IsSuccessStatusCode)
                 {
-                    restResult.ResultItem = JsonConvert.DeserializeObject<TItem>(content, jsonSerializerSettings);
+                    restResult.Result = JsonConvert.DeserializeObject<TItem>(content, jsonSerializerSettings);
                 }
                 else
                 {
-                    restResult.ErrorItem = JsonConvert.DeserializeObject<TError>(content, jsonSerializerSettings);
+                    restResult.Error = JsonConvert.DeserializeObject<TError>(content, jsonSerializerSettings);
                 }
             }
             catch (JsonException ex)

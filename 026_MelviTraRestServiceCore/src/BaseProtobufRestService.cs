@@ -41,12 +41,12 @@ namespace MelviTra.RestService.Core
                 // The stream is disposed when this branch ends, after deserialization has consumed
                 // it.
                 await using var serverStream = await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
-                restResult.ResultItem = Serializer.Deserialize<TItem>(serverStream);
+                restResult.Result = Serializer.Deserialize<TItem>(serverStream);
             }
             else
             {
                 await using var serverStream = await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
-                restResult.ErrorItem = Serializer.Deserialize<TError>(serverStream);
+                restResult.Error = Serializer.Deserialize<TError>(serverStream);
             }
 
             return restResult;

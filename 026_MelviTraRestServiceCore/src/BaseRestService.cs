@@ -59,6 +59,7 @@ namespace MelviTra.RestService.Core
         {
             // Unlike GetAsync, the url is sent as given, without config.BaseUrl in front.
             var httpClient = clientFactory.CreateHttpClient(clientFactory.CreateMessageHandler());
+            httpClientCustomizer.CustomizeHttpClient(httpClient);
             var stopWatch = new Stopwatch();
             stopWatch.Start();
             using var requestMessage = new HttpRequestMessage(HttpMethod.Post, url);
@@ -122,6 +123,7 @@ namespace MelviTra.RestService.Core
         ) where TItem : class
         {
             var httpClient = clientFactory.CreateHttpClient(clientFactory.CreateMessageHandler());
+            httpClientCustomizer.CustomizeHttpClient(httpClient);
             var stopWatch = new Stopwatch();
             stopWatch.Start();
 
@@ -181,6 +183,7 @@ namespace MelviTra.RestService.Core
         ) where TItem : class
         {
             var httpClient = clientFactory.CreateHttpClient(clientFactory.CreateMessageHandler());
+            httpClientCustomizer.CustomizeHttpClient(httpClient);
             var stopWatch = new Stopwatch();
             stopWatch.Start();
 

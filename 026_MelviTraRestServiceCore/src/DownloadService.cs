@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.FileSystem;
+using MelviTra.Contracts.Core.RestService;
 using MelviTra.ServiceModel.Core;
 using MelviTra.ServiceModel.Core.Contracts;
 using Microsoft.Extensions.Logging;

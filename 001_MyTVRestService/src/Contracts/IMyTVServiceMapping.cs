@@ -21,5 +21,6 @@ namespace MyTV.RestService.Contracts
     string DemoChannelsUrl { get; }
     string FreeIptvChannelsUrl { get; }
     string GetSharedPlaylistUrl { get; }
+    string CustomEpgUrl { get; }
   }
 }

@@ -16,18 +16,18 @@ namespace MyTV.RestService.Requests
     string episode;
 
     [DataMember]
-    public string Name { set => name = value; }
+    public string Name { get => name; set => name = value; }
 
     [DataMember]
-    public string Language { set => language = value; }
+    public string Language { get => language; set => language = value; }
 
     [DataMember]
-    public int? Year { set => year = value; }
+    public int? Year { get => year; set => year = value; }
 
     [DataMember]
-    public string Season { set => season = value; }
+    public string Season { get => season; set => season = value; }
 
     [DataMember]
-    public string Episode { set => episode = value; }
+    public string Episode { get => episode; set => episode = value; }
   }
 }

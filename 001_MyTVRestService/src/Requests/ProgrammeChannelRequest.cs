@@ -14,12 +14,12 @@ namespace MyTV.RestService.Requests
     string channel;
 
     [DataMember]
-    public DateTime StartDate { set => startDate = value; }
+    public DateTime StartDate { get => startDate; set => startDate = value; }
 
     [DataMember]
-    public DateTime? EndDate { set => endDate = value; }
+    public DateTime? EndDate { get => endDate; set => endDate = value; }
 
     [DataMember]
-    public string Channel { set => channel = value; }
+    public string Channel { get => channel; set => channel = value; }
   }
 }

@@ -15,16 +15,16 @@ namespace MyTV.RestService.Requests
     IEnumerable<string> channels;
 
     [DataMember]
-    public DateTime StartDate { set => startDate = value; }
+    public DateTime StartDate { get => startDate; set => startDate = value; }
 
     [DataMember]
-    public DateTime? EndDate { set => endDate = value; }
+    public DateTime? EndDate { get => endDate; set => endDate = value; }
 
     /// <summary>
     /// Only the reference is stored, so a lazy sequence is enumerated when it is serialized, not
     /// when it is assigned.
     /// </summary>
     [DataMember]
-    public IEnumerable<string> Channels { set => channels = value; }
+    public IEnumerable<string> Channels { get => channels; set => channels = value; }
   }
 }

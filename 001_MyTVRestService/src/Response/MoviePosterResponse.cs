@@ -11,6 +11,6 @@ namespace MyTV.RestService.Response
     string posterUrl;
 
     [DataMember]
-    public string PosterUrl { set => posterUrl = value; }
+    public string PosterUrl { get => posterUrl; set => posterUrl = value; }
   }
 }
