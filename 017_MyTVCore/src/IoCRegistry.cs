@@ -18,6 +18,8 @@ using MyTV.Backend.Parser;
 using Newtonsoft.Json;
 using MyTV.DataModel.Contracts;
 using MelviTra.NotificationService.Core;
+using MelviTra.Contracts.Core.JobManager;
+using MyTV.Core.Jobs;
 
 namespace MyTV.Core
 {
@@ -97,6 +99,7 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RegisterJobs(IMvxIoCProvider iocProvider)
         {
+            iocProvider.LazyConstructAndRegisterSingleton<IJobResolver, JobResolver>();
         }
         
         /// <summary>

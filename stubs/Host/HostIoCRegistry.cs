@@ -4,6 +4,7 @@ using Acr.UserDialogs;
 using MelviTra.Contracts.Core.AppInfo;
 using MelviTra.Contracts.Core.DeviceInfo;
 using MelviTra.Contracts.Core.FileSystem;
+using MelviTra.Contracts.Core.JobManager;
 using MvvmCross.IoC;
 using MyTV.Core;
 
@@ -23,6 +24,9 @@ namespace MyTV.Host
             iocProvider.LazyConstructAndRegisterSingleton<IAppInfo, HostAppInfo>();
             iocProvider.RegisterSingleton<IFileSystem>(() => new HostFileSystem(this.dataFolder));
             iocProvider.RegisterSingleton<IDeviceInfo>(() => new HostDeviceInfo(this.dataFolder));
+
+            // Job manager
+            iocProvider.LazyConstructAndRegisterSingleton<IJobManager, HostJobManager>();
 
             // Nuget dependencies
             iocProvider.RegisterSingleton<IUserDialogs>(() => UserDialogs.Instance);

@@ -6,6 +6,21 @@ namespace MelviTra.ServiceModel.Core.Enums
     public enum JobType
     {
         Foreground,
-        Background
+        Background,
+
+        /// <summary>
+        /// Runs once at start, in ExecutionOrder.
+        /// </summary>
+        Direct,
+
+        /// <summary>
+        /// Runs on a schedule, from its EarliestBeginDate on.
+        /// </summary>
+        Scheduled,
+
+        /// <summary>
+        /// Runs again and again while the app's process lives.
+        /// </summary>
+        ReccuringInProcess
     }
 }
