@@ -3,8 +3,10 @@ using MelviTra.Contracts.Core.Zipper;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Extensions.Logging;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace MelviTra.Zipper.Core
 {
@@ -18,6 +20,31 @@ namespace MelviTra.Zipper.Core
         {
             this.fileSystem = fileSystem;
             this.logger = logger;
+        }
+
+        /// <summary>
+        /// Each file goes into the archive under its own name, without its folders.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task CreateZipFromFiles(IList<string> files, string destinationFile)
+        {
+            fileSystem.Directory.Create(Path.GetDirectoryName(destinationFile));
+            using (ZipOutputStream zipStream = new ZipOutputStream(new FileStream(destinationFile, FileMode.Create, FileAccess.Write)))
+            {
+                byte[] buffer = new byte[4096];
+                foreach (string filename in files)
+                {
+                    zipStream.PutNextEntry(new ZipEntry(ZipEntry.CleanName(Path.GetFileName(filename))));
+                    using (Stream streamReader = fileSystem.File.OpenRead(filename))
+                    {
+                        StreamUtils.Copy(streamReader, zipStream, buffer);
+                    }
+                    zipStream.CloseEntry();
+                }
+            }
+
+            logger.LogDebug($"Zipped {files.Count} files into {destinationFile}");
+            return Task.CompletedTask;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

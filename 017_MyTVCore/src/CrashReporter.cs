@@ -32,7 +32,7 @@ namespace MyTV.Core
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public async Task ReportCrashAsync(string message, Exception ex)
+        public async Task ReportAsync(string message, Exception ex)
         {
             var attachments = new List<ErrorAttachmentLog>();
 

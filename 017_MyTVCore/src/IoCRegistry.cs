@@ -20,6 +20,8 @@ using MyTV.DataModel.Contracts;
 using MelviTra.NotificationService.Core;
 using MelviTra.Contracts.Core.JobManager;
 using MyTV.Core.Jobs;
+using MelviTra.Contracts.Core.Zipper;
+using MelviTra.Zipper.Core;
 
 namespace MyTV.Core
 {
@@ -89,6 +91,8 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RegisterUtils(IMvxIoCProvider iocProvider)
         {
+            iocProvider.LazyConstructAndRegisterSingleton<IZipper, Zipper>();
+            iocProvider.LazyConstructAndRegisterSingleton<ICrashReporter, CrashReporter>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

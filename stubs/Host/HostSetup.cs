@@ -1,5 +1,6 @@
 // Stand-in for 010_MyTV's Setup (MvxIosSetup<App>): builds the IoC container, registers
 // MvvmCross's services and the app's, creates App and starts it.
+using System;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -11,11 +12,14 @@ using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using MvvmCross.Views;
 using MyTV.Core;
+using MyTV.Core.Contracts;
 
 namespace MyTV.Host
 {
     public class HostSetup
     {
+        private static bool crashesReported;
+
         public HostSetup(string dataFolder)
         {
             this.DataFolder = dataFolder;
@@ -51,8 +55,32 @@ namespace MyTV.Host
             registry.RegisterNative(iocProvider);
 
             new App().Initialize();
+            ReportCrashes();
             return iocProvider;
         }
+
+        /// <summary>
+        /// An exception nothing caught is reported through the crash reporter of the app set up
+        /// last, as the phone reports a crash.
+        /// </summary>
+        private static void ReportCrashes()
+        {
+            if (crashesReported)
+            {
+                return;
+            }
+
+            crashesReported = true;
+            AppDomain.CurrentDomain.UnhandledException += (sender, e) => Report(e.ExceptionObject as Exception);
+            TaskScheduler.UnobservedTaskException += (sender, e) =>
+            {
+                Report(e.Exception);
+                e.SetObserved();
+            };
+        }
+
+        private static void Report(Exception exception) =>
+            Mvx.IoCProvider.Resolve<ICrashReporter>().ReportAsync("Unhandled exception", exception).GetAwaiter().GetResult();
 
         /// <summary>
         /// Runs the app start App registered: it shows the first screen.

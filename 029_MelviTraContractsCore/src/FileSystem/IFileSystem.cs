@@ -1,9 +1,12 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using MyTV.ServiceModel.Enums;
 
 namespace MelviTra.Contracts.Core.FileSystem
 {
     /// <summary>
-    /// The app's files on the device: where they live and how much room is left.
+    /// The app's files on the device: where they live, how much room is left, and reading,
+    /// listing and deleting them.
     /// </summary>
     public interface IFileSystem
     {
@@ -11,6 +14,30 @@ namespace MelviTra.Contracts.Core.FileSystem
         /// The folder that holds the app's own files, such as its database.
         /// </summary>
         string ApplicationFolder { get; }
+
+        /// <summary>
+        /// The folder the app's loose files, such as its trace logs, are kept in.
+        /// </summary>
+        string BaseDirectory { get; }
+
+        /// <summary>
+        /// This file system, for the path helpers.
+        /// </summary>
+        IFileSystem Instance { get; }
+
+        IDirectory Directory { get; }
+
+        IFile File { get; }
+
+        /// <summary>
+        /// The full path of a file in BaseDirectory.
+        /// </summary>
+        string GetFilePath(string fileName);
+
+        /// <summary>
+        /// A path under BaseDirectory made of the given parts.
+        /// </summary>
+        string CombinePath(params string[] paths);
 
         /// <summary>
         /// Where the downloaded page of a setting, such as What's New, is kept.
@@ -26,5 +53,19 @@ namespace MelviTra.Contracts.Core.FileSystem
         /// True when the device has room for that many more bytes.
         /// </summary>
         bool IsFilesystemAvailable(long? bytes);
+
+        /// <summary>
+        /// The file's bytes; none when the file does not exist.
+        /// </summary>
+        Task<byte[]> ReadFileAsBytesAsync(string path);
+
+        /// <summary>
+        /// The files of a folder whose names match the pattern (* and ? as wildcards).
+        /// </summary>
+        Task<IList<string>> GetFilesAsync(string directory, string searchPattern);
+
+        Task<bool> IsFileExistsAsync(string path);
+
+        Task DeleteFileAsync(string path);
     }
 }
