@@ -1,0 +1,11 @@
+using System;
+
+namespace Backend.Abstractions.DataModel;
+
+/// <summary>
+/// A row that keeps when it was created.
+/// </summary>
+public interface IHasCreatedDate
+{
+    DateTime CreatedDate { get; set; }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Backend.Abstractions.DataModel;
+
+/// <summary>
+/// A row that keeps when it was last changed.
+/// </summary>
+public interface IHasLastModifiedDate
+{
+    DateTime LastModifiedDate { get; set; }
+}
