@@ -15,6 +15,7 @@ using Humanizer;
 using MyTV.Backend.ServiceModel;
 using MvvmCross.Plugin.Messenger;
 using MyTV.Backend.Parser;
+using MyTV.Backend.Parser.Validators;
 using Newtonsoft.Json;
 using MyTV.DataModel.Contracts;
 using MelviTra.NotificationService.Core;
@@ -92,6 +93,17 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RegisterParsers(IMvxIoCProvider iocProvider)
         {
+            iocProvider.LazyConstructAndRegisterSingleton<IM3UTypeResolver, M3UTypeResolver>();
+            iocProvider.RegisterSingleton<IEnumerable<IM3UParser>>(() => new IM3UParser[] { new M3UParser(), new M3UPlusParser() });
+            iocProvider.LazyConstructAndRegisterSingleton<IM3UParserResolver, M3UParserResolver>();
+            iocProvider.LazyConstructAndRegisterSingleton<ISerieParser, SerieParser>();
+            iocProvider.LazyConstructAndRegisterSingleton<INameParser, NameParser>();
+            iocProvider.LazyConstructAndRegisterSingleton<IXmltvChannelValidator, XmltvChannelValidator>();
+            iocProvider.LazyConstructAndRegisterSingleton<IXmltvProgrammeValidator, XmltvProgrammeValidator>();
+            iocProvider.LazyConstructAndRegisterSingleton<IXmltvChannelParser, XmltvChannelParser>();
+            iocProvider.LazyConstructAndRegisterSingleton<IXmltvProgrammeParser, XmltvProgrammeParser>();
+            iocProvider.LazyConstructAndRegisterSingleton<IXmltvParser, XmltvParser>();
+            iocProvider.LazyConstructAndRegisterSingleton<ICrossEpgSourceParser, CrossEpgSourceParser>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using MyTV.Backend.Enums;
 using MyTV.Backend.Parser.Contracts;
 
@@ -18,5 +19,8 @@ namespace MyTV.Backend.Parser
         {
             this.m3UParsers = m3UParsers;
         }
+
+        public IM3UParser Resolve(M3UType m3UType)
+            => m3UParsers.First(p => p.M3UType == m3UType);
     }
 }

@@ -9,16 +9,17 @@ namespace MyTV.Backend.Parser
         private IEnumerable<DbProgramme> programmes;
 
         /// <summary>
-        /// Both properties are write-only, and the assigned values sit in private fields that no
-        /// getter exposes.
+        /// The channels and programmes of one XMLTV guide.
         /// </summary>
         public IEnumerable<DbChannel> Channels
         {
+            get => channels;
             set => channels = value;
         }
 
         public IEnumerable<DbProgramme> Programmes
         {
+            get => programmes;
             set => programmes = value;
         }
     }

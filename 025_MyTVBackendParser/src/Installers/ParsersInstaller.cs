@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using MyTV.Backend.Parser.Contracts;
+using MyTV.Backend.Parser.Validators;
 
 namespace MyTV.Backend.Parser.Installers
 {
@@ -11,6 +12,18 @@ namespace MyTV.Backend.Parser.Installers
         /// </summary>
         public static void Install(IServiceCollection serviceCollection)
         {
+            serviceCollection.AddSingleton<IM3UTypeResolver, M3UTypeResolver>();
+            serviceCollection.AddSingleton<IM3UParser, M3UParser>();
+            serviceCollection.AddSingleton<IM3UParser, M3UPlusParser>();
+            serviceCollection.AddSingleton<IM3UParserResolver, M3UParserResolver>();
+            serviceCollection.AddSingleton<ISerieParser, SerieParser>();
+            serviceCollection.AddSingleton<INameParser, NameParser>();
+            serviceCollection.AddSingleton<IXmltvChannelValidator, XmltvChannelValidator>();
+            serviceCollection.AddSingleton<IXmltvProgrammeValidator, XmltvProgrammeValidator>();
+            serviceCollection.AddSingleton<IXmltvChannelParser, XmltvChannelParser>();
+            serviceCollection.AddSingleton<IXmltvProgrammeParser, XmltvProgrammeParser>();
+            serviceCollection.AddSingleton<IXmltvParser, XmltvParser>();
+            serviceCollection.AddSingleton<ICrossEpgSourceParser, CrossEpgSourceParser>();
         }
     }
 }
