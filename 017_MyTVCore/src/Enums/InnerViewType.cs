@@ -50,6 +50,14 @@ namespace MyTV.Core.Enums
         /// <summary>
         /// ShopView
         /// </summary>
-        ShopView
+        ShopView,
+        /// <summary>
+        /// Inner view to show; the three search kinds cover live, VOD and series.
+        /// </summary>
+        ChannelList,
+        EPGGrid,
+        LiveSearch,
+        VodSearch,
+        TvSerieSearch
     }
 }
