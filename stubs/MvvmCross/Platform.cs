@@ -35,6 +35,21 @@ namespace MvvmCross.Localization
     {
         string GetText(string name);
     }
+
+    /// <summary>
+    /// Reads the texts from the app's string resources, in the current UI culture.
+    /// </summary>
+    public class MvxResxTextProvider : IMvxTextProvider
+    {
+        private readonly System.Resources.ResourceManager resourceManager;
+
+        public MvxResxTextProvider(System.Resources.ResourceManager resourceManager)
+        {
+            this.resourceManager = resourceManager;
+        }
+
+        public string GetText(string name) => this.resourceManager.GetString(name);
+    }
 }
 
 namespace MvvmCross.Base
