@@ -21,8 +21,14 @@ namespace MyTV.Backend.StandIn
 {
     public static class Program
     {
-        public static void Main(string[] args) => Build(args, false).Run();
+        public static void Main(string[] args) => BackendApp.Build(args, false).Run();
+    }
 
+    /// <summary>
+    /// Builds the backend, or starts it for a host in the same process (the example, the tests).
+    /// </summary>
+    public static class BackendApp
+    {
         /// <summary>
         /// Starts the backend on 127.0.0.1 at a free port, keeping what it stores under
         /// storeFolder. Its root address is RootOf(app).
