@@ -19,12 +19,23 @@ namespace MelviTra.ServiceModel.Core
         public DateTime? StartTime => _startTime;
         public DateTime? EndTime => _endTime;
 
-        public System.IO.Stream Stream { set => _stream = value; }
+        public System.IO.Stream Stream { get => _stream; set => _stream = value; }
 
         /// <summary>
         /// True until a stream is assigned. Assigning null makes it scheduled again.
         /// </summary>
         public bool IsScheduled => _stream is null;
+
+        #endregion
+
+        #region Constructors
+
+        public ScheduleDownloadEntry(string url, string destinationFilePath, IDownloadProgress progress, DateTime? startTime, DateTime? endTime)
+            : base(url, destinationFilePath, progress)
+        {
+            _startTime = startTime;
+            _endTime = endTime;
+        }
 
         #endregion
     }
@@ -59,11 +70,11 @@ namespace MelviTra.ServiceModel.Core
 
         public CancellationTokenSource CancellationTokenSource => _cancellationTokenSource;
 
-        public DownloadStatus? DownloadStatus { set => _downloadStatus = value; }
+        public DownloadStatus? DownloadStatus { get => _downloadStatus; set => _downloadStatus = value; }
 
-        public string RequestIdentifier { set => _requestIdentifier = value; }
+        public string RequestIdentifier { get => _requestIdentifier; set => _requestIdentifier = value; }
 
-        public DownloadingItem DownloadingItem { set => _localizationDataBinding = value; }
+        public DownloadingItem DownloadingItem { get => _localizationDataBinding; set => _localizationDataBinding = value; }
 
         #endregion
 
@@ -78,6 +89,16 @@ namespace MelviTra.ServiceModel.Core
             _destinationFilePath = destinationFilePath;
             _progress = progress;
             _cancellationTokenSource = new CancellationTokenSource();
+        }
+
+        #endregion
+
+        #region Public Methods
+
+        public bool Equals(DownloadEntry other)
+        {
+            // One entry a URL: the same address to the same file is the same download.
+            return other != null && _address == other.Url && _destinationFilePath == other.DestinationFilePath;
         }
 
         #endregion

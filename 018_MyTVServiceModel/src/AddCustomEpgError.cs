@@ -19,7 +19,7 @@ namespace MyTV.ServiceModel
         // -----------------------
 
         [DataMember]
-        public Dictionary<string, List<string>> Errors { set => _errors = value; }
+        public Dictionary<string, List<string>> Errors { get => _errors; set => _errors = value; }
 
         /// <summary>
         /// True only when the dictionary is non-null and holds at least one key. An empty

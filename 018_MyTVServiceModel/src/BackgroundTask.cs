@@ -22,16 +22,16 @@ namespace MyTV.ServiceModel
         // P - PROPERTIES
         // -----------------------
 
-        public BackgroundTaskType BackgroundTaskType { set => _backgroundTaskType = value; }
+        public BackgroundTaskType BackgroundTaskType { get => _backgroundTaskType; set => _backgroundTaskType = value; }
 
         /// <summary>
         /// Like every property here, this has only a setter. The value goes into its backing field
         /// and cannot be read back through the property.
         /// </summary>
-        public BackgroundTaskState BackgroundTaskState { set => _backgroundTaskState = value; }
+        public BackgroundTaskState BackgroundTaskState { get => _backgroundTaskState; set => _backgroundTaskState = value; }
 
-        public DateTime? LastModifiedDate { set => _lastModifiedDate = value; }
+        public DateTime? LastModifiedDate { get => _lastModifiedDate; set => _lastModifiedDate = value; }
 
-        public string EntityUrn { set => _entityUrn = value; }
+        public string EntityUrn { get => _entityUrn; set => _entityUrn = value; }
     }
 }

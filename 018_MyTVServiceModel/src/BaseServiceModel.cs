@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using MyTV.ServiceModel.Contracts;
 using System.Net.Http;
 using Newtonsoft.Json;
-using MyTV.ServiceModel.DataTransferObjects;
 using System.IO;
 using MelviTra.ServiceModel.Core;
 using ProtoBuf;
@@ -30,6 +29,33 @@ namespace MyTV.ServiceModel
         {
             // Writes this model to the stream in protobuf form. The stream is left open.
             Serializer.Serialize(stream, this);
+        }
+
+        public string JsonSerialize()
+        {
+            return JsonConvert.SerializeObject(this);
+        }
+
+        public StringContent StringContentSerialize()
+        {
+            return new StringContent(JsonSerialize(), System.Text.Encoding.UTF8, "application/json");
+        }
+
+        public StreamContent StreamContentSerialize(Stream stream)
+        {
+            // The model is written to the stream, which is then sent from its start.
+            ProtobufSerialize(stream);
+            stream.Position = 0;
+
+            var content = new StreamContent(stream);
+            content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-protobuf");
+            return content;
+        }
+
+        public bool Equals(BaseServiceModel other)
+        {
+            // Two models are the same record when they carry the same Id.
+            return other != null && (ReferenceEquals(this, other) || (_id.HasValue && _id == other.Id));
         }
     }
 }

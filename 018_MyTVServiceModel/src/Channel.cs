@@ -35,59 +35,68 @@ namespace MyTV.ServiceModel
         // -----------------------
 
         [DataMember]
-        public int Order { set => _order = value; }
+        public int Order { get => _order; set => _order = value; }
 
         /// <summary>
         /// Only members with DataMember go through the data contract. Episode, Season, PosterUrl
         /// and PiconHash have no attribute, so they are never serialized that way.
         /// </summary>
         [DataMember]
-        public string Name { set => _name = value; }
+        public string Name { get => _name; set => _name = value; }
 
         [DataMember]
-        public string IndexableName { set => _indexableName = value; }
+        public string IndexableName { get => _indexableName; set => _indexableName = value; }
 
         [DataMember]
-        public string Url { set => _url = value; }
+        public string Url { get => _url; set => _url = value; }
 
         [DataMember]
-        public string NameRaw { set => _nameRaw = value; }
+        public string NameRaw { get => _nameRaw; set => _nameRaw = value; }
 
-        public int? Episode { set => _episode = value; }
+        public int? Episode { get => _episode; set => _episode = value; }
 
-        public int? Season { set => _season = value; }
+        public int? Season { get => _season; set => _season = value; }
 
-        public string PosterUrl { set => _posterUrl = value; }
+        public string PosterUrl { get => _posterUrl; set => _posterUrl = value; }
 
-        public string PiconHash { set => _piconHash = value; }
+        public string PiconHash { get => _piconHash; set => _piconHash = value; }
 
         [DataMember]
-        public string Logo { set => _logo = value; }
+        public string Logo { get => _logo; set => _logo = value; }
 
         /// <summary>
         /// Favourite, new-flag, modification date, section and type are all ignored by the data
         /// contract and stay local.
         /// </summary>
         [IgnoreDataMember]
-        public bool IsFavourite { set => _isFavourite = value; }
+        public bool IsFavourite { get => _isFavourite; set => _isFavourite = value; }
 
         [IgnoreDataMember]
-        public bool? IsNew { set => _isNew = value; }
+        public bool? IsNew { get => _isNew; set => _isNew = value; }
 
         [IgnoreDataMember]
-        public DateTime? LastModifiedDate { set => _lastModifiedDate = value; }
+        public DateTime? LastModifiedDate { get => _lastModifiedDate; set => _lastModifiedDate = value; }
 
         [IgnoreDataMember]
-        public Guid? SectionId { set => _sectionId = value; }
+        public Guid? SectionId { get => _sectionId; set => _sectionId = value; }
 
         /// <summary>
         /// Both the section reference and its id are stored. Nothing here keeps the two in
         /// agreement.
         /// </summary>
         [IgnoreDataMember]
-        public Section Section { set => _section = value; }
+        public Section Section { get => _section; set => _section = value; }
 
         [IgnoreDataMember]
-        public ChannelType? ChannelType { set => _channelType = value; }
+        public ChannelType? ChannelType { get => _channelType; set => _channelType = value; }
+
+        // M - METHODS
+        // -----------------------
+
+        public bool Equals(Channel other)
+        {
+            // A channel is known by its stream URL, which a stored channel keeps unique.
+            return other != null && (ReferenceEquals(this, other) || (_url != null && _url == other.Url));
+        }
     }
 }

@@ -27,15 +27,15 @@ namespace MyTV.ServiceModel
         // -----------------------
 
         [DataMember]
-        public string Code { set => _code = value; }
+        public string Code { get => _code; set => _code = value; }
 
         [DataMember]
-        public string Name { set => _name = value; }
+        public string Name { get => _name; set => _name = value; }
 
         [DataMember]
-        public string DisplayName { set => _displayName = value; }
+        public string DisplayName { get => _displayName; set => _displayName = value; }
 
         [IgnoreDataMember]
-        public DateTime? LastModifiedDate { set => _lastModifiedDate = value; }
+        public DateTime? LastModifiedDate { get => _lastModifiedDate; set => _lastModifiedDate = value; }
     }
 }

@@ -26,32 +26,32 @@ namespace MyTV.ServiceModel
         // -----------------------
 
         [DataMember]
-        public string Name { set => _name = value; }
+        public string Name { get => _name; set => _name = value; }
 
         [DataMember]
-        public string Path { set => _path = value; }
+        public string Path { get => _path; set => _path = value; }
 
         [DataMember]
-        public string Url { set => _url = value; }
+        public string Url { get => _url; set => _url = value; }
 
         [DataMember]
-        public string Notes { set => _notes = value; }
+        public string Notes { get => _notes; set => _notes = value; }
 
         [DataMember]
-        public DownloadStatus DownloadStatus { set => _downloadStatus = value; }
+        public DownloadStatus DownloadStatus { get => _downloadStatus; set => _downloadStatus = value; }
 
         /// <summary>
         /// The URN and both dates are ignored by the data contract. Only name, path, URL, notes and
         /// status are serialized.
         /// </summary>
         [IgnoreDataMember]
-        public string EntityUrn { set => _entityUrn = value; }
+        public string EntityUrn { get => _entityUrn; set => _entityUrn = value; }
 
         [IgnoreDataMember]
-        public DateTime? StartDate { set => _startDate = value; }
+        public DateTime? StartDate { get => _startDate; set => _startDate = value; }
 
         [IgnoreDataMember]
-        public DateTime? EndDate { set => _endDate = value; }
+        public DateTime? EndDate { get => _endDate; set => _endDate = value; }
 
         /// <summary>
         /// True only when both dates are set. A start without an end is not a range, and start is

@@ -17,8 +17,8 @@ namespace MyTV.ServiceModel
         // P - PROPERTIES
         // -----------------------
 
-        public string DownloadPath { set => _downloadPath = value; }
+        public string DownloadPath { get => _downloadPath; set => _downloadPath = value; }
 
-        public bool IsWifiOnly { set => _isWifiOnly = value; }
+        public bool IsWifiOnly { get => _isWifiOnly; set => _isWifiOnly = value; }
     }
 }

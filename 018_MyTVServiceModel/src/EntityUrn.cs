@@ -1,5 +1,3 @@
-using MelviTra.ServiceModel.Core.Extensions;
-using MelviTra.ServiceModel.Core.Properties;
 using System;
 using System.Diagnostics.Contracts;
 using System.Runtime.Serialization;

@@ -23,10 +23,10 @@ namespace MyTV.ServiceModel
         // -----------------------
 
         [DataMember]
-        public string? Description { set => _description = value; }
+        public string? Description { get => _description; set => _description = value; }
 
         [DataMember]
-        public string? Message { set => _message = value; }
+        public string? Message { get => _message; set => _message = value; }
 
         /// <summary>
         /// Returns true, if the returned message contains more than just a message. For instance in case of Validation errors etc.

@@ -11,8 +11,8 @@ namespace MyTV.ServiceModel
         // P - PROPERTIES
         // ---------------------------
 
-        public string Country { set => _country = value; }
+        public string Country { get => _country; set => _country = value; }
 
-        public string PlaylistName { set => _playlistName = value; }
+        public string PlaylistName { get => _playlistName; set => _playlistName = value; }
     }
 }

@@ -10,6 +10,6 @@ namespace MyTV.ServiceModel
         // P - PROPERTIES
         // -----------------------
 
-        public string EntityUrn { set => _entityUrn = value; }
+        public string EntityUrn { get => _entityUrn; set => _entityUrn = value; }
     }
 }

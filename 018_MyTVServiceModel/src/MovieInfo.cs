@@ -35,56 +35,56 @@ namespace MyTV.ServiceModel
         // -----------------------
 
         [DataMember]
-        public string ImdbId { set => _imdbId = value; }
+        public string ImdbId { get => _imdbId; set => _imdbId = value; }
 
         [DataMember]
-        public string OriginalTitle { set => _originalTitle = value; }
+        public string OriginalTitle { get => _originalTitle; set => _originalTitle = value; }
 
         [DataMember]
-        public string Overview { set => _overview = value; }
+        public string Overview { get => _overview; set => _overview = value; }
 
         [DataMember]
-        public double Popularity { set => _popularity = value; }
+        public double Popularity { get => _popularity; set => _popularity = value; }
 
         /// <summary>
         /// A null runtime fails IsValid, while a runtime of 0 still passes.
         /// </summary>
         [DataMember]
-        public int? Runtime { set => _runtime = value; }
+        public int? Runtime { get => _runtime; set => _runtime = value; }
 
         [DataMember]
-        public string Status { set => _status = value; }
+        public string Status { get => _status; set => _status = value; }
 
         [DataMember]
-        public string Title { set => _title = value; }
+        public string Title { get => _title; set => _title = value; }
 
         [DataMember]
-        public List<string> Genres { set => _genres = value; }
+        public List<string> Genres { get => _genres; set => _genres = value; }
 
         [DataMember]
-        public double VoteAverage { set => _voteAverage = value; }
+        public double VoteAverage { get => _voteAverage; set => _voteAverage = value; }
 
         [DataMember]
-        public int VoteCount { set => _voteCount = value; }
+        public int VoteCount { get => _voteCount; set => _voteCount = value; }
 
         /// <summary>
         /// Property and field names differ. ImageUrls, VideoUrls and BackdropUrls store into
         /// _images, _videos and _backdrops, and the contract uses the property names.
         /// </summary>
         [DataMember]
-        public List<string> ImageUrls { set => _images = value; }
+        public List<string> ImageUrls { get => _images; set => _images = value; }
 
         [DataMember]
-        public List<string> VideoUrls { set => _videos = value; }
+        public List<string> VideoUrls { get => _videos; set => _videos = value; }
 
         [DataMember]
-        public List<string> BackdropUrls { set => _backdrops = value; }
+        public List<string> BackdropUrls { get => _backdrops; set => _backdrops = value; }
 
         /// <summary>
         /// The URN is kept out of the data contract.
         /// </summary>
         [IgnoreDataMember]
-        public string EntityUrn { set => _entityUrn = value; }
+        public string EntityUrn { get => _entityUrn; set => _entityUrn = value; }
 
         [IgnoreDataMember]
         public bool IsValid

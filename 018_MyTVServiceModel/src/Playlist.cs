@@ -28,15 +28,15 @@ namespace MyTV.ServiceModel
         // P - PROPERTIES
         // -------------------------
 
-        public string Name { set => _name = value; }
+        public string Name { get => _name; set => _name = value; }
 
-        public string TicketId { set => _ticketId = value; }
+        public string TicketId { get => _ticketId; set => _ticketId = value; }
 
-        public string M3UUrl { set => _m3UUrl = value; }
+        public string M3UUrl { get => _m3UUrl; set => _m3UUrl = value; }
 
-        public IList<Section>? Sections { set => _sections = value; }
+        public IList<Section>? Sections { get => _sections; set => _sections = value; }
 
-        public UpdateFrequency? UpdateFrequency { set => _updateFrequency = value; }
+        public UpdateFrequency? UpdateFrequency { get => _updateFrequency; set => _updateFrequency = value; }
 
         public string? EntityUrn
         {
@@ -46,22 +46,22 @@ namespace MyTV.ServiceModel
         }
 
         [IgnoreDataMember]
-        public PlaylistProcessingState PlaylistProcessingState { set => _playlistProcessingState = value; }
+        public PlaylistProcessingState PlaylistProcessingState { get => _playlistProcessingState; set => _playlistProcessingState = value; }
 
         [IgnoreDataMember]
-        public DateTime? LastRetrieveDate { set => _lastRetrieveDate = value; }
+        public DateTime? LastRetrieveDate { get => _lastRetrieveDate; set => _lastRetrieveDate = value; }
 
         [IgnoreDataMember]
-        public DateTime? LastModifiedDate { set => _lastModifiedDate = value; }
+        public DateTime? LastModifiedDate { get => _lastModifiedDate; set => _lastModifiedDate = value; }
 
         [IgnoreDataMember]
-        public string? LocalPath { set => _localPath = value; }
+        public string? LocalPath { get => _localPath; set => _localPath = value; }
 
         /// <summary>
         /// Processing state, dates, local path and password are marked ignored, so data-contract
         /// serialization leaves them out.
         /// </summary>
         [IgnoreDataMember]
-        public string? Password { set => _password = value; }
+        public string? Password { get => _password; set => _password = value; }
     }
 }
