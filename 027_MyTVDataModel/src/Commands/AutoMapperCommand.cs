@@ -1,10 +1,12 @@
 namespace MyTV.DataModel.Commands
 {
+    using System.Collections.Generic;
+    using System.Linq;
     using System.Runtime.CompilerServices;
     using MelviTra.Contracts.Core.DataModel;
-    using MelviTra.Extensions.NetStandard;
     using global::AutoMapper;
     using Microsoft.Extensions.Logging;
+    using MyTV.DataModel.Contracts;
     using MyTV.ServiceModel.Contracts;
 
     /// <summary>
@@ -18,5 +20,23 @@ namespace MyTV.DataModel.Commands
         /// Converts between TDto and TDao and is never reassigned.
         /// </summary>
         private readonly IMapper mapper;
+
+        public AutoMapperCommand(IDatabaseManager databaseManager, IMapper mapper, ILoggerFactory loggerFactory, MvvmCross.Base.IMvxMainThreadAsyncDispatcher asyncDispatcher)
+            : base(databaseManager, mapper, loggerFactory.CreateLogger(typeof(TDao).Name), asyncDispatcher)
+        {
+            this.mapper = mapper;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override TDao PopulateDbObject(TDto dto)
+        {
+            return mapper.Map<TDao>(dto);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override IEnumerable<TDao> PopulateDbObjects(IEnumerable<TDto> dto)
+        {
+            return dto.Select(mapper.Map<TDao>);
+        }
     }
 }

@@ -1,5 +1,4 @@
 using MelviTra.Contracts.Core.DataModel;
-using MelviTra.ServiceModel.Contracts.Pagination;
 using AutoMapper;
 using MoreLinq.Extensions;
 using MvvmCross.Base;
@@ -10,6 +9,9 @@ using MyTV.ServiceModel.EventArgs;
 using SQLite;
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace MyTV.DataModel.Commands
 {
@@ -30,6 +32,18 @@ namespace MyTV.DataModel.Commands
 
         #endregion
 
+        #region Constructors
+
+        protected BaseCommand(IDatabaseManager databaseManager, IMapper mapper, Microsoft.Extensions.Logging.ILogger logger, IMvxMainThreadAsyncDispatcher asyncDispatcher)
+        {
+            this.databaseManager = databaseManager;
+            this.mapper = mapper;
+            this.logger = logger;
+            this.asyncDispatcher = asyncDispatcher;
+        }
+
+        #endregion
+
         #region Abstract methods
 
         protected abstract TDao PopulateDbObject(TDto dto);
@@ -37,9 +51,80 @@ namespace MyTV.DataModel.Commands
 
         #endregion
 
+        #region Interface methods
+
+        /// <summary>
+        /// A DTO with a stored Id updates its row; any other is inserted under a new Id, which the
+        /// DTO then carries.
+        /// </summary>
+        public virtual async Task<TDto> SaveAsync(TDto item, CancellationToken cancellationToken = default(CancellationToken), bool recursive = true)
+        {
+            var dao = PopulateDbObject(item);
+            await databaseManager.GetReadWriteConnection().RunInTransactionAsync(connection => Store(connection, item, dao)).ConfigureAwait(false);
+
+            RaiseDataModelChanged();
+            return item;
+        }
+
+        public virtual async Task<IEnumerable<TDto>> SaveAllAsync(ICollection<TDto> items, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            var daos = PopulateDbObjects(items).ToArray();
+            var dtos = items.ToArray();
+
+            // All or nothing: one failing row leaves none of them stored.
+            await databaseManager.GetReadWriteConnection().RunInTransactionAsync(connection =>
+            {
+                for (var i = 0; i < dtos.Length; i++)
+                {
+                    Store(connection, dtos[i], daos[i]);
+                }
+            }).ConfigureAwait(false);
+
+            RaiseDataModelChanged();
+            return dtos;
+        }
+
+        public virtual async Task DeleteAsync(Guid id, CancellationToken cancellationToken = default(CancellationToken), bool recursive = false)
+        {
+            await databaseManager.GetReadWriteConnection().DeleteAsync<TDao>(id).ConfigureAwait(false);
+
+            RaiseDataModelChanged();
+        }
+
+        #endregion
+
+        #region Protected methods
+
+        /// <summary>
+        /// Writes one row inside a transaction and gives its Id and modification date back to the
+        /// DTO.
+        /// </summary>
+        protected static void Store<TItem, TRow>(SQLiteConnection connection, TItem dto, TRow dao)
+            where TItem : IDataTransferObject where TRow : IDataAccessObject
+        {
+            dao.Id = dto.Id ?? Guid.NewGuid();
+            if (dao is IHasLastModifiedDate stamped)
+            {
+                stamped.LastModifiedDate = DateTime.UtcNow;
+                if (dto is IHasLastModifiedDate stampedDto)
+                {
+                    stampedDto.LastModifiedDate = stamped.LastModifiedDate;
+                }
+            }
+
+            if (!dto.Id.HasValue || connection.Update(dao) == 0)
+            {
+                connection.Insert(dao);
+            }
+
+            dto.Id = dao.Id;
+        }
+
+        #endregion
+
         #region Private methods
 
-        private void RaiseDataModelChanged()
+        protected void RaiseDataModelChanged()
         {
             var eventArgs = new DataModelChangedEventArgs();
 

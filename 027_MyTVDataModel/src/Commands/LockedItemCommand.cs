@@ -1,8 +1,11 @@
+using AutoMapper;
+using Microsoft.Extensions.Logging;
+using MvvmCross.Base;
 using MyTV.DataModel.Contracts;
 using MyTV.DataModel.Dao;
-using MyTV.DataModel.Specifications;
 using MyTV.ServiceModel;
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace MyTV.DataModel.Commands
@@ -15,17 +18,21 @@ namespace MyTV.DataModel.Commands
 
         #endregion
 
+        public LockedItemCommand(IDatabaseManager databaseManager, IMapper mapper, ILoggerFactory loggerFactory, IMvxMainThreadAsyncDispatcher asyncDispatcher) : base(databaseManager, mapper, loggerFactory, asyncDispatcher)
+        {
+            this.databaseManager = databaseManager;
+        }
+
         #region Interface methods
 
         /// <summary>
         /// Removes every locked item whose entity URN matches, not just the first one, because the
         /// query is not limited to one result.
         /// </summary>
-        public async Task DeleteLockedItemsWithUrn(string entityUrn)
+        public async Task DeleteByEntityUrnAsync(string entityUrn, CancellationToken token = default(CancellationToken))
         {
-            var specification = new LockedItemEntityUrnSpecification(entityUrn);
-            var daos = await databaseManager.ForSpecification(specification).ExecuteAsync();
-            await databaseManager.RemoveRecords(daos);
+            await databaseManager.GetReadWriteConnection().ExecuteAsync("DELETE FROM [DbLockedItem] WHERE [EntityUrn] = ?", entityUrn);
+            RaiseDataModelChanged();
         }
 
         #endregion

@@ -1,10 +1,15 @@
 using MyTV.DataModel.Contracts;
 using MyTV.DataModel.Dao;
-using MyTV.DataModel.Specifications;
+using AutoMapper;
+using Microsoft.Extensions.Logging;
+using MvvmCross.Base;
+using SQLite;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace MyTV.DataModel.Commands
@@ -14,24 +19,63 @@ namespace MyTV.DataModel.Commands
         #region Instance references and properties
 
         private readonly IDatabaseManager databaseManager;
+        private readonly IMapper mapper;
 
         #endregion
 
+        public PlaylistCommand(IDatabaseManager databaseManager, IMapper mapper, ILoggerFactory loggerFactory, IMvxMainThreadAsyncDispatcher asyncDispatcher) : base(databaseManager, mapper, loggerFactory, asyncDispatcher)
+        {
+            this.databaseManager = databaseManager;
+            this.mapper = mapper;
+        }
+
         #region Interface methods
+
+        /// <summary>
+        /// A recursive save stores the playlist's sections and their channels in place of the
+        /// ones stored before, all in one transaction.
+        /// </summary>
+        public override async Task<Playlist> SaveAsync(Playlist item, CancellationToken cancellationToken = default(CancellationToken), bool recursive = true)
+        {
+            if (!recursive || item.Sections == null)
+            {
+                return await base.SaveAsync(item, cancellationToken, recursive).ConfigureAwait(false);
+            }
+
+            var dao = mapper.Map<DbPlaylist>(item);
+            await databaseManager.GetReadWriteConnection().RunInTransactionAsync(connection =>
+            {
+                Store(connection, item, dao);
+                DeleteSections(connection, dao.Id);
+
+                foreach (var section in item.Sections)
+                {
+                    section.PlaylistId = dao.Id;
+                    Store(connection, section, mapper.Map<DbSection>(section));
+
+                    foreach (var channel in section.Channels ?? new List<Channel>())
+                    {
+                        channel.SectionId = section.Id;
+                        Store(connection, channel, mapper.Map<DbChannel>(channel));
+                    }
+                }
+            }).ConfigureAwait(false);
+
+            RaiseDataModelChanged();
+            return item;
+        }
 
         /// <summary>
         /// Playlists are matched by Url, not by Id. A playlist with a known Url and a new Id
         /// updates the existing record.
         /// </summary>
-        public async Task Upsert(Playlist playlist)
+        public async Task UpdatePlaylistAsync(Playlist playlist, CancellationToken token = default(CancellationToken))
         {
-            var specification = new PlaylistUrlSpecification(playlist.Url);
-            var daos = await databaseManager.ForSpecification(specification).ExecuteAsync();
-            var dao = daos.FirstOrDefault();
+            var connection = databaseManager.GetReadWriteConnection();
+            var dao = await connection.Table<DbPlaylist>().Where(p => p.M3UUrl == playlist.M3UUrl).FirstOrDefaultAsync().ConfigureAwait(false);
             if (dao is null)
             {
-                var dbPlaylist = mapper.Map<DbPlaylist>(playlist);
-                await databaseManager.InsertRecord(dbPlaylist);
+                await SaveAsync(playlist, token, false).ConfigureAwait(false);
 
                 return;
             }
@@ -39,65 +83,75 @@ namespace MyTV.DataModel.Commands
             // Maps onto the fetched record, so any fields the map leaves alone keep their stored
             // values.
             dao = mapper.Map(playlist, dao);
-            await databaseManager.UpdateRecord(dao);
+            dao.LastModifiedDate = DateTime.UtcNow;
+            await connection.UpdateAsync(dao).ConfigureAwait(false);
+            playlist.Id = dao.Id;
+            RaiseDataModelChanged();
         }
 
         /// <summary>
         /// An unknown playlistId returns quietly. The enum is stored as its int, so renumbering
         /// UpdateFrequency changes what stored rows mean.
         /// </summary>
-        public async Task UpdateFrequency(UpdateFrequency frequency, Guid playlistId)
+        public async Task UpdatePlaylistUpdateFrequencyAsync(Guid playlistId, UpdateFrequency frequency, CancellationToken token = default(CancellationToken))
         {
-            var specification = new IdentifierSpecification(playlistId.ToString());
-            var daos = await databaseManager.ForSpecification(specification).ExecuteAsync(1);
-            var dao = daos.FirstOrDefault();
+            var connection = databaseManager.GetReadWriteConnection();
+            var dao = await connection.FindAsync<DbPlaylist>(playlistId).ConfigureAwait(false);
             if (dao is null)
             {
                 return;
             }
 
-            dao.UpdateFrequency = (int)frequency;
+            dao.UpdateFrequency = frequency;
 
-            await databaseManager.UpdateRecord(dao);
+            await connection.UpdateAsync(dao).ConfigureAwait(false);
+            RaiseDataModelChanged();
         }
 
         /// <summary>
-        /// Same rules as UpdateFrequency: an unknown id is a no-op, and the state is stored as an
-        /// int.
+        /// Same rules as UpdatePlaylistUpdateFrequencyAsync: an unknown id is a no-op, and the
+        /// state is stored as an int.
         /// </summary>
-        public async Task UpdateProcessingState(PlaylistProcessingState playlistProcessingState, Guid playlistId)
+        public async Task UpdatePlaylistProcessingStateAsync(Guid playlistId, PlaylistProcessingState playlistProcessingState, CancellationToken token = default(CancellationToken))
         {
-            var specification = new IdentifierSpecification(playlistId.ToString());
-            var daos = await databaseManager.ForSpecification(specification).ExecuteAsync(1);
-            var dao = daos.FirstOrDefault();
+            var connection = databaseManager.GetReadWriteConnection();
+            var dao = await connection.FindAsync<DbPlaylist>(playlistId).ConfigureAwait(false);
             if (dao is null)
             {
                 return;
             }
 
-            dao.ProcessingState = (int)playlistProcessingState;
+            dao.PlaylistProcessingState = playlistProcessingState;
 
-            await databaseManager.UpdateRecord(dao);
+            await connection.UpdateAsync(dao).ConfigureAwait(false);
+            RaiseDataModelChanged();
         }
 
-        public async Task DeletePlaylist(Guid id)
+        /// <summary>
+        /// A recursive delete removes the playlist's sections and their channels with it.
+        /// </summary>
+        public override async Task DeleteAsync(Guid id, CancellationToken cancellationToken = default(CancellationToken), bool recursive = false)
         {
-            var specification = new IdentifierSpecification(id.ToString());
-            var daos = await databaseManager.ForSpecification(specification).ExecuteAsync();
-            foreach(var dao in daos)
+            await databaseManager.GetReadWriteConnection().RunInTransactionAsync(connection =>
             {
-                // Each matching playlist is removed before its link records are looked up by that
-                // playlist's DataIdentifier.
-                await databaseManager.RemoveRecord(BaseDao.DaoName, dao.DataIdentifier);
-
-                var linkSpecification = new PlaylistLinkPlaylistIdSpecification(dao.DataIdentifier);
-                var linkDaos = await databaseManager.ForSpecification(linkSpecification).ExecuteAsync();
-
-                foreach (var item in linkDaos)
+                connection.Delete<DbPlaylist>(id);
+                if (recursive)
                 {
-                    await databaseManager.RemoveRecord(BaseDao.DaoName, item.DataIdentifier);
+                    DeleteSections(connection, id);
                 }
-            }
+            }).ConfigureAwait(false);
+
+            RaiseDataModelChanged();
+        }
+
+        #endregion
+
+        #region Private methods
+
+        private static void DeleteSections(SQLiteConnection connection, Guid playlistId)
+        {
+            connection.Execute("DELETE FROM [DbChannel] WHERE [SectionId] IN (SELECT [Id] FROM [DbSection] WHERE [PlaylistId] = ?)", playlistId);
+            connection.Execute("DELETE FROM [DbSection] WHERE [PlaylistId] = ?", playlistId);
         }
 
         #endregion

@@ -1,11 +1,14 @@
 using MelviTra.Contracts.Core.DataModel;
-using MelviTra.ServiceModel.Extensions;
+using AutoMapper;
+using Microsoft.Extensions.Logging;
+using MvvmCross.Base;
 using MyTV.DataModel.Contracts;
 using MyTV.DataModel.Dao;
-using MyTV.DataModel.Specifications;
 using MyTV.ServiceModel;
 using System;
+using System.Linq;
 using System.Globalization;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace MyTV.DataModel.Commands
@@ -19,15 +22,32 @@ namespace MyTV.DataModel.Commands
 
         #endregion
 
+        public ProgrammeCommand(IDatabaseManager databaseManager, IMapper mapper, ILoggerFactory loggerFactory, IMvxMainThreadAsyncDispatcher asyncDispatcher, IDatabaseManagerConfig databaseManagerConfig) : base(databaseManager, mapper, loggerFactory, asyncDispatcher)
+        {
+            this.databaseManager = databaseManager;
+            this.databaseManagerConfig = databaseManagerConfig;
+        }
+
         #region Interface methods
 
-        public Task DeleteOldProgrammes(DateTime date)
+        public async Task DeleteProgrammesAsync(DateTime endDate, CancellationToken cancellationToken = default(CancellationToken), bool recursive = false)
         {
-            // The "s" format gives "yyyy-MM-ddTHH:mm:ss", and splitting on 'T' keeps only
-            // "yyyy-MM-dd". The time of day and the DateTimeKind are dropped.
-            var dateValue = date.ToString("s", CultureInfo.InvariantCulture).Split('T')[0];
-            var specification = new OldProgrammeSpecification(dateValue);
-            return databaseManager.RemoveRecords(specification);
+            // Programmes that ended before endDate go, whatever their day.
+            await databaseManager.GetReadWriteConnection().ExecuteAsync("DELETE FROM [DbProgramme] WHERE [EndDate] < ?", endDate).ConfigureAwait(false);
+            RaiseDataModelChanged();
+        }
+
+        /// <summary>
+        /// A guide holds thousands of programmes, so they are written BatchSize at a time.
+        /// </summary>
+        public override async Task<System.Collections.Generic.IEnumerable<Programme>> SaveAllAsync(System.Collections.Generic.ICollection<Programme> items, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            foreach (var batch in items.Chunk(databaseManagerConfig.BatchSize))
+            {
+                await base.SaveAllAsync(batch, cancellationToken).ConfigureAwait(false);
+            }
+
+            return items;
         }
 
         #endregion

@@ -1,7 +1,8 @@
 using AutoMapper;
+using Microsoft.Extensions.Logging;
+using MvvmCross.Base;
 using MyTV.DataModel.Contracts;
 using MyTV.DataModel.Dao;
-using MyTV.DataModel.Specifications;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Exceptions;
 using System;
@@ -20,39 +21,48 @@ namespace MyTV.DataModel.Commands
 
         #endregion
 
+        public RecentCommand(IDatabaseManager databaseManager, IMapper mapper, ILoggerFactory loggerFactory, IMvxMainThreadAsyncDispatcher asyncDispatcher) : base(databaseManager, mapper, loggerFactory, asyncDispatcher)
+        {
+            this.databaseManager = databaseManager;
+            this.mapper = mapper;
+        }
+
         #region Interface methods
 
         /// <summary>
         /// An existing record updates the position and then throws RecordExistsException. Only a
-        /// new record returns a Recent.
+        /// new record returns a Recent. A recent is known by its channel's id; past
+        /// maxNumberOfItems the oldest recents go.
         /// </summary>
-        public async Task<Recent> Upsert(Channel channel, TimeSpan? position, CancellationToken token = default)
+        public async Task<Recent> AddToRecentsAsync(Channel channel, CancellationToken token = default, TimeSpan? position = null, int maxNumberOfItems = 10)
         {
-            var specification = new RecentEntityUrnSpecification(channel.EntityUrn(MediaType.Channel));
-            var daos = await databaseManager.ForSpecification(specification).ExecuteAsync(1).ConfigureAwait(false);
-            var dao = daos.FirstOrDefault();
+            var entityUrn = channel.Id.ToString();
+            var connection = databaseManager.GetReadWriteConnection();
+            var dao = await connection.Table<DbRecent>().Where(r => r.EntityUrn == entityUrn).FirstOrDefaultAsync().ConfigureAwait(false);
 
             if (dao is not null)
             {
-                // A null position keeps the stored one. Milliseconds are cast to long, so 1500.9
-                // ms is stored as 1500.
+                // A null position keeps the stored one. Watching it again makes it the latest.
                 if (position is not null)
                 {
-                    dao.LastWatchedPosition = (long)position.Value.TotalMilliseconds;
+                    dao.Position = position;
                 }
+                dao.LastModifiedDate = DateTime.UtcNow;
 
                 // This update is saved before the throw below, so callers catching the exception
                 // still get the position change.
-                await databaseManager.UpdateRecord(dao, token).ConfigureAwait(false);
+                await connection.UpdateAsync(dao).ConfigureAwait(false);
+                RaiseDataModelChanged();
 
                 // This throw and catch is an absorbtion that the DAO being returned from the get call above doesn't have an overriden differentiator.
                 throw new RecordExistsException("Recent Command - Upsert: Recent record already exists");
             }
 
-            var recent = new Recent(channel, position);
-            var dbRecent = mapper.Map<DbRecent>(recent);
+            var recent = new Recent { EntityUrn = entityUrn, Position = position };
+            await SaveAsync(recent, token).ConfigureAwait(false);
 
-            await databaseManager.InsertRecord(dbRecent, token).ConfigureAwait(false);
+            // The oldest recents past the limit go.
+            await connection.ExecuteAsync("DELETE FROM [DbRecent] WHERE [Id] NOT IN (SELECT [Id] FROM [DbRecent] ORDER BY [LastModifiedDate] DESC LIMIT ?)", maxNumberOfItems).ConfigureAwait(false);
 
             return recent;
         }

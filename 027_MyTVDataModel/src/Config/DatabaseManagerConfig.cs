@@ -37,6 +37,14 @@ namespace MyTV.DataModel.Config
         public int BatchSize { get; }
 
         /// <summary>
+        /// Gets the number of database operations that may run at once.
+        /// </summary>
+        /// <value>
+        /// The number of database operations that may run at once.
+        /// </value>
+        public int MaxConnectionNo { get; }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="DatabaseManagerConfig"/> class.
         /// </summary>
         /// <param name="fileSystem">The file system.</param>
@@ -52,6 +60,8 @@ namespace MyTV.DataModel.Config
             // database file leaves old rows in the other format.
             this.StoreDatesAsTicks = false;
             this.BatchSize = 500;
+            // The one connection serves every call, so calls take turns.
+            this.MaxConnectionNo = 1;
         }
     }
 }

@@ -24,6 +24,10 @@ namespace MyTV.DataModel.Managers
         private readonly TimeSpan waitTimeSpan;
         private readonly ILogger<SqliteDatabaseManager> logger;
         private readonly SQLiteAsyncConnection readWriteConnection;
+        /// <summary>
+        /// Completes once every table exists; the connections are handed out only after it.
+        /// </summary>
+        private readonly Task tablesCreation;
         public SqliteDatabaseManager(IDatabaseManagerConfig config, ILogger<SqliteDatabaseManager> logger)
         {
             semaphoreSlim = new SemaphoreSlim(config.MaxConnectionNo);
@@ -36,14 +40,15 @@ namespace MyTV.DataModel.Managers
 
             // One connection serves both reads and writes. Create makes the database file if it is
             // missing.
-            readWriteConnection = new SQLiteAsyncConnection(config.ConnectionString,
+            readWriteConnection = new SQLiteAsyncConnection(config.DatabaseFilePath,
                                                         SQLiteOpenFlags.ReadWrite |
                                                         SQLiteOpenFlags.Create |
-                                                        SQLiteOpenFlags.SharedCache);
+                                                        SQLiteOpenFlags.SharedCache,
+                                                        config.StoreDatesAsTicks);
 
             // Table creation runs in the background, so the constructor returns before the tables
-            // are guaranteed to exist.
-            _ = Task.Run(async () =>
+            // exist; the first call for a connection waits for it.
+            tablesCreation = Task.Run(async () =>
             {
                 await readWriteConnection.CreateTablesAsync(CreateFlags.None, databaseTypes.ToArray()).ConfigureAwait(false);
             });
@@ -97,6 +102,32 @@ namespace MyTV.DataModel.Managers
             }
 
             return result;
+        }
+
+        public SQLiteAsyncConnection GetReadConnection()
+        {
+            return GetReadWriteConnection();
+        }
+
+        public SQLiteAsyncConnection GetReadWriteConnection()
+        {
+            tablesCreation.GetAwaiter().GetResult();
+            return readWriteConnection;
+        }
+
+        public Task ExecuteAsync(Func<Task> action)
+        {
+            return RunWithSemaphore(action);
+        }
+
+        public Task<T> ExecuteAsync<T>(Func<Task<T>> action)
+        {
+            return RunWithSemaphore(action);
+        }
+
+        public Task CloseAsync()
+        {
+            return readWriteConnection.CloseAsync();
         }
 
         public async Task OptimizeAsync()

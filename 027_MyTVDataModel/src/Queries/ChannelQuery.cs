@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using AutoMapper;
 using MyTV.DataModel.Contracts;
@@ -12,63 +14,62 @@ using MyTV.ServiceModel.Enums;
 namespace MyTV.DataModel.Queries
 {
 	/// <summary>
-	/// Every lookup compares PlaylistId against Guid.ToString(), so stored ids must use that same
-	/// lowercase hyphenated form or nothing matches.
+	/// Every playlist lookup goes through the playlist's sections, whose PlaylistId is stored in
+	/// Guid.ToString() form.
 	/// </summary>
 	public class ChannelQuery : BaseQuery<Channel, DbChannel>, IChannelQuery
 	{
 		private readonly IMapper mapper;
 		private readonly IDatabaseManager databaseManager;
 
-		public async Task<Channel> GetByChannelUrlAndPlaylistId(string url, Guid? playlistId)
+		/// <summary>
+		/// Without a playlistId the channel is looked up by its url alone.
+		/// </summary>
+		public async Task<Channel> GetByUrlAsync(string url, CancellationToken cancellationToken = default(CancellationToken), Guid? playlistId = null)
 		{
-			// All matching rows are loaded. With duplicates, whichever row comes first is
-			// returned. With no match, null goes to the mapper.
-			var query = await databaseManager
-                .Database
+			// With duplicates, whichever row comes first is returned. With no match, null goes to
+			// the mapper, which gives null.
+			var query = playlistId == null
+				? await databaseManager
+                .GetReadConnection()
                 .Table<DbChannel>()
-                .Where(dbChannel => dbChannel.ChannelUrl == url && dbChannel.PlaylistId == playlistId.ToString())
+                .Where(dbChannel => dbChannel.Url == url)
                 .ToListAsync()
+                .ConfigureAwait(true)
+				: await databaseManager
+                .GetReadConnection()
+                .QueryAsync<DbChannel>(InPlaylist + " AND [DbChannel].[Url] = ?", playlistId, url)
                 .ConfigureAwait(true);
 			var channel = mapper.Map<Channel>(query.FirstOrDefault());
 			return channel;
 		}
 
 		/// <summary>
-		/// Reads every matching row even though only their existence is reported.
+		/// Counts the matching rows rather than reading them.
 		/// </summary>
-		public async Task<bool> CheckChannelExistByChannelUrl(Guid playlistId, string channelUrl)
+		public async Task<bool> IsChannelInPlaylist(Guid playlistId, string channelUrl, CancellationToken token = default(CancellationToken))
 		{
 			var query = await databaseManager
-                .Database
-                .Table<DbChannel>()
-                .Where(dbChannel => dbChannel.ChannelUrl == channelUrl && dbChannel.PlaylistId == playlistId.ToString())
-                .ToListAsync()
+                .GetReadConnection()
+                .ExecuteScalarAsync<int>("SELECT COUNT(*) FROM [DbChannel] JOIN [DbSection] ON [DbSection].[Id] = [DbChannel].[SectionId] WHERE [DbSection].[PlaylistId] = ? AND [DbChannel].[Url] = ?", playlistId, channelUrl)
                 .ConfigureAwait(true);
-			return query.Count > 0;
+			return query > 0;
+		}
+
+		public Task<Channel[]> GetLivesAsync(CancellationToken cancellationToken = default(CancellationToken))
+		{
+			return GetAllChannelsByTypes(null, null, ChannelType.Live, null);
 		}
 
 		/// <summary>
-		/// sectionId is matched against PlaylistId. Rows come back in no guaranteed order.
+		/// Only lives with an indexable name can be matched to programmes.
 		/// </summary>
-		public async Task<Channel[]> GetByPlaylistId(Guid sectionId)
+		public async Task<Channel[]> GetLivesWithValidIndexableNameAsync(CancellationToken cancellationToken = default(CancellationToken))
 		{
 			var query = await databaseManager
-                .Database
+                .GetReadConnection()
                 .Table<DbChannel>()
-                .Where(dbChannel => dbChannel.PlaylistId == sectionId.ToString() && dbChannel.ChannelType == ChannelType.Channel)
-                .ToListAsync()
-                .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(query);
-			return channels;
-		}
-
-		public async Task<Channel[]> GetByGroupId(Guid sectionId)
-		{
-			var query = await databaseManager
-                .Database
-                .Table<DbChannel>()
-                .Where(dbChannel => dbChannel.PlaylistId == sectionId.ToString() && dbChannel.ChannelType == ChannelType.Group)
+                .Where(dbChannel => dbChannel.ChannelType == ChannelType.Live && dbChannel.IndexableName != null && dbChannel.IndexableName != "")
                 .ToListAsync()
                 .ConfigureAwait(true);
 			var channels = mapper.Map<Channel[]>(query);
@@ -76,90 +77,159 @@ namespace MyTV.DataModel.Queries
 		}
 
 		/// <summary>
-		/// Returns plain channels together with GroupAsId rows, but never Group rows.
+		/// Ascending Order reproduces the playlist's own sequence.
 		/// </summary>
-		public async Task<Channel[]> GetByChannelId(Guid sectionId)
+		public async Task<Channel[]> GetAllInSectionAsync(Guid sectionId, CancellationToken cancellationToken = default(CancellationToken))
 		{
 			var query = await databaseManager
-                .Database
+                .GetReadConnection()
                 .Table<DbChannel>()
-                .Where(dbChannel => dbChannel.PlaylistId == sectionId.ToString() && (dbChannel.ChannelType == ChannelType.Channel || dbChannel.ChannelType == ChannelType.GroupAsId))
+                .Where(dbChannel => dbChannel.SectionId == sectionId)
+                .OrderBy(dbChannel => dbChannel.Order)
                 .ToListAsync()
+                .ConfigureAwait(true);
+			var channels = mapper.Map<Channel[]>(query);
+			return channels;
+		}
+
+		public Task<Channel[]> GetLivesInSectionAsync(Guid sectionId, CancellationToken cancellationToken = default(CancellationToken))
+		{
+			return GetInSection(sectionId, ChannelType.Live, false);
+		}
+
+		public Task<Channel[]> GetVodsInSectionAsync(Guid sectionId, CancellationToken cancellationToken = default(CancellationToken))
+		{
+			return GetInSection(sectionId, ChannelType.Vod, false);
+		}
+
+		public Task<Channel[]> GetTvSeriesInSectionAsync(Guid sectionId, CancellationToken cancellationToken = default(CancellationToken))
+		{
+			return GetInSection(sectionId, ChannelType.TvSerie, false);
+		}
+
+		public async Task<Channel[]> GetFavouritesInSectionAsync(Guid sectionId, CancellationToken cancellationToken = default(CancellationToken))
+		{
+			var query = await databaseManager
+                .GetReadConnection()
+                .Table<DbChannel>()
+                .Where(dbChannel => dbChannel.SectionId == sectionId && dbChannel.IsFavourite)
+                .OrderBy(dbChannel => dbChannel.Order)
+                .ToListAsync()
+                .ConfigureAwait(true);
+			var channels = mapper.Map<Channel[]>(query);
+			return channels;
+		}
+
+		public Task<Channel[]> GetFavouritesInSectionAsync(Guid sectionId, ChannelType channelType, CancellationToken cancellationToken = default(CancellationToken))
+		{
+			return GetInSection(sectionId, channelType, true);
+		}
+
+		public async Task<Channel[]> GetFavouritesInPlaylistAsync(Guid playlistId, CancellationToken cancellationToken = default(CancellationToken))
+		{
+			var query = await databaseManager
+                .GetReadConnection()
+                .QueryAsync<DbChannel>(InPlaylist + " AND [DbChannel].[IsFavourite] = 1 ORDER BY [DbChannel].[Order]", playlistId)
+                .ConfigureAwait(true);
+			var channels = mapper.Map<Channel[]>(query);
+			return channels;
+		}
+
+		public async Task<Channel[]> GetFavouritesInPlaylistAsync(Guid playlistId, ChannelType channelType, CancellationToken cancellationToken = default(CancellationToken))
+		{
+			var query = await databaseManager
+                .GetReadConnection()
+                .QueryAsync<DbChannel>(InPlaylist + " AND [DbChannel].[IsFavourite] = 1 AND [DbChannel].[ChannelType] = ? ORDER BY [DbChannel].[Order]", playlistId, channelType)
                 .ConfigureAwait(true);
 			var channels = mapper.Map<Channel[]>(query);
 			return channels;
 		}
 
 		/// <summary>
-		/// Ascending OriginalOrder reproduces the playlist's own sequence.
+		/// A null channel type gives the favourites of every type.
 		/// </summary>
-		public async Task<Channel[]> GetByPlaylistIdWithOrder(Guid sectionId)
+		public async Task<Channel[]> GetFavouritesAsync(ChannelType? channelType, CancellationToken cancellationToken = default(CancellationToken))
 		{
-			var query = await databaseManager
-                .Database
+			var dbQuery = databaseManager
+                .GetReadConnection()
                 .Table<DbChannel>()
-                .Where(dbChannel => dbChannel.PlaylistId == sectionId.ToString() && dbChannel.ChannelType == ChannelType.Channel)
-                .OrderBy(dbChannel => dbChannel.OriginalOrder)
+                .Where(dbChannel => dbChannel.IsFavourite);
+			if (channelType.HasValue)
+				dbQuery = dbQuery.Where(dbChannel => dbChannel.ChannelType == channelType.Value);
+			var query = await dbQuery
+                .OrderBy(dbChannel => dbChannel.Name)
                 .ToListAsync()
                 .ConfigureAwait(true);
 			var channels = mapper.Map<Channel[]>(query);
 			return channels;
 		}
 
-		public async Task<Channel[]> GetByGroupIdWithOrder(Guid sectionId)
+		public Task<int> NumberOfFavouriteChannelsAsync(Guid playlistId, ChannelType channelType, CancellationToken cancellationToken = default(CancellationToken))
 		{
-			var query = await databaseManager
-                .Database
-                .Table<DbChannel>()
-                .Where(dbChannel => dbChannel.PlaylistId == sectionId.ToString() && dbChannel.ChannelType == ChannelType.Group)
-                .OrderBy(dbChannel => dbChannel.OriginalOrder)
-                .ToListAsync()
-                .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(query);
-			return channels;
+			return databaseManager
+                .GetReadConnection()
+                .ExecuteScalarAsync<int>("SELECT COUNT(*) FROM [DbChannel] JOIN [DbSection] ON [DbSection].[Id] = [DbChannel].[SectionId] WHERE [DbSection].[PlaylistId] = ? AND [DbChannel].[IsFavourite] = 1 AND [DbChannel].[ChannelType] = ?", playlistId, channelType);
 		}
 
-		public async Task<Channel[]> GetChannelsByPlaylistId(Guid playlistId, ChannelType channelType)
+		public Task<Channel[]> SearchAsync(string name, CancellationToken cancellationToken = default(CancellationToken), Guid? sectionId = null, List<Guid?> playlistIds = null)
 		{
-			var query = await databaseManager
-                .Database
-                .Table<DbChannel>()
-                .Where(dbChannel => dbChannel.PlaylistId == playlistId.ToString() && dbChannel.ChannelType == channelType)
-                .ToListAsync()
-                .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(query);
-			return channels;
+			return GetAllChannelsByTypes(sectionId, playlistIds, null, name);
+		}
+
+		public Task<Channel[]> SearchLivesAsync(string name, CancellationToken cancellationToken = default(CancellationToken), Guid? sectionId = null, List<Guid?> playlistIds = null)
+		{
+			return GetAllChannelsByTypes(sectionId, playlistIds, ChannelType.Live, name);
+		}
+
+		public Task<Channel[]> SearchVodsAsync(string name, CancellationToken cancellationToken = default(CancellationToken), Guid? sectionId = null, List<Guid?> playlistIds = null)
+		{
+			return GetAllChannelsByTypes(sectionId, playlistIds, ChannelType.Vod, name);
+		}
+
+		public Task<Channel[]> SearchTvSeriesAsync(string name, CancellationToken cancellationToken = default(CancellationToken), Guid? sectionId = null, List<Guid?> playlistIds = null)
+		{
+			return GetAllChannelsByTypes(sectionId, playlistIds, ChannelType.TvSerie, name);
 		}
 
 		/// <summary>
-		/// Only Channel rows whose SerieTitle contains the text are returned, from any playlist.
+		/// The first channel of the playlist's first section, or null for an empty playlist.
 		/// </summary>
-		public async Task<Channel[]> SearchByValue(string query)
+		public async Task<Channel> GetFirstChannelAsync(Guid playlistId, CancellationToken cancellationToken = default(CancellationToken))
+		{
+			var query = await databaseManager
+                .GetReadConnection()
+                .QueryAsync<DbChannel>(InPlaylist + " ORDER BY [DbSection].[Order], [DbChannel].[Order] LIMIT 1", playlistId)
+                .ConfigureAwait(true);
+			var channel = mapper.Map<Channel>(query.FirstOrDefault());
+			return channel;
+		}
+
+		/// <summary>
+		/// Only TvSerie rows whose name contains the title are returned, from any playlist.
+		/// </summary>
+		public async Task<Channel[]> GetTvSeriesByTitleAsync(string serieTitle, CancellationToken cancellationToken = default(CancellationToken))
 		{
 			var result = await databaseManager
-                .Database
+                .GetReadConnection()
                 .Table<DbChannel>()
-                .Where(dbChannel => dbChannel.SerieTitle.Contains(query) && dbChannel.ChannelType == ChannelType.Channel)
+                .Where(dbChannel => dbChannel.Name.Contains(serieTitle) && dbChannel.ChannelType == ChannelType.TvSerie)
+                .OrderBy(dbChannel => dbChannel.Order)
                 .ToListAsync()
                 .ConfigureAwait(true);
 			var channels = mapper.Map<Channel[]>(result);
 			return channels;
 		}
 
-		public async Task<Channel[]> GetChannelsByGroupAndSectionId(Guid? sectionId, Guid playlistId, ChannelType channelType, string name)
+		private async Task<Channel[]> GetInSection(Guid sectionId, ChannelType channelType, bool favouritesOnly)
 		{
 			var dbQuery = databaseManager
-                .Database
-                .Table<DbChannel>();
-
-			// A given sectionId wins over name, and name is then ignored. Without a sectionId, the
-			// GroupTitle must equal name exactly.
-			if (sectionId != null)
-				dbQuery = dbQuery.Where(dbChannel => dbChannel.GroupAsId == sectionId.ToString());
-			else
-				dbQuery = dbQuery.Where(dbChannel => dbChannel.GroupTitle == name);
-			dbQuery = dbQuery.Where(dbChannel => dbChannel.PlaylistId == playlistId.ToString() && dbChannel.ChannelType == channelType);
+                .GetReadConnection()
+                .Table<DbChannel>()
+                .Where(dbChannel => dbChannel.SectionId == sectionId && dbChannel.ChannelType == channelType);
+			if (favouritesOnly)
+				dbQuery = dbQuery.Where(dbChannel => dbChannel.IsFavourite);
 			var query = await dbQuery
+                .OrderBy(dbChannel => dbChannel.Order)
                 .ToListAsync()
                 .ConfigureAwait(true);
 			var channels = mapper.Map<Channel[]>(query);
@@ -170,33 +240,47 @@ namespace MyTV.DataModel.Queries
 		/// A null filter argument means that filter is not applied. With no filters at all, the
 		/// whole table is returned.
 		/// </summary>
-		public async Task<Channel[]> GetAllChannelsByTypes(Guid? playlistId, Guid? sectionId, List<Guid?> playlistIds, ChannelType? channelType, string name)
+		private async Task<Channel[]> GetAllChannelsByTypes(Guid? sectionId, List<Guid?> playlistIds, ChannelType? channelType, string name)
 		{
-			var query = databaseManager
-                .Database
-                .Table<DbChannel>();
-			// When playlistIds is supplied, playlistId, sectionId and name are all ignored.
-			if (playlistIds == null)
+			// Placeholders and args are appended in the same order.
+			var query = new StringBuilder("SELECT [DbChannel].* FROM [DbChannel] JOIN [DbSection] ON [DbSection].[Id] = [DbChannel].[SectionId] WHERE 1 = 1");
+			var args = new List<object>();
+			if (sectionId != null)
 			{
-				if (playlistId != null)
-					query = query.Where(dbChannel => dbChannel.PlaylistId == playlistId.ToString());
-				if (sectionId != null)
-					query = query.Where(dbChannel => dbChannel.GroupAsId == sectionId.ToString());
-				// A blank name or the "All" resource leaves group titles unfiltered.
-				if (!(string.IsNullOrWhiteSpace(name) || name == Contracts.Resources.All))
-					query = query.Where(dbChannel => dbChannel.GroupTitle == name);
+				query.Append(" AND [DbChannel].[SectionId] = ?");
+				args.Add(sectionId.Value);
 			}
-			else
+			if (playlistIds != null && playlistIds.Any(id => id.HasValue))
 			{
-				query = query.Where(dbChannel => playlistIds.Contains(Guid.Parse(dbChannel.PlaylistId)));
+				var ids = playlistIds.Where(id => id.HasValue).Select(id => (object)id.Value).ToArray();
+				query.Append($" AND [DbSection].[PlaylistId] IN ({string.Join(", ", ids.Select(id => "?"))})");
+				args.AddRange(ids);
 			}
-
 			if (channelType.HasValue)
-				query = query.Where(dbChannel => dbChannel.ChannelType == channelType.Value);
-			var result = await query.ToListAsync().ConfigureAwait(true);
+			{
+				query.Append(" AND [DbChannel].[ChannelType] = ?");
+				args.Add(channelType.Value);
+			}
+			// A blank name leaves names unfiltered.
+			if (!string.IsNullOrWhiteSpace(name))
+			{
+				query.Append(" AND [DbChannel].[Name] LIKE ?");
+				args.Add($"%{name}%");
+			}
+			query.Append(" ORDER BY [DbChannel].[Name]");
+			var result = await databaseManager
+                .GetReadConnection()
+                .QueryAsync<DbChannel>(query.ToString(), args.ToArray())
+                .ConfigureAwait(true);
 			var channels = mapper.Map<Channel[]>(result);
 			return channels;
 		}
+
+		/// <summary>
+		/// The channels of one playlist, reached through its sections; the playlist id is the
+		/// first parameter.
+		/// </summary>
+		private const string InPlaylist = "SELECT [DbChannel].* FROM [DbChannel] JOIN [DbSection] ON [DbSection].[Id] = [DbChannel].[SectionId] WHERE [DbSection].[PlaylistId] = ?";
 
 		/// <summary>
 		/// Keeps its own references to what it also hands to the base class.

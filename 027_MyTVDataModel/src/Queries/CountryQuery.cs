@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using AutoMapper;
 using MyTV.DataModel.Contracts;
@@ -14,18 +15,26 @@ namespace MyTV.DataModel.Queries
 		private readonly IDatabaseManager databaseManager;
 
 		/// <summary>
-		/// Returns CreatedOnUtc of the most recently created country row, or null when the table is
-		/// empty.
+		/// Returns LastModifiedDate of the most recently stored country row, or null when the table
+		/// is empty.
 		/// </summary>
-		public async Task<DateTime?> GetLastUpdatedDatetime()
+		public async Task<DateTime?> GetLastUpdateAsync(CancellationToken token = default(CancellationToken))
 		{
 			var query = await databaseManager
-                .Database
+                .GetReadConnection()
                 .Table<DbCountry>()
-                .OrderByDescending(dbCountry => dbCountry.CreatedOnUtc)
+                .OrderByDescending(dbCountry => dbCountry.LastModifiedDate)
                 .FirstOrDefaultAsync()
                 .ConfigureAwait(true);
-			return query?.CreatedOnUtc;
+			return query?.LastModifiedDate;
+		}
+
+		public Task<int> NumberOfCountriesAsync(CancellationToken token = default(CancellationToken))
+		{
+			return databaseManager
+                .GetReadConnection()
+                .Table<DbCountry>()
+                .CountAsync();
 		}
 
 		public CountryQuery(IMapper mapper, IDatabaseManager databaseManager) : base(mapper, databaseManager)

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using MelviTra.Core.Utils;
+using System.Threading;
 using AutoMapper;
 using MyTV.DataModel.Contracts;
 using MyTV.DataModel.Dao;
@@ -12,12 +12,17 @@ namespace MyTV.DataModel.Queries
     {
         private readonly IDatabaseManager databaseManager;
 
+        public LockedItemQuery(IMapper mapper, IDatabaseManager databaseManager) : base(mapper, databaseManager)
+        {
+            this.databaseManager = databaseManager;
+        }
+
         /// <summary>
         /// True when at least one row carries the EntityUrn; duplicate rows make no difference.
         /// </summary>
-        public async Task<bool> IsLocked(string entityUrn)
+        public async Task<bool> IsLockedAsync(string entityUrn, CancellationToken cancellationToken = default(CancellationToken))
         {
-            return (await databaseManager.ExecuteScalarAsync<int>("SELECT COUNT(*) FROM [DbLockedItem] WHERE [EntityUrn] = ?", entityUrn).ConfigureAwait(false)) > 0;
+            return (await databaseManager.GetReadConnection().ExecuteScalarAsync<int>("SELECT COUNT(*) FROM [DbLockedItem] WHERE [EntityUrn] = ?", entityUrn).ConfigureAwait(false)) > 0;
         }
     }
 }

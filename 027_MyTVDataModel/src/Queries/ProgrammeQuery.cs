@@ -4,20 +4,20 @@ using MyTV.DataModel.Dao;
 using MyTV.ServiceModel;
 using ServiceModel = MyTV.ServiceModel;
 using System;
-using MelviTra.Core.Extensions;
-using MelviTra.Core.Utils;
 using MelviTra.Contracts.Core.DataModel;
 using AutoMapper;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using MyTV.Common.Utilities;
+using System.Threading;
+using MyTV.ServiceModel.Enums;
 
 namespace MyTV.DataModel.Queries
 {
     /// <summary>
-    /// Every method opens its own database context, which is disposed when the method returns.
+    /// Every method reads through the database manager's connection. Times are compared with the
+    /// device's local time, as Programme.IsCurrent does.
     /// </summary>
     public class ProgrammeQuery : BaseQuery<ServiceModel.Programme, DbProgramme>, IProgrammeQuery
     {
@@ -25,50 +25,33 @@ namespace MyTV.DataModel.Queries
         private readonly IDatabaseManagerConfig databaseManagerConfig;
         private readonly IMapper mapper;
 
-        public async Task<DateTime?> FindProgrammeEndDateAsync(string indexableName)
+        public ProgrammeQuery(IMapper mapper, IDatabaseManager databaseManager, IDatabaseManagerConfig databaseManagerConfig) : base(mapper, databaseManager)
         {
-            using var databaseContext = databaseManagerConfig.CreateContext();
-            // SQL picks exact VirtualUrl matches with the latest EndDate first. The in-memory
-            // check then compares after removing UrnSuffix and ignoring case, so the first row
-            // passing it is the latest-ending match. Returns null when no row passes.
-            return (await databaseContext.Connection
-                    .QueryAsync<DbProgramme>("SELECT * FROM [DbProgramme] WHERE [VirtualUrl] = ? ORDER BY [EndDate] DESC", 
-                        indexableName)
-                    .ConfigureAwait(false))
-                .FirstOrDefault(r => r.VirtualUrl.IfLikeReplace(Constants.UrnSuffix, string.Empty)
-                    .Equals(indexableName, StringComparison.InvariantCultureIgnoreCase))?.EndDate;
+            this.mapper = mapper;
+            this.databaseManager = databaseManager;
+            this.databaseManagerConfig = databaseManagerConfig;
         }
 
-        public async Task<ServiceModel.Programme> GetByIdAsync(string indexableName)
+        public async Task<DateTime?> GetLastUpdateAsync(CancellationToken cancellationToken = default(CancellationToken))
         {
-            using var databaseContext = databaseManagerConfig.CreateContext();
+            return (await databaseManager.GetReadConnection()
+                    .Table<DbProgramme>()
+                    .OrderByDescending(r => r.LastModifiedDate)
+                    .FirstOrDefaultAsync()
+                    .ConfigureAwait(false))?.LastModifiedDate;
+        }
 
-            // Dates are sent as fixed-width ISO-8601 text with seven fractional digits and
-            // compared as text by SQLite. AddHours means ChannelDays counts hours here. For
-            // example, with ChannelDays 48 and now 12:00 Monday, the cutoff is 12:00 Saturday.
-            var dateNowStr = DateTime.UtcNow.AddHours(-Constants.ChannelDays).ToString("yyyy-MM-dd'T'HH:mm:ss.fffffffK");
-            // Takes the earliest-ending programme after the cutoff.
-            return mapper.Map<ServiceModel.Programme>((await databaseContext.Connection
-                                .QueryAsync<DbProgramme>(
-                                    "SELECT * FROM [DbProgramme] WHERE [VirtualUrl] = ? AND [EndDate] > ? ORDER BY [EndDate] ASC LIMIT 1",
-                                    indexableName,dateNowStr)
+        public async Task<ServiceModel.Programme> GetCurrentProgrammeForChannelAsync(string indexableName, CancellationToken token = default(CancellationToken))
+        {
+            var nowTime = DateTime.Now;
+
+            // A programme counts as playing when it began at or before now and ends after now.
+            // The latest-starting one wins.
+            var item =  mapper.Map<ServiceModel.Programme>((await databaseManager.GetReadConnection()
+                                .QueryAsync<DbProgramme>(@"SELECT * FROM [DbProgramme] WHERE [IndexableName] = ? AND [EndDate] > ? AND [StartDate] <= ? ORDER BY [StartDate] DESC LIMIT 1",
+                                    indexableName,nowTime,nowTime)
                                 .ConfigureAwait(false))
-                            .FirstOrDefault().ThrowIfNull());
-        }
-
-        public async Task<ServiceModel.Programme> FindWhatsPlaying(string indexableName)
-        {
-            using var databaseContext = databaseManagerConfig.CreateContext();
-            var nowTime = DateTime.UtcNow;
-            var dateNowStr = DateTime.UtcNow.AddHours(-Constants.ChannelDays).ToString("yyyy-MM-dd'T'HH:mm:ss.fffffffK");
-
-            // A programme counts as playing when it began at or before now and ends after the
-            // cutoff. The earliest-ending one wins.
-            var item =  mapper.Map<ServiceModel.Programme>((await databaseContext.Connection
-                                .QueryAsync<DbProgramme>(@"SELECT * FROM [DbProgramme] WHERE [VirtualUrl] = ? AND [EndDate] > ? AND [BeginDate] <= ? ORDER BY [EndDate] ASC",
-                                    indexableName,dateNowStr,nowTime)
-                                .ConfigureAwait(false)).ThrowIfNull()
-                            .FirstOrDefault().ThrowIfNull());
+                            .FirstOrDefault());
             // Skipped when mapping gave null or the title is null. Only Environment.NewLine
             // sequences are removed, so a lone line feed stays on a platform that uses CR LF.
             if (item is { Title: { } })
@@ -79,72 +62,73 @@ namespace MyTV.DataModel.Queries
             return item;
         }
 
-        public async Task<ServiceModel.Programme[]> GetByIdAsync(string indexableName, DateTime date)
+        public async Task<ServiceModel.Programme> GetNextProgrammeForChannelAsync(string indexableName, CancellationToken token = default(CancellationToken))
         {
-            using var databaseContext = databaseManagerConfig.CreateContext();
-
-            // The window spans ChannelDays hours on either side of date, and both ends are
-            // exclusive on EndDate.
-            var dateNowStr = date.AddHours(-Constants.ChannelDays).ToString("yyyy-MM-dd'T'HH:mm:ss.fffffffK");
-            var dateStr = date.AddHours(Constants.ChannelDays).ToString("yyyy-MM-dd'T'HH:mm:ss.fffffffK");
-            return (await databaseContext.Connection
+            // Takes the earliest programme starting after now.
+            return mapper.Map<ServiceModel.Programme>((await databaseManager.GetReadConnection()
                                 .QueryAsync<DbProgramme>(
-                                    "SELECT * FROM [DbProgramme] WHERE [VirtualUrl] = ? AND [EndDate] > ? AND [EndDate] < ? ORDER BY [EndDate] ASC",
-                                    indexableName, dateNowStr, dateStr)
+                                    "SELECT * FROM [DbProgramme] WHERE [IndexableName] = ? AND [StartDate] > ? ORDER BY [StartDate] ASC LIMIT 1",
+                                    indexableName,DateTime.Now)
                                 .ConfigureAwait(false))
-                            .AsParallel().Select(mapper.Map<ServiceModel.Programme>).ToArray();
+                            .FirstOrDefault());
         }
 
-        public async Task<ServiceModel.Programme[]> GetByIdAsync(string indexableName, DateTime startDate,DateTime endDate)
+        public async Task<ServiceModel.Programme[]> GetAllForTodayAsync(string indexableName, CancellationToken cancellationToken = default(CancellationToken))
         {
-            using var databaseContext = databaseManagerConfig.CreateContext();
-
-            // The window is widened by ChannelDays hours before startDate and after endDate.
-            var startDateStr = startDate.AddHours(-Constants.ChannelDays).ToString("yyyy-MM-dd'T'HH:mm:ss.fffffffK");
-            var endDateStr = endDate.AddHours(Constants.ChannelDays).ToString("yyyy-MM-dd'T'HH:mm:ss.fffffffK");
-            return (await databaseContext.Connection
+            // Today runs from midnight to midnight; a programme belongs to the day it starts in.
+            return (await databaseManager.GetReadConnection()
                                 .QueryAsync<DbProgramme>(
-                                    "SELECT * FROM [DbProgramme] WHERE [VirtualUrl] = ? AND [EndDate] > ? AND [EndDate] < ? ORDER BY [EndDate] ASC",
-                                    indexableName, startDateStr, endDateStr)
+                                    "SELECT * FROM [DbProgramme] WHERE [IndexableName] = ? AND [StartDate] >= ? AND [StartDate] < ? ORDER BY [StartDate] ASC",
+                                    indexableName, DateTime.Today, DateTime.Today.AddDays(1))
                                 .ConfigureAwait(false))
-                            .AsParallel().Select(mapper.Map<ServiceModel.Programme>).ToArray();
+                            .Select(mapper.Map<ServiceModel.Programme>).ToArray();
         }
 
-        public async Task<ServiceModel.Programme[]> FindAllAsync()
+        public Task<int> NumberOfProgrammesRemainingForTodayAsync(string indexableName, CancellationToken cancellationToken = default(CancellationToken))
         {
-            using var databaseContext = databaseManagerConfig.CreateContext();
-
-            return (await databaseContext.Connection.QueryAsync<DbProgramme>("SELECT * FROM [DbProgramme]").ConfigureAwait(false)).AsParallel().Select(mapper.Map<ServiceModel.Programme>).ToArray();
+            // The programme playing now counts as remaining.
+            return databaseManager.GetReadConnection()
+                                .ExecuteScalarAsync<int>(
+                                    "SELECT COUNT(*) FROM [DbProgramme] WHERE [IndexableName] = ? AND [EndDate] > ? AND [StartDate] < ?",
+                                    indexableName, DateTime.Now, DateTime.Today.AddDays(1));
         }
-        public async Task<ServiceModel.Programme[]> FindBySectionIdAsync(string sectionSearchValue, Guid? sectionId)
+
+        public Task<int> NumberOfProgrammesTodayAsync(string indexableName, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return databaseManager.GetReadConnection()
+                                .ExecuteScalarAsync<int>(
+                                    "SELECT COUNT(*) FROM [DbProgramme] WHERE [IndexableName] = ? AND [StartDate] >= ? AND [StartDate] < ?",
+                                    indexableName, DateTime.Today, DateTime.Today.AddDays(1));
+        }
+
+        /// <summary>
+        /// The indexable names of the live channels, of one section when given, that have no
+        /// programme ending after dateTime.
+        /// </summary>
+        public async Task<string[]> GetIndexableNamesWithoutProgrammesAsync(DateTime dateTime, Guid? sectionId = null, CancellationToken token = default(CancellationToken))
         {
             // Placeholders and args are appended in the same order. SectionId comes first when
-            // given, then Title.
+            // given, then the date.
             StringBuilder query = new StringBuilder();
             var args = new List<object>();
-            using var databaseContext = databaseManagerConfig.CreateContext();
 
-            query.Append("SELECT * FROM [DbProgramme] WHERE ");
-            if (sectionId.IsNotNull())
+            query.Append("SELECT DISTINCT [IndexableName] FROM [DbChannel] WHERE [ChannelType] = ? AND [IndexableName] <> '' AND ");
+            args.Add(ChannelType.Live);
+            if (sectionId.HasValue)
             {
-                query.Append("SectionId = ? AND ");
-                args.Add(sectionId);
+                query.Append("[SectionId] = ? AND ");
+                args.Add(sectionId.Value);
             }
 
-            query.Append("[Title] LIKE ?");
-            // A null search value becomes %%, which matches every non-null title.
-            args.Add($"%{sectionSearchValue}%");
-            query.Append(" ORDER BY [EndDate] ASC");
+            query.Append("NOT EXISTS (SELECT 1 FROM [DbProgramme] WHERE [DbProgramme].[IndexableName] = [DbChannel].[IndexableName] AND [DbProgramme].[EndDate] > ?)");
+            args.Add(dateTime);
 
-            return (await databaseContext.Connection.QueryAsync<DbProgramme>(query.ToString(), args.ToArray()).ConfigureAwait(false)).AsParallel().Select(mapper.Map<ServiceModel.Programme>).ToArray();
+            return (await databaseManager.GetReadConnection().QueryScalarsAsync<string>(query.ToString(), args.ToArray()).ConfigureAwait(false)).ToArray();
         }
 
-        public async Task<IEnumerable<string>> FindAllTitleBySectionId(Guid sectionId)
+        public Task<int> NumberOfProgrammesAsync(CancellationToken token = default(CancellationToken))
         {
-            using var databaseContext = databaseManagerConfig.CreateContext();
-
-            // Yields one entry per row, so repeated titles appear more than once.
-            return (await databaseContext.Connection.QueryAsync<DbProgramme>("SELECT * FROM [DbProgramme] WHERE [SectionId] = ?", sectionId).ConfigureAwait(false)).AsParallel().Select(r => r.Title).ToList();
+            return databaseManager.GetReadConnection().Table<DbProgramme>().CountAsync();
         }
     }
 }

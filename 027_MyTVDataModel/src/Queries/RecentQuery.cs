@@ -1,14 +1,11 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using MelviTra.Core.Extensions;
-using MelviTra.Core.Utils;
+using System.Threading;
 using AutoMapper;
-using MyTV.BackendService.Common.Contracts;
 using MyTV.DataModel.Contracts;
 using MyTV.DataModel.Dao;
 using MyTV.ServiceModel;
-using Constants = MyTV.BackendService.Common.Constants;
 
 namespace MyTV.DataModel.Queries
 {
@@ -17,29 +14,32 @@ namespace MyTV.DataModel.Queries
         private readonly IDatabaseManager databaseManager;
         private readonly IMapper mapper;
 
-        /// <summary>
-        /// Returns the stored recent entry. For a non-radio channel with no stored entry, it builds
-        /// a new one from the channel, which is not written to the database here. Radio channels
-        /// without a row give null.
-        /// </summary>
-        public async Task<ServiceModel.Recent> GetByIdAsync(string entityUrn,Channel channel)
+        public RecentQuery(IMapper mapper, IDatabaseManager databaseManager) : base(mapper, databaseManager)
         {
+            this.mapper = mapper;
+            this.databaseManager = databaseManager;
+        }
+
+        /// <summary>
+        /// Returns the stored recent entry of the channel, whose EntityUrn is the channel's id, or
+        /// null when the channel is not in recents.
+        /// </summary>
+        public async Task<ServiceModel.Recent> GetWithChannelAsync(Channel channel, CancellationToken token = default(CancellationToken))
+        {
+            var entityUrn = channel.Id.ToString();
             var item =  mapper.Map<ServiceModel.Recent>((await databaseManager
-                            .Query<DbRecent>("SELECT * FROM [DbRecent] WHERE [EntityUrn] = ?",entityUrn).ConfigureAwait(false))
-                        .FirstOrDefault().ThrowIfNull());
-            // Short-circuit evaluation means channel is read only when no row was found.
-            if (item is null && !channel.EntityUrn.StartsWith(BackendService.Common.Constants.RadioPrefix))
-            {
-                return new Recent
-                {
-                    EntityUrn = entityUrn,
-                    ChannelId = channel.Id.ConvertToIdType<Guid>().ThrowIfNull(),
-                    Name = channel.Name,
-                    PreferredHostUrl = channel.PreferredHostUrl,
-                    VirtualUrls = new[] { channel.VirtualUrl }
-                };
-            }
+                            .GetReadConnection()
+                            .QueryAsync<DbRecent>("SELECT * FROM [DbRecent] WHERE [EntityUrn] = ?",entityUrn).ConfigureAwait(false))
+                        .FirstOrDefault());
             return item;
+        }
+
+        /// <summary>
+        /// The most recent first.
+        /// </summary>
+        public override async Task<System.Collections.Generic.IEnumerable<ServiceModel.Recent>> GetAllAsync(CancellationToken cancellationToken = default(CancellationToken), bool recursive = false)
+        {
+            return ConvertToContractList(await databaseManager.GetReadConnection().Table<DbRecent>().OrderByDescending(r => r.LastModifiedDate).ToListAsync().ConfigureAwait(false));
         }
     }
 }

@@ -7,8 +7,10 @@ using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace MyTV.DataModel.Queries
@@ -20,56 +22,100 @@ namespace MyTV.DataModel.Queries
     {
         private readonly IDatabaseManager databaseManager;
         private readonly IMapper mapper;
-        /// <summary>
-        /// Each filter is applied only when given: ChannelType.All, a null playlistId and a blank
-        /// name each drop their condition. Results are sorted by Order.
-        /// </summary>
-        public async Task<Section[]> FindSections(ChannelType channelType, Guid? playlistId, string name)
+        public SectionQuery(IMapper mapper, IDatabaseManager databaseManager) : base(mapper, databaseManager)
         {
-            // The "AND " before each condition depends on which earlier conditions are present.
-            // Quotes in name are doubled; for example, name "O'Neil" with the other filters off
-            // gives WHERE Name LIKE '%O''Neil%'.
-            var dbEntities = await this.databaseManager.FindAsync<DbSection>($"SELECT * FROM DbSection {((channelType != ChannelType.All || playlistId != null || !string.IsNullOrWhiteSpace(name)) ? "WHERE" : "")} {(playlistId == null ? "" : $"PlaylistId = '{playlistId}'")} {(string.IsNullOrWhiteSpace(name) ? "" : $"{(playlistId == null ? "" : "AND ")}Name LIKE '%{name.Replace("'", "''")}%'")} {(channelType == ChannelType.All ? "" : (string.IsNullOrWhiteSpace(name) && playlistId == null ? "" : "AND ") + $"ChannelType = {(int)channelType}")} ORDER BY [Order]").ConfigureAwait(false);
-            return this.ConvertToContractList(dbEntities);
+            this.mapper = mapper;
+            this.databaseManager = databaseManager;
         }
 
         /// <summary>
-        /// Returns null when no row has this id, or when its channel type differs and the type is
-        /// not All.
+        /// Recursive reads fill the section's channels.
         /// </summary>
-        public async Task<Section> GetSection(Guid sectionId, ChannelType channelType)
+        public override async Task<Section> GetSingleAsync(Guid id, CancellationToken cancellationToken = default, bool recursive = false)
         {
-            var dbEntities = await this.databaseManager.FindAsync<DbSection>($"SELECT * FROM DbSection WHERE Id = '{sectionId}'{(channelType == ChannelType.All ? "" : $" AND ChannelType = {(int)channelType}")}").ConfigureAwait(false);
+            var section = await base.GetSingleAsync(id, cancellationToken, recursive).ConfigureAwait(false);
+            return recursive && section != null ? (await this.LoadChannelsAsync(new[] { section }).ConfigureAwait(false))[0] : section;
+        }
+
+        public Task<int> NumberOfChannelsAsync(Guid sectionId, ChannelType channelType, CancellationToken cancellationToken = default)
+        {
+            return this.databaseManager.GetReadConnection().ExecuteScalarAsync<int>("SELECT COUNT(*) FROM DbChannel WHERE SectionId = ? AND ChannelType = ?", sectionId, channelType);
+        }
+
+        public Task<Section[]> SearchLivesAsync(string query, Guid? playlistId, CancellationToken cancellationToken = default, bool recursive = false)
+        {
+            return this.FindSections(ChannelType.Live, playlistId, query, recursive);
+        }
+
+        public Task<Section[]> SearchVodsAsync(string query, Guid? playlistId, CancellationToken cancellationToken = default, bool recursive = false)
+        {
+            return this.FindSections(ChannelType.Vod, playlistId, query, recursive);
+        }
+
+        public Task<Section[]> SearchTvSeriesAsync(string query, Guid? playlistId, CancellationToken cancellationToken = default, bool recursive = false)
+        {
+            return this.FindSections(ChannelType.TvSerie, playlistId, query, recursive);
+        }
+
+        public async Task<Section> GetByChannelAsync(Guid channelId, CancellationToken cancellationToken = default)
+        {
+            var dbEntities = await this.databaseManager.GetReadConnection().QueryAsync<DbSection>("SELECT DbSection.* FROM DbSection JOIN DbChannel ON DbChannel.SectionId = DbSection.Id WHERE DbChannel.Id = ?", channelId).ConfigureAwait(false);
             return this.ConvertToContractList(dbEntities).FirstOrDefault();
+        }
+
+        public Task<Section[]> GetAllAsync(ChannelType channelType, CancellationToken cancellationToken = default, bool recursive = false, Guid? playlistId = default)
+        {
+            return this.FindSections(channelType, playlistId, null, recursive);
         }
 
         /// <summary>
         /// The section name must match exactly, and the playlist is matched by its Url through the
         /// join. Returns the first match or null.
         /// </summary>
-        public async Task<Section> GetSectionByPlaylistAndName(string playlistUrl, string sectionName)
+        public async Task<Section> GetSectionWithPlaylistUrlAndNameAsync(string playlistUrl, string sectionName, CancellationToken cancellationToken = default)
         {
-            var dbEntities = await this.databaseManager.FindAsync<DbSection>($"SELECT DbSection.* FROM DbSection JOIN DbPlaylist ON DbPlaylist.Id = DbSection.PlaylistId WHERE DbSection.Name = '{sectionName?.Replace("'", "''")}' AND DbPlaylist.Url = '{playlistUrl?.Replace("'", "''")}'").ConfigureAwait(false);
+            var dbEntities = await this.databaseManager.GetReadConnection().QueryAsync<DbSection>("SELECT DbSection.* FROM DbSection JOIN DbPlaylist ON DbPlaylist.Id = DbSection.PlaylistId WHERE DbSection.Name = ? AND DbPlaylist.M3UUrl = ?", sectionName, playlistUrl).ConfigureAwait(false);
             return this.ConvertToContractList(dbEntities).FirstOrDefault();
         }
 
-        public async Task<Section[]> GetSections(Guid playlistId, string name, ChannelType channelType)
+        /// <summary>
+        /// A section holds a type when it has a channel of that type: a null playlistId and a
+        /// blank name each drop their condition. Results are sorted by Order. A recursive read
+        /// fills each section with its channels of that type.
+        /// </summary>
+        private async Task<Section[]> FindSections(ChannelType channelType, Guid? playlistId, string name, bool recursive)
         {
-            var query = new StringBuilder($"SELECT * FROM DbSection WHERE PlaylistId = '{playlistId}'");
-            // Unlike FindSections, a whitespace-only name still adds a LIKE condition here.
-            if (!string.IsNullOrEmpty(name))
+            // Placeholders and args are appended in the same order.
+            var query = new StringBuilder("SELECT * FROM DbSection WHERE EXISTS (SELECT 1 FROM DbChannel WHERE DbChannel.SectionId = DbSection.Id AND DbChannel.ChannelType = ?)");
+            var args = new List<object> { channelType };
+            if (playlistId != null)
             {
-                query.Append($" AND Name LIKE '%{name.Replace("'", "''")}%'");
+                query.Append(" AND PlaylistId = ?");
+                args.Add(playlistId.Value);
             }
-            if (channelType != ChannelType.All)
+            if (!string.IsNullOrWhiteSpace(name))
             {
-                query.Append($" AND ChannelType = {(int)channelType}");
+                query.Append(" AND Name LIKE ?");
+                args.Add($"%{name}%");
             }
 
             query.Append(" ORDER BY [Order]");
 
-            var dbEntities = await this.databaseManager.FindAsync<DbSection>(query.ToString()).ConfigureAwait(false);
-            return this.ConvertToContractList(dbEntities);
+            var dbEntities = await this.databaseManager.GetReadConnection().QueryAsync<DbSection>(query.ToString(), args.ToArray()).ConfigureAwait(false);
+            var sections = this.ConvertToContractList(dbEntities);
+            return recursive ? await this.LoadChannelsAsync(sections, channelType).ConfigureAwait(false) : sections;
+        }
+
+        private async Task<Section[]> LoadChannelsAsync(Section[] sections, ChannelType? channelType = null)
+        {
+            foreach (var section in sections)
+            {
+                var sectionId = section.Id.Value;
+                var channels = await this.databaseManager.GetReadConnection().Table<DbChannel>().Where(c => c.SectionId == sectionId).OrderBy(c => c.Order).ToListAsync().ConfigureAwait(false);
+                section.Channels = channels.Where(c => channelType == null || c.ChannelType == channelType).Select(this.mapper.Map<Channel>).ToList();
+            }
+
+            return sections;
         }
     }
 }

@@ -17,13 +17,19 @@ namespace MyTV.DataModel.Queries
     {
         private readonly IDatabaseManager databaseManager;
         private readonly IMapper mapper;
+        public SettingQuery(IMapper mapper, IDatabaseManager databaseManager) : base(mapper, databaseManager)
+        {
+            this.mapper = mapper;
+            this.databaseManager = databaseManager;
+        }
+
         /// <summary>
         /// Returns null when no row exists for this setting type.
         /// </summary>
-        public async Task<Setting> GetSetting(SettingType settingType)
+        public async Task<Setting> GetBySettingTypeAsync(SettingType settingType, System.Threading.CancellationToken token = default)
         {
             // At most one row per setting type is expected here.
-            var dbEntity = await this.databaseManager.GetSingleByConditionAsync<DbSetting>(e => e.SettingType == settingType).ConfigureAwait(false);
+            var dbEntity = await this.databaseManager.GetReadConnection().FindAsync<DbSetting>(e => e.SettingType == settingType).ConfigureAwait(false);
             return dbEntity == null ? null : this.ConvertToContract(dbEntity);
         }
     }

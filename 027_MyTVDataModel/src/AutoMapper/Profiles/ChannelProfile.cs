@@ -18,36 +18,33 @@ namespace MyTV.DataModel.AutoMapper.Profiles
 			// supply it.
 			CreateMap<DbChannel, Channel>()
 				.ForMember(dest => dest.Section, opt => opt.Ignore())
-				.ForMember(dest => dest.ChannelLogoUrl, opt => opt.MapFrom(src => src.Logo))
-				.ForMember(dest => dest.PlaylistIndex, opt => opt.MapFrom(src => src.PlaylistIndex))
-				.ForMember(dest => dest.Number, opt => opt.MapFrom(src => src.Number))
+				.ForMember(dest => dest.Logo, opt => opt.MapFrom(src => src.LogoUrl))
+				.ForMember(dest => dest.Episode, opt => opt.MapFrom(src => src.EpisodeNumber))
+				.ForMember(dest => dest.Season, opt => opt.MapFrom(src => src.SeasonNumber))
 				.ReverseMap();
 
-			// Writing a channel leaves Id, PlaylistId and Create unset for the database or caller
-			// to fill. A missing Type stays null rather than becoming 0.
+			// Writing a channel leaves Id unset for the database or caller to fill. A missing Type
+			// stays null rather than becoming 0.
 			CreateMap<Channel, DbChannel>()
 				.ForMember(dest => dest.Id, opt => opt.Ignore())
-				.ForMember(dest => dest.PlaylistId, opt => opt.Ignore())
-				.ForMember(dest => dest.Create, opt => opt.Ignore())
-				.ForMember(dest => dest.Type, opt => opt.MapFrom(src => src.Type.HasValue ? (int?)src.Type : null))
-				.ForMember(dest => dest.Logo, opt => opt.MapFrom(src => src.ChannelLogoUrl))
-				.ForMember(dest => dest.PlaylistIndex, opt => opt.MapFrom(src => src.PlaylistIndex))
-				.ForMember(dest => dest.Number, opt => opt.MapFrom(src => src.Number))
-				.ForMember(dest => dest.WifiOnly, opt => opt.MapFrom(src => src.ReceiveOnWiFiOnly));
+				.ForMember(dest => dest.ChannelType, opt => opt.MapFrom(src => src.ChannelType.HasValue ? (ChannelType?)src.ChannelType : null))
+				.ForMember(dest => dest.LogoUrl, opt => opt.MapFrom(src => src.Logo))
+				.ForMember(dest => dest.EpisodeNumber, opt => opt.MapFrom(src => src.Episode))
+				.ForMember(dest => dest.SeasonNumber, opt => opt.MapFrom(src => src.Season))
+				.ForMember(dest => dest.IsNew, opt => opt.MapFrom(src => src.IsNew ?? false))
+				.ForMember(dest => dest.IsLive, opt => opt.MapFrom(src => src.ChannelType == ChannelType.Live));
 
-			// Backend channels carry no ordering, lock, Wi-Fi flag or local keys, so these keep
+			// Backend channels carry no favourite flag, episode or local keys, so these keep
 			// their defaults.
 			CreateMap<BackendChannel, Channel>()
 				.ForMember(dest => dest.Section, opt => opt.Ignore())
-				.ForMember(dest => dest.PlaylistIndex, opt => opt.Ignore())
-				.ForMember(dest => dest.Number, opt => opt.Ignore())
-				.ForMember(dest => dest.ChannelLogoUrl, opt => opt.MapFrom(src => src.Logo))
-				.ForMember(dest => dest.Description, opt => opt.Ignore())
-				.ForMember(dest => dest.ReceiveOnWiFiOnly, opt => opt.Ignore())
-				.ForMember(dest => dest.IsLocked, opt => opt.Ignore())
-				.ForMember(dest => dest.Create, opt => opt.Ignore())
+				.ForMember(dest => dest.Episode, opt => opt.Ignore())
+				.ForMember(dest => dest.Season, opt => opt.Ignore())
+				.ForMember(dest => dest.ChannelType, opt => opt.MapFrom(src => src.IsLive ? ChannelType.Live : src.IsVod ? ChannelType.Vod : ChannelType.TvSerie))
+				.ForMember(dest => dest.IsFavourite, opt => opt.Ignore())
+				.ForMember(dest => dest.IsNew, opt => opt.Ignore())
 				.ForMember(dest => dest.Id, opt => opt.Ignore())
-				.ForMember(dest => dest.PlaylistId, opt => opt.Ignore());
+				.ForMember(dest => dest.SectionId, opt => opt.Ignore());
 		}
 	}
 }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Text;
 
+using MyTV.DataModel.AutoMapper.ValueResolvers;
+
 using AutoMapper;
 
 using MyTV.DataModel.Dao;
@@ -17,21 +19,20 @@ namespace MyTV.DataModel.AutoMapper.Profiles
 			// Each list column holds UTF-8 JSON text, e.g. ["Drama","Comedy"], which is decoded
 			// back into a list of strings.
 			CreateMap<DbMovieInfo, MovieInfo>()
-				.ForMember(dest => dest.Genres, opt => opt.MapFrom(src => JsonConvert.DeserializeObject<List<string>>(Encoding.UTF8.GetString(src.Genres))))
-				.ForMember(dest => dest.Categories, opt => opt.MapFrom(src => JsonConvert.DeserializeObject<List<string>>(Encoding.UTF8.GetString(src.Categories))))
-				.ForMember(dest => dest.Countries, opt => opt.MapFrom(src => JsonConvert.DeserializeObject<List<string>>(Encoding.UTF8.GetString(src.Countries))))
-				.ForMember(dest => dest.Actors, opt => opt.MapFrom(src => JsonConvert.DeserializeObject<List<string>>(Encoding.UTF8.GetString(src.Actors))))
-				.ReverseMap();
+				.ForMember(dest => dest.Genres, opt => opt.MapFrom<BlobToStringsValueResolver<MovieInfo, DbMovieInfo>, byte[]>(src => src.GenresBlob))
+				.ForMember(dest => dest.ImageUrls, opt => opt.MapFrom<BlobToStringsValueResolver<MovieInfo, DbMovieInfo>, byte[]>(src => src.ImagesBlob))
+				.ForMember(dest => dest.VideoUrls, opt => opt.MapFrom<BlobToStringsValueResolver<MovieInfo, DbMovieInfo>, byte[]>(src => src.VideosBlob))
+				.ForMember(dest => dest.BackdropUrls, opt => opt.MapFrom<BlobToStringsValueResolver<MovieInfo, DbMovieInfo>, byte[]>(src => src.BackdropsBlob));
 
-			// A null list is written as [], so reading it back gives an empty list. MovieId is
+			// A null list is written as [], so reading it back gives an empty list. Identifier is
 			// left for the caller to set.
 			CreateMap<MovieInfo, DbMovieInfo>()
 				.ForMember(dest => dest.Id, opt => opt.Ignore())
-				.ForMember(dest => dest.Genres, opt => opt.MapFrom(src => Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(src.Genres ?? new List<string>()))))
-				.ForMember(dest => dest.Categories, opt => opt.MapFrom(src => Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(src.Categories ?? new List<string>()))))
-				.ForMember(dest => dest.Countries, opt => opt.MapFrom(src => Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(src.Countries ?? new List<string>()))))
-				.ForMember(dest => dest.Actors, opt => opt.MapFrom(src => Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(src.Actors ?? new List<string>()))))
-				.ForMember(dest => dest.MovieId, opt => opt.Ignore());
+				.ForMember(dest => dest.GenresBlob, opt => opt.MapFrom<StringToBlobValueResolver<MovieInfo, DbMovieInfo>, List<string>>(src => src.Genres))
+				.ForMember(dest => dest.ImagesBlob, opt => opt.MapFrom<StringToBlobValueResolver<MovieInfo, DbMovieInfo>, List<string>>(src => src.ImageUrls))
+				.ForMember(dest => dest.VideosBlob, opt => opt.MapFrom<StringToBlobValueResolver<MovieInfo, DbMovieInfo>, List<string>>(src => src.VideoUrls))
+				.ForMember(dest => dest.BackdropsBlob, opt => opt.MapFrom<StringToBlobValueResolver<MovieInfo, DbMovieInfo>, List<string>>(src => src.BackdropUrls))
+				.ForMember(dest => dest.Identifier, opt => opt.Ignore());
 		}
 	}
 }

@@ -12,14 +12,11 @@ namespace MyTV.DataModel.AutoMapper.Profiles
 		public PlaylistProfile()
 		{
 			CreateMap<DbPlaylist, Playlist>()
-				.ForMember(dest => dest.PlaylistSectionName, opt => opt.MapFrom(src => src.Name))
-				.ForMember(dest => dest.SectionItems, opt => opt.MapFrom(src => src.Sections.ToList()))
+				.ForMember(dest => dest.Sections, opt => opt.Ignore())
 				.ReverseMap();
 
 			CreateMap<Playlist, DbPlaylist>()
-				.ForMember(dest => dest.Id, opt => opt.Ignore())
-				.ForMember(dest => dest.Created, opt => opt.Ignore())
-				.ForMember(dest => dest.Updated, opt => opt.Ignore());
+				.ForMember(dest => dest.Id, opt => opt.Ignore());
 
 			// Copies one playlist onto another. Null source members keep the target's value.
 			// Value-type members are never null, so they always overwrite.

@@ -9,10 +9,9 @@ namespace MyTV.DataModel.AutoMapper.Profiles
 	{
 		public RecentProfile()
 		{
-			// Id and Create are left unset so the database keeps its own values.
+			// Id is left unset so the database keeps its own value.
 			CreateMap<Recent, DbRecent>()
 				.ForMember(dest => dest.Id, opt => opt.Ignore())
-				.ForMember(dest => dest.Create, opt => opt.Ignore())
 				.ReverseMap();
 		}
 	}

@@ -6,9 +6,8 @@ namespace MyTV.DataModel.AutoMapper.Profiles
 
     /// <summary>
     /// Maps sections between the server form, the stored form and the app form. Stored rows keep
-    /// only the first preview channel's id; AutoMapper's expression mapping gives that id its
-    /// default when FirstPreviewChannel is null. The ignored members stay unset and must be filled
-    /// by the caller.
+    /// no channels; the queries load them. The ignored members stay unset and must be filled by
+    /// the caller.
     /// </summary>
     public class SectionProfile : Profile
     {
@@ -19,7 +18,7 @@ namespace MyTV.DataModel.AutoMapper.Profiles
         {
             // ServiceModel to Dao.
             CreateMap<ServiceModel.Section, DbSection>()
-                .ForMember(opt => opt.FirstPreviewChannelId, opt => opt.MapFrom(src => src.FirstPreviewChannel.Id));
+                .ForMember(opt => opt.Id, opt => opt.Ignore());
 
             // Dao to ServiceModel.
             CreateMap<DbSection, ServiceModel.Section>()
@@ -28,15 +27,15 @@ namespace MyTV.DataModel.AutoMapper.Profiles
                     opt => opt.CustomSectionType,
                     opt => opt.Ignore())
                 .ForMember(
-                    opt => opt.TempChannels, opt => opt.Ignore());
+                    opt => opt.Channels, opt => opt.Ignore());
 
             // Backend.
             CreateMap<Section, ServiceModel.Section>()
                 .ForMember(
-                    opt => opt.LastDisplayUpdate,
+                    opt => opt.LastModifiedDate,
                     opt => opt.Ignore())
                 .ForMember(
-                    opt => opt.IsDisplayed,
+                    opt => opt.IsLocked,
                     opt => opt.Ignore())
                 .ForMember(
                     opt => opt.PlaylistId,
@@ -48,7 +47,10 @@ namespace MyTV.DataModel.AutoMapper.Profiles
                     opt => opt.CustomSectionType,
                     opt => opt.Ignore())
                 .ForMember(
-                    opt => opt.PlaylistPlatformType,
+                    opt => opt.EntityUrn,
+                    opt => opt.Ignore())
+                .ForMember(
+                    opt => opt.Id,
                     opt => opt.Ignore());
         }
     }

@@ -1,11 +1,12 @@
 namespace MyTV.DataModel.AutoMapper.Profiles
 {
     using global::AutoMapper;
+    using MyTV.DataModel.AutoMapper.ValueResolvers;
     using MyTV.DataModel.Dao;
 
     /// <summary>
-    /// Both directions run Value through SettingValueConverter, so any change to how a value is
-    /// stored must be matched in both maps.
+    /// SettingData is stored as JSON and read back by its SettingType, so any change to how a
+    /// value is stored must be matched in both resolvers.
     /// </summary>
     public class SettingProfile : Profile
     {
@@ -16,11 +17,11 @@ namespace MyTV.DataModel.AutoMapper.Profiles
         {
             // ServiceModel to Dao.
             CreateMap<ServiceModel.Setting, DbSetting>()
-                .ForMember(opt => opt.Value, opt => opt.ConvertUsing(new SettingValueConverter()));
+                .ForMember(opt => opt.SettingData, opt => opt.MapFrom<SettingDataJsonValueResolver, object>(src => src.SettingData));
 
             // Dao to ServiceModel.
             CreateMap<DbSetting, ServiceModel.Setting>()
-                .ForMember(opt => opt.Value, opt => opt.ConvertUsing(new SettingValueConverter()));
+                .ForMember(opt => opt.SettingData, opt => opt.MapFrom<SettingDataObjectValueResolver, string>(src => src.SettingData));
         }
     }
 }

@@ -1,4 +1,4 @@
-using MelviTra.ServiceModel.Extensions;
+using System;
 using AutoMapper;
 using MyTV.DataModel.Dao;
 using MyTV.ServiceModel;
@@ -11,5 +11,12 @@ namespace MyTV.DataModel.AutoMapper.ValueResolvers
     /// </summary>
     public class DbChannelTypeValueResolver : IMemberValueResolver<Channel, DbChannel, string, ChannelType?>
     {
+        /// <summary>
+        /// The member holds a ChannelType name, in any case; anything else gives no type.
+        /// </summary>
+        public ChannelType? Resolve(Channel source, DbChannel destination, string sourceMember, ChannelType? destMember, ResolutionContext context)
+        {
+            return Enum.TryParse<ChannelType>(sourceMember, true, out var channelType) ? channelType : (ChannelType?)null;
+        }
     }
 }

@@ -1,4 +1,4 @@
-using MelviTra.ServiceModel.Extensions;
+using System.Globalization;
 using AutoMapper;
 using MyTV.ServiceModel;
 
@@ -9,5 +9,13 @@ namespace MyTV.DataModel.AutoMapper.ValueResolvers
     /// </summary>
     public class ProgrammeIdentifierValueResolver : IValueResolver<Programme, Dao.DbProgramme, string>
     {
+        /// <summary>
+        /// A programme is known by its channel's indexable name and its start, e.g.
+        /// "bbcone|2024-05-01T20:00:00".
+        /// </summary>
+        public string Resolve(Programme source, Dao.DbProgramme destination, string destMember, ResolutionContext context)
+        {
+            return $"{source.IndexableName}|{source.StartDate.ToString("s", CultureInfo.InvariantCulture)}";
+        }
     }
 }

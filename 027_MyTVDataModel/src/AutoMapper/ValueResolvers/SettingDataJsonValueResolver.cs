@@ -10,5 +10,9 @@ namespace MyTV.DataModel.AutoMapper.ValueResolvers
     /// </summary>
     public class SettingDataJsonValueResolver : IMemberValueResolver<Setting, DbSetting, object, string>
     {
+        public string Resolve(Setting source, DbSetting destination, object sourceMember, string destMember, ResolutionContext context)
+        {
+            return JsonConvert.SerializeObject(sourceMember);
+        }
     }
 }
