@@ -17,6 +17,12 @@ using MvvmCross.Plugin.Messenger;
 using MyTV.Backend.Parser;
 using Newtonsoft.Json;
 using MyTV.DataModel.Contracts;
+using MyTV.DataModel.Queries;
+using MyTV.DataModel.Commands;
+using MelviTra.Contracts.Core.DataModel;
+using MyTV.DataModel.AutoMapper.Profiles;
+using MyTV.DataModel.Config;
+using MyTV.DataModel.Managers;
 using MelviTra.NotificationService.Core;
 
 namespace MyTV.Core
@@ -57,6 +63,18 @@ namespace MyTV.Core
         private static void RegisterAutoMapper(IMvxIoCProvider iocProvider,
             IEnumerable<Type> additionalProfiles)
         {
+            var configuration = new MapperConfiguration(cfg =>
+            {
+                // Maps go by members alone: AutoMapper 10's search of LINQ's methods for a source
+                // member fails on this runtime.
+                cfg.ShouldMapMethod = method => false;
+                cfg.AddMaps(typeof(PlaylistProfile).Assembly);
+                foreach (var profile in additionalProfiles ?? Array.Empty<Type>())
+                {
+                    cfg.AddProfile(profile);
+                }
+            });
+            iocProvider.RegisterSingleton<IMapper>(() => configuration.CreateMapper());
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -72,6 +90,30 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RegisterDataModel(IMvxIoCProvider iocProvider)
         {
+            iocProvider.LazyConstructAndRegisterSingleton<IDatabaseManagerConfig, DatabaseManagerConfig>();
+            iocProvider.LazyConstructAndRegisterSingleton<IDatabaseManager, SqliteDatabaseManager>();
+
+            iocProvider.LazyConstructAndRegisterSingleton<IPlaylistQuery, PlaylistQuery>();
+            iocProvider.LazyConstructAndRegisterSingleton<ISectionQuery, SectionQuery>();
+            iocProvider.LazyConstructAndRegisterSingleton<IChannelQuery, ChannelQuery>();
+            iocProvider.LazyConstructAndRegisterSingleton<IProgrammeQuery, ProgrammeQuery>();
+            iocProvider.LazyConstructAndRegisterSingleton<IRecentQuery, RecentQuery>();
+            iocProvider.LazyConstructAndRegisterSingleton<ISettingQuery, SettingQuery>();
+            iocProvider.LazyConstructAndRegisterSingleton<ILockedItemQuery, LockedItemQuery>();
+            iocProvider.LazyConstructAndRegisterSingleton<IDownloadItemQuery, DownloadItemQuery>();
+            iocProvider.LazyConstructAndRegisterSingleton<IMovieInfoQuery, MovieInfoQuery>();
+            iocProvider.LazyConstructAndRegisterSingleton<ICountryQuery, CountryQuery>();
+            iocProvider.LazyConstructAndRegisterSingleton<IBackgroundTaskQuery, BackgroundTaskQuery>();
+
+            iocProvider.LazyConstructAndRegisterSingleton<IPlaylistCommand, PlaylistCommand>();
+            iocProvider.LazyConstructAndRegisterSingleton<ISectionCommand, SectionCommand>();
+            iocProvider.LazyConstructAndRegisterSingleton<IChannelCommand, ChannelCommand>();
+            iocProvider.LazyConstructAndRegisterSingleton<IProgrammeCommand, ProgrammeCommand>();
+            iocProvider.LazyConstructAndRegisterSingleton<IRecentCommand, RecentCommand>();
+            iocProvider.LazyConstructAndRegisterSingleton<ISettingCommand, SettingCommand>();
+            iocProvider.LazyConstructAndRegisterSingleton<ILockedItemCommand, LockedItemCommand>();
+            iocProvider.LazyConstructAndRegisterSingleton<IDownloadItemCommand, DownloadItemCommand>();
+            iocProvider.LazyConstructAndRegisterSingleton<IBackgroundTaskCommand, BackgroundTaskCommand>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
