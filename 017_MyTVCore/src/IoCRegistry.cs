@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using MelviTra.Contracts.Core.RestService;
 using MelviTra.Player.Core;
 using MelviTra.RestService.Core;
 using AutoMapper;
@@ -30,6 +31,9 @@ using MyTV.Core.Jobs;
 using MelviTra.Contracts.Core.Zipper;
 using MelviTra.Zipper.Core;
 using MyTV.Core.Localization;
+using MyTV.RestService.Contracts;
+using MyTV.ServiceModel.Settings;
+using Flurl.Http.Configuration;
 
 namespace MyTV.Core
 {
@@ -91,6 +95,14 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RegisterServices(IMvxIoCProvider iocProvider)
         {
+            // The mapping and the config are built from the API root setting when first resolved.
+            iocProvider.RegisterSingleton<IMyTVServiceMapping>(() => new MyTVServiceMapping(Settings.Instance.ApiRoot));
+            iocProvider.RegisterSingleton<IRestServiceConfig>(() => new MyTVRestServiceConfig(Settings.Instance.ApiRoot));
+            iocProvider.LazyConstructAndRegisterSingleton<IHttpClientFactory, DefaultHttpClientFactory>();
+            iocProvider.LazyConstructAndRegisterSingleton<IRestServiceHttpClientCustomizer, MyTVRestServiceClientCustomizer>();
+            iocProvider.LazyConstructAndRegisterSingleton<IMyTVRestService, MyTVRestService>();
+            iocProvider.LazyConstructAndRegisterSingleton<IM3UResolver, M3UResolver>();
+            iocProvider.LazyConstructAndRegisterSingleton<IM3UValidator, M3UValidator>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -112,7 +112,7 @@ namespace MelviTra.RestService.Core
                     filePath = await downloadService
                         .DownloadFileAsync(
                             currentDownloadEntry.Url,
-                            currentDownloadEntry.DownloadProgress,
+                            currentDownloadEntry.Progress,
                             token
                         )
                         .ConfigureAwait(false);
