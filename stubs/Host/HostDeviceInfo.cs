@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using MelviTra.Contracts.Core.DeviceInfo;
+using MelviTra.ServiceModel.Core.Enums;
 
 namespace MyTV.Host
 {
@@ -21,5 +22,9 @@ namespace MyTV.Host
 
         public string Id { get; }
         public string Model => Environment.MachineName;
+
+        // This machine plays through Debian's libvlc, not the iPhone's VLCKit, so the player's
+        // iOS-only parts stay off.
+        public DevicePlatform Platform => DevicePlatform.Unknown;
     }
 }

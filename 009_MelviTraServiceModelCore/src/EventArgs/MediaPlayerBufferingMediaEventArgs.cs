@@ -2,7 +2,7 @@ using System;
 
 namespace MelviTra.ServiceModel.Core.EventArgs
 {
-    public class MediaPlayerBufferingMediaEventArgs : System.EventArgs
+    public class MediaPlayerBufferingMediaEventArgs : MediaPlayerMediaEventArgs
     {
         /// <summary>
         /// Set only in the constructor. No range is enforced on the value.

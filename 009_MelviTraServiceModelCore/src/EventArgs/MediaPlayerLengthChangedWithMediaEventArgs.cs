@@ -1,6 +1,6 @@
 namespace MelviTra.ServiceModel.Core.EventArgs
 {
-    public class MediaPlayerLengthChangedWithMediaEventArgs : System.EventArgs
+    public class MediaPlayerLengthChangedWithMediaEventArgs : MediaPlayerMediaEventArgs
     {
         /// <summary>
         /// Set only in the constructor. Negative or zero lengths are accepted unchanged.

@@ -1,6 +1,6 @@
 namespace MelviTra.ServiceModel.Core.EventArgs
 {
-    public class MediaPlayerTimeChangedWithMediaEventArgs : System.EventArgs
+    public class MediaPlayerTimeChangedWithMediaEventArgs : MediaPlayerMediaEventArgs
     {
         public readonly long Time;
         public readonly long Duration;

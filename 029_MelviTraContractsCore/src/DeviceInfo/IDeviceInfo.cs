@@ -1,3 +1,5 @@
+using MelviTra.ServiceModel.Core.Enums;
+
 namespace MelviTra.Contracts.Core.DeviceInfo
 {
     /// <summary>
@@ -11,5 +13,10 @@ namespace MelviTra.Contracts.Core.DeviceInfo
         string Id { get; }
 
         string Model { get; }
+
+        /// <summary>
+        /// The platform the device runs, which decides the player's platform-only parts.
+        /// </summary>
+        DevicePlatform Platform { get; }
     }
 }
