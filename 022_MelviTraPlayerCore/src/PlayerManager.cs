@@ -7,7 +7,6 @@ using LibVLCSharp.Shared;
 using LibVLCSharp.Shared.Structures;
 using MvvmCross;
 using MvvmCross.Base;
-using MvvmCross.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -141,7 +140,7 @@ namespace MelviTra.Player.Core
         /// <value>
         /// The aspect ratio.
         /// </value>
-        public string AspectRatio { [MethodImpl(MethodImplOptions.NoInlining)] set => MediaPlayer.AspectRatio = value; }
+        public string AspectRatio { get => MediaPlayer.AspectRatio; [MethodImpl(MethodImplOptions.NoInlining)] set => MediaPlayer.AspectRatio = value; }
 
         /// <summary>
         /// Gets the available audio tracks.
@@ -189,7 +188,7 @@ namespace MelviTra.Player.Core
         /// <value>
         /// The position.
         /// </value>
-        public float Position { [MethodImpl(MethodImplOptions.NoInlining)] set => MediaPlayer.Position = value; }
+        public float Position { get => MediaPlayer.Position; [MethodImpl(MethodImplOptions.NoInlining)] set => MediaPlayer.Position = value; }
 
         /// <summary>
         /// Gets the playback rate.
@@ -501,10 +500,8 @@ namespace MelviTra.Player.Core
                     return;
 
                 // Provide other handlers with our player alongside the current uri.
-                TimeChanged?.Invoke(this, new MediaPlayerTimeChangedWithMediaEventArgs
+                TimeChanged?.Invoke(this, new MediaPlayerTimeChangedWithMediaEventArgs(time, Length)
                 {
-                    Length = Length,
-                    Time = time,
                     Uri = CurrentMediaUri,
                     MediaPlayer = MediaPlayer
                 });
@@ -512,9 +509,8 @@ namespace MelviTra.Player.Core
 
             MediaPlayer.LengthChanged += (object sender, MediaPlayerLengthChangedEventArgs e) =>
             {
-                LengthChanged?.Invoke(this, new MediaPlayerLengthChangedWithMediaEventArgs
+                LengthChanged?.Invoke(this, new MediaPlayerLengthChangedWithMediaEventArgs(e.Length)
                 {
-                    Length = e.Length,
                     Uri = CurrentMediaUri,
                     MediaPlayer = MediaPlayer
                 });
@@ -522,12 +518,13 @@ namespace MelviTra.Player.Core
 
             MediaPlayer.Playing += (object sender, EventArgs args) =>
             {
-                // Flags change before the sender check so IsPaused and IsStopped stay current even
-                // when no event is raised.
+                // Flags change before the player check so IsPaused and IsStopped are current when
+                // Playing is raised. LibVLCSharp passes its event manager as sender, so the
+                // handlers check the player they were attached to.
                 IsPaused = false;
                 IsStopped = false;
 
-                var mediaPlayer = sender as MediaPlayer;
+                var mediaPlayer = MediaPlayer;
                 if (mediaPlayer == null)
                     return;
 
@@ -542,7 +539,7 @@ namespace MelviTra.Player.Core
             {
                 IsPaused = true;
 
-                var mediaPlayer = sender as MediaPlayer;
+                var mediaPlayer = MediaPlayer;
                 if (mediaPlayer == null)
                     return;
 
@@ -559,7 +556,7 @@ namespace MelviTra.Player.Core
                 IsStopped = true;
                 IsPaused = false;
 
-                var mediaPlayer = sender as MediaPlayer;
+                var mediaPlayer = MediaPlayer;
                 if (mediaPlayer == null)
                     return;
 
@@ -575,7 +572,7 @@ namespace MelviTra.Player.Core
 
             MediaPlayer.Buffering += async (object sender, MediaPlayerBufferingEventArgs args) =>
             {
-                var mediaPlayer = sender as MediaPlayer;
+                var mediaPlayer = MediaPlayer;
                 if (mediaPlayer == null)
                     return;
 
@@ -583,11 +580,10 @@ namespace MelviTra.Player.Core
                 // callback.
                 await mainThreadAsyncDispatcher.ExecuteOnMainThreadAsync(() =>
                 {
-                    Buffering?.Invoke(this, new MediaPlayerBufferingMediaEventArgs
+                    Buffering?.Invoke(this, new MediaPlayerBufferingMediaEventArgs(args.Cache)
                     {
                         Uri = CurrentMediaUri,
-                        MediaPlayer = MediaPlayer,
-                        Cache = args.Cache
+                        MediaPlayer = MediaPlayer
                     });
                 });
             };
@@ -599,6 +595,9 @@ namespace MelviTra.Player.Core
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Setup()
         {
+            // The text renderer calls are VLCKit's, which only iOS and tvOS have.
+            if (deviceInfo.Platform == DevicePlatform.Ios || deviceInfo.Platform == DevicePlatform.Tvos)
+                ConfigureTextRenderer();
         }
 
         /// <summary>

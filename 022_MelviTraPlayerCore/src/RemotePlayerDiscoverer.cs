@@ -80,7 +80,7 @@ namespace MelviTra.Player.Core
             // On iOS and tvOS a one-shot timer calls Start again after 100 ms. The period is
             // Infinite, so it fires once and disposes itself; the null check covers the callback
             // running before t is assigned.
-            if (deviceInfo.Platform == Platforms.iOS || deviceInfo.Platform == Platforms.tvOS)
+            if (deviceInfo.Platform == DevicePlatform.Ios || deviceInfo.Platform == DevicePlatform.Tvos)
             {
                 // This is ridiculous. Start a timer that auto-destructs and restarts the discoverer since the delegate is disposed very early.
                 System.Threading.Timer t = null;

@@ -3,7 +3,9 @@ using MelviTra.ServiceModel.Core.Enums;
 using Microsoft.Extensions.Logging;
 using MvvmCross.Commands;
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using LibVLCSharp.Shared.Structures;
 
 namespace MelviTra.Player.Core.ViewModels
 {
@@ -13,6 +15,47 @@ namespace MelviTra.Player.Core.ViewModels
     /// <seealso cref="MelviTra.Player.Core.ViewModels.MiniPlayerViewModel" />
     public class FullscreenPlayerViewModel : MiniPlayerViewModel
     {
+        /// <summary>
+        /// The audio tracks.
+        /// </summary>
+        private List<TrackDescription> audioTracks;
+
+        /// <summary>
+        /// The subtitle tracks.
+        /// </summary>
+        private List<TrackDescription> subtitleTracks;
+
+        /// <summary>
+        /// Whether the information panel is shown.
+        /// </summary>
+        private bool isInfoShown;
+
+        /// <summary>
+        /// Whether the player's controls are shown.
+        /// </summary>
+        private bool areViewsShown = true;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FullscreenPlayerViewModel"/> class.
+        /// </summary>
+        /// <param name="loggerFactory">The logger factory.</param>
+        /// <param name="playerManager">The player manager.</param>
+        /// <param name="remotePlayerDiscoverer">The Chromecast discoverer.</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FullscreenPlayerViewModel(ILoggerFactory loggerFactory, IPlayerManager playerManager, IRemotePlayerDiscoverer remotePlayerDiscoverer)
+            : base(loggerFactory, playerManager, remotePlayerDiscoverer)
+        {
+            AspectRatioCommand = new MvxCommand(DoSwitchAspectRatio);
+            SkipBackwardCommand = new MvxCommand(DoSkipBackwardCommand);
+            SkipForwardCommand = new MvxCommand(DoSkipForwardCommand);
+            AudioTracksCommand = new MvxCommand(() => AudioTracks = PlayerManager.AudioTracks);
+            SubtitleCommand = new MvxCommand(() => SubtitleTracks = PlayerManager.Subtitles);
+            SelectAudioTrackCommand = new MvxCommand<TrackDescription>(PlayerManager.SetAudioTrack);
+            SelectSubtitleCommand = new MvxCommand<TrackDescription>(PlayerManager.SetSubtitleTrack);
+            InfoCommand = new MvxCommand(() => IsInfoShown = !IsInfoShown);
+            ShowHideViewsCommand = new MvxCommand(() => AreViewsShown = !AreViewsShown);
+        }
+
         /// <summary>
         /// Gets or sets the aspect ratio command.
         /// </summary>
@@ -60,6 +103,41 @@ namespace MelviTra.Player.Core.ViewModels
         /// The subtitle command.
         /// </value>
         public IMvxCommand SubtitleCommand { [MethodImpl(MethodImplOptions.NoInlining)] set; get; }
+
+        /// <summary>
+        /// Gets or sets the command that plays the given audio track.
+        /// </summary>
+        public IMvxCommand SelectAudioTrackCommand { [MethodImpl(MethodImplOptions.NoInlining)] set; get; }
+
+        /// <summary>
+        /// Gets or sets the command that shows the given subtitle track.
+        /// </summary>
+        public IMvxCommand SelectSubtitleCommand { [MethodImpl(MethodImplOptions.NoInlining)] set; get; }
+
+        /// <summary>
+        /// Gets or sets the show hide views command.
+        /// </summary>
+        public IMvxCommand ShowHideViewsCommand { [MethodImpl(MethodImplOptions.NoInlining)] set; get; }
+
+        /// <summary>
+        /// Gets the audio tracks of the media, as the audio tracks command last read them.
+        /// </summary>
+        public List<TrackDescription> AudioTracks { [MethodImpl(MethodImplOptions.NoInlining)] private set => SetProperty(ref audioTracks, value); get => audioTracks; }
+
+        /// <summary>
+        /// Gets the subtitle tracks of the media, as the subtitle command last read them.
+        /// </summary>
+        public List<TrackDescription> SubtitleTracks { [MethodImpl(MethodImplOptions.NoInlining)] private set => SetProperty(ref subtitleTracks, value); get => subtitleTracks; }
+
+        /// <summary>
+        /// Gets a value indicating whether the information panel is shown.
+        /// </summary>
+        public bool IsInfoShown { [MethodImpl(MethodImplOptions.NoInlining)] private set => SetProperty(ref isInfoShown, value); get => isInfoShown; }
+
+        /// <summary>
+        /// Gets a value indicating whether the player's controls are shown.
+        /// </summary>
+        public bool AreViewsShown { [MethodImpl(MethodImplOptions.NoInlining)] private set => SetProperty(ref areViewsShown, value); get => areViewsShown; }
 
         /// <summary>
         /// Does the switch aspect ratio.

@@ -20,7 +20,7 @@ namespace MelviTra.Player.Core.ViewModels
         /// <value>
         /// The media URI.
         /// </value>
-        protected virtual Uri MediaUri { [MethodImpl(MethodImplOptions.NoInlining)] set; get; }
+        public virtual Uri MediaUri { [MethodImpl(MethodImplOptions.NoInlining)] protected set; get; }
 
         /// <summary>
         /// Gets or sets the play pause command.

@@ -1,6 +1,7 @@
 using MelviTra.ServiceModel.Core.Players.Models;
 using MelviTra.Player.Apple.Resources.AppearanceWrappers.Button;
 using MelviTra.Player.Apple.ViewModels;
+using MelviTra.Player.Core.ViewModels;
 using UIKit;
 using MelviTra.Player.Apple.Constants;
 using MelviTra.ServiceModel.Core.Players.Enums;
@@ -106,7 +107,7 @@ namespace MelviTra.Player.Apple.Views
             // The view's properties are bound to view model commands. The MediaPlayer handlers
             // below set those properties, and that is how playback events reach the view model.
             // The bindings are applied before the handlers subscribe.
-            var set = this.CreateBindingSet<BasePlayerView, PlayerViewModel>();
+            var set = this.CreateBindingSet<BasePlayerView, MiniPlayerViewModel>();
             set.Bind(this).For(v => v.LengthReceived).To(vm => vm.LengthReceivedCommand);
             set.Bind(this).For(v => v.PlayerStopReceived).To(vm => vm.PlayerStopReceivedCommand);
             set.Bind(this).For(v => v.PlayerPlayingReceived).To(vm => vm.PlayerPlayingReceivedCommand);
@@ -129,22 +130,22 @@ namespace MelviTra.Player.Apple.Views
 
         private void OnTimeChanged(object sender, MediaPlayerTimeChangedWithMediaEventArgs e)
         {
-            PlayerTimeReceived = e.MediaTime;
+            PlayerTimeReceived = e.Time;
         }
 
         private void OnPlaying(object sender, MediaPlayerMediaEventArgs e)
         {
-            PlayerPlayingReceived = e.Media;
+            PlayerPlayingReceived = e.Uri;
         }
 
         private void OnPaused(object sender, MediaPlayerMediaEventArgs e)
         {
-            PlayerPausedReceived = e.Media;
+            PlayerPausedReceived = e.Uri;
         }
 
         private void OnStopped(object sender, MediaPlayerMediaEventArgs e)
         {
-            PlayerStopReceived = e.Media;
+            PlayerStopReceived = e.Uri;
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System;
 using Foundation;
 using UIKit;
 using MelviTra.Player.Apple.ViewModels;
+using MelviTra.Player.Core.ViewModels;
 using MelviTra.Player.Apple.Resources;
 using CoreGraphics;
 using MelviTra.Contracts.Core.Player;
@@ -163,12 +164,12 @@ namespace MelviTra.Player.Apple.Views
 
         private void SetupBindings()
         {
-            var set = this.CreateBindingSet<FullscreenPlayerView, PlayerViewModel>();
-            set.Bind(this.PlayerActionView).For(v => v.CloseCommand).To(vm => vm.ClosePlayerCommand);
-            set.Bind(this.PlayerActionView).For(v => v.StopCommand).To(vm => vm.StopPlayerCommand);
-            set.Bind(this.PlayerActionView).For(v => v.PlayPauseCommand).To(vm => vm.PlayPausePlayerCommand);
-            set.Bind(this.PlayerActionView).For(v => v.SkipForwardCommand).To(vm => vm.JumpPlayerForwardCommand);
-            set.Bind(this.PlayerActionView).For(v => v.SkipBackwardCommand).To(vm => vm.JumpPlayerBackwardCommand);
+            var set = this.CreateBindingSet<FullscreenPlayerView, FullscreenPlayerViewModel>();
+            set.Bind(this.PlayerActionView).For(v => v.CloseCommand).To(vm => vm.CloseCommand);
+            set.Bind(this.PlayerActionView).For(v => v.StopCommand).To(vm => vm.StopCommand);
+            set.Bind(this.PlayerActionView).For(v => v.PlayPauseCommand).To(vm => vm.PlayPauseCommand);
+            set.Bind(this.PlayerActionView).For(v => v.SkipForwardCommand).To(vm => vm.SkipForwardCommand);
+            set.Bind(this.PlayerActionView).For(v => v.SkipBackwardCommand).To(vm => vm.SkipBackwardCommand);
             set.Bind(this.PlayerActionView).For(v => v.AspectRatioCommand).To(vm => vm.AspectRatioCommand);
             set.Bind(this.PlayerActionView).For(v => v.ShowHideViewsCommand).To(vm => vm.ShowHideViewsCommand);
             set.Bind(this.PlayerInfoActionView).For(v => v.InfoCommand).To(vm => vm.InfoCommand);

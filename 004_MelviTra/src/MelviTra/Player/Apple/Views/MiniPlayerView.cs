@@ -344,7 +344,7 @@ namespace MelviTra.Player.Apple.Views
 
             var set = this.CreateBindingSet<MiniPlayerView, MiniPlayerViewModel>();
             {
-                set.Bind().For(b => b.Media).To(vm => vm.Model);
+                set.Bind().For(b => b.Media).To(vm => vm.MediaUri);
                 set.Bind().For(b => b.CloseCommand).To(vm => vm.CloseCommand);
                 set.Bind().For(b => b.FullscreenCommand).To(vm => vm.FullscreenCommand);
                 set.Bind().For(b => b.PlayPauseCommand).To(vm => vm.PlayPauseCommand);
