@@ -18,6 +18,8 @@ using MyTV.Backend.Parser;
 using Newtonsoft.Json;
 using MyTV.DataModel.Contracts;
 using MelviTra.NotificationService.Core;
+using MelviTra.Contracts.Core.Player;
+using MelviTra.Player.Core.Config;
 
 namespace MyTV.Core
 {
@@ -77,6 +79,11 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RegisterPlayer(IMvxIoCProvider iocProvider)
         {
+            // The platform registers the video view the player draws into, and may replace the
+            // config with its own options.
+            iocProvider.LazyConstructAndRegisterSingleton<IPlayerConfig, PlayerConfig>();
+            iocProvider.LazyConstructAndRegisterSingleton<IPlayerManager, PlayerManager>();
+            iocProvider.LazyConstructAndRegisterSingleton<IRemotePlayerDiscoverer, RemotePlayerDiscoverer>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

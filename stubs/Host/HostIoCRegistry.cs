@@ -4,6 +4,7 @@ using Acr.UserDialogs;
 using MelviTra.Contracts.Core.AppInfo;
 using MelviTra.Contracts.Core.DeviceInfo;
 using MelviTra.Contracts.Core.FileSystem;
+using MelviTra.Contracts.Core.Player;
 using MvvmCross.IoC;
 using MyTV.Core;
 
@@ -23,6 +24,11 @@ namespace MyTV.Host
             iocProvider.LazyConstructAndRegisterSingleton<IAppInfo, HostAppInfo>();
             iocProvider.RegisterSingleton<IFileSystem>(() => new HostFileSystem(this.dataFolder));
             iocProvider.RegisterSingleton<IDeviceInfo>(() => new HostDeviceInfo(this.dataFolder));
+
+            // Player: one LibVLC player plays for IPlayer and IPlayerManager.
+            iocProvider.RegisterSingleton<IPlayer>(() => iocProvider.Resolve<IPlayerManager>());
+            iocProvider.LazyConstructAndRegisterSingleton<IPlayerConfig, HostPlayerConfig>();
+            iocProvider.LazyConstructAndRegisterSingleton<IPlayerVideoView, HostPlayerVideoView>();
 
             // Nuget dependencies
             iocProvider.RegisterSingleton<IUserDialogs>(() => UserDialogs.Instance);

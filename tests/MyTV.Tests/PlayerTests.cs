@@ -1,0 +1,245 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using MelviTra.Contracts.Core.Player;
+using MelviTra.Player.Core.ViewModels;
+using MvvmCross.Commands;
+using MvvmCross.Navigation;
+using Xunit;
+
+// Each started app sets MvvmCross's static IoC provider, so two apps can't run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MyTV.Tests
+{
+    public class PlayerTests
+    {
+        [Fact]
+        public async Task ClipFromLocalServerPlaysPausesResumesSeeksAndStops()
+        {
+            using var host = await AppHost.StartAsync();
+            using var server = new ClipServer(Wav(200));
+            var player = host.Setup.IoCProvider.Resolve<IPlayerManager>();
+            host.Setup.Presenter.Shown += (sender, viewModel) => AttachAsView(player, (MiniPlayerViewModel)viewModel);
+
+            await host.Setup.IoCProvider.Resolve<IMvxNavigationService>().Navigate<MiniPlayerViewModel, Uri>(server.Uri);
+            var mini = (MiniPlayerViewModel)host.Setup.Presenter.Stack.Last();
+            await WaitUntil(() => mini.IsPlaying && mini.Length == 200000);
+
+            // Fullscreen takes over what the mini player plays, without starting it again.
+            await ((MvxAsyncCommand)mini.FullscreenCommand).ExecuteAsync();
+            var fullscreen = Assert.IsType<FullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
+            Assert.Equal(server.Uri, fullscreen.MediaUri);
+            Assert.Equal(server.Uri, player.CurrentMediaUri);
+            await WaitUntil(() => fullscreen.Time > 0);
+
+            fullscreen.PlayPauseCommand.Execute();
+            await WaitUntil(() => player.IsPaused && !fullscreen.IsPlaying);
+            fullscreen.PlayPauseCommand.Execute();
+            await WaitUntil(() => !player.IsPaused && fullscreen.IsPlaying);
+
+            fullscreen.SkipForwardCommand.Execute();
+            await WaitUntil(() => fullscreen.Time >= 120000);
+            fullscreen.SkipBackwardCommand.Execute();
+            await WaitUntil(() => fullscreen.Time < 60000);
+
+            // The first cycle applies Fill (LibVLC's default), the next 16:9.
+            fullscreen.AspectRatioCommand.Execute();
+            Assert.Null(player.AspectRatio);
+            fullscreen.AspectRatioCommand.Execute();
+            Assert.Equal("16:9", player.AspectRatio);
+
+            fullscreen.StopCommand.Execute();
+            await WaitUntil(() => player.IsStopped && !fullscreen.IsPlaying && !mini.IsPlaying);
+
+            await ((MvxAsyncCommand)fullscreen.CloseCommand).ExecuteAsync();
+            Assert.DoesNotContain(fullscreen, host.Setup.Presenter.Stack);
+        }
+
+        [Fact]
+        public async Task AudioAndSubtitleTracksAreListedAndChosen()
+        {
+            using var host = await AppHost.StartAsync();
+            var folder = host.Setup.DataFolder;
+            File.WriteAllBytes(Path.Combine(folder, "clip.wav"), Wav(30));
+            File.WriteAllText(Path.Combine(folder, "clip.srt"), "1\n00:00:00,000 --> 00:00:30,000\nHello\n\n");
+            var player = host.Setup.IoCProvider.Resolve<IPlayerManager>();
+
+            await host.Setup.IoCProvider.Resolve<IMvxNavigationService>().Navigate<FullscreenPlayerViewModel, Uri>(new Uri(Path.Combine(folder, "clip.wav")));
+            var fullscreen = (FullscreenPlayerViewModel)host.Setup.Presenter.Stack.Last();
+            await WaitUntil(() => player.IsPlaying && player.Subtitles.Count == 2);
+
+            fullscreen.AudioTracksCommand.Execute();
+            fullscreen.SubtitleCommand.Execute();
+            Assert.Equal(new[] { -1, 0 }, fullscreen.AudioTracks.Select(t => t.Id));
+            Assert.Equal(new[] { -1, 1 }, fullscreen.SubtitleTracks.Select(t => t.Id));
+            Assert.Equal(1, player.CurrentSubtitleTrack.Id);
+
+            fullscreen.SelectSubtitleCommand.Execute(fullscreen.SubtitleTracks[0]);
+            await WaitUntil(() => player.CurrentSubtitleTrack.Id == -1);
+            fullscreen.SelectAudioTrackCommand.Execute(fullscreen.AudioTracks[0]);
+            await WaitUntil(() => player.CurrentAudioTrack.Id == -1);
+
+            fullscreen.StopCommand.Execute();
+            await WaitUntil(() => player.IsStopped);
+        }
+
+        [Fact]
+        public async Task UrlsThatCannotPlayReportTheirError()
+        {
+            using var host = await AppHost.StartAsync();
+            using var server = new ClipServer(Wav(1));
+            var player = host.Setup.IoCProvider.Resolve<IPlayerManager>();
+            var navigation = host.Setup.IoCProvider.Resolve<IMvxNavigationService>();
+            var played = false;
+            player.Playing += (sender, e) => played = true;
+
+            // A scheme the player does not open is refused at once, and no player screen shows.
+            var refused = await Assert.ThrowsAsync<InvalidOperationException>(() => navigation.Navigate<MiniPlayerViewModel, Uri>(new Uri("ftp://127.0.0.1/clip.wav")));
+            Assert.Equal("UnsupportedScheme", refused.Message);
+            Assert.DoesNotContain(host.Setup.Presenter.Stack, viewModel => viewModel is MiniPlayerViewModel);
+
+            // A URL the server does not have stops the player without its ever playing.
+            var stopped = new TaskCompletionSource<Uri>();
+            player.Stopped += (sender, e) => stopped.TrySetResult(e.Uri);
+            var missing = new Uri(server.Uri, "missing.wav");
+            await navigation.Navigate<MiniPlayerViewModel, Uri>(missing);
+            Assert.Equal(missing, await stopped.Task.WaitAsync(TimeSpan.FromSeconds(20)));
+            Assert.True(player.IsStopped);
+            Assert.False(played);
+        }
+
+        /// <summary>
+        /// Hands the player's events to the view model, as 004's BasePlayerView does.
+        /// </summary>
+        private static void AttachAsView(IPlayerManager player, MiniPlayerViewModel viewModel)
+        {
+            player.LengthChanged += (sender, e) => viewModel.LengthReceivedCommand.Execute(e.Length);
+            player.TimeChanged += (sender, e) => viewModel.PlayerTimeReceivedCommand.Execute(e.Time);
+            player.Playing += (sender, e) => viewModel.PlayerPlayingReceivedCommand.Execute(e.Uri);
+            player.Paused += (sender, e) => viewModel.PlayerPausedReceivedCommand.Execute(e.Uri);
+            player.Stopped += (sender, e) => viewModel.PlayerStopReceivedCommand.Execute(e.Uri);
+        }
+
+        private static async Task WaitUntil(Func<bool> condition)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            while (!condition())
+            {
+                Assert.True(DateTime.UtcNow < deadline, "timed out");
+                await Task.Delay(50);
+            }
+        }
+
+        /// <summary>
+        /// A mono 8 kHz 8-bit WAV of a 440 Hz tone.
+        /// </summary>
+        private static byte[] Wav(int seconds)
+        {
+            const int rate = 8000;
+            var data = new byte[rate * seconds];
+            for (var i = 0; i < data.Length; i++)
+            {
+                data[i] = (byte)(128 + 40 * Math.Sin(i * 2 * Math.PI * 440 / rate));
+            }
+
+            using var stream = new MemoryStream();
+            using var writer = new BinaryWriter(stream);
+            writer.Write(Encoding.ASCII.GetBytes("RIFF"));
+            writer.Write(36 + data.Length);
+            writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+            writer.Write(16);
+            writer.Write((short)1);
+            writer.Write((short)1);
+            writer.Write(rate);
+            writer.Write(rate);
+            writer.Write((short)1);
+            writer.Write((short)8);
+            writer.Write(Encoding.ASCII.GetBytes("data"));
+            writer.Write(data.Length);
+            writer.Write(data);
+            writer.Flush();
+            return stream.ToArray();
+        }
+
+        /// <summary>
+        /// Serves one clip at /clip.wav on 127.0.0.1, with byte ranges so the player can seek.
+        /// </summary>
+        private sealed class ClipServer : IDisposable
+        {
+            private readonly HttpListener listener = new HttpListener();
+            private readonly byte[] clip;
+
+            public ClipServer(byte[] clip)
+            {
+                this.clip = clip;
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                this.Uri = new Uri($"http://127.0.0.1:{port}/clip.wav");
+                this.listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+                this.listener.Start();
+                _ = this.ServeAsync();
+            }
+
+            public Uri Uri { get; }
+
+            public void Dispose() => this.listener.Close();
+
+            private async Task ServeAsync()
+            {
+                while (this.listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try
+                    {
+                        context = await this.listener.GetContextAsync();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+
+                    _ = Task.Run(() => this.Answer(context));
+                }
+            }
+
+            private void Answer(HttpListenerContext context)
+            {
+                try
+                {
+                    var response = context.Response;
+                    if (context.Request.Url.AbsolutePath != this.Uri.AbsolutePath)
+                    {
+                        response.StatusCode = 404;
+                        response.Close();
+                        return;
+                    }
+
+                    var from = 0L;
+                    var range = context.Request.Headers["Range"];
+                    if (range != null && range.StartsWith("bytes="))
+                    {
+                        from = long.Parse(range.Substring(6).Split('-')[0]);
+                        response.StatusCode = 206;
+                        response.Headers["Content-Range"] = $"bytes {from}-{this.clip.Length - 1}/{this.clip.Length}";
+                    }
+
+                    response.Headers["Accept-Ranges"] = "bytes";
+                    response.ContentType = "audio/wav";
+                    response.ContentLength64 = this.clip.Length - from;
+                    response.OutputStream.Write(this.clip, (int)from, (int)(this.clip.Length - from));
+                    response.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+    }
+}
