@@ -30,6 +30,8 @@ using MyTV.Core.Jobs;
 using MelviTra.Contracts.Core.Zipper;
 using MelviTra.Zipper.Core;
 using MyTV.Core.Localization;
+using MelviTra.Contracts.Core.Player;
+using MelviTra.Player.Core.Config;
 
 namespace MyTV.Core
 {
@@ -125,6 +127,11 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RegisterPlayer(IMvxIoCProvider iocProvider)
         {
+            // The platform registers the video view the player draws into, and may replace the
+            // config with its own options.
+            iocProvider.LazyConstructAndRegisterSingleton<IPlayerConfig, PlayerConfig>();
+            iocProvider.LazyConstructAndRegisterSingleton<IPlayerManager, PlayerManager>();
+            iocProvider.LazyConstructAndRegisterSingleton<IRemotePlayerDiscoverer, RemotePlayerDiscoverer>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
