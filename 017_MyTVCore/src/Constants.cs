@@ -1,4 +1,3 @@
-using MelviTra.Contracts.Core.Screen;
 using MvvmCross;
 using MyTV.ServiceModel;
 
