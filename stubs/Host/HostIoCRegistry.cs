@@ -5,6 +5,7 @@ using MelviTra.Contracts.Core.AppInfo;
 using MelviTra.Contracts.Core.DeviceInfo;
 using MelviTra.Contracts.Core.FileSystem;
 using MelviTra.Contracts.Core.JobManager;
+using MelviTra.Contracts.Core.Player;
 using MvvmCross.IoC;
 using MyTV.Core;
 
@@ -27,6 +28,10 @@ namespace MyTV.Host
 
             // Job manager
             iocProvider.LazyConstructAndRegisterSingleton<IJobManager, HostJobManager>();
+            // Player: one LibVLC player plays for IPlayer and IPlayerManager.
+            iocProvider.RegisterSingleton<IPlayer>(() => iocProvider.Resolve<IPlayerManager>());
+            iocProvider.LazyConstructAndRegisterSingleton<IPlayerConfig, HostPlayerConfig>();
+            iocProvider.LazyConstructAndRegisterSingleton<IPlayerVideoView, HostPlayerVideoView>();
 
             // Nuget dependencies
             iocProvider.RegisterSingleton<IUserDialogs>(() => UserDialogs.Instance);
