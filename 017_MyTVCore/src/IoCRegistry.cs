@@ -157,6 +157,7 @@ namespace MyTV.Core
             iocProvider.LazyConstructAndRegisterSingleton<IZipper, Zipper>();
             iocProvider.LazyConstructAndRegisterSingleton<ICrashReporter, CrashReporter>();
             iocProvider.RegisterSingleton<IMvxTextProvider>(new MvxResxTextProvider(LangResources.ResourceManager));
+            iocProvider.LazyConstructAndRegisterSingleton<IProgrammeUpdater, ProgrammeUpdater>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -11,14 +11,15 @@ using Microsoft.Extensions.Logging;
 using MoreLinq;
 using MvvmCross.Base;
 using MvvmCross.Localization;
+using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
-using MyTV.Backend.ServiceModel;
 using MyTV.Core.Contracts;
 using MyTV.Core.Messages;
 using MyTV.DataModel.Contracts;
 using MyTV.RestService.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
+using MyTV.ServiceModel.Settings;
 
 namespace MyTV.Core
 {
@@ -32,15 +33,17 @@ namespace MyTV.Core
 		private readonly IMyTVRestService restService;
 		private readonly IProgrammeCommand programmeCommand;
 		private readonly IProgrammeQuery programmeQuery;
+		private readonly IChannelQuery channelQuery;
 		private readonly IBackgroundTaskQuery backgroundTaskQuery;
 		private readonly IBackgroundTaskCommand backgroundTaskCommand;
 		private readonly ILogger<ProgrammeUpdater> logger;
 		private readonly IUserDialogs userDialogs;
 		private readonly IMvxTextProvider resourceLoader;
 		private readonly IMvxMainThreadAsyncDispatcher mainThreadDispatcher;
+		private readonly IMvxMessenger messenger;
 		private CancellationTokenSource cancellationTokenSource;
 		private Timer timer;
-		private BackgroundTaskState backgroundTaskState;
+		private BackgroundTaskState backgroundTaskState = BackgroundTaskState.None;
 
 		public BackgroundTaskState BackgroundTaskState
 		{
@@ -58,22 +61,26 @@ namespace MyTV.Core
 		public ProgrammeUpdater(IMyTVRestService restService,
 			IProgrammeCommand programmeCommand,
 			IProgrammeQuery programmeQuery,
+			IChannelQuery channelQuery,
 			IBackgroundTaskQuery backgroundTaskQuery,
 			IBackgroundTaskCommand backgroundTaskCommand,
 			ILogger<ProgrammeUpdater> logger,
 			IUserDialogs userDialogs,
 			IMvxTextProvider resourceLoader,
-			IMvxMainThreadAsyncDispatcher mainThreadDispatcher)
+			IMvxMainThreadAsyncDispatcher mainThreadDispatcher,
+			IMvxMessenger messenger)
 		{
 			this.restService = restService;
 			this.programmeCommand = programmeCommand;
 			this.programmeQuery = programmeQuery;
+			this.channelQuery = channelQuery;
 			this.backgroundTaskQuery = backgroundTaskQuery;
 			this.backgroundTaskCommand = backgroundTaskCommand;
 			this.logger = logger;
 			this.userDialogs = userDialogs;
 			this.resourceLoader = resourceLoader;
 			this.mainThreadDispatcher = mainThreadDispatcher;
+			this.messenger = messenger;
 
 			semaphoreSlim = new SemaphoreSlim(1, 1);
 		}
@@ -107,6 +114,19 @@ namespace MyTV.Core
 		}
 		
 		/// <summary>
+		/// Updates now, whatever AutoUpdateProgrammes says; with a section, only its channels.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public async Task ForceUpdateAsync(Guid? sectionId = default, CancellationToken token = default)
+		{
+			Setup();
+
+			await UpdateProgrammes(token, sectionId);
+
+			BackgroundTaskState = BackgroundTaskState.Idle;
+		}
+
+		/// <summary>
 		/// Timer callback on a thread-pool thread; Completed from UpdateProgrammes lasts only until
 		/// the reset to Idle below.
 		/// </summary>
@@ -132,8 +152,8 @@ namespace MyTV.Core
 			if (BackgroundTaskState == BackgroundTaskState.None)
 			{
 				// Relevamento background-task state attuale
-				var backgroundTask = backgroundTaskQuery.GetLastBackgroundTask().Result;
-				BackgroundTaskState = backgroundTask.State;
+				var backgroundTask = backgroundTaskQuery.GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate).Result;
+				BackgroundTaskState = backgroundTask?.BackgroundTaskState ?? BackgroundTaskState.Idle;
 			}
 		}
 
@@ -155,23 +175,23 @@ namespace MyTV.Core
 
 			var count = 0;
 			var before = DateTime.Now;
-			var backgroundTask = await backgroundTaskCommand.CreateBackgroundTask(new BackgroundTask { Kind = BackgroundTaskKind.UpdateProgrammes, State = BackgroundTaskState.Starting });
+			var backgroundTask = await backgroundTaskCommand.CreateBackgroundTask(new BackgroundTask { BackgroundTaskType = BackgroundTaskType.ProgrammeUpdate, BackgroundTaskState = BackgroundTaskState.Starting });
 
 			// Awaiting StartNew with an async lambda yields the inner task, so ids.Result below
 			// waits for the query and the status update.
 			var ids = await Task.Factory.StartNew(async () =>
 			{
 				var parentId = sectionId.GetValueOrDefault();
-				var channels = await programmeQuery.GetChannelsWithFidasId();
+				IEnumerable<Channel> channels = await channelQuery.GetLivesWithValidIndexableNameAsync();
 
-				// With a section, channels of that section and of its direct subsections are kept.
+				// With a section, only the channels of that section are kept.
 				if (sectionId != default)
-					channels = channels.Where(ch => ch.Section.Id == parentId || ch.Section.Parent?.Id == parentId);
+					channels = channels.Where(ch => ch.SectionId == parentId);
 
-				var ids = channels.Select(c => c.FidasId).ToArray();
+				var ids = channels.Select(c => c.IndexableName).ToArray();
 
-				backgroundTask.State = BackgroundTaskState.Downloading;
-				backgroundTask.UpdatedAt = DateTime.UtcNow;
+				backgroundTask.BackgroundTaskState = BackgroundTaskState.Downloading;
+				backgroundTask.LastModifiedDate = DateTime.UtcNow;
 				await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
 
 				return ids;
@@ -191,10 +211,10 @@ namespace MyTV.Core
 					if (token.IsCancellationRequested)
 						throw new OperationCanceledException();
 
-					var result = await restService.GetProgrammes(chunk, Settings.Days);
+					var result = await restService.GetProgrammesAsync(chunk, DateTime.UtcNow.Date, DateTime.UtcNow.Date.AddDays(Settings.Days));
 
-					if (result.IsFailure)
-						throw new Exception($"{result.Error.Code} - {result.Error.Message}");
+					if (!result.IsValid)
+						throw new Exception($"{result.Error.Description} - {result.Error.Message}");
 
 					count += result.Result.Values.Aggregate(0, (total, p) => total + p.Length);
 					// A key returned again by a later batch replaces the earlier entry.
@@ -206,8 +226,7 @@ namespace MyTV.Core
 				// Nothing is written to stored programmes when a download fails; the task is only
 				// marked Errored.
 				logger.LogError(e, "Error while updating programmes");
-                backgroundTask.State = BackgroundTaskState.Errored;
-                backgroundTask.Errored = true;
+                backgroundTask.BackgroundTaskState = BackgroundTaskState.Error;
 
                 await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
 
@@ -216,7 +235,7 @@ namespace MyTV.Core
                 return;
 			}
 
-			backgroundTask.State = BackgroundTaskState.Updating;
+			backgroundTask.BackgroundTaskState = BackgroundTaskState.Updating;
 			await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
 
 			try
@@ -224,19 +243,19 @@ namespace MyTV.Core
 				var aggregated = aggregatedDictionary.SelectMany(x => x.Value);
 
 				if (Settings.ClearEpgCache)
-					await programmeCommand.RemoveProgrammes(Array.Empty<Programme>());
+					await programmeCommand.DeleteProgrammesAsync(DateTime.MaxValue);
 
-				await programmeCommand.CreateProgrammes(aggregated);
+				await programmeCommand.SaveAllAsync(aggregated.ToList());
 
 				logger.LogInformation($"{count} Programmes inserted in {DateTime.Now.Subtract(before).TotalSeconds}s");
 
 				if (sectionId != default)
-					MvxMessenger.Publish(new EpgChangedMessage(sectionId.Value)
+					messenger.Publish(new EpgChangedMessage(sectionId.Value)
 					{
 						Success = true
 					});
 				else
-					MvxMessenger.Publish(new EpgChangedMessage(this)
+					messenger.Publish(new EpgChangedMessage(this)
 					{
 						Success = true
 					});
@@ -247,8 +266,7 @@ namespace MyTV.Core
 			catch (Exception e)
 			{
 				logger.LogError(e, "Error while updating programmes");
-                backgroundTask.State = BackgroundTaskState.Errored;
-                backgroundTask.Errored = true;
+                backgroundTask.BackgroundTaskState = BackgroundTaskState.Error;
 
                 await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
 
@@ -257,8 +275,7 @@ namespace MyTV.Core
                 return;
             }
 
-			backgroundTask.State = BackgroundTaskState.Completed;
-			backgroundTask.Errored = false;
+			backgroundTask.BackgroundTaskState = BackgroundTaskState.Completed;
 			await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
 
 			semaphoreSlim.Release();

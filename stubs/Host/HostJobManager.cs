@@ -10,7 +10,7 @@ using Microsoft.Extensions.Logging;
 
 namespace MyTV.Host
 {
-    public class HostJobManager : IJobManager
+    public class HostJobManager : IJobManager, IDisposable
     {
         /// <summary>
         /// How often a scheduled job runs again: the shortest interval iOS grants a background
@@ -49,6 +49,18 @@ namespace MyTV.Host
                     var due = (job.EarliestBeginDate ?? DateTime.UtcNow) - DateTime.UtcNow;
                     this.timers.Add(new Timer(_ => this.Run(job), null, due < TimeSpan.Zero ? TimeSpan.Zero : due, RepeatInterval));
                 }
+            }
+        }
+
+        /// <summary>
+        /// Stops the scheduled jobs' timers, as the phone does when the app is gone.
+        /// </summary>
+        public void Dispose()
+        {
+            lock (this.timers)
+            {
+                this.timers.ForEach(t => t.Dispose());
+                this.timers.Clear();
             }
         }
 

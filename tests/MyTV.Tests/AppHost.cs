@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using MelviTra.Contracts.Core.JobManager;
 using MyTV.Backend.StandIn;
 using MyTV.Host;
 using MyTV.ServiceModel.Settings;
@@ -41,7 +42,12 @@ namespace MyTV.Tests
             return host;
         }
 
-        public void Dispose() => Directory.Delete(this.Setup.DataFolder, true);
+        public void Dispose()
+        {
+            // The scheduled jobs' timers would otherwise fire into the tests that follow.
+            (this.Setup.IoCProvider.Resolve<IJobManager>() as IDisposable)?.Dispose();
+            Directory.Delete(this.Setup.DataFolder, true);
+        }
 
         private static async Task<string> StartBackendAsync()
         {

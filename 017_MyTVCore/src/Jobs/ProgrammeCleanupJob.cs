@@ -10,7 +10,7 @@ using MyTV.DataModel.Contracts;
 namespace MyTV.Core.Jobs
 {
     /// <summary>
-    /// Scheduled job that removes channel-day data older than 24 hours.
+    /// Scheduled job that removes programmes that ended more than 24 hours ago.
     /// </summary>
     public class ProgrammeCleanupJob : BaseJob, IProgrammeCleanupJob
     {
@@ -31,10 +31,10 @@ namespace MyTV.Core.Jobs
         public override async Task<bool> RunAsync(CancellationToken token = default)
         {
             ILogger<ProgrammeCleanupJob> logger = MelviTra.ServiceModel.Core.Globals.Resolver.Resolve<ILogger<ProgrammeCleanupJob>>();
-            IChannelDayCommand channelDayCommand = MelviTra.ServiceModel.Core.Globals.Resolver.Resolve<IChannelDayCommand>();
+            IProgrammeCommand programmeCommand = MelviTra.ServiceModel.Core.Globals.Resolver.Resolve<IProgrammeCommand>();
             // ConfigureAwait(false) may resume off the calling context. Nothing after this line
             // depends on that context.
-            await channelDayCommand.Clean24HoursOlderThanAsync(token).ConfigureAwait(false);
+            await programmeCommand.DeleteProgrammesAsync(DateTime.Now.AddHours(-24), token).ConfigureAwait(false);
 
             return true;
         }

@@ -8,8 +8,8 @@ using MyTV.Core.Contracts;
 namespace MyTV.Core.Jobs
 {
     /// <summary>
-    /// Scheduled job with order 30 and a one-minute earliest start. RunAsync does no work and
-    /// always reports success.
+    /// Scheduled job with order 30 and a one-minute earliest start. RunAsync runs the programme
+    /// updater and reports success once it is done.
     /// </summary>
     public class ProgrammeUpdaterScheduledJob : BaseJob, IProgrammeUpdaterScheduledJob
     {
@@ -25,7 +25,8 @@ namespace MyTV.Core.Jobs
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override async Task<bool> RunAsync(CancellationToken token = default(CancellationToken))
         {
-            // Completes with true without awaiting anything.
+            IProgrammeUpdater programmeUpdater = MelviTra.ServiceModel.Core.Globals.Resolver.Resolve<IProgrammeUpdater>();
+            await programmeUpdater.ForceUpdateAsync(token: token).ConfigureAwait(false);
             return true;
         }
     }

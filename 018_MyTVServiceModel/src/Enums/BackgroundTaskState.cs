@@ -1,12 +1,17 @@
 namespace MyTV.ServiceModel.Enums
 {
     /// <summary>
-    /// Values are implicit (0, 1, 2) and Idle is the default. Reordering changes stored numbers.
+    /// Values are implicit (0, 1, 2, ...) and Idle is the default. Reordering changes stored numbers.
     /// </summary>
     public enum BackgroundTaskState
     {
         Idle,
         Running,
-        Error
+        Error,
+        None,
+        Starting,
+        Downloading,
+        Updating,
+        Completed
     }
 }

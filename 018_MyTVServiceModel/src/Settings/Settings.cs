@@ -1,3 +1,4 @@
+using System;
 using Xamarin.Essentials;
 
 namespace MyTV.ServiceModel.Settings
@@ -23,6 +24,52 @@ namespace MyTV.ServiceModel.Settings
         {
             get => Preferences.Get(nameof(ApiRoot), null);
             set => Preferences.Set(nameof(ApiRoot), value);
+        }
+
+        /// <summary>
+        /// Whether the programme updater fetches the guide on its own, every hour.
+        /// </summary>
+        public static bool AutoUpdateProgrammes
+        {
+            get => Preferences.Get(nameof(AutoUpdateProgrammes), true);
+            set => Preferences.Set(nameof(AutoUpdateProgrammes), value);
+        }
+
+        /// <summary>
+        /// When the guide was last fetched and stored (UTC); the updater waits three hours before
+        /// fetching it again.
+        /// </summary>
+        public static DateTime LastFidasEpgUpdateTime
+        {
+            get => Preferences.Get(nameof(LastFidasEpgUpdateTime), DateTime.MinValue);
+            set => Preferences.Set(nameof(LastFidasEpgUpdateTime), value);
+        }
+
+        /// <summary>
+        /// How many channels the updater asks the backend for in one request.
+        /// </summary>
+        public static int RequiredProgrammesIds
+        {
+            get => Preferences.Get(nameof(RequiredProgrammesIds), 250);
+            set => Preferences.Set(nameof(RequiredProgrammesIds), value);
+        }
+
+        /// <summary>
+        /// How many days of guide, from today, the updater fetches.
+        /// </summary>
+        public static int Days
+        {
+            get => Preferences.Get(nameof(Days), 2);
+            set => Preferences.Set(nameof(Days), value);
+        }
+
+        /// <summary>
+        /// Whether the stored guide is cleared before a fetched one is stored.
+        /// </summary>
+        public static bool ClearEpgCache
+        {
+            get => Preferences.Get(nameof(ClearEpgCache), true);
+            set => Preferences.Set(nameof(ClearEpgCache), value);
         }
     }
 }

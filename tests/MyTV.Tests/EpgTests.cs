@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MelviTra.Contracts.Core.JobManager;
+using MvvmCross.Plugin.Messenger;
+using MyTV.Core.Contracts;
+using MyTV.Core.Messages;
+using MyTV.DataModel.Contracts;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
+using MyTV.ServiceModel.Settings;
+using Xunit;
+
+namespace MyTV.Tests
+{
+    /// <summary>
+    /// The programme guide: the updater fetches it from the backend stand-in (its XMLTV guide of
+    /// demo.one, demo.two and demo.news) for the stored live channels, the grid shows it, the
+    /// cleanup job prunes it; the custom EPG request; the start-up download job.
+    /// </summary>
+    public class EpgTests
+    {
+        private static readonly string[] DemoOne = { "Morning Show", "Cartoons", "Midday News", "Afternoon Film", "Quiz", "Evening News", "Drama", "Late Show" };
+
+        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
+
+        private static Channel Live(string indexableName) =>
+            new Channel { Name = indexableName, NameRaw = indexableName, IndexableName = indexableName, Url = $"http://streams.test/{indexableName}", ChannelType = ChannelType.Live };
+
+        /// <summary>
+        /// A playlist whose live channels are the guide's: "Live" with demo.one and demo.two, "News"
+        /// with demo.news.
+        /// </summary>
+        private static async Task<Playlist> StorePlaylistAsync(AppHost host)
+        {
+            var playlist = new Playlist
+            {
+                Name = "Demo",
+                M3UUrl = "http://lists.test/demo.m3u",
+                Sections = new List<Section>
+                {
+                    new Section { Name = "Live", Order = 0, Channels = new List<Channel> { Live("demo.one"), Live("demo.two") } },
+                    new Section { Name = "News", Order = 1, Channels = new List<Channel> { Live("demo.news") } },
+                },
+            };
+            return await Resolve<IPlaylistCommand>(host).SaveAsync(playlist);
+        }
+
+        /// <summary>
+        /// Starts the app with no guide fetched in this process yet (the settings outlive a test).
+        /// </summary>
+        private static Task<AppHost> StartAsync()
+        {
+            Settings.LastFidasEpgUpdateTime = DateTime.MinValue;
+            return AppHost.StartAsync();
+        }
+
+        private static Task RunJobAsync<TJob>(AppHost host) where TJob : IJob =>
+            Resolve<IJobResolver>(host).Get(typeof(TJob).FullName).RunAsync();
+
+        [Fact]
+        public async Task ScheduledJobFetchesAndStoresTheGuide()
+        {
+            using var host = await StartAsync();
+            await StorePlaylistAsync(host);
+            var changes = new List<EpgChangedMessage>();
+            using var subscription = Resolve<IMvxMessenger>(host).Subscribe<EpgChangedMessage>(changes.Add);
+
+            await RunJobAsync<IProgrammeUpdaterScheduledJob>(host);
+
+            var programmeQuery = Resolve<IProgrammeQuery>(host);
+            var current = await programmeQuery.GetCurrentProgrammeForChannelAsync("demo.one");
+            Assert.Equal(DemoOne[DateTime.UtcNow.Hour / 3], current.Title);
+            var next = await programmeQuery.GetNextProgrammeForChannelAsync("demo.one");
+            Assert.Equal(current.EndDate, next.StartDate);
+            Assert.Equal(DemoOne[(DateTime.UtcNow.Hour / 3 + 1) % 8], next.Title);
+            Assert.NotNull(await programmeQuery.GetCurrentProgrammeForChannelAsync("demo.news"));
+
+            Assert.True(Assert.Single(changes).Success);
+            var task = await Resolve<IBackgroundTaskQuery>(host).GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);
+            Assert.Equal(BackgroundTaskState.Completed, task.BackgroundTaskState);
+            Assert.Equal(BackgroundTaskState.Idle, Resolve<IProgrammeUpdater>(host).BackgroundTaskState);
+        }
+
+        [Fact]
+        public async Task CleanupJobRemovesProgrammesEndedADayAgo()
+        {
+            using var host = await StartAsync();
+            var now = DateTime.Now;
+            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new[]
+            {
+                new Programme { IndexableName = "demo.one", Title = "Old", StartDate = now.AddHours(-30), EndDate = now.AddHours(-25) },
+                new Programme { IndexableName = "demo.one", Title = "Recent", StartDate = now.AddHours(-3), EndDate = now.AddHours(-2) },
+            });
+
+            await RunJobAsync<IProgrammeCleanupJob>(host);
+
+            Assert.Equal(new[] { "Recent" }, (await Resolve<IProgrammeQuery>(host).GetAllAsync()).Select(p => p.Title));
+        }
+
+        [Fact]
+        public async Task UpdaterWaitsThreeHoursAndUpdatesOneSectionWhenAsked()
+        {
+            using var host = await StartAsync();
+            var playlist = await StorePlaylistAsync(host);
+            var news = playlist.Sections.Single(s => s.Name == "News");
+            var changes = new List<EpgChangedMessage>();
+            using var subscription = Resolve<IMvxMessenger>(host).Subscribe<EpgChangedMessage>(changes.Add);
+            var updater = Resolve<IProgrammeUpdater>(host);
+            var programmeQuery = Resolve<IProgrammeQuery>(host);
+
+            await updater.ForceUpdateAsync(news.Id);
+
+            Assert.Equal(news.Id, Assert.Single(changes).SectionId);
+            Assert.NotNull(await programmeQuery.GetCurrentProgrammeForChannelAsync("demo.news"));
+            Assert.Null(await programmeQuery.GetCurrentProgrammeForChannelAsync("demo.one"));
+
+            // Within three hours of the last update nothing is fetched.
+            await updater.ForceUpdateAsync();
+            Assert.Single(changes);
+            Assert.Null(await programmeQuery.GetCurrentProgrammeForChannelAsync("demo.one"));
+        }
+
+        [Fact]
+        public async Task UpdaterThatCannotReachTheBackendKeepsTheGuideAndMarksItsTaskErrored()
+        {
+            using var host = await StartAsync();
+            await StorePlaylistAsync(host);
+            var now = DateTime.Now;
+            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new[] { new Programme { IndexableName = "demo.one", Title = "Kept", StartDate = now.AddHours(-1), EndDate = now.AddHours(1) } });
+            // The REST service is built on first use from the API root setting: no server listens there.
+            Settings.Instance.ApiRoot = "http://127.0.0.1:9";
+
+            await Resolve<IProgrammeUpdater>(host).ForceUpdateAsync();
+
+            Assert.Equal("Kept", (await Resolve<IProgrammeQuery>(host).GetCurrentProgrammeForChannelAsync("demo.one")).Title);
+            var task = await Resolve<IBackgroundTaskQuery>(host).GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);
+            Assert.Equal(BackgroundTaskState.Error, task.BackgroundTaskState);
+            Assert.Equal(DateTime.MinValue, Settings.LastFidasEpgUpdateTime);
+        }
+    }
+}
