@@ -8,5 +8,6 @@ namespace MyTV.Backend.Enums {
         SeventyTwoHours = 2,
         Weekly = 3,
 		Monthly = 4,
+		TurnOff = 5,
 	}
 }

@@ -2,10 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using MelviTra.Contracts.Core.JobManager;
+using MvvmCross.Commands;
+using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
+using MyTV.Backend.Enums;
 using MyTV.Core.Contracts;
 using MyTV.Core.Messages;
+using MyTV.Core.ViewModels;
 using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
@@ -138,6 +143,30 @@ namespace MyTV.Tests
             var task = await Resolve<IBackgroundTaskQuery>(host).GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);
             Assert.Equal(BackgroundTaskState.Error, task.BackgroundTaskState);
             Assert.Equal(DateTime.MinValue, Settings.LastFidasEpgUpdateTime);
+        }
+
+        [Fact]
+        public async Task CustomEpgRequestIsRefusedWithoutUrlAndSentWhenComplete()
+        {
+            using var host = await StartAsync();
+            await Resolve<IMvxNavigationService>(host).Navigate<CustomEpgViewModel>();
+            var screen = host.Setup.Presenter.Stack.OfType<CustomEpgViewModel>().Single();
+            var dialogs = (UserDialogs)Resolve<IUserDialogs>(host);
+            dialogs.Shown.Clear();
+            screen.FileType = CustomEpgFileType.Xmltv;
+            screen.RefreshRate = CustomEpgRefreshRate.Daily;
+
+            await ((MvxAsyncCommand)screen.DoneCommand).ExecuteAsync();
+
+            Assert.Contains("is not a valid url", Assert.Single(dialogs.Shown));
+            Assert.Contains(screen, host.Setup.Presenter.Stack);
+
+            screen.Url = "http://guides.test/guide.xml.gz";
+            screen.IsCompressed = true;
+            await ((MvxAsyncCommand)screen.DoneCommand).ExecuteAsync();
+
+            Assert.Single(dialogs.Shown);
+            Assert.DoesNotContain(screen, host.Setup.Presenter.Stack);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace MyTV.Core.Models
     {
         private TResult result;
 
-        public TResult Result { set => result = value; }
+        public TResult Result { get => result; set => result = value; }
 
         public Selection(TResult result)
         {

@@ -1,20 +1,61 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using MyTV.Backend.Enums;
 using MyTV.Core.Contracts;
 using MyTV.Core.Models;
-using TalviVan.ServiceModel.Common;
 using Humanizer;
-using TalviVan.Extensions;
-using MyTV.Core.Properties;
+using Acr.UserDialogs;
+using Microsoft.Extensions.Logging;
+using MvvmCross.Localization;
+using MyTV.RestService.Contracts;
+using Newtonsoft.Json;
 
 namespace MyTV.Core.ViewModels
 {
 	public class CustomEpgViewModel : MvxNavigationViewModel, ICloseable
 	{
+		private readonly IMyTVRestService restService;
+		private readonly IMvxTextProvider textProvider;
+		private readonly IUserDialogs userDialogs;
+		private readonly ILogger<CustomEpgViewModel> logger;
+
+		public CustomEpgViewModel(IMyTVRestService restService, IMvxTextProvider textProvider, IUserDialogs userDialogs, ILogger<CustomEpgViewModel> logger)
+		{
+			this.restService = restService;
+			this.textProvider = textProvider;
+			this.userDialogs = userDialogs;
+			this.logger = logger;
+			this.CloseCommand = new MvxAsyncCommand(() => this.NavigationService.Close(this));
+			this.DoneCommand = new MvxAsyncCommand(this.DoDoneCommandAsync);
+			this.RefreshRatePickerViewSelectedChangedCommand = new MvxCommand<CustomEpgRefreshRate>(this.DoRefreshRatePickerViewSelectedChangedCommand);
+			this.FileTypePickerViewSelectedChangedCommand = new MvxCommand<CustomEpgFileType>(this.DoFileTypePickerViewSelectedChangedCommand);
+		}
+
+		public IMvxCommand CloseCommand { get; }
+
+		public IMvxCommand DoneCommand { get; }
+
+		public IMvxCommand<CustomEpgRefreshRate> RefreshRatePickerViewSelectedChangedCommand { get; }
+
+		public IMvxCommand<CustomEpgFileType> FileTypePickerViewSelectedChangedCommand { get; }
+
+		public string SettingsName => this.textProvider.GetText("settings_customepg_title");
+
+		public string SettingsSenderLabel => this.textProvider.GetText("your_email");
+
+		public string SettingsSenderHintText => this.textProvider.GetText("your_email_hint");
+
+		/// <summary>
+		/// The values the screen's pickers offer.
+		/// </summary>
+		public IList<CustomEpgRefreshRate> SettingsRefreshRateCollection => Enum.GetValues<CustomEpgRefreshRate>();
+
+		public IList<CustomEpgFileType> SettingsFileTypeCollection => Enum.GetValues<CustomEpgFileType>();
+
 		public string Sender { set; get; }
 
 		public string Url { set; get; }
@@ -36,27 +77,27 @@ namespace MyTV.Core.ViewModels
 				var navParams = new MvxBundle(
 					new Dictionary<string, string>
 					{
-						{ nameof(IList<CustomEpgRefreshRate>), NewtonsoftJsonSerializer.Instance.SerializeObject(EnumExtensions.GetValues<CustomEpgRefreshRate>()) }
+						{ nameof(IList<CustomEpgRefreshRate>), JsonConvert.SerializeObject(Enum.GetValues<CustomEpgRefreshRate>()) }
 					});
 
 				var refreshRate = await NavigationService.Navigate<CustomEpgRefreshRateViewModel, IList<CustomEpgRefreshRate>, Selection<CustomEpgRefreshRate>>(
-					parameter: EnumExtensions.GetValues<CustomEpgRefreshRate>(),
+					parameter: Enum.GetValues<CustomEpgRefreshRate>(),
 					presentationValues: null,
 					navigationParameters: navParams);
 				// Null means the picker closed without a choice, and the current value stays.
 				if (refreshRate == null)
 					return;
 
-				this.Log().Debug(nameof(CustomEpgRefreshRateViewModel) + " returned " + refreshRate.DisplayValue);
+				logger.LogDebug(nameof(CustomEpgRefreshRateViewModel) + " returned " + refreshRate.Result);
 
 				// TurnOff is ignored while Url is blank, leaving RefreshRate unchanged.
-				if (refreshRate.Value == CustomEpgRefreshRate.TurnOff &&
+				if (refreshRate.Result == CustomEpgRefreshRate.TurnOff &&
 					string.IsNullOrWhiteSpace(Url))
 				{
 					return;
 				}
 
-				this.RefreshRate = refreshRate.Value;
+				this.RefreshRate = refreshRate.Result;
 			});
 		}
 
@@ -68,27 +109,48 @@ namespace MyTV.Core.ViewModels
 				var navParams = new MvxBundle(
 					new Dictionary<string, string>
 					{
-						{ nameof(IList<CustomEpgFileType>), NewtonsoftJsonSerializer.Instance.SerializeObject(EnumExtensions.GetValues<CustomEpgFileType>()) }
+						{ nameof(IList<CustomEpgFileType>), JsonConvert.SerializeObject(Enum.GetValues<CustomEpgFileType>()) }
 					});
 
 				var fileType = await NavigationService.Navigate<CustomEpgFileTypeViewModel, IList<CustomEpgFileType>, Selection<CustomEpgFileType>>(
-					parameter: EnumExtensions.GetValues<CustomEpgFileType>(),
+					parameter: Enum.GetValues<CustomEpgFileType>(),
 					presentationValues: null,
 					navigationParameters: navParams);
 				if (fileType == null)
 					return;
 
-				this.Log().Debug(nameof(CustomEpgFileTypeViewModel) + " returned " + fileType.DisplayValue);
+				logger.LogDebug(nameof(CustomEpgFileTypeViewModel) + " returned " + fileType.Result);
 
 				// XmlTv is ignored while Url is blank, leaving FileType unchanged.
-				if (fileType.Value == CustomEpgFileType.XmlTv &&
+				if (fileType.Result == CustomEpgFileType.Xmltv &&
 					string.IsNullOrWhiteSpace(Url))
 				{
 					return;
 				}
 
-				this.FileType = fileType.Value;
+				this.FileType = fileType.Result;
 			});
+		}
+
+		/// <summary>
+		/// Sends the request to the backend, which checks each field: the first field it refuses
+		/// is named to the user; an accepted request closes the screen.
+		/// </summary>
+		private async Task DoDoneCommandAsync()
+		{
+			var result = await restService.RequestCustomEpgAsync(Url, FileType, RefreshRate, IsCompressed);
+
+			if (result.Error != null || result.Result == null)
+			{
+				var field = result.Error?.Errors?.Keys.FirstOrDefault();
+				var text = field == null
+					? textProvider.GetText("error_customepg_generic")
+					: textProvider.GetText("error_customepg_invalid_" + field.ToLowerInvariant());
+				await userDialogs.AlertAsync(text.Replace("%s", field == nameof(Url) ? Url : string.Empty));
+				return;
+			}
+
+			await NavigationService.Close(this);
 		}
 	}
 }

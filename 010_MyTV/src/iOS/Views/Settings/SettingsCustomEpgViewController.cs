@@ -366,20 +366,20 @@ namespace MyTV.iOS.Views.Settings
             set.Bind(this.urlLabel).For(control => control.Text).To(vm => vm.SettingsUrlLabel);
             set.Bind(this.urlTextField).For(control => control.Placeholder).To(vm => vm.SettingsUrlHintText);
             // With no For(), the text field binds its Text two-way to SettingsUrl.
-            set.Bind(this.urlTextField).To(vm => vm.SettingsUrl);
+            set.Bind(this.urlTextField).To(vm => vm.Url);
 
             set.Bind(this.isCompressedLabel).For(control => control.Text).To(vm => vm.SettingsIsCompressedLabel);
-            set.Bind(this.isCompressedSwitch).For(control => control.On).To(vm => vm.SettingsIsCompressed);
+            set.Bind(this.isCompressedSwitch).For(control => control.On).To(vm => vm.IsCompressed);
 
             set.Bind(this.senderLabel).For(control => control.Text).To(vm => vm.SettingsSenderLabel);
             set.Bind(this.senderTextField).For(control => control.Placeholder).To(vm => vm.SettingsSenderHintText);
-            set.Bind(this.senderTextField).To(vm => vm.SettingsSender);
+            set.Bind(this.senderTextField).To(vm => vm.Sender);
 
             set.Bind(this.refreshRateLabel).For(control => control.Text).To(vm => vm.SettingsRefreshRateLabel);
-            set.Bind(this.refreshRateValue).For(control => control.Text).To(vm => vm.SettingsRefreshRate.Name);
+            set.Bind(this.refreshRateValue).For(control => control.Text).To(vm => vm.RefreshRate);
 
             set.Bind(this.fileTypeLabel).For(control => control.Text).To(vm => vm.SettingsFileTypeLabel);
-            set.Bind(this.fileTypeValue).For(control => control.Text).To(vm => vm.SettingsFileType.Name);
+            set.Bind(this.fileTypeValue).For(control => control.Text).To(vm => vm.FileType);
 
             set.Bind(this.fileTypePickerView).For(control => control.BackgroundColor).To(vm => vm.Theme.ColorBackground);
             // The picker view model is created inside the Bind call, so the field is already
@@ -388,14 +388,14 @@ namespace MyTV.iOS.Views.Settings
                 .To(vm => vm.SettingsFileTypeCollection);
             set.Bind(this.fileTypePickerViewModel)
                 .For(control => control.SelectedItem)
-                .To(vm => vm.SettingsFileType);
-            // The collection must hold only FileType items. Any other item makes the `as` cast
-            // return null, and reading Name then throws.
+                .To(vm => vm.FileType);
+            // The collection must hold only CustomEpgFileType items. Any other item makes the
+            // cast throw.
             this.fileTypePickerViewModel.ItemDisplay = (item) =>
             {
-                var disoveredLiveFileType = item as Backend.Enums.FileType;
+                var disoveredLiveFileType = (Backend.Enums.CustomEpgFileType)item;
 
-                return disoveredLiveFileType.Name;
+                return disoveredLiveFileType.ToString();
             };
 
             set.Bind(this.refreshRatePickerView).For(control => control.BackgroundColor).To(vm => vm.Theme.ColorBackground);
@@ -403,14 +403,14 @@ namespace MyTV.iOS.Views.Settings
                 .To(vm => vm.SettingsRefreshRateCollection);
             set.Bind(this.refreshRatePickerViewModel)
                 .For(control => control.SelectedItem)
-                .To(vm => vm.SettingsRefreshRate);
-            // Same rule for refresh rates: every item must be a RefreshRate, or reading Name
+                .To(vm => vm.RefreshRate);
+            // Same rule for refresh rates: every item must be a CustomEpgRefreshRate, or the cast
             // throws.
             this.refreshRatePickerViewModel.ItemDisplay = (item) =>
             {
-                var refreshRate = item as Backend.Enums.RefreshRate;
+                var refreshRate = (Backend.Enums.CustomEpgRefreshRate)item;
 
-                return refreshRate.Name;
+                return refreshRate.ToString();
             };
 
             set.Apply();
@@ -426,8 +426,8 @@ namespace MyTV.iOS.Views.Settings
         /// </summary>
         private void PickerViewSelectedItemChanged(object sender, EventArgs args)
         {
-            this.ViewModel.RaisePropertyChanged(nameof(this.ViewModel.SettingsFileType));
-            this.ViewModel.RaisePropertyChanged(nameof(this.ViewModel.SettingsRefreshRate));
+            this.ViewModel.RaisePropertyChanged(nameof(this.ViewModel.FileType));
+            this.ViewModel.RaisePropertyChanged(nameof(this.ViewModel.RefreshRate));
         }
 
         private void CloseBarButtonItemClicked(object sender, EventArgs args)
