@@ -32,6 +32,7 @@ using MelviTra.Zipper.Core;
 using MyTV.Core.Localization;
 using MelviTra.Contracts.Core.Player;
 using MelviTra.Player.Core.Config;
+using MelviTra.Player.Core.ViewModels;
 
 namespace MyTV.Core
 {
@@ -145,6 +146,10 @@ namespace MyTV.Core
             iocProvider.LazyConstructAndRegisterSingleton<IZipper, Zipper>();
             iocProvider.LazyConstructAndRegisterSingleton<ICrashReporter, CrashReporter>();
             iocProvider.RegisterSingleton<IMvxTextProvider>(new MvxResxTextProvider(LangResources.ResourceManager));
+            iocProvider.LazyConstructAndRegisterSingleton<IPlayerHelper, PlayerHelper>();
+            iocProvider.RegisterType<IAudioTracksViewModel, FullscreenPlayerViewModel>();
+            iocProvider.RegisterType<ISubtitlesViewModel, FullscreenPlayerViewModel>();
+            iocProvider.RegisterType<IChromecastDiscovererViewModel, MiniPlayerViewModel>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

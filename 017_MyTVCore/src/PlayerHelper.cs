@@ -1,18 +1,12 @@
+using System;
 using System.Threading;
 using System.Threading.Tasks;
-using MelviTra.Contracts.Core.Adapter;
-using MelviTra.Contracts.Core.KeyValueStore;
 using MelviTra.Contracts.Core.Player;
 using MelviTra.ServiceModel.Core.EventArgs;
-using MyTV.Backend.Enums;
 using MyTV.Core.Contracts;
-using MyTV.Core.Contracts.QueuedTaskProcessor.Jobs;
 using MyTV.Core.Decorators;
-using MyTV.DataModel.Command;
 using MyTV.DataModel.Contracts;
-using MyTV.DataModel.Query;
-using MelviTra.ServiceModel.Core.QueuedTaskProcessor.Jobs;
-using MelviTra.Contracts.Core.Schedule;
+using MyTV.ServiceModel.Exceptions;
 
 namespace MyTV.Core
 {
@@ -26,13 +20,16 @@ namespace MyTV.Core
         private readonly IRecentQuery recentQuery;
         private readonly IAppConfig appConfig;
         private PlayerInfoDecorator playerInfoDecorator;
+        private int? watchedUntilPosition;
+        private int? writtenPosition;
 
         /// <summary>
-        /// Write-only. Subclasses set the decorator for the item being played, and there is no
-        /// getter.
+        /// The decorator of the item being played, as PrepareAsync took it.
         /// </summary>
         protected PlayerInfoDecorator PlayerInfoDecorator
         {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get { return this.playerInfoDecorator; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set { this.playerInfoDecorator = value; }
         }
@@ -45,11 +42,42 @@ namespace MyTV.Core
             this.recentCommand = recentCommand;
             this.recentQuery = recentQuery;
             this.appConfig = appConfig;
+
+            // Playing puts the item in the recents; each second it plays on is written as its
+            // watched position.
+            this.playerManager.Playing += this.OnPlaying;
+            this.playerManager.TimeChanged += this.UpdateRecent;
+        }
+
+        /// <summary>
+        /// Takes the item about to play and the position it was watched until, where playing
+        /// resumes. The item the player plays or pauses already (the mini player opened
+        /// fullscreen) goes on from where it is.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task PrepareAsync(PlayerInfoDecorator decorator, CancellationToken token = default)
+        {
+            var isPlaying = this.playerManager.CurrentMediaUri == decorator.MediaUri
+                && (this.playerManager.IsPlaying || this.playerManager.IsPaused);
+
+            this.watchedUntilPosition = isPlaying ? null
+                : await this.GetWatchedUntilPositionAsync(decorator, token).ConfigureAwait(false);
+            this.writtenPosition = null;
+            this.PlayerInfoDecorator = decorator;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected virtual void OnPlaying(object sender, MediaPlayerMediaEventArgs args)
         {
+            // The resume position is used once, by the first Playing of the item; the seek runs
+            // off the player's event thread, as libvlc takes no calls from its own events.
+            var position = this.watchedUntilPosition;
+            this.watchedUntilPosition = null;
+
+            if (position > 0 && args.Uri == this.playerInfoDecorator?.MediaUri)
+                Task.Run(() => this.playerManager.Seek(TimeSpan.FromSeconds(position.Value)));
+
+            this.UpdateRecent(sender, args);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -58,18 +86,43 @@ namespace MyTV.Core
         {
             // The recent entry is looked up by the decorated item's descriptor. No entry gives
             // null rather than a zero position.
-            var recentItem = (await this.recentQuery.GetDecoratedRecentAsync(decorator.DescriptorModel.ToDescriptor(), token)
+            var recentItem = (await this.recentQuery.GetWithChannelAsync(decorator.Channel, token)
                 .ConfigureAwait(false));
 
             if (recentItem == null) return null;
             
-            return recentItem.WatchedPositionInSecs;
+            return (int?)recentItem.Position?.TotalSeconds;
 
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private async void UpdateRecent(object sender, System.EventArgs args)
         {
+            // Only the item PrepareAsync took is written, and a position once each second.
+            var decorator = this.playerInfoDecorator;
+            if (decorator?.Channel == null || (args as MediaPlayerMediaEventArgs)?.Uri != decorator.MediaUri)
+                return;
+
+            TimeSpan? position = null;
+            if (args is MediaPlayerTimeChangedWithMediaEventArgs timeArgs)
+            {
+                var seconds = (int)(timeArgs.Time / 1000);
+                if (seconds == this.writtenPosition)
+                    return;
+
+                this.writtenPosition = seconds;
+                position = TimeSpan.FromSeconds(seconds);
+            }
+
+            try
+            {
+                await this.recentCommand.AddToRecentsAsync(decorator.Channel, position: position,
+                    maxNumberOfItems: this.appConfig.MaxNumberOfRecents).ConfigureAwait(false);
+            }
+            catch (RecordExistsException)
+            {
+                // The channel was in the recents already: the command has written its position.
+            }
         }
     }
 }

@@ -33,6 +33,11 @@ namespace MelviTra.Player.Core
         private readonly IDeviceInfo deviceInfo;
 
         /// <summary>
+        /// The player, which plays on the renderer casting starts.
+        /// </summary>
+        private readonly IPlayerManager playerManager;
+
+        /// <summary>
         /// The renderer discoverer.
         /// </summary>
         private RendererDiscoverer rendererDiscoverer;
@@ -54,8 +59,9 @@ namespace MelviTra.Player.Core
         /// </summary>
         /// <param name="logger">The logger.</param>
         /// <param name="deviceInfo">The device information.</param>
+        /// <param name="playerManager">The player.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public RemotePlayerDiscoverer(ILogger<RemotePlayerDiscoverer> logger, IDeviceInfo deviceInfo)
+        public RemotePlayerDiscoverer(ILogger<RemotePlayerDiscoverer> logger, IDeviceInfo deviceInfo, IPlayerManager playerManager)
         {
             // Both collections exist before the discoverer starts, since its ItemAdded handler
             // writes to each.
@@ -76,6 +82,8 @@ namespace MelviTra.Player.Core
             this.logger = logger;
 
             this.deviceInfo = deviceInfo;
+
+            this.playerManager = playerManager;
 
             // On iOS and tvOS a one-shot timer calls Start again after 100 ms. The period is
             // Infinite, so it fires once and disposes itself; the null check covers the callback
@@ -148,6 +156,7 @@ namespace MelviTra.Player.Core
                 {
                     CurrentRenderer = rendererName;
                     IsCasting = true;
+                    playerManager.SetRenderer(rendererItem);
 
                     // Copied to a local before invoking so a handler removed concurrently cannot
                     // turn the reference null between the check and the call.
@@ -168,6 +177,7 @@ namespace MelviTra.Player.Core
             // Always raises Casting with false, even when no session was active.
             CurrentRenderer = null;
             IsCasting = false;
+            playerManager.SetRenderer(null);
 
             var ea = Casting;
             ea?.Invoke(this, false);

@@ -7,7 +7,9 @@ using MelviTra.Contracts.Core.FileSystem;
 using MelviTra.Contracts.Core.JobManager;
 using MelviTra.Contracts.Core.Player;
 using MvvmCross.IoC;
+using MyTV.Apple;
 using MyTV.Core;
+using MyTV.Core.Contracts;
 
 namespace MyTV.Host
 {
@@ -25,6 +27,7 @@ namespace MyTV.Host
             iocProvider.LazyConstructAndRegisterSingleton<IAppInfo, HostAppInfo>();
             iocProvider.RegisterSingleton<IFileSystem>(() => new HostFileSystem(this.dataFolder));
             iocProvider.RegisterSingleton<IDeviceInfo>(() => new HostDeviceInfo(this.dataFolder));
+            iocProvider.LazyConstructAndRegisterSingleton<IAppConfig, AppConfig>();
 
             // Job manager
             iocProvider.LazyConstructAndRegisterSingleton<IJobManager, HostJobManager>();

@@ -1,4 +1,5 @@
 using System;
+using Humanizer;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Contracts;
 using MyTV.ServiceModel.Enums;
@@ -14,31 +15,31 @@ namespace MyTV.Core.Decorators
       Playlist _playlist;
       public Playlist Playlist
       {
-         set => _playlist = value;
+         get => _playlist; set => _playlist = value;
       }
 
       Section _section;
       public Section Section
       {
-         set => _section = value;
+         get => _section; set => _section = value;
       }
 
       Channel _channel;
       public Channel Channel
       {
-         set => _channel = value;
+         get => _channel; set => _channel = value;
       }
 
       MovieInfo _movieInfo;
       public MovieInfo MovieInfo
       {
-         set => _movieInfo = value;
+         get => _movieInfo; set => _movieInfo = value;
       }
 
       Uri _mediaUri;
       public Uri MediaUri
       {
-         set => _mediaUri = value;
+         get => _mediaUri; set => _mediaUri = value;
       }
       /// <summary>
       /// A constant, so every instance reports the same value.
@@ -48,13 +49,13 @@ namespace MyTV.Core.Decorators
       Programme _currentProgramme;
       public Programme CurrentProgramme
       {
-         set => _currentProgramme = value;
+         get => _currentProgramme; set => _currentProgramme = value;
       }
 
       Programme _nextProgramme;
       public Programme NextProgramme
       {
-         set => _nextProgramme = value;
+         get => _nextProgramme; set => _nextProgramme = value;
       }
 
       public string CurrentProgrammeTitle => _currentProgramme == null
@@ -66,12 +67,31 @@ namespace MyTV.Core.Decorators
          : _nextProgramme.Title;
 
       /// <summary>
+      /// The start times the info panel shows beside the titles, empty without a programme.
+      /// </summary>
+      public string CurrentProgrammeDate => _currentProgramme == null
+         ? string.Empty
+         : _currentProgramme.StartDate.ToString("t");
+
+      public string NextProgrammeDate => _nextProgramme == null
+         ? string.Empty
+         : _nextProgramme.StartDate.ToString("t");
+
+      /// <summary>
+      /// How long the current programme still runs, as the mini player shows it ("25 minutes");
+      /// empty without a programme.
+      /// </summary>
+      public string FinishesIn => _currentProgramme == null
+         ? string.Empty
+         : (_currentProgramme.EndDate - DateTime.Now).Humanize();
+
+      /// <summary>
       /// Prefers the current programme's description, then the movie's, else empty. If both a
       /// programme and a movie are set, the programme text wins.
       /// </summary>
       public string MediaDescription =>
-         _currentProgramme != null ? _currentProgramme.Description :
-         _movieInfo != null ? _movieInfo.Description : string.Empty;
+         _currentProgramme != null ? _currentProgramme.Summary :
+         _movieInfo != null ? _movieInfo.Overview : string.Empty;
 
       /// <summary>
       /// Only live channels get the info panel. With no channel it stays hidden.

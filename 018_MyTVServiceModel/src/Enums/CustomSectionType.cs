@@ -5,6 +5,7 @@ namespace MyTV.ServiceModel.Enums
     /// </summary>
     public enum CustomSectionType
     {
-        Favourites
+        Favourites,
+        RecentChannels
     }
 }

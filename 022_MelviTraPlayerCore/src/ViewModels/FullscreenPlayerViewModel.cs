@@ -13,7 +13,7 @@ namespace MelviTra.Player.Core.ViewModels
     /// Fullscreen player.
     /// </summary>
     /// <seealso cref="MelviTra.Player.Core.ViewModels.MiniPlayerViewModel" />
-    public class FullscreenPlayerViewModel : MiniPlayerViewModel
+    public class FullscreenPlayerViewModel : MiniPlayerViewModel, IAudioTracksViewModel, ISubtitlesViewModel
     {
         /// <summary>
         /// The audio tracks.
@@ -103,6 +103,16 @@ namespace MelviTra.Player.Core.ViewModels
         /// The subtitle command.
         /// </value>
         public IMvxCommand SubtitleCommand { [MethodImpl(MethodImplOptions.NoInlining)] set; get; }
+
+        /// <summary>
+        /// Gets the audio tracks command, which the audio tracks panel runs as it opens.
+        /// </summary>
+        public IMvxCommand ShowAudioTracksViewCommand { [MethodImpl(MethodImplOptions.NoInlining)] get => AudioTracksCommand; }
+
+        /// <summary>
+        /// Gets the subtitle command, which the subtitles panel runs as it opens.
+        /// </summary>
+        public IMvxCommand ShowSubtitlesViewCommand { [MethodImpl(MethodImplOptions.NoInlining)] get => SubtitleCommand; }
 
         /// <summary>
         /// Gets or sets the command that plays the given audio track.

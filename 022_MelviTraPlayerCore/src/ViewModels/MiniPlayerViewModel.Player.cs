@@ -12,7 +12,7 @@ namespace MelviTra.Player.Core.ViewModels
     /// Mini media player: the player it drives, its commands and the playback state the player
     /// view reports.
     /// </summary>
-    public partial class MiniPlayerViewModel
+    public partial class MiniPlayerViewModel : IChromecastDiscovererViewModel
     {
         /// <summary>
         /// The logger.
@@ -52,6 +52,7 @@ namespace MelviTra.Player.Core.ViewModels
             CloseCommand = new MvxAsyncCommand(() => NavigationService.Close(this));
             FullscreenCommand = new MvxAsyncCommand(() => NavigationService.Navigate<FullscreenPlayerViewModel, Uri>(MediaUri));
             ChromecastFlingCommand = new MvxCommand(DoChromecastFling);
+            RemotePlayerSelectedCommand = new MvxCommand<string>(RemotePlayerDiscoverer.StartCasting);
 
             // The player view executes these on the player's events.
             LengthReceivedCommand = new MvxCommand<long>(value => Length = value);
@@ -94,6 +95,11 @@ namespace MelviTra.Player.Core.ViewModels
         /// The Chromecast fling command.
         /// </value>
         public IMvxCommand ChromecastFlingCommand { [MethodImpl(MethodImplOptions.NoInlining)] set; get; }
+
+        /// <summary>
+        /// Gets or sets the command the Chromecast discoverer runs with the chosen Chromecast's name.
+        /// </summary>
+        public IMvxCommand RemotePlayerSelectedCommand { [MethodImpl(MethodImplOptions.NoInlining)] set; get; }
 
         /// <summary>
         /// Gets or sets the command the view runs with the media's length.

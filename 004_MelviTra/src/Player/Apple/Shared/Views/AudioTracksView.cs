@@ -2,6 +2,7 @@ using System.Collections.Specialized;
 using MelviTra.Player.Apple.Constants;
 using MelviTra.Player.Apple.Helpers;
 using MelviTra.Player.Apple.Resources;
+using MelviTra.Player.Core.ViewModels;
 using Player.Apple.Shared.TableView.Sources;
 using CoreGraphics;
 using Foundation;

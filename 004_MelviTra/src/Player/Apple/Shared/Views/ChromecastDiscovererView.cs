@@ -3,6 +3,7 @@ using MelviTra.Player.Apple.Constants;
 using MelviTra.Player.Apple.Controllers;
 using MelviTra.Player.Apple.Helpers;
 using MelviTra.Player.Apple.Resources;
+using MelviTra.Player.Core.ViewModels;
 using Player.Apple.Shared.TableView.Sources;
 using Foundation;
 using MvvmCross.Platforms.Ios.Presenters.Attributes;

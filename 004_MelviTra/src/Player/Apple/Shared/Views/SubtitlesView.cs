@@ -8,6 +8,7 @@ using MelviTra.Player.Apple.Resources;
 using Foundation;
 using LibVLCSharp.Shared.Structures;
 using MelviTra.Player.Apple.Helpers;
+using MelviTra.Player.Core.ViewModels;
 using Player.Apple.Shared.TableView.Sources;
 using static LibVLCSharp.Shared.MediaTrack;
 using MvvmCross.Plugin.Color.Platforms.Ios;
