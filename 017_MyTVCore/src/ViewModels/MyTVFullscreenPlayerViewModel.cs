@@ -1,29 +1,19 @@
-using MelviTra.ServiceModel.Core.Extensions;
-using MelviTra.RestService.Core.Exceptions;
+using System.Threading.Tasks;
+using MelviTra.Contracts.Core.Player;
 using MelviTra.ServiceModel.Core;
+using Microsoft.Extensions.Logging;
+using MyTV.Core.Contracts;
 using MvvmCross.ViewModels;
 using MyTV.Backend.Enums;
 using MyTV.ServiceModel.Enums;
-using MyTV.ServiceModel.Resources;
-using MyTV.Core.Interfaces;
 using MelviTra.Player.Core;
-using MyTV.ServiceModel.Messages;
-using MelviTra.ServiceDesk.Core.Interfaces;
 using MyTV.Core.Decorators;
 using MelviTra.Player.Core.ViewModels;
-using MelviTra.Player.Core.Player;
-using MelviTra.Player.Core.Messages;
 using MyTV.Core.Models;
 using MyTV.Core.Extensions;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
-using MelviTra.Zipper.Core.Interfaces;
-using MyTV.Core.Exceptions;
 using MyTV.Core.Enums;
-using MyTV.Backend.ServiceModel.Messages;
-using MyTV.Backend.ServiceModel.Requests;
-using MyTV.Core.Parsers;
-using MyTV.Backend.ServiceModel.Responses;
 using MyTV.Backend.ServiceModel;
 using MyTV.RestService;
 using MvvmCross.Commands;
@@ -32,7 +22,35 @@ namespace MyTV.Core.ViewModels
 {
     public class MyTVFullscreenPlayerViewModel : FullscreenPlayerViewModel, IMvxViewModel<PlayerInfoDecorator>
     {
+        private readonly IPlayerHelper playerHelper;
+        private readonly MvxSubscriptionToken zappingToken;
+        private PlayerInfoDecorator playerInfo;
+
+        public MyTVFullscreenPlayerViewModel(ILoggerFactory loggerFactory, IPlayerManager playerManager, IRemotePlayerDiscoverer remotePlayerDiscoverer,
+            IPlayerHelper playerHelper, IMvxMessenger messenger)
+            : base(loggerFactory, playerManager, remotePlayerDiscoverer)
+        {
+            this.playerHelper = playerHelper;
+
+            // The zapping view publishes the channel chosen to play in this player.
+            zappingToken = messenger.Subscribe<ZappingMessage>(OnZappingMessage);
+        }
+
         public PlayerInfoDecorator PlayerInfoDecorator { get; private set; }
+
+        /// <summary>
+        /// What the base player plays: the decorator's media URI goes to the base's Prepare, and
+        /// Initialize plays it.
+        /// </summary>
+        protected PlayerInfoDecorator PlayerInfo
+        {
+            get => playerInfo;
+            set
+            {
+                playerInfo = value;
+                Prepare(value.MediaUri);
+            }
+        }
 
         public void Prepare(PlayerInfoDecorator parameter)
         {
@@ -49,8 +67,36 @@ namespace MyTV.Core.ViewModels
             RaisePropertyChanged(() => PlayerInfoDecorator);
         }
 
-        private void OnZappingMessage(ZappingMessage message)
+        /// <summary>
+        /// The helper takes the item, with the position to resume at, before the base plays it.
+        /// </summary>
+        public override async Task Initialize()
         {
+            await playerHelper.PrepareAsync(PlayerInfoDecorator);
+            await base.Initialize();
+        }
+
+        public override void ViewDestroy(bool viewFinishing = true)
+        {
+            zappingToken.Dispose();
+            base.ViewDestroy(viewFinishing);
+        }
+
+        /// <summary>
+        /// Runs the base view model's own preparation.
+        /// </summary>
+        private void BasePrepare() => base.Prepare();
+
+        private async void OnZappingMessage(ZappingMessage message)
+        {
+            // The chosen channel plays in place of the current one, in the section it was chosen
+            // from.
+            var decorator = message.LiveChannelDecorator.ToPlayerInfoDecorator(PlayerInfoDecorator.Playlist?.Id);
+            decorator.Section = message.Section;
+
+            await playerHelper.PrepareAsync(decorator);
+            Prepare(decorator);
+            PlayerManager.Play(MediaUri);
         }
     }
 }

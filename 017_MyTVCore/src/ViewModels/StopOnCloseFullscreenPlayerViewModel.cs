@@ -1,20 +1,15 @@
-using MelviTra.Contracts.Core;
+using MelviTra.Contracts.Core.Player;
 using MyTV.ServiceModel;
 using MelviTra.RestService.Core;
-using Plugin.InAppBilling;
-using Xamarin.Essentials;
 using MyTV.Core.Enums;
-using MyTV.Core.DispatchPriorities;
 using AutoMapper;
 using MyTV.Core.Localization;
 using Acr.UserDialogs;
 using MyTV.RestService;
 using Humanizer;
-using MelviTra.QueuedTaskProcessor.Core;
 using Microsoft.Extensions.Logging;
 using MoreLinq;
 using MelviTra.Zipper.Core;
-using MimeTypesMap;
 using MelviTra.NotificationService.Core;
 using Microsoft.AppCenter.Crashes;
 using MyTV.DataModel;
@@ -27,18 +22,14 @@ using MelviTra.ServiceModel.Core;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using MyTV.Core.Contracts;
-using MyTV.Core.Commands;
 using MyTV.Core.Decorators;
 using MyTV.Core.Models;
-using MyTV.Core.Factories;
-using MyTV.Core.Messages;
 using Humanizer.Bytes;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq.Expressions;
 using Flurl.Util;
 using MoreLinq.Extensions;
 using MvvmCross.Plugin.Messenger;
-using MyTV.RestService.Interfaces;
 
 namespace MyTV.Core.ViewModels
 {
@@ -48,6 +39,12 @@ namespace MyTV.Core.ViewModels
 	public class StopOnCloseFullscreenPlayerViewModel : MyTVFullscreenPlayerViewModel
 	{
 		#region Constructors
+
+		public StopOnCloseFullscreenPlayerViewModel(ILoggerFactory loggerFactory, IPlayerManager playerManager, IRemotePlayerDiscoverer remotePlayerDiscoverer,
+			IPlayerHelper playerHelper, IMvxMessenger messenger)
+			: base(loggerFactory, playerManager, remotePlayerDiscoverer, playerHelper, messenger)
+		{
+		}
 
 		public override void ViewDestroy(bool viewFinishing = true)
 		{

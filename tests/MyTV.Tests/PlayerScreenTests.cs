@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MelviTra.Contracts.Core.Player;
+using MelviTra.Player.Core.ViewModels;
+using MvvmCross.Commands;
+using MvvmCross.Navigation;
+using MvvmCross.Plugin.Messenger;
+using MyTV.Core.Decorators;
+using MyTV.Core.Extensions;
+using MyTV.Core.Models;
+using MyTV.Core.ViewModels;
+using MyTV.DataModel.Contracts;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
+using Xunit;
+using static MyTV.Tests.ClipServer;
+
+namespace MyTV.Tests
+{
+    /// <summary>
+    /// The app's player screens as the live sections open them: live channels of a stored playlist
+    /// whose URLs point at a clip served on 127.0.0.1.
+    /// </summary>
+    public class PlayerScreenTests
+    {
+        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
+
+        /// <summary>
+        /// Stores a playlist with a live section of two channels on the clip, and returns the
+        /// channels' decorators as the live sections hand them on.
+        /// </summary>
+        private static async Task<(Playlist Playlist, LiveChannelDecorator[] Channels)> StoreChannelsAsync(AppHost host, ClipServer server)
+        {
+            var playlist = await Resolve<IPlaylistCommand>(host).SaveAsync(new Playlist
+            {
+                Name = "Home",
+                M3UUrl = "http://127.0.0.1/home.m3u",
+                Sections = new List<Section>
+                {
+                    new Section
+                    {
+                        Name = "News",
+                        Channels = new List<Channel>
+                        {
+                            new Channel { Name = "One", NameRaw = "One", IndexableName = "one", Url = server.Uri + "?one", ChannelType = ChannelType.Live, Order = 0 },
+                            new Channel { Name = "Two", NameRaw = "Two", IndexableName = "two", Url = server.Uri + "?two", ChannelType = ChannelType.Live, Order = 1 },
+                        },
+                    },
+                },
+            });
+            var section = (await Resolve<ISectionQuery>(host).GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
+            var channels = await Resolve<IChannelQuery>(host).GetLivesInSectionAsync(section.Id.Value);
+            return (playlist, channels.OrderBy(c => c.Order).Select(channel =>
+            {
+                var decorator = host.Setup.IoCProvider.IoCConstruct<LiveChannelDecorator>();
+                decorator.Channel = channel;
+                decorator.Section = section;
+                return decorator;
+            }).ToArray());
+        }
+
+        [Fact]
+        public async Task LiveChannelPlaysFullscreenWritesItsRecentAndZapsToTheNext()
+        {
+            using var host = await AppHost.StartAsync();
+            using var server = new ClipServer(Wav(200));
+            var (playlist, channels) = await StoreChannelsAsync(host, server);
+            var player = Resolve<IPlayerManager>(host);
+            var recents = Resolve<IRecentQuery>(host);
+            channels[0].CurrentProgramme = new Programme { Title = "Morning News", StartDate = DateTime.Now.AddMinutes(-5), EndDate = DateTime.Now.AddMinutes(26) };
+
+            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
+            Assert.True(fullscreen.PlayerInfoDecorator.ShouldShowInfoPanel);
+            Assert.Equal("Morning News", fullscreen.PlayerInfoDecorator.CurrentProgrammeTitle);
+            Assert.Equal("25 minutes", fullscreen.PlayerInfoDecorator.FinishesIn);
+
+            // Playing puts the channel in the recents, with the position it is watched until.
+            await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[0].Channel.Url));
+            await WaitUntil(() => recents.GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
+
+            // The zapping view's choice plays in the same player, which shows the new channel.
+            var raised = new List<string>();
+            fullscreen.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+            Resolve<IMvxMessenger>(host).Publish(new ZappingMessage(this, channels[1], channels[1].Section));
+            await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
+            Assert.Equal(channels[1].Channel, fullscreen.PlayerInfoDecorator.Channel);
+            Assert.Equal(new Uri(channels[1].Channel.Url), fullscreen.MediaUri);
+            Assert.Contains(nameof(fullscreen.PlayerInfoDecorator), raised);
+            await WaitUntil(() => recents.GetWithChannelAsync(channels[1].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
+            Assert.Equal(2, (await recents.GetAllAsync()).Count());
+
+            // Closing the screen stops listening: a later choice plays nowhere.
+            await ((MvxAsyncCommand)fullscreen.CloseCommand).ExecuteAsync();
+            Resolve<IMvxMessenger>(host).Publish(new ZappingMessage(this, channels[0], channels[0].Section));
+            await Task.Delay(500);
+            Assert.Equal(new Uri(channels[1].Channel.Url), player.CurrentMediaUri);
+            player.Stop();
+            await WaitUntil(() => player.IsStopped);
+        }
+
+        [Fact]
+        public async Task ChannelResumesWhereItWasWatchedAndTheMiniPlayerGoesFullscreenWithoutRestarting()
+        {
+            using var host = await AppHost.StartAsync();
+            using var server = new ClipServer(Wav(200));
+            var (playlist, channels) = await StoreChannelsAsync(host, server);
+            var player = Resolve<IPlayerManager>(host);
+            await Resolve<IRecentCommand>(host).AddToRecentsAsync(channels[0].Channel, position: TimeSpan.FromSeconds(60));
+
+            await Resolve<IMvxNavigationService>(host).Navigate<MyTVMiniPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            var mini = Assert.IsType<MyTVMiniPlayerViewModel>(host.Setup.Presenter.Stack.Last());
+            await WaitUntil(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(60));
+
+            // Fullscreen takes the same channel on where it plays: not started again, nor moved on
+            // by the stored position a second time.
+            await ((MvxAsyncCommand)mini.FullscreenCommand).ExecuteAsync();
+            var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
+            Assert.Same(mini.PlayerInfoDecorator, fullscreen.PlayerInfoDecorator);
+            fullscreen.PlayPauseCommand.Execute();
+            await WaitUntil(() => player.IsPaused);
+            fullscreen.PlayPauseCommand.Execute();
+            await WaitUntil(() => player.IsPlaying);
+            await Task.Delay(500);
+            Assert.InRange(player.TimeSpanPosition, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(90));
+
+            // A channel never watched starts at the beginning.
+            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[1].ToPlayerInfoDecorator(playlist.Id));
+            await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
+            await Task.Delay(500);
+            Assert.InRange(player.TimeSpanPosition, TimeSpan.Zero, TimeSpan.FromSeconds(30));
+            player.Stop();
+            await WaitUntil(() => player.IsStopped);
+        }
+
+        [Fact]
+        public async Task TrackPanelsListTheTracksAndTheDiscovererCastsOnlyToAChromecastFound()
+        {
+            using var host = await AppHost.StartAsync();
+            using var server = new ClipServer(Wav(30));
+            var (playlist, channels) = await StoreChannelsAsync(host, server);
+            var player = Resolve<IPlayerManager>(host);
+            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            await WaitUntil(() => player.IsPlaying && player.AudioTracks.Count == 2);
+
+            // The panels resolve their view models as the fullscreen view does, and show the
+            // player's tracks once their show command ran.
+            var audio = Resolve<IAudioTracksViewModel>(host);
+            audio.ShowAudioTracksViewCommand.Execute();
+            Assert.Equal(new[] { -1, 0 }, audio.AudioTracks.Select(t => t.Id));
+            audio.SelectAudioTrackCommand.Execute(audio.AudioTracks[0]);
+            await WaitUntil(() => player.CurrentAudioTrack.Id == -1);
+            var subtitles = Resolve<ISubtitlesViewModel>(host);
+            subtitles.ShowSubtitlesViewCommand.Execute();
+            Assert.Empty(subtitles.SubtitleTracks);
+
+            // No Chromecast is found on this machine: choosing a name casts nowhere and the media
+            // goes on playing here.
+            var discoverer = Resolve<IRemotePlayerDiscoverer>(host);
+            Resolve<IChromecastDiscovererViewModel>(host).RemotePlayerSelectedCommand.Execute("Living Room");
+            Assert.False(discoverer.IsCasting);
+            Assert.True(player.IsPlaying);
+            player.Stop();
+            await WaitUntil(() => player.IsStopped);
+        }
+
+        private static async Task WaitUntil(Func<bool> condition)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            while (!condition())
+            {
+                Assert.True(DateTime.UtcNow < deadline, "timed out");
+                await Task.Delay(50);
+            }
+        }
+    }
+}
