@@ -31,6 +31,7 @@ namespace MyTV.RestService
       FreeIptvChannelsUrl = "/api/freeiptv";
       GetSharedPlaylistUrl = "/api/playlist/shared";
       CustomEpgUrl = "/api/customepg";
+      RealtimeUrl = "/realtime";
     }
 
     public string BaseUrl { get; }
@@ -52,5 +53,9 @@ namespace MyTV.RestService
     /// </summary>
     public string GetSharedPlaylistUrl { get; }
     public string CustomEpgUrl { get; }
+    /// <summary>
+    /// The web socket over which the backend pushes its events.
+    /// </summary>
+    public string RealtimeUrl { get; }
   }
 }

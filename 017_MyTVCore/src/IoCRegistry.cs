@@ -31,6 +31,7 @@ using MyTV.Core.Jobs;
 using MelviTra.Contracts.Core.Zipper;
 using MelviTra.Zipper.Core;
 using MyTV.Core.Localization;
+using MyTV.RealtimeService.Contracts;
 using MyTV.RestService.Contracts;
 using MyTV.ServiceModel.Settings;
 using Flurl.Http.Configuration;
@@ -92,6 +93,8 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RegisterRealtimeService(IMvxIoCProvider iocProvider)
         {
+            iocProvider.LazyConstructAndRegisterSingleton<IRealtimeService, RealtimeService.RealtimeService>();
+            iocProvider.LazyConstructAndRegisterSingleton<RealtimeService.RealtimeServiceWrapper, RealtimeService.RealtimeServiceWrapper>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -128,6 +128,25 @@ namespace MyTV.Backend.StandIn
                 return Json(customEpg);
             });
 
+            // The realtime socket: its first message names the connection, and it stays open until
+            // the app closes it.
+            app.Map("/realtime", async (HttpContext context) =>
+            {
+                if (!context.WebSockets.IsWebSocketRequest)
+                {
+                    context.Response.StatusCode = 400;
+                    return;
+                }
+
+                using var socket = await context.WebSockets.AcceptWebSocketAsync();
+                await socket.SendAsync(Encoding.UTF8.GetBytes(Guid.NewGuid().ToString()), System.Net.WebSockets.WebSocketMessageType.Text, true, context.RequestAborted);
+                var buffer = new byte[1024];
+                while (!context.RequestAborted.IsCancellationRequested
+                       && (await socket.ReceiveAsync(buffer, context.RequestAborted)).MessageType != System.Net.WebSockets.WebSocketMessageType.Close)
+                {
+                }
+            });
+
             // The settings pages LoadSettingsJob downloads from the API root.
             app.MapGet("/{page}.html", (string page, BackendData data) =>
                 data.FileIn("Pages", page + ".html") is string path ? Results.File(path, "text/html") : Results.NotFound());

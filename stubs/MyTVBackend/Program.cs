@@ -2,7 +2,8 @@
 // not in the repository. It serves each call with real work over the small data files in Data/:
 // playlists fetched from their URL and parsed with 025's parsers, shared playlists stored by code
 // and password, countries and free IPTV lists, a programme guide read from an XMLTV file, movie
-// and TV show info and posters, custom EPG requests validated and stored, and the settings pages.
+// and TV show info and posters, custom EPG requests validated and stored, the settings pages,
+// and the realtime socket that names each connection.
 //
 // Alone: dotnet run --project stubs/MyTVBackend -- --urls http://127.0.0.1:5080
 using System;
@@ -62,6 +63,7 @@ namespace MyTV.Backend.StandIn
             builder.Services.AddSingleton<Guide>();
 
             var app = builder.Build();
+            app.UseWebSockets();
             Calls.Map(app);
             return app;
         }

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using MyTV.Core.ViewModels;
+using MyTV.RealtimeService;
 using Xunit;
 
 namespace MyTV.Tests
@@ -13,6 +14,16 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
 
             Assert.IsType<LandingViewModel>(host.Setup.Presenter.Stack.First());
+        }
+
+        [Fact]
+        public async Task StartUpJobsConnectTheRealtimeService()
+        {
+            using var host = await AppHost.StartAsync();
+
+            var wrapper = host.Setup.IoCProvider.Resolve<RealtimeServiceWrapper>();
+
+            Assert.NotNull(wrapper.RealtimeService.ConnectionId);
         }
     }
 }

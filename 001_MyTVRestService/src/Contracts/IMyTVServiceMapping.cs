@@ -22,5 +22,6 @@ namespace MyTV.RestService.Contracts
     string FreeIptvChannelsUrl { get; }
     string GetSharedPlaylistUrl { get; }
     string CustomEpgUrl { get; }
+    string RealtimeUrl { get; }
   }
 }
