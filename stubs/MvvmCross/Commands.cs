@@ -85,7 +85,7 @@ namespace MvvmCross.Commands
     /// <summary>
     /// Runs an asynchronous action; ExecuteAsync lets a caller await it.
     /// </summary>
-    public class MvxAsyncCommand : IMvxCommand
+    public class MvxAsyncCommand : IMvxAsyncCommand
     {
         private readonly Func<Task> execute;
         private readonly Func<bool> canExecute;

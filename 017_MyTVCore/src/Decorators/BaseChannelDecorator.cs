@@ -12,12 +12,13 @@ namespace MyTV.Core.Decorators
 
     {
         /// <summary>
-        /// Channel and Playlist are write-only. Setting them does not raise PropertyChanged.
+        /// Setting Channel or Playlist does not raise PropertyChanged.
         /// </summary>
         Channel _channel;
         Playlist _playlist;
         public Channel Channel
         {
+            get => _channel;
             set
             {
                 _channel = value;
@@ -25,12 +26,53 @@ namespace MyTV.Core.Decorators
         }
         public Playlist Playlist
         {
+            get => _playlist;
             set
             {
                 _playlist = value;
             }
         }
 
+        public string Name => _channel?.Name;
 
+        public string Url => _channel?.Url;
+
+        /// <summary>
+        /// The channel's favourite flag; the view models store it through IChannelCommand.
+        /// </summary>
+        public bool IsFavourite
+        {
+            get => _channel?.IsFavourite ?? false;
+            set
+            {
+                _channel.IsFavourite = value;
+                RaisePropertyChanged(nameof(IsFavourite));
+            }
+        }
+
+        string _favouriteText;
+
+        /// <summary>
+        /// The text of the button that marks or unmarks the channel as favourite.
+        /// </summary>
+        public string FavouriteText
+        {
+            get => _favouriteText;
+            set
+            {
+                _favouriteText = value;
+                RaisePropertyChanged(nameof(FavouriteText));
+            }
+        }
+
+        /// <summary>
+        /// Two decorators are equal when they wrap the same stored channel.
+        /// </summary>
+        public bool Equals(BaseChannelDecorator other) =>
+            other != null && Equals(_channel?.Id, other._channel?.Id) && Equals(_channel?.Url, other._channel?.Url);
+
+        public override bool Equals(object obj) => Equals(obj as BaseChannelDecorator);
+
+        public override int GetHashCode() => HashCode.Combine(_channel?.Id, _channel?.Url);
     }
 }

@@ -53,20 +53,21 @@ namespace MyTV.Core.Decorators
             }
 
             isLoading = true;
-            var currentPlaylist = await playlistQuery.GetCurrentPlaylistAsync().ConfigureAwait(false);
+            var currentPlaylist = await playlistQuery.GetSingleAsync(Section.PlaylistId.GetValueOrDefault()).ConfigureAwait(false);
 
             // An empty SectionId marks a custom section. Its channels are counted by custom type
-            // within the current playlist.
-            if (Section.SectionId == Guid.Empty)
+            // within the section's playlist.
+            if (Section.Id.GetValueOrDefault() == Guid.Empty)
             {
-                NumberOfChannels = await GetNumberOfChannelsInCustomSectionAsync(Section.CustomSectionType,
-                    currentPlaylist.PlaylistId, cancellationTokenSource.Token).ConfigureAwait(false);
+                NumberOfChannels = await GetNumberOfChannelsInCustomSectionAsync(Section.CustomSectionType.GetValueOrDefault(),
+                    currentPlaylist.Id.GetValueOrDefault(), cancellationTokenSource.Token).ConfigureAwait(false);
             }
             else
             {
-                NumberOfChannels = await GetNumberOfChannelsInSectionAsync(Section.SectionId, cancellationTokenSource.Token)
+                NumberOfChannels = await GetNumberOfChannelsInSectionAsync(Section.Id.GetValueOrDefault(), cancellationTokenSource.Token)
                     .ConfigureAwait(false);
             }
+            RaisePropertyChanged(nameof(NumberOfChannels));
 
             // isLoading is cleared only after handlers run, so a handler that calls
             // LoadIfNeededAsync again returns at once.

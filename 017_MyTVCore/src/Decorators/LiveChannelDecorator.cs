@@ -1,15 +1,12 @@
 using System;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.Components;
-using MelviTra.Contracts.Core.RestService;
-using MelviTra.ServiceModel.Core;
 using MyTV.Core.Contracts;
 using MyTV.DataModel.Contracts;
 using MyTV.RestService.Contracts;
-using MyTV.RestService.Enums;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
-using MvvmCross.Logging;
+using Microsoft.Extensions.Logging;
 
 namespace MyTV.Core.Decorators
 {
@@ -22,6 +19,7 @@ namespace MyTV.Core.Decorators
       readonly IMyTVServiceMapping serviceMapping;
       readonly IProgrammeQuery programmeQuery;
       readonly ISectionQuery sectionQuery;
+      readonly ILogger<LiveChannelDecorator> logger;
       Programme currentProgramme;
       Programme nextProgramme;
       Section _section;
@@ -30,16 +28,19 @@ namespace MyTV.Core.Decorators
 
       public Programme CurrentProgramme
       {
+         get => currentProgramme;
          set => currentProgramme = value;
       }
 
       public Programme NextProgramme
       {
+         get => nextProgramme;
          set => nextProgramme = value;
       }
 
       public Section Section
       {
+         get => _section;
          set => _section = value;
       }
 
@@ -52,10 +53,11 @@ namespace MyTV.Core.Decorators
       public string Placeholder => _placeholder;
 
       public string ChannelPiconUrl =>
-         serviceMapping.GenerateCompositeUri(MyTVServiceStore.LogoRetriverStore, Channel).ToString();
+         new Uri($"{serviceMapping.BaseUrl}{serviceMapping.PiconByChannelUrl}?url={Uri.EscapeDataString(Channel.Url)}").ToString();
 
       public DownloadItem DownloadItem
       {
+         get => _downloadItem;
          set => _downloadItem = value;
       }
 
@@ -64,8 +66,10 @@ namespace MyTV.Core.Decorators
       public LiveChannelDecorator(
           IMyTVServiceMapping serviceMapping,
           IProgrammeQuery programmeQuery,
-          ISectionQuery sectionQuery)
+          ISectionQuery sectionQuery,
+          ILogger<LiveChannelDecorator> logger)
       {
+         this.logger = logger;
          this.serviceMapping = serviceMapping;
          this.programmeQuery = programmeQuery;
          this.sectionQuery = sectionQuery;
@@ -88,7 +92,7 @@ namespace MyTV.Core.Decorators
 
             // The current programme is awaited before the next one, so the two queries never
             // overlap.
-            var currentProgramme = await programmeQuery.GetCurrentProgrammeAsync(Channel)
+            var currentProgramme = await programmeQuery.GetCurrentProgrammeForChannelAsync(Channel.IndexableName)
                 .ConfigureAwait(false);
 
             if (currentProgramme != null)
@@ -97,7 +101,7 @@ namespace MyTV.Core.Decorators
                RaisePropertyChanged(nameof(CurrentProgrammeTitle));
             }
 
-            var nextProgramme = await programmeQuery.GetNextProgrammeAsync(Channel)
+            var nextProgramme = await programmeQuery.GetNextProgrammeForChannelAsync(Channel.IndexableName)
                 .ConfigureAwait(false);
 
             if (nextProgramme != null)
@@ -106,11 +110,11 @@ namespace MyTV.Core.Decorators
                RaisePropertyChanged(nameof(NextProgrammeTitle));
             }
 
-            // An empty SectionId marks a custom section. It is swapped for the full section looked
-            // up by its custom type. Section must be set before loading.
-            if (_section.SectionId == Guid.Empty)
+            // An empty SectionId marks a custom section. It is swapped for the full section that
+            // holds the channel. Section must be set before loading.
+            if (_section.Id.GetValueOrDefault() == Guid.Empty)
             {
-               _section = await sectionQuery.GetCustomSectionAsync(_section.CustomSectionType)
+               _section = await sectionQuery.GetByChannelAsync(Channel.Id.GetValueOrDefault())
                   .ConfigureAwait(false);
             }
 
@@ -121,7 +125,7 @@ namespace MyTV.Core.Decorators
          catch (Exception e)
          {
             // Any failure is logged and swallowed, so a failed load never raises LoadCompleted.
-            MvxLog.Instance.Log(MvvmCross.Logging.LogLevel.Error, () => "{Exception}", e);
+            logger.LogError(e, "{Exception}", e);
          }
       }
       

@@ -1,4 +1,9 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.Extensions.Logging;
 using MyTV.DataModel.Contracts;
+using MyTV.ServiceModel.Enums;
 
 namespace MyTV.Core.Decorators
 {
@@ -8,5 +13,20 @@ namespace MyTV.Core.Decorators
 	public class LiveSectionDecorator : BaseSectionDecorator
 	{
         private readonly IChannelQuery channelQuery;
+
+        public LiveSectionDecorator(IPlaylistQuery playlistQuery, ISectionQuery sectionQuery, IChannelQuery channelQuery, ILoggerFactory loggerFactory)
+            : base(playlistQuery, sectionQuery, loggerFactory)
+        {
+            this.channelQuery = channelQuery;
+        }
+
+        protected override Task<int> GetNumberOfChannelsInSectionAsync(Guid sectionId, CancellationToken token) =>
+            SectionQuery.NumberOfChannelsAsync(sectionId, ChannelType.Live, token);
+
+        /// <summary>
+        /// The only custom section is the favourites one.
+        /// </summary>
+        protected override Task<int> GetNumberOfChannelsInCustomSectionAsync(CustomSectionType customSectionType, Guid playlistId, CancellationToken token) =>
+            channelQuery.NumberOfFavouriteChannelsAsync(playlistId, ChannelType.Live, token);
     }
 }

@@ -1,10 +1,14 @@
-using MelviTra.ServiceModel.Core;
-using MelviTra.ServiceModel.Core.Enums;
 using MyTV.Core.Decorators;
+using MyTV.Core.Localization;
+using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
+using MvvmCross;
 using MvvmCross.Commands;
+using MvvmCross.ViewModels;
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace MyTV.Core.ViewModels
 {
@@ -13,6 +17,51 @@ namespace MyTV.Core.ViewModels
     /// </summary>
     public abstract partial class BaseChannelsViewModel<TChannelDecorator> : BaseDownloadProgrammeViewModel<Section> where TChannelDecorator : BaseChannelDecorator
     {
+        private readonly ChannelType channelType;
+        protected readonly IChannelQuery ChannelQuery;
+        protected readonly IChannelCommand ChannelCommand;
+        private bool isLoading;
+
+        /// <summary>
+        /// The list shows the section's channels of channelType; decorators are built through the
+        /// container.
+        /// </summary>
+        protected BaseChannelsViewModel(ChannelType channelType, IChannelQuery channelQuery, IChannelCommand channelCommand)
+        {
+            this.channelType = channelType;
+            ChannelQuery = channelQuery;
+            ChannelCommand = channelCommand;
+            RefreshCommand = new MvxAsyncCommand(() => LoadChannelsAsync());
+            SearchEpgCommand = new MvxAsyncCommand<string>(LoadChannelsAsync);
+            ToggleFavouriteCommand = new MvxAsyncCommand<TChannelDecorator>(DoToggleFavouriteCommand);
+        }
+
+        /// <summary>
+        /// The channels shown, in their order.
+        /// </summary>
+        public MvxObservableCollection<TChannelDecorator> ChannelDecorators { get; } = new MvxObservableCollection<TChannelDecorator>();
+
+        public bool IsLoading
+        {
+            get => isLoading;
+            private set => SetProperty(ref isLoading, value);
+        }
+
+        /// <summary>
+        /// Reloads the section's channels.
+        /// </summary>
+        public IMvxAsyncCommand RefreshCommand { get; }
+
+        /// <summary>
+        /// Shows the section's channels whose name holds the text; an empty text shows them all.
+        /// </summary>
+        public IMvxAsyncCommand<string> SearchEpgCommand { get; }
+
+        /// <summary>
+        /// Marks a channel as favourite, or unmarks it, and stores it.
+        /// </summary>
+        public IMvxAsyncCommand<TChannelDecorator> ToggleFavouriteCommand { get; }
+
         /// <summary>
         /// Gets the section.
         /// </summary>
@@ -34,7 +83,10 @@ namespace MyTV.Core.ViewModels
             base.Prepare(section);
 
             Section = section;
+            ChannelCommand.DataModelChanged += OnDataModelChanged;
         }
+
+        public override Task Initialize() => LoadChannelsAsync();
 
         /// <summary>
         /// Performs view destroy.
@@ -46,7 +98,7 @@ namespace MyTV.Core.ViewModels
             {
                 // The handler is removed only when the view is finishing. It must be removed
                 // before Section is set to null, because the handler reads Section.
-                DataModel.Backups.DataModelChanged -= OnDataModelChanged;
+                ChannelCommand.DataModelChanged -= OnDataModelChanged;
 
                 Section = null;
             }
@@ -59,20 +111,64 @@ namespace MyTV.Core.ViewModels
         /// </summary>
         /// <param name="sender">Sender.</param>
         /// <param name="e">Event args.</param>
-        protected void OnDataModelChanged(object sender, EventArgs e)
+        protected async void OnDataModelChanged(object sender, EventArgs e)
         {
-            // This finds the listed decorator whose Id matches the section. If none matches, the
-            // change is ignored.
-            var item = ChannelDecorators.Current.FirstOrDefault(t => t.Id == Section.Id);
-            if (item != null)
+            // Each listed decorator is read again from the store. A channel no longer stored is
+            // ignored.
+            foreach (var listed in ChannelDecorators.ToList())
             {
-                // The channel, the favourite flag and the favourite button text are updated
-                // together. This keeps the text in step with the flag.
-                item.ObservableChannel = Section;
-                item.IsFavourite = DataModel.FavoriteChannels.Exists(Section.Id);
-                if (item.IsFavourite) item.FavouriteText = LanguageService.RemoveFavourite;
-                else item.FavouriteText = LanguageService.AddFavourite;
+                var item = await ChannelQuery.GetSingleAsync(listed.Channel.Id.GetValueOrDefault());
+                if (item != null)
+                {
+                    // The channel, the favourite flag and the favourite button text are updated
+                    // together. This keeps the text in step with the flag.
+                    listed.Channel = item;
+                    listed.IsFavourite = item.IsFavourite;
+                    if (listed.IsFavourite) listed.FavouriteText = LangResources.unmark_favourite;
+                    else listed.FavouriteText = LangResources.mark_favourite;
+                }
             }
+        }
+
+        /// <summary>
+        /// Builds the decorator of a listed channel.
+        /// </summary>
+        protected virtual TChannelDecorator CreateChannelDecorator(Channel channel)
+        {
+            var decorator = Mvx.IoCProvider.IoCConstruct<TChannelDecorator>();
+            decorator.Channel = channel;
+            decorator.FavouriteText = channel.IsFavourite ? LangResources.unmark_favourite : LangResources.mark_favourite;
+            return decorator;
+        }
+
+        /// <summary>
+        /// A custom section (the favourites, without an id) lists the playlist's favourites of
+        /// this type; any other section its own channels, or those whose name holds the text.
+        /// </summary>
+        private async Task LoadChannelsAsync(string text = null)
+        {
+            IsLoading = true;
+            Channel[] channels;
+            if (Section.IsCustom)
+                channels = await ChannelQuery.GetFavouritesInPlaylistAsync(Section.PlaylistId.GetValueOrDefault(), channelType);
+            else if (!string.IsNullOrEmpty(text))
+                channels = channelType == ChannelType.Live ? await ChannelQuery.SearchLivesAsync(text, sectionId: Section.Id)
+                    : channelType == ChannelType.Vod ? await ChannelQuery.SearchVodsAsync(text, sectionId: Section.Id)
+                    : await ChannelQuery.SearchTvSeriesAsync(text, sectionId: Section.Id);
+            else
+                channels = channelType == ChannelType.Live ? await ChannelQuery.GetLivesInSectionAsync(Section.Id.GetValueOrDefault())
+                    : channelType == ChannelType.Vod ? await ChannelQuery.GetVodsInSectionAsync(Section.Id.GetValueOrDefault())
+                    : await ChannelQuery.GetTvSeriesInSectionAsync(Section.Id.GetValueOrDefault());
+
+            ChannelDecorators.Clear();
+            ChannelDecorators.AddRange(channels.Select(CreateChannelDecorator));
+            IsLoading = false;
+        }
+
+        private async Task DoToggleFavouriteCommand(TChannelDecorator decorator)
+        {
+            decorator.IsFavourite = !decorator.IsFavourite;
+            await ChannelCommand.UpdateChannels(new[] { decorator.Channel });
         }
     }
 }

@@ -4,12 +4,10 @@ using MvvmCross.ViewModels;
 using MyTV.ServiceModel;
 using System.Runtime.CompilerServices;
 using MyTV.Core.Contracts;
-using TalviVan.Contracts.Core;
 using System.Linq;
-using MyTV.Backend.Parser.Common.Get;
-using MyTV.Core.Extensions;
-using MyTV.Core.Properties;
-using Xamarin.Essentials;
+using MelviTra.ServiceModel.Core.Enums;
+using MyTV.Core.Localization;
+using MyTV.ServiceModel.Enums;
 
 namespace MyTV.Core.ViewModels
 {
@@ -30,41 +28,36 @@ namespace MyTV.Core.ViewModels
 		{
 			base.ViewAppearing();
 
-			// Runs only on iOS, on every appearance. Prepare must have set Playlist first, or
-			// reading Playlist.Id throws.
-			if (DeviceInfo.Platform == DevicePlatform.iOS)
-				AddCustomSections(Playlist.Id);
+			// Runs only on iOS, on every appearance, so the custom sections are cleared first.
+			// Prepare must have set Playlist first, or reading Playlist.Id throws.
+			if (deviceInfo.Platform == DevicePlatform.Ios)
+				AddCustomSections(Playlist.Id, true);
 		}
 
 		private void AddCustomSections(Guid? playlistId, bool clearCustomSectionsFirst = false)
 		{
-			// Fire-and-forget: ViewAppearing returns before any section is written.
-			Task.Run(async () =>
+			// Fire-and-forget: ViewAppearing returns before any section is added.
+			Task.Run(() =>
 			{
 				if (clearCustomSectionsFirst)
 				{
-					// The filter checks only IsCustom, so this removes custom sections of every
-					// playlist.
-					var query = new LocalQuery<Section>
-					{
-						Filter = x => x.IsCustom,
-					};
+					// The filter checks only IsCustom; the list holds this playlist's sections.
+					var existingCustomSections = Sections.Where(x => x.Section.IsCustom).ToList();
 
-					var existingCustomSections = await gridService.GetAsync(query);
-					// A null result means there is nothing to delete.
+					// An empty result means there is nothing to delete.
 					if (existingCustomSections != null)
-						await gridService.DeleteAsync(existingCustomSections.Value.Select(x => x.Id));
+						existingCustomSections.ForEach(x => Sections.Remove(x));
 				}
 
-				var genericSections = await sectionService.GetAsync(playlistId);
+				// One custom section a custom type (the favourites), counted within the playlist.
+				var genericSections = Enum.GetValues<CustomSectionType>().Select(type => new Section { Name = LangResources.favourites, CustomSectionType = type });
 				foreach (var section in genericSections)
 				{
-					// Flagging these as custom is what lets a later clearing pass find and delete
-					// them.
-					section.IsCustom = true;
+					// Their custom type flags them as custom, which is what lets a later clearing
+					// pass find and delete them.
 					section.PlaylistId = playlistId;
 
-					await gridService.CreateAsync(section);
+					Sections.Insert(0, CreateSectionDecorator(section));
 				}
 			});
 		}

@@ -1,37 +1,22 @@
 using System;
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using AutoMapper;
 using Microsoft.Extensions.Logging;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using MvvmCross.Plugin.Messenger;
-using Xamarin.Essentials;
 using MelviTra.Contracts.Core;
-using MelviTra.Contracts.Core.WeakEvents;
-using MelviTra.DataModel.Core;
 using MelviTra.Player.Core;
-using MelviTra.Player.Core.PlayerBuilder;
-using MelviTra.Player.Core.ServiceModel;
 using MelviTra.RestService.Core;
-using MelviTra.ServiceDesk.Core;
 using MelviTra.ServiceModel.Core;
-using MyTV.Backend.ServiceModel.Response.Domain;
 using MyTV.Core.Decorators;
-using MyTV.Core.Messages;
 using MyTV.RestService;
 using MyTV.DataModel;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
-using MyTV.ServiceModel.Extensions;
-using MyTV.ServiceModel.Settings;
-using MyTV.ServiceModel.Request;
-using MvvmCross.Commands.WeakSubscription;
-using MvvmCross.Plugin.Messenger.WeakSubscription;
 using MoreLinq;
 using MyTV.Backend.Parser;
-using MyTV.StreamHandling.Extraction.SeekableStream;
-using MyTV.StreamHandling.Subtitles;
-using MyTV.StreamHandling.Subtitles.Model;
 
 namespace MyTV.Core.ViewModels
 {
@@ -44,6 +29,11 @@ namespace MyTV.Core.ViewModels
         /// the setup a second time.
         /// </summary>
         public bool ViewModelSetupCompleted { get; private set; }
+
+        /// <summary>
+        /// Raised once the section's channel list has been shown.
+        /// </summary>
+        public event EventHandler SetupCompleted;
         
         /// <summary>
         /// MvvmCross calls Prepare before the view appears, so Section is already set by the time
@@ -62,6 +52,15 @@ namespace MyTV.Core.ViewModels
                 ViewModelSetupCompleted = true;
                 await DoSectionCommand(Section);
             }
+        }
+
+        /// <summary>
+        /// Shows the channel list of the section inside this screen.
+        /// </summary>
+        private async Task DoSectionCommand(Section section)
+        {
+            await NavigationService.Navigate<LiveChannelsViewModel, Section>(section);
+            SetupCompleted?.Invoke(this, EventArgs.Empty);
         }
     }
 }

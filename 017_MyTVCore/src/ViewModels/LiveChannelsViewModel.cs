@@ -1,44 +1,63 @@
 using System;
+using System.Threading.Tasks;
+using MyTV.DataModel.Contracts;
 using System.Runtime.CompilerServices;
 using AutoMapper;
 using Microsoft.Extensions.Logging;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using MelviTra.Contracts.Core;
-using MelviTra.Contracts.Core.WeakEvents;
-using MelviTra.DataModel.Core;
 using MelviTra.Player.Core;
-using MelviTra.Player.Core.ServiceModel;
 using MelviTra.RestService.Core;
-using MelviTra.ServiceDesk.Core;
 using MelviTra.ServiceModel.Core;
-using MyTV.Backend.ServiceModel.Response.Domain;
 using MyTV.Core.Decorators;
-using MyTV.Core.Messages;
 using MyTV.RestService;
 using MyTV.DataModel;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
-using MyTV.ServiceModel.Settings;
 using MvvmCross.Plugin.Messenger;
-using MvvmCross.Plugin.Messenger.WeakSubscription;
-using MvvmCross.Commands.WeakSubscription;
-using MelviTra.Player.Core.PlayerBuilder;
-using MyTV.ServiceModel.Extensions;
-using Xamarin.Essentials;
-using MyTV.StreamHandling.Subtitles;
-using MyTV.StreamHandling.Subtitles.Model;
 
 namespace MyTV.Core.ViewModels
 {
     public class LiveChannelsViewModel : BaseChannelsViewModel<LiveChannelDecorator>
     {
         /// <summary>
-        /// Reads Stopped until the first state message arrives.
+        /// Reads Idle until the first state message arrives.
         /// </summary>
-        public BackgroundTaskState BackgroundTaskState { get; private set; } = BackgroundTaskState.Stopped;
+        public BackgroundTaskState BackgroundTaskState { get; private set; } = BackgroundTaskState.Idle;
 
         public event EventHandler<LiveChannelDecorator> ReminderRequested;
+
+        /// <summary>
+        /// The channel selected last; its current and next programme are loaded on selection.
+        /// </summary>
+        public LiveChannelDecorator CurrentLiveEventChannel { get; private set; }
+
+        public IMvxAsyncCommand<LiveChannelDecorator> SelectChannelCommand { get; }
+
+        public LiveChannelsViewModel(IChannelQuery channelQuery, IChannelCommand channelCommand)
+            : base(ChannelType.Live, channelQuery, channelCommand)
+        {
+            SelectChannelCommand = new MvxAsyncCommand<LiveChannelDecorator>(DoSelectChannelCommand);
+        }
+
+        /// <summary>
+        /// A live channel loads its programmes within its section.
+        /// </summary>
+        protected override LiveChannelDecorator CreateChannelDecorator(Channel channel)
+        {
+            var decorator = base.CreateChannelDecorator(channel);
+            decorator.Section = Section;
+            return decorator;
+        }
+
+        private Task DoSelectChannelCommand(LiveChannelDecorator decorator)
+        {
+            CurrentLiveEventChannel = decorator;
+            RaisePropertyChanged(nameof(CurrentLiveEventChannel));
+            decorator.LoadIfNeededAsync();
+            return Task.CompletedTask;
+        }
         
         /// <summary>
         /// Keeps only the most recent state, and no property change notification is raised here.

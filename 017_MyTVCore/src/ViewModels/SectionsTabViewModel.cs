@@ -1,11 +1,10 @@
 using System;
-using MelviTra.Contracts.Core;
+using System.Threading.Tasks;
+using MvvmCross.Plugin.Messenger;
+using MyTV.Core.Decorators;
 using MyTV.ServiceModel;
 using MelviTra.RestService.Core;
-using Plugin.InAppBilling;
-using Xamarin.Essentials;
 using MyTV.Core.Enums;
-using MyTV.Core.DispatchPriorities;
 using AutoMapper;
 using MyTV.Core.Localization;
 using MyTV.RestService;
@@ -28,8 +27,6 @@ using MelviTra.Player.Core;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using MelviTra.ServiceModel.Core;
-using MyTV.Core.Messages;
-using MyTV.RealtimeService.ServiceModel;
 
 namespace MyTV.Core.ViewModels
 {
@@ -39,9 +36,25 @@ namespace MyTV.Core.ViewModels
 
 		public Playlist Playlist { get; private set; }
 
+		/// <summary>
+		/// The live channel the player zapped to last.
+		/// </summary>
+		public LiveChannelDecorator PlayingChannel { get; private set; }
+
 		#endregion
 
 		#region Constructors
+
+		private readonly IMvxMessenger messenger;
+		private readonly ILogger<SectionsTabViewModel> logger;
+		private MvxSubscriptionToken zappingSubscription;
+		private bool tabsShown;
+
+		public SectionsTabViewModel(IMvxMessenger messenger, ILogger<SectionsTabViewModel> logger)
+		{
+			this.messenger = messenger;
+			this.logger = logger;
+		}
 
 		public override void Prepare(Playlist parameter)
 		{
@@ -49,25 +62,52 @@ namespace MyTV.Core.ViewModels
 
 			// The handler is async and nothing awaits it, so the try/catch keeps a failed program
 			// load from escaping the lambda.
-			MessagingService.Instance.Subscribe<PlayingTvChannelDidChange>(
+			zappingSubscription = messenger.Subscribe<ZappingMessage>(
 				async (message) => {
 					try
 					{
-						await this.LoadPlayingProgram(message.Content.Channel);
+						await this.LoadPlayingProgram(message.LiveChannelDecorator);
 					}
 					catch (Exception exception)
 					{
 						// If Channel is null, nothing is logged and the exception goes no further.
-						message.Content.Channel?.LogError(exception);
+						if (message.LiveChannelDecorator != null)
+							logger.LogError(exception, "Loading the programme of {Channel} failed", message.LiveChannelDecorator.Name);
 					}
 				});
 		}
 
-		public override void ViewAppearing()
+		/// <summary>
+		/// The first appearance shows the three tabs (live, VOD, series) of the playlist.
+		/// </summary>
+		public override async void ViewAppearing()
 		{
 			base.ViewAppearing();
 
-			this.PlayNavigationSound();
+			if (tabsShown)
+				return;
+
+			tabsShown = true;
+			await NavigationService.Navigate<LiveSectionsViewModel, Playlist>(Playlist);
+			await NavigationService.Navigate<VodSectionsViewModel, Playlist>(Playlist);
+			await NavigationService.Navigate<TvSerieSectionsViewModel, Playlist>(Playlist);
+		}
+
+		public override void ViewDestroy(bool viewFinishing = true)
+		{
+			zappingSubscription?.Dispose();
+
+			base.ViewDestroy(viewFinishing);
+		}
+
+		/// <summary>
+		/// Loads the current and next programme of the channel zapped to.
+		/// </summary>
+		private Task LoadPlayingProgram(LiveChannelDecorator liveChannelDecorator)
+		{
+			PlayingChannel = liveChannelDecorator;
+			liveChannelDecorator.LoadIfNeededAsync();
+			return Task.CompletedTask;
 		}
 
 		#endregion

@@ -128,13 +128,13 @@ namespace MyTV.Apple.Views.Channels
         {
             var set = this.CreateBindingSet<LiveChannelsViewController, LiveChannelsViewModel>();
             {
-                set.Bind(tableViewSource).To(vm => vm.Controller.Items);
+                set.Bind(tableViewSource).To(vm => vm.ChannelDecorators);
                 // The loading state drives both the table's loading display and the
                 // pull-to-refresh spinner.
-                set.Bind(tableViewSource).For(vm => vm.IsLoading).To(vm => vm.Controller.IsLoading);
+                set.Bind(tableViewSource).For(vm => vm.IsLoading).To(vm => vm.IsLoading);
 
-                set.Bind(refreshControl).For(v => v.RefreshCommand).To(vm => vm.Controller.RefreshCommand);
-                set.Bind(refreshControl).For(v => v.IsRefreshing).To(vm => vm.Controller.IsLoading);
+                set.Bind(refreshControl).For(v => v.RefreshCommand).To(vm => vm.RefreshCommand);
+                set.Bind(refreshControl).For(v => v.IsRefreshing).To(vm => vm.IsLoading);
             }
             set.Apply();
         }
