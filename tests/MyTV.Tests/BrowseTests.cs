@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MvvmCross.Navigation;
+using MyTV.Core.Decorators;
+using MyTV.Core.ViewModels;
+using MyTV.DataModel.Contracts;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
+using Xunit;
+
+namespace MyTV.Tests
+{
+    /// <summary>
+    /// Browsing a stored playlist as its screens do: sections with their counts, the live channels
+    /// of a section with their programmes and favourites.
+    /// </summary>
+    public class BrowseTests
+    {
+        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
+
+        private static Channel NewChannel(string name, ChannelType type, int order = 0) =>
+            new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = $"http://streams.test/{name}", ChannelType = type, Order = order };
+
+        /// <summary>
+        /// Stores a playlist as the retriever does: News (two lives), Films (a film, an episode).
+        /// </summary>
+        private static async Task<Playlist> StorePlaylistAsync(AppHost host)
+        {
+            var playlist = new Playlist
+            {
+                Name = "Home",
+                M3UUrl = "http://lists.test/home.m3u",
+                Sections = new List<Section>
+                {
+                    new Section { Name = "News", Order = 0, Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live, 0), NewChannel("CNN", ChannelType.Live, 1) } },
+                    new Section { Name = "Films", Order = 1, Channels = new List<Channel> { NewChannel("Alien", ChannelType.Vod), NewChannel("Lost S01E01", ChannelType.TvSerie) } },
+                },
+            };
+            return await Resolve<IPlaylistCommand>(host).SaveAsync(playlist);
+        }
+
+        private static async Task<T> WaitForScreenAsync<T>(AppHost host)
+        {
+            for (var i = 0; i < 100 && !host.Setup.Presenter.Stack.OfType<T>().Any(); i++)
+            {
+                await Task.Delay(50);
+            }
+
+            return host.Setup.Presenter.Stack.OfType<T>().Single();
+        }
+
+        private static async Task LoadAsync(MelviTra.Contracts.Core.Components.ILoadableEntity entity)
+        {
+            var loaded = new TaskCompletionSource<bool>();
+            entity.LoadCompleted += (s, e) => loaded.TrySetResult(true);
+            entity.LoadIfNeededAsync();
+            await loaded.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        }
+
+        [Fact]
+        public async Task LiveChannelsOfASectionShowTheirProgrammesAndFavourites()
+        {
+            using var host = await AppHost.StartAsync();
+            var playlist = await StorePlaylistAsync(host);
+            var now = DateTime.Now;
+            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new List<Programme>
+            {
+                new Programme { IndexableName = "bbc", Title = "Newsnight", StartDate = now.AddMinutes(-10), EndDate = now.AddMinutes(20) },
+                new Programme { IndexableName = "bbc", Title = "Weather", StartDate = now.AddMinutes(20), EndDate = now.AddMinutes(30) },
+            });
+            var news = (await Resolve<ISectionQuery>(host).GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
+
+            await Resolve<IMvxNavigationService>(host).Navigate<LiveChannelsParentViewModel, Section>(news);
+            var channels = await WaitForScreenAsync<LiveChannelsViewModel>(host);
+            Assert.Equal(new[] { "BBC", "CNN" }, channels.ChannelDecorators.Select(c => c.Name));
+
+            // Selecting a channel loads its current and next programme.
+            var bbc = channels.ChannelDecorators[0];
+            var loaded = new TaskCompletionSource<bool>();
+            bbc.LoadCompleted += (s, e) => loaded.TrySetResult(true);
+            await channels.SelectChannelCommand.ExecuteAsync(bbc);
+            await loaded.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Same(bbc, channels.CurrentLiveEventChannel);
+            Assert.Equal("Newsnight", bbc.CurrentProgrammeTitle);
+            Assert.Equal("Weather", bbc.NextProgrammeTitle);
+            Assert.StartsWith("http://127.0.0.1", bbc.ChannelPiconUrl);
+
+            // Marking it favourite stores it; the search of the section finds one channel.
+            await channels.ToggleFavouriteCommand.ExecuteAsync(bbc);
+            Assert.True((await Resolve<IChannelQuery>(host).GetByUrlAsync("http://streams.test/BBC")).IsFavourite);
+            await channels.SearchEpgCommand.ExecuteAsync("cnn");
+            Assert.Equal("CNN", Assert.Single(channels.ChannelDecorators).Name);
+        }
+
+        [Fact]
+        public async Task SectionsCountTheirChannelsOfOneTypeAndTheFavouritesSectionThePlaylistsFavourites()
+        {
+            using var host = await AppHost.StartAsync();
+            var playlist = await StorePlaylistAsync(host);
+            var films = (await Resolve<ISectionQuery>(host).GetAllAsync(ChannelType.Vod, playlistId: playlist.Id)).Single();
+
+            // The Films section holds one film and one episode: each tab counts only its type.
+            var vod = host.Setup.IoCProvider.IoCConstruct<VodSectionDecorator>();
+            vod.Section = films;
+            await LoadAsync(vod);
+            var series = host.Setup.IoCProvider.IoCConstruct<TvSerieSectionDecorator>();
+            series.Section = films;
+            await LoadAsync(series);
+            Assert.Equal(1, vod.NumberOfChannels);
+            Assert.Equal(1, series.NumberOfChannels);
+
+            // The favourites section has no id: it counts and lists the playlist's live favourites.
+            var cnn = await Resolve<IChannelQuery>(host).GetByUrlAsync("http://streams.test/CNN");
+            cnn.IsFavourite = true;
+            await Resolve<IChannelCommand>(host).UpdateChannels(new[] { cnn });
+            var favourites = new Section { Name = "Favourites", CustomSectionType = CustomSectionType.Favourites, PlaylistId = playlist.Id };
+            var live = host.Setup.IoCProvider.IoCConstruct<LiveSectionDecorator>();
+            live.Section = favourites;
+            await LoadAsync(live);
+            Assert.Equal(1, live.NumberOfChannels);
+
+            await Resolve<IMvxNavigationService>(host).Navigate<LiveChannelsViewModel, Section>(favourites);
+            var channels = await WaitForScreenAsync<LiveChannelsViewModel>(host);
+            Assert.Equal("CNN", Assert.Single(channels.ChannelDecorators).Name);
+
+            // Unmarking it from the list updates the decorator's text once the store has changed.
+            await channels.ToggleFavouriteCommand.ExecuteAsync(channels.ChannelDecorators[0]);
+            Assert.False((await Resolve<IChannelQuery>(host).GetByUrlAsync("http://streams.test/CNN")).IsFavourite);
+            for (var i = 0; i < 100 && channels.ChannelDecorators[0].FavouriteText != "Mark favourite"; i++)
+            {
+                await Task.Delay(50);
+            }
+            Assert.Equal("Mark favourite", channels.ChannelDecorators[0].FavouriteText);
+        }
+    }
+}
