@@ -21,5 +21,7 @@ namespace MyTV.RestService.Contracts
     string DemoChannelsUrl { get; }
     string FreeIptvChannelsUrl { get; }
     string GetSharedPlaylistUrl { get; }
+    string CustomEpgUrl { get; }
+    string RealtimeUrl { get; }
   }
 }
