@@ -84,7 +84,7 @@ namespace MyTV.Core
         protected async Task<int?> GetWatchedUntilPositionAsync(PlayerInfoDecorator decorator,
             CancellationToken token)
         {
-            // The recent entry is looked up by the decorated item's descriptor. No entry gives
+            // The recent entry is looked up by the decorated item's channel. No entry gives
             // null rather than a zero position.
             var recentItem = (await this.recentQuery.GetWithChannelAsync(decorator.Channel, token)
                 .ConfigureAwait(false));

@@ -8,10 +8,12 @@ using CoreGraphics;
 using Foundation;
 using MyTV.Core.Constants;
 using MyTV.Core.Decorators;
+using MyTV.Core.Models;
 using MyTV.DataModel.Contracts;
 using MyTV.iOS.Views.Cells.TVGuide;
 using MyTV.ServiceModel;
 using MvvmCross.Platforms.Ios.Binding.Views;
+using MvvmCross.Plugin.Messenger;
 using UIKit;
 using Layout = MelviTra.Components.Apple.Constants.Layout;
 using Localizations = MelviTra.Contracts.Core.Localizations.Localizations;
@@ -192,7 +194,7 @@ namespace MyTV.Apple.Shared.Views.Zapping
         /// </summary>
         private void OnChannelSelected(LiveChannelDecorator channelDecorator)
         {
-            playerManager.NextVideoAsync(channelDecorator.Channel);
+            MelviTra.Contracts.Core.Mvx.IoC.Resolve<IMvxMessenger>().Publish(new ZappingMessage(this, channelDecorator, currentSection));
         }
     }
 }
