@@ -37,6 +37,7 @@ using MyTV.ServiceModel.Settings;
 using Flurl.Http.Configuration;
 using MelviTra.Contracts.Core.Player;
 using MelviTra.Player.Core.Config;
+using MelviTra.Player.Core.ViewModels;
 
 namespace MyTV.Core
 {
@@ -160,6 +161,10 @@ namespace MyTV.Core
             iocProvider.LazyConstructAndRegisterSingleton<IZipper, Zipper>();
             iocProvider.LazyConstructAndRegisterSingleton<ICrashReporter, CrashReporter>();
             iocProvider.RegisterSingleton<IMvxTextProvider>(new MvxResxTextProvider(LangResources.ResourceManager));
+            iocProvider.LazyConstructAndRegisterSingleton<IPlayerHelper, PlayerHelper>();
+            iocProvider.RegisterType<IAudioTracksViewModel, FullscreenPlayerViewModel>();
+            iocProvider.RegisterType<ISubtitlesViewModel, FullscreenPlayerViewModel>();
+            iocProvider.RegisterType<IChromecastDiscovererViewModel, MiniPlayerViewModel>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
