@@ -31,11 +31,13 @@ using MyTV.Core.Jobs;
 using MelviTra.Contracts.Core.Zipper;
 using MelviTra.Zipper.Core;
 using MyTV.Core.Localization;
+using MyTV.RealtimeService.Contracts;
 using MyTV.RestService.Contracts;
 using MyTV.ServiceModel.Settings;
 using Flurl.Http.Configuration;
 using MelviTra.Contracts.Core.Player;
 using MelviTra.Player.Core.Config;
+using MelviTra.Player.Core.ViewModels;
 
 namespace MyTV.Core
 {
@@ -92,6 +94,8 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RegisterRealtimeService(IMvxIoCProvider iocProvider)
         {
+            iocProvider.LazyConstructAndRegisterSingleton<IRealtimeService, RealtimeService.RealtimeService>();
+            iocProvider.LazyConstructAndRegisterSingleton<RealtimeService.RealtimeServiceWrapper, RealtimeService.RealtimeServiceWrapper>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -157,6 +161,10 @@ namespace MyTV.Core
             iocProvider.LazyConstructAndRegisterSingleton<IZipper, Zipper>();
             iocProvider.LazyConstructAndRegisterSingleton<ICrashReporter, CrashReporter>();
             iocProvider.RegisterSingleton<IMvxTextProvider>(new MvxResxTextProvider(LangResources.ResourceManager));
+            iocProvider.LazyConstructAndRegisterSingleton<IPlayerHelper, PlayerHelper>();
+            iocProvider.RegisterType<IAudioTracksViewModel, FullscreenPlayerViewModel>();
+            iocProvider.RegisterType<ISubtitlesViewModel, FullscreenPlayerViewModel>();
+            iocProvider.RegisterType<IChromecastDiscovererViewModel, MiniPlayerViewModel>();
             iocProvider.LazyConstructAndRegisterSingleton<IProgrammeUpdater, ProgrammeUpdater>();
         }
 
