@@ -9,7 +9,7 @@ namespace MyTV.Core.Decorators
    public class EPGGridDecorator : MvxNotifyPropertyChanged
    {
       public string IndexableName { set; get; }
-      public List<EPGGridProgrammeDecorator> ProgrammeDecorators { set; private get; }
+      public List<EPGGridProgrammeDecorator> ProgrammeDecorators { set; get; }
 
       public EPGGridDecorator()
       {

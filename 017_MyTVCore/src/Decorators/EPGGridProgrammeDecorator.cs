@@ -20,6 +20,7 @@ namespace MyTV.Core.Decorators
 
       public Channel Channel
       {
+         get => _channel;
          set => _channel = value;
       }
 
@@ -30,6 +31,7 @@ namespace MyTV.Core.Decorators
 
       public DownloadItem DownloadItem
       {
+         get => _downloadItem;
          set => _downloadItem = value;
       }
 
