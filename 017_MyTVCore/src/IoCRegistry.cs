@@ -165,6 +165,7 @@ namespace MyTV.Core
             iocProvider.RegisterType<IAudioTracksViewModel, FullscreenPlayerViewModel>();
             iocProvider.RegisterType<ISubtitlesViewModel, FullscreenPlayerViewModel>();
             iocProvider.RegisterType<IChromecastDiscovererViewModel, MiniPlayerViewModel>();
+            iocProvider.LazyConstructAndRegisterSingleton<IProgrammeUpdater, ProgrammeUpdater>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
