@@ -7,7 +7,7 @@ using MyTV.ServiceModel;
 
 namespace MyTV.Core.Decorators
 {
-    public abstract partial class BaseChannelDecorator : MvxNotifyPropertyChanged, IEquatable<BaseChannelDecorator>
+    public abstract partial class BaseChannelDecorator : MvxNotifyPropertyChanged, IEquatable<BaseChannelDecorator>, IDisposable
 
 
     {
@@ -64,6 +64,13 @@ namespace MyTV.Core.Decorators
                 RaisePropertyChanged(nameof(FavouriteText));
             }
         }
+
+        /// <summary>
+        /// Set once the list that showed the decorator has gone; a load still running stops.
+        /// </summary>
+        public bool IsDisposed { get; private set; }
+
+        public virtual void Dispose() => IsDisposed = true;
 
         /// <summary>
         /// Two decorators are equal when they wrap the same stored channel.

@@ -1,10 +1,13 @@
-using MelviTra.ServiceModel.Core;
-using MelviTra.ServiceModel.Core.Enums;
 using MyTV.ServiceModel;
-using MvvmCross.AutoMapper;
+using MyTV.ServiceModel.Enums;
+using MyTV.Core.Localization;
+using MyTV.DataModel.Contracts;
+using MvvmCross;
+using MvvmCross.Commands;
+using MvvmCross.ViewModels;
 using System.Linq;
+using System.Threading.Tasks;
 using MyTV.Core.Decorators;
-using MelviTra.RestService;
 
 namespace MyTV.Core.ViewModels
 {
@@ -13,6 +16,55 @@ namespace MyTV.Core.ViewModels
     /// </summary>
     public abstract partial class BaseFavoritesViewModel<TDecorator> : MvvmCross.ViewModels.MvxNavigationViewModel where TDecorator : BaseChannelDecorator
     {
+        private readonly ChannelType channelType;
+        protected readonly IChannelQuery ChannelQuery;
+        protected readonly IChannelCommand ChannelCommand;
+        private bool isEditing;
+
+        /// <summary>
+        /// The list shows the favourites of channelType; decorators are built through the container.
+        /// </summary>
+        protected BaseFavoritesViewModel(ChannelType channelType, IChannelQuery channelQuery, IChannelCommand channelCommand)
+        {
+            this.channelType = channelType;
+            ChannelQuery = channelQuery;
+            ChannelCommand = channelCommand;
+            StartEditingCommand = new MvxCommand(() => IsEditing = true);
+            DeleteCommand = new MvxAsyncCommand<TDecorator>(DoDeleteCommand);
+        }
+
+        /// <summary>
+        /// The favourite channels shown.
+        /// </summary>
+        public MvxObservableCollection<TDecorator> ChannelDecorators { get; private set; }
+
+        public MvxObservableCollection<TDecorator> Favorites => ChannelDecorators;
+
+        public string Name => LangResources.favourites;
+
+        /// <summary>
+        /// Tells the view whether there are favourites to show.
+        /// </summary>
+        public LoadableViewModel LoadingViewModel { get; } = new LoadableViewModel();
+
+        public bool IsEditing
+        {
+            get => isEditing;
+            set => SetProperty(ref isEditing, value);
+        }
+
+        public IMvxCommand StartEditingCommand { get; }
+
+        /// <summary>
+        /// Unmarks a favourite, stores it and takes it off the list.
+        /// </summary>
+        public IMvxAsyncCommand<TDecorator> DeleteCommand { get; }
+
+        /// <summary>
+        /// Opens the selected favourite.
+        /// </summary>
+        public IMvxCommand<TDecorator> NextWindowCommand { get; protected set; }
+
         /// <summary>
         /// Performs view preparation.
         /// </summary>
@@ -21,21 +73,14 @@ namespace MyTV.Core.ViewModels
             base.Prepare();
 
             // The decorators are built only once. A later Prepare on the same instance keeps the
-            // existing collection. Each decorator also keeps its source channel as
-            // ObservableChannel.
+            // existing collection. Each decorator also keeps its source channel.
             if (ChannelDecorators is null)
             {
-                ChannelDecorators = DataModel.Favorites.Channels.Select(t =>
-                {
-                    var result = t.MapTo<TDecorator>();
-                    result.ObservableChannel = t;
-                    return result;
-                }).CreateFuzzyLoadingGroupCollection(this);
-
-                // Favourites notifications are cleared only when the list is first built.
-                NotificationService.RemoveFavoritesNotifications();
+                ChannelDecorators = new MvxObservableCollection<TDecorator>();
             }
         }
+
+        public override Task Initialize() => LoadFavouritesAsync();
 
         /// <summary>
         /// Performs view appearing.
@@ -44,7 +89,8 @@ namespace MyTV.Core.ViewModels
         {
             base.ViewAppearing();
 
-            Utils.ObserveValue(DataModel.Favorites, OnDataModelChanged);
+            ChannelCommand.DataModelChanged -= OnDataModelChanged;
+            ChannelCommand.DataModelChanged += OnDataModelChanged;
         }
 
         /// <summary>
@@ -55,9 +101,11 @@ namespace MyTV.Core.ViewModels
         {
             if (viewFinishing)
             {
+                ChannelCommand.DataModelChanged -= OnDataModelChanged;
+
                 // Each decorator is disposed before the collection is dropped. The check lets a
                 // destroy without a built list go through.
-                if (!ChannelDecorators.IsNullOrEmpty()) ChannelDecorators.Current.ForEach(t => t.Dispose());
+                ChannelDecorators?.ToList().ForEach(t => t.Dispose());
                 ChannelDecorators = null;
             }
 
@@ -69,14 +117,49 @@ namespace MyTV.Core.ViewModels
         /// </summary>
         /// <param name="sender">Sender.</param>
         /// <param name="e">Event args.</param>
-        private void OnDataModelChanged(object sender, System.EventArgs e)
+        private async void OnDataModelChanged(object sender, System.EventArgs e)
         {
+            await LoadFavouritesAsync();
+
             // When no favourites remain, the screen closes itself instead of showing an empty
             // list.
-            if (DataModel.Favorites.Channels.Count == 0)
+            if (ChannelDecorators?.Count == 0)
             {
-                Close(this);
+                await NavigationService.Close(this);
             }
+        }
+
+        /// <summary>
+        /// Builds the list from the stored favourites of this type.
+        /// </summary>
+        private async Task LoadFavouritesAsync()
+        {
+            var favourites = await ChannelQuery.GetFavouritesAsync(channelType);
+            if (ChannelDecorators is null)
+                return;
+
+            ChannelDecorators.Clear();
+            ChannelDecorators.AddRange(favourites.Select(CreateChannelDecorator));
+            LoadingViewModel.HasItems = ChannelDecorators.Count > 0;
+        }
+
+        /// <summary>
+        /// Builds the decorator of a listed favourite.
+        /// </summary>
+        protected virtual TDecorator CreateChannelDecorator(Channel channel)
+        {
+            var result = Mvx.IoCProvider.IoCConstruct<TDecorator>();
+            result.Channel = channel;
+            result.FavouriteText = LangResources.unmark_favourite;
+            return result;
+        }
+
+        private async Task DoDeleteCommand(TDecorator decorator)
+        {
+            ChannelDecorators.Remove(decorator);
+            LoadingViewModel.HasItems = ChannelDecorators.Count > 0;
+            decorator.IsFavourite = false;
+            await ChannelCommand.UpdateChannels(new[] { decorator.Channel });
         }
     }
 }

@@ -1,10 +1,15 @@
-using MelviTra.RestService;
-using MelviTra.ServiceModel.Core.Enums;
 using MyTV.Core.Decorators;
+using MyTV.Core.Localization;
+using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
-using MvvmCross.AutoMapper;
+using MyTV.ServiceModel.Enums;
+using MvvmCross;
+using MvvmCross.Commands;
+using MvvmCross.ViewModels;
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace MyTV.Core.ViewModels
 {
@@ -13,6 +18,40 @@ namespace MyTV.Core.ViewModels
     /// </summary>
     public abstract partial class BaseRecentsViewModel<TDecorator> : MvvmCross.ViewModels.MvxNavigationViewModel where TDecorator : BaseChannelDecorator
     {
+        private readonly ChannelType channelType;
+        protected readonly IRecentQuery RecentQuery;
+        protected readonly IRecentCommand RecentCommand;
+        protected readonly IChannelQuery ChannelQuery;
+        private bool isLoading;
+
+        /// <summary>
+        /// The list shows the recents of channelType; decorators are built through the container.
+        /// </summary>
+        protected BaseRecentsViewModel(ChannelType channelType, IRecentQuery recentQuery, IRecentCommand recentCommand, IChannelQuery channelQuery)
+        {
+            this.channelType = channelType;
+            RecentQuery = recentQuery;
+            RecentCommand = recentCommand;
+            ChannelQuery = channelQuery;
+            RefreshCommand = new MvxAsyncCommand(LoadRecentsAsync);
+        }
+
+        /// <summary>
+        /// The channels watched, the latest first.
+        /// </summary>
+        public MvxObservableCollection<TDecorator> ChannelDecorators { get; private set; }
+
+        public bool IsLoading
+        {
+            get => isLoading;
+            private set => SetProperty(ref isLoading, value);
+        }
+
+        /// <summary>
+        /// Reads the recents again.
+        /// </summary>
+        public IMvxAsyncCommand RefreshCommand { get; }
+
         /// <summary>
         /// Performs view preparation.
         /// </summary>
@@ -24,14 +63,11 @@ namespace MyTV.Core.ViewModels
             // existing collection, and each decorator holds its source channel.
             if (ChannelDecorators is null)
             {
-                ChannelDecorators = DataModel.Recents.Channels.Select(t =>
-                {
-                    var result = t.MapTo<TDecorator>();
-                    result.ObservableChannel = t;
-                    return result;
-                }).CreateFuzzyLoadingGroupCollection(this);
+                ChannelDecorators = new MvxObservableCollection<TDecorator>();
             }
         }
+
+        public override Task Initialize() => LoadRecentsAsync();
 
         /// <summary>
         /// Performs view appearing.
@@ -42,7 +78,8 @@ namespace MyTV.Core.ViewModels
 
             // Observing starts every time the view appears. The handler closes the screen if the
             // recents list becomes empty.
-            Utils.ObserveValue(DataModel.Recents, OnDataModelChanged);
+            RecentCommand.DataModelChanged -= OnDataModelChanged;
+            RecentCommand.DataModelChanged += OnDataModelChanged;
         }
 
         /// <summary>
@@ -53,9 +90,11 @@ namespace MyTV.Core.ViewModels
         {
             if (viewFinishing)
             {
+                RecentCommand.DataModelChanged -= OnDataModelChanged;
+
                 // Each decorator is disposed before the collection is dropped. The check lets a
                 // destroy without a built list go through.
-                if (!ChannelDecorators.IsNullOrEmpty()) ChannelDecorators.Current.ForEach(t => t.Dispose());
+                ChannelDecorators?.ToList().ForEach(t => t.Dispose());
                 ChannelDecorators = null;
             }
 
@@ -67,13 +106,52 @@ namespace MyTV.Core.ViewModels
         /// </summary>
         /// <param name="sender">Sender.</param>
         /// <param name="e">Event args.</param>
-        private void OnDataModelChanged(object sender, EventArgs e)
+        private async void OnDataModelChanged(object sender, EventArgs e)
         {
+            await LoadRecentsAsync();
+
             // When no recents remain, the screen closes itself instead of showing an empty list.
-            if (DataModel.Recents.Channels.Count == 0)
+            if (ChannelDecorators?.Count == 0)
             {
-                Close(this);
+                await NavigationService.Close(this);
             }
+        }
+
+        /// <summary>
+        /// Builds the decorator of a listed channel.
+        /// </summary>
+        protected virtual TDecorator CreateChannelDecorator(Channel channel)
+        {
+            var result = Mvx.IoCProvider.IoCConstruct<TDecorator>();
+            result.Channel = channel;
+            result.FavouriteText = channel.IsFavourite ? LangResources.unmark_favourite : LangResources.mark_favourite;
+            return result;
+        }
+
+        /// <summary>
+        /// A recent names its channel by id; the stored channels of this type are listed in the
+        /// recents' order, the latest first.
+        /// </summary>
+        private async Task LoadRecentsAsync()
+        {
+            IsLoading = true;
+            var channels = new List<Channel>();
+            foreach (var recent in await RecentQuery.GetAllAsync())
+            {
+                if (!Guid.TryParse(recent.EntityUrn, out var channelId))
+                    continue;
+
+                var channel = await ChannelQuery.GetSingleAsync(channelId);
+                if (channel?.ChannelType == channelType)
+                    channels.Add(channel);
+            }
+
+            if (ChannelDecorators != null)
+            {
+                ChannelDecorators.Clear();
+                ChannelDecorators.AddRange(channels.Select(CreateChannelDecorator));
+            }
+            IsLoading = false;
         }
     }
 }

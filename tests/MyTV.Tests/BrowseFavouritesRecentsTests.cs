@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MvvmCross.Navigation;
+using MyTV.Core.ViewModels;
+using MyTV.DataModel.Contracts;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
+using MyTV.ServiceModel.Exceptions;
+using Xunit;
+
+namespace MyTV.Tests
+{
+    /// <summary>
+    /// The favourites and recents screens over a stored playlist, driven as their screens do.
+    /// </summary>
+    public class BrowseFavouritesRecentsTests
+    {
+        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
+
+        private static async Task<Channel[]> StoreChannelsAsync(AppHost host)
+        {
+            Channel NewChannel(string name, ChannelType type) =>
+                new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = $"http://streams.test/{name}", ChannelType = type };
+            var playlist = new Playlist
+            {
+                Name = "Home",
+                M3UUrl = "http://lists.test/home.m3u",
+                Sections = new List<Section>
+                {
+                    new Section { Name = "All", Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live), NewChannel("CNN", ChannelType.Live), NewChannel("Alien", ChannelType.Vod) } },
+                },
+            };
+            await Resolve<IPlaylistCommand>(host).SaveAsync(playlist);
+            var query = Resolve<IChannelQuery>(host);
+            return new[] { await query.GetByUrlAsync("http://streams.test/BBC"), await query.GetByUrlAsync("http://streams.test/CNN"), await query.GetByUrlAsync("http://streams.test/Alien") };
+        }
+
+        private static async Task<T> WaitForScreenAsync<T>(AppHost host)
+        {
+            for (var i = 0; i < 100 && !host.Setup.Presenter.Stack.OfType<T>().Any(); i++)
+            {
+                await Task.Delay(50);
+            }
+
+            return host.Setup.Presenter.Stack.OfType<T>().Single();
+        }
+
+        private static async Task WaitUntilAsync(Func<bool> condition)
+        {
+            for (var i = 0; i < 100 && !condition(); i++)
+            {
+                await Task.Delay(50);
+            }
+
+            Assert.True(condition());
+        }
+
+        [Fact]
+        public async Task LiveFavouritesListTheMarkedLiveChannelsAndDeletingTheLastClosesTheScreen()
+        {
+            using var host = await AppHost.StartAsync();
+            var channels = await StoreChannelsAsync(host);
+            foreach (var channel in channels)
+            {
+                channel.IsFavourite = true;
+            }
+            await Resolve<IChannelCommand>(host).UpdateChannels(channels);
+
+            await Resolve<IMvxNavigationService>(host).Navigate<LiveFavoritesViewModel>();
+            var favourites = await WaitForScreenAsync<LiveFavoritesViewModel>(host);
+            Assert.Equal(new[] { "BBC", "CNN" }, favourites.Favorites.Select(c => c.Name));
+            Assert.True(favourites.LoadingViewModel.HasItems);
+
+            // Editing, then deleting one, unmarks it in the store and takes it off the list.
+            favourites.StartEditingCommand.Execute();
+            Assert.True(favourites.IsEditing);
+            await favourites.DeleteCommand.ExecuteAsync(favourites.Favorites[0]);
+            Assert.False((await Resolve<IChannelQuery>(host).GetByUrlAsync("http://streams.test/BBC")).IsFavourite);
+            Assert.Equal("CNN", Assert.Single(favourites.Favorites).Name);
+
+            // With the last one deleted the screen closes itself.
+            await favourites.DeleteCommand.ExecuteAsync(favourites.Favorites[0]);
+            Assert.False(favourites.LoadingViewModel.HasItems);
+            await WaitUntilAsync(() => !host.Setup.Presenter.Stack.OfType<LiveFavoritesViewModel>().Any());
+        }
+
+        [Fact]
+        public async Task LiveRecentsListTheWatchedLiveChannelsLatestFirstWithinTheLimit()
+        {
+            using var host = await AppHost.StartAsync();
+            var channels = await StoreChannelsAsync(host);
+            var recents = Resolve<IRecentCommand>(host);
+            await recents.AddToRecentsAsync(channels[0], maxNumberOfItems: 3);
+            await recents.AddToRecentsAsync(channels[1], maxNumberOfItems: 3);
+            await recents.AddToRecentsAsync(channels[2], maxNumberOfItems: 3);
+
+            // The film is a recent of the VOD list, not of the live one.
+            await Resolve<IMvxNavigationService>(host).Navigate<LiveRecentsViewModel>();
+            var live = await WaitForScreenAsync<LiveRecentsViewModel>(host);
+            Assert.Equal(new[] { "CNN", "BBC" }, live.ChannelDecorators.Select(c => c.Name));
+
+            // Watching BBC again makes it the latest; the open list follows.
+            await Assert.ThrowsAsync<RecordExistsException>(() => recents.AddToRecentsAsync(channels[0], maxNumberOfItems: 3));
+            await WaitUntilAsync(() => live.ChannelDecorators.FirstOrDefault()?.Name == "BBC");
+            Assert.Equal(new[] { "BBC", "CNN" }, live.ChannelDecorators.Select(c => c.Name));
+
+            // Past the limit the oldest recent (CNN, with the film watched since) goes.
+            var more = new Channel { Name = "Sky", NameRaw = "Sky", IndexableName = "sky", Url = "http://streams.test/Sky", ChannelType = ChannelType.Vod };
+            var sky = (await Resolve<IChannelCommand>(host).SaveAllAsync(new[] { more })).Single();
+            await recents.AddToRecentsAsync(sky, maxNumberOfItems: 3);
+            await WaitUntilAsync(() => live.ChannelDecorators.Count == 1);
+            Assert.Equal("BBC", live.ChannelDecorators.Single().Name);
+        }
+    }
+}
