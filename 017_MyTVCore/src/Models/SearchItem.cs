@@ -12,11 +12,10 @@ namespace MyTV.Core.Models
         }
 
 		/// <summary>
-		/// The getters are private, so a publisher can set these values but only code inside
-		/// SearchItem can read them.
+		/// A search: its text, its scope (the inner view that shows it) and the playlists searched.
 		/// </summary>
-		public List<Playlist> Playlists { set; private get; }
-        public InnerViewType InnerViewType { set; private get; }
-        public string Query { set; private get; }
+		public List<Playlist> Playlists { get; set; }
+        public InnerViewType InnerViewType { get; set; }
+        public string Query { get; set; }
 	}
 }

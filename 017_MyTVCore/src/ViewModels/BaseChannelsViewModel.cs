@@ -44,7 +44,7 @@ namespace MyTV.Core.ViewModels
         public bool IsLoading
         {
             get => isLoading;
-            private set => SetProperty(ref isLoading, value);
+            protected set => SetProperty(ref isLoading, value);
         }
 
         /// <summary>

@@ -1,24 +1,17 @@
 using System;
+using MyTV.DataModel.Contracts;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
 using MelviTra.ServiceModel.Core;
-using MelviTra.ServiceModel.Core.Extensions;
 using MvvmCross.ViewModels;
 using MoreLinq;
 using MyTV.Core.Decorators;
 using MvvmCross.Commands;
-using MyTV.Core.Extensions;
-using MyTV.Core.Interfaces;
-using MyTV.ServiceModel.Resources;
-using MelviTra.NotificationService.Core.Interfaces;
 using MyTV.Core.Models;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross;
-using MyTV.Core.Messages;
 using MyTV.Core.Enums;
-using MyTV.Backend.ServiceModel.Messages;
-using MelviTra.Player.Core.Interfaces;
-using MyTV.Backend.ServiceModel.Responses;
 using MvvmCross.Navigation;
-using MyTV.Core.Services;
 
 namespace MyTV.Core.ViewModels
 {
@@ -31,5 +24,21 @@ namespace MyTV.Core.ViewModels
 		/// Handlers receive the decorator of the channel the user asked to be reminded about.
 		/// </summary>
 		public event EventHandler<LiveChannelDecorator> ReminderRequested;
+
+		public LiveSearchViewModel(IChannelQuery channelQuery, IChannelCommand channelCommand, IMvxMessenger messenger)
+			: base(ChannelType.Live, InnerViewType.LiveSearch, channelQuery, channelCommand, messenger)
+		{
+		}
+
+		/// <summary>
+		/// A live result loads its programmes within the section that holds it, found from a
+		/// section without an id.
+		/// </summary>
+		protected override LiveChannelDecorator CreateChannelDecorator(Channel channel)
+		{
+			var decorator = base.CreateChannelDecorator(channel);
+			decorator.Section = new Section();
+			return decorator;
+		}
 	}
 }

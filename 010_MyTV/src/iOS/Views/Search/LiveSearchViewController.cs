@@ -153,7 +153,7 @@ namespace MyTV.iOS.Views.Search
         {
             var set = this.CreateBindingSet();
 
-            set.Bind(this.tableView).For(ios => ios.BindEntities()).To(vm => vm.ChannelTable.Result.Entities);
+            set.Bind(this.tableView).For(ios => ios.BindEntities()).To(vm => vm.ChannelDecorators);
             set.Bind(this.tableView).For("ViewModel").To(vm => vm);
 
             set.Apply();

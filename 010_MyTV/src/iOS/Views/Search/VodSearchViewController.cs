@@ -75,7 +75,7 @@ namespace MyTV.iOS.Views.Search
         {
             var set = this.CreateBindingSet();
 
-            set.Bind(this.collectionView).For(ios => ios.BindEntities()).To(vm => vm.ChannelTable.Result.Entities);
+            set.Bind(this.collectionView).For(ios => ios.BindEntities()).To(vm => vm.ChannelDecorators);
             set.Bind(this.collectionView).For("ViewModel").To(vm => vm);
 
             set.Apply();
