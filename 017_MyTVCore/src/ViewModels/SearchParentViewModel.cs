@@ -1,21 +1,18 @@
 using System;
 using MyTV.RestService;
 using MelviTra.RestService.Core;
-using MyTV.Core.DispatchPriorities;
 using MyTV.Core.Enums;
-using MyTV.Core.YouTube;
-using Plugin.InAppBilling;
 using MyTV.Core.Localization;
 using MelviTra.Contracts.Core;
 using System.Collections.Generic;
 using MyTV.Core.Models;
 using AutoMapper;
 using System.Linq;
-using MelviTra.QueuedTaskProcessor.Core;
+using MyTV.DataModel.Contracts;
+using MvvmCross.Plugin.Messenger;
 using Microsoft.Extensions.Logging;
 using MoreLinq;
 using MelviTra.Zipper.Core;
-using MimeTypesMap;
 using MelviTra.NotificationService.Core;
 using Microsoft.AppCenter.Crashes;
 using MyTV.DataModel;
@@ -30,19 +27,19 @@ using Humanizer;
 using MyTV.Core.Decorators;
 using MvvmCross.ViewModels;
 using MyTV.Core.Contracts;
-using MyTV.Core.Commands;
-using MyTV.Core.Factories;
-using MyTV.Core.Messages;
-using MyTV.Core.Plugins;
 using System.Threading.Tasks;
 using System.Diagnostics.CodeAnalysis;
 using Acr.UserDialogs;
-using MyTV.ServiceModel.YouTube;
 
 namespace MyTV.Core.ViewModels
 {
 	public partial class SearchParentViewModel : MvxNavigationViewModel<Playlist>
 	{
+		private readonly IPlaylistQuery playlistQuery;
+		private readonly IMvxMessenger messenger;
+		private string searchTerm;
+		private int selectedIndex;
+
 		/// <summary>
 		/// Raised with null event args, so handlers must not read them.
 		/// </summary>
@@ -50,49 +47,73 @@ namespace MyTV.Core.ViewModels
 
 		public MvxObservableCollection<PlaylistDecorator> Playlists { get; private set; }
 
+		/// <summary>
+		/// The scopes of the search bar: live, VOD, series, in the order of SelectedIndex.
+		/// </summary>
+		public string[] SearchScopeTitles { get; } = { LangResources.live, LangResources.movies, LangResources.tv_series };
+
+		/// <summary>
+		/// The text searched; each change searches again.
+		/// </summary>
+		public string SearchTerm
+		{
+			get => searchTerm;
+			set
+			{
+				if (SetProperty(ref searchTerm, value))
+					this.DoSearchCommand(this.CreateSearchItem());
+			}
+		}
+
+		/// <summary>
+		/// The selected scope; each change searches again.
+		/// </summary>
+		public int SelectedIndex
+		{
+			get => selectedIndex;
+			set
+			{
+				if (SetProperty(ref selectedIndex, value))
+					this.DoSearchCommand(this.CreateSearchItem());
+			}
+		}
+
+		public SearchParentViewModel(IPlaylistQuery playlistQuery, IMvxMessenger messenger)
+		{
+			this.playlistQuery = playlistQuery;
+			this.messenger = messenger;
+		}
+
+		/// <summary>
+		/// The playlist opened, if any, is the one chosen at first.
+		/// </summary>
 		public override void Prepare(Playlist parameter)
 		{
 			this.Playlists = new MvxObservableCollection<PlaylistDecorator>();
 
-			this.LoadPlaylists();
-
-			// A selected search item is routed through DoSearchCommand, which closes the parent
-			// before passing the item on.
-			MessagingService.Instance.Subscribe<SearchItemDidSelectMessage>(
-				(message) => this.DoSearchCommand(message.Content));
-		}
-
-		public override void ViewAppearing()
-		{
-			base.ViewAppearing();
-
-			this.PlayNavigationSound();
+			this.LoadPlaylists(parameter);
 		}
 
 		/// <summary>
-		/// ParentViewModel must implement ICloseable; the cast throws otherwise.
+		/// The search goes to the scope's list, which shows the channels found.
 		/// </summary>
-		private async void DoSearchCommand(SearchItem searchItem)
+		private void DoSearchCommand(SearchItem searchItem)
 		{
-			((ICloseable)this.ParentViewModel).Close();
-
-			// Publishing waits 250 ms after the close so the parent has time to go before
-			// SearchItemSelectedMessage handlers run.
-			await Task.Delay(250);
-
-			MessagingService.Instance.Publish(new SearchItemSelectedMessage(searchItem));
+			messenger.Publish(searchItem);
 		}
 
-		private void LoadPlaylists()
+		private SearchItem CreateSearchItem() => new SearchItem(this)
 		{
-			var dataModel = DataModelService.Instance.Read();
+			Query = this.SearchTerm,
+			InnerViewType = this.SelectedIndex == 0 ? InnerViewType.LiveSearch : this.SelectedIndex == 1 ? InnerViewType.VodSearch : InnerViewType.TvSerieSearch,
+			Playlists = this.Playlists.Where(x => x.IsSelected).Select(x => x.Playlist).ToList(),
+		};
 
-			// The YouTube entry always comes first, with id -1, which no stored playlist can have
-			// after the filter below.
-			this.Playlists.Add(new PlaylistDecorator(-1, "Youtube", "icon-youtube"));
-			// Only ids above zero pass, and a null id fails the lifted comparison, so
-			// GetValueOrDefault never yields 0 here.
-			this.Playlists.AddRange(dataModel.Playlists.Where(x => x.Id > 0).Select(x => new PlaylistDecorator(x.Id.GetValueOrDefault(0), x.Name, $"{x.IconUrl}s")));
+		private async void LoadPlaylists(Playlist parameter)
+		{
+			var playlists = await playlistQuery.GetAllAsync();
+
+			this.Playlists.AddRange(playlists.Select(x => new PlaylistDecorator { Playlist = x, IsSelected = x.Id == parameter?.Id }));
 		}
 
 		protected void DoOpenPlaylistChooser()
