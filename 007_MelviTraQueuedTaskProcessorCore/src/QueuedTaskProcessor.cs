@@ -1,3 +1,4 @@
+using MelviTra.Contracts.Core.JobManager;
 using MelviTra.Contracts.Core.QueuedTaskProcessor;
 using MelviTra.ServiceModel.Core;
 using Microsoft.Extensions.Logging;
@@ -13,6 +14,10 @@ namespace MelviTra.QueuedTaskProcessor.Core
     public class QueuedTaskProcessor : IQueuedTaskProcessor, IDisposable
     {
         private readonly ConcurrentQueue<QueueJob> queue = new ConcurrentQueue<QueueJob>();
+        /// <summary>
+        /// The identifiers of the jobs queued or running.
+        /// </summary>
+        private readonly ConcurrentDictionary<string, bool> jobIdentifiers = new ConcurrentDictionary<string, bool>();
         private readonly ILogger<QueuedTaskProcessor> logger;
         private bool stopped;
 
@@ -69,6 +74,55 @@ namespace MelviTra.QueuedTaskProcessor.Core
         {
             queueJob.CancellationToken = token;
             this.queue.Enqueue(queueJob);
+        }
+
+        /// <summary>
+        /// The job waits in its turn until its earliest begin date, then runs.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task EnqueueAsync(IJob job, bool ignoreIfQueued, CancellationToken token = default)
+        {
+            if (!this.jobIdentifiers.TryAdd(job.Identifier, true) && ignoreIfQueued)
+            {
+                return Task.CompletedTask;
+            }
+
+            this.Enqueue(new QueueJob
+            {
+                Name = job.Identifier,
+                Work = async t =>
+                {
+                    try
+                    {
+                        var wait = (job.EarliestBeginDate ?? DateTime.UtcNow) - DateTime.UtcNow;
+                        if (wait > TimeSpan.Zero)
+                        {
+                            await Task.Delay(wait, t).ConfigureAwait(false);
+                        }
+
+                        await job.RunAsync(t).ConfigureAwait(false);
+                    }
+                    finally
+                    {
+                        this.jobIdentifiers.TryRemove(job.Identifier, out _);
+                    }
+                }
+            }, token);
+            return Task.CompletedTask;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task ClearPendingTasksAsync(CancellationToken token = default)
+        {
+            while (this.queue.TryDequeue(out var queueJob))
+            {
+                if (queueJob.Name != null)
+                {
+                    this.jobIdentifiers.TryRemove(queueJob.Name, out _);
+                }
+            }
+
+            return Task.CompletedTask;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

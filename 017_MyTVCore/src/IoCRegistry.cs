@@ -36,6 +36,8 @@ using MyTV.ServiceModel.Settings;
 using Flurl.Http.Configuration;
 using MelviTra.Contracts.Core.Player;
 using MelviTra.Player.Core.Config;
+using MelviTra.Contracts.Core.QueuedTaskProcessor;
+using MelviTra.QueuedTaskProcessor.Core;
 
 namespace MyTV.Core
 {
@@ -149,6 +151,7 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RegisterQueuedTaskProcessor(IMvxIoCProvider iocProvider)
         {
+            iocProvider.LazyConstructAndRegisterSingleton<IQueuedTaskProcessor, QueuedTaskProcessor>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -157,6 +160,7 @@ namespace MyTV.Core
             iocProvider.LazyConstructAndRegisterSingleton<IZipper, Zipper>();
             iocProvider.LazyConstructAndRegisterSingleton<ICrashReporter, CrashReporter>();
             iocProvider.RegisterSingleton<IMvxTextProvider>(new MvxResxTextProvider(LangResources.ResourceManager));
+            iocProvider.LazyConstructAndRegisterSingleton<IPlaylistRetriever, PlaylistRetriever>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using MelviTra.Contracts.Core.NotificationService;
 using AutoMapper;
 using Microsoft.Extensions.Logging;
 using MoreLinq;
@@ -14,15 +13,14 @@ using MvvmCross;
 using MvvmCross.Localization;
 using MvvmCross.Plugin.Messenger;
 using MyTV.Backend.Parser.Contracts;
-using MyTV.ConfigurationService.Contracts;
 using MyTV.Core.Contracts;
 using MyTV.Core.Decorators;
 using MyTV.Core.Messages;
 using MyTV.DataModel.Contracts;
-using MyTV.NotificationService.Contracts;
 using MyTV.RestService.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
+using MyTV.ServiceModel.Settings;
 using Xamarin.Essentials;
 
 namespace MyTV.Core
@@ -41,7 +39,7 @@ namespace MyTV.Core
 		private readonly ISectionQuery sectionQuery;
 		private readonly IMyTVRestService restService;
 		private readonly IProgrammeUpdater programmeUpdater;
-		private readonly INotificationService notificationService;
+		private readonly IMvxMessenger messenger;
 		private readonly IUserDialogs userDialogs;
 		private readonly IMapper mapper;
 		private readonly IMvxTextProvider resourceLoader;
@@ -52,6 +50,7 @@ namespace MyTV.Core
 		private readonly IChannelQuery channelQuery;
 		private readonly ILockedItemCommand lockedItemCommand;
 		private readonly ILockedItemQuery lockedItemQuery;
+		private MvxSubscriptionToken playlistCompletedToken;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PlaylistRetriever(ILogger<PlaylistRetriever> logger,
@@ -60,7 +59,7 @@ namespace MyTV.Core
 			ISectionCommand sectionCommand,
 			IMyTVRestService restService,
 			IProgrammeUpdater programmeUpdater,
-			INotificationService notificationService,
+			IMvxMessenger messenger,
 			IUserDialogs userDialogs,
 			IMapper mapper,
 			IMvxTextProvider resourceLoader,
@@ -79,7 +78,7 @@ namespace MyTV.Core
 			this.sectionCommand = sectionCommand;
 			this.restService = restService;
 			this.programmeUpdater = programmeUpdater;
-			this.notificationService = notificationService;
+			this.messenger = messenger;
 			this.userDialogs = userDialogs;
 			this.mapper = mapper;
 			this.resourceLoader = resourceLoader;
@@ -101,7 +100,7 @@ namespace MyTV.Core
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ListenForEvents()
-			=> MvxMessenger.SubscribeOnMainThread<PlaylistCompletedMessage>(m =>
+			=> playlistCompletedToken = messenger.SubscribeOnMainThread<PlaylistCompletedMessage>(m =>
 			{
 				// Only a successful playlist restarts the hourly programme-guide schedule; a
 				// failure leaves the current timer running.
@@ -114,70 +113,54 @@ namespace MyTV.Core
 		/// and message.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private async void OnM3UParseCompleted(string ticketId, bool promptNotification)
+		private async void OnM3UParseCompleted(Playlist playlist, bool promptNotification)
 		{
-			var playlist = await notificationService.Dequeue<Playlist>(ConfigurationService.Notifications.TopicNameM3U8,
-				ConfigurationService.Notifications.M3U8ParseTask,
-				ticketId);
+			var ticketId = playlist.TicketId;
 
-			// Dequeued before taking the semaphore, because callers start this without awaiting
-			// while they may still hold it; it continues once they release it.
+			// Callers start this without awaiting while they may still hold the semaphore; it
+			// continues once they release it.
 			await semaphoreSlim.WaitAsync();
 
 			try
 			{
-				// An invalid structure stops here, before anything stored is deleted or replaced;
-				// the finally block still releases and removes the notification.
-				if (!playlist.M3U8Structure.Validated)
+				// An invalid structure (no sections) stops here, before anything stored is deleted
+				// or replaced; the finally block still releases.
+				if (playlist.Sections == null)
 				{
-					userDialogs.Toast(M3U8ListenerSelector.M3U8InvalidStructure);
+					userDialogs.Toast(resourceLoader.GetText("error_playlist_not_valid"));
 					return;
 				}
 
-				playlist.EndUpdatedTime = DateTime.UtcNow;
-				// Channels of a fresh playlist start with no recording in progress.
-				playlist.M3U8Structure.Sections.SelectMany(s => s.Channels).ForEach(c => c.RecordStatus = RecordStatus.Idle);
-				Playlist deletedPlaylist;
+				playlist.LastRetrieveDate = DateTime.UtcNow;
+				// Episodes of series carry their season and episode, read from their names.
+				playlist.Sections.SelectMany(s => s.Channels).Select(c => (Channel: c, Serie: serieParser.Parse(c.Name))).Where(p => p.Serie.Episode != -1)
+					.ForEach(p => (p.Channel.Season, p.Channel.Episode) = (p.Serie.Season, p.Serie.Episode));
 
-				// The deleted playlist is kept so its references are removed only after the new
-				// sections and playlist exist; orphaned sections are cleaned up after that.
-				deletedPlaylist = await playlistCommand.DeletePlaylist();
-				await sectionCommand.CreateSections(playlist.M3U8Structure.Sections);
-				await playlistCommand.CreatePlaylist(playlist);
-				await playlistQuery.RemoveReferences(deletedPlaylist);
-				sectionQuery.CleanUpOrphanSections();
-				channelQuery.ResellectItems(playlist.M3U8Structure.Sections.SelectMany(s => s.Channels).ToList());
-				serieParser.ParseSeries(playlist.M3U8Structure.Sections.SelectMany(s => s.Channels).ToList());
-				var lockedItems = await lockedItemQuery.GetLockedItems();
+				// A reloaded playlist is deleted first, with its sections and channels, so the new
+				// sections and playlist take their place.
+				if (playlist.Id.HasValue)
+					await playlistCommand.DeleteAsync(playlist.Id.Value, recursive: true);
+				await sectionCommand.CreateSections(playlist.Sections);
+				await playlistCommand.SaveAsync(playlist);
+				var lockedItems = await lockedItemQuery.GetAllAsync();
 
-				// Locked items are re-created with LockedAt reset, and a locked item's state is
-				// copied onto every channel of its section in the new playlist.
+				// Locked items are re-created, so they stay locked over the new playlist.
 				foreach (var lockedItem in lockedItems)
 				{
-					lockedItem.LockedAt = default;
-					await lockedItemCommand.CreateLockedItem(lockedItem);
-
-					if (lockedItem.IsLocked)
-					{
-						var section = await sectionCommand.GetSection(lockedItem.SectionId);
-						var channels = await channelQuery.GetChannels(section.ChannelIds);
-						channels.ForEach(c => c.IsLocked = lockedItem.IsLocked);
-
-						await channelCommand.UpdateChannels(channels.ToArray());
-					}
+					await lockedItemCommand.SaveAsync(lockedItem);
 				}
 
 				userDialogs.HideLoading();
 
 				// The success toast shows when requested, or when an earlier playlist ID was
 				// stored, as on a refresh.
-				if (promptNotification || Settings.LastKnownPlaylistId.Exists)
-					userDialogs.Toast(M3U8ListenerSelector.PlaylistSuccessfullyCompleted);
+				if (promptNotification || Settings.Instance.LastKnownPlaylistId != null)
+					userDialogs.Toast(resourceLoader.GetText("error_playlist_imported_reload"));
 
 				// Stored only after every step above succeeded.
-				Settings.LastKnownPlaylistId.Set(playlist.Id.ToString());
+				Settings.Instance.LastKnownPlaylistId = playlist.Id.ToString();
 
-				MvxMessenger.PublishOnMainThread(new PlaylistCompletedMessage(this)
+				messenger.Publish(new PlaylistCompletedMessage(this)
 				{
 					Success = true,
 					TicketId = ticketId
@@ -185,12 +168,12 @@ namespace MyTV.Core
 			}
 			catch (FileNotFoundException)
 			{
-				// A missing file is reported as a corrupted playlist, and EndUpdatedTime is
+				// A missing file is reported as a corrupted playlist, and LastRetrieveDate is
 				// cleared so it doesn't show as updated.
-				playlist.EndUpdatedTime = null;
-				userDialogs.Toast(M3U8ListenerSelector.PlaylistCorruptedText);
+				playlist.LastRetrieveDate = null;
+				userDialogs.Toast(resourceLoader.GetText("error_playlist_not_valid"));
 
-				MvxMessenger.PublishOnMainThread(new PlaylistCompletedMessage(this)
+				messenger.Publish(new PlaylistCompletedMessage(this)
 				{
 					Success = false,
 					TicketId = ticketId
@@ -198,11 +181,11 @@ namespace MyTV.Core
 			}
 			catch (Exception e)
 			{
-				playlist.EndUpdatedTime = null;
+				playlist.LastRetrieveDate = null;
 				logger.LogError(e, "Error while retrieving channels or sections from playlist status");
-				userDialogs.Toast(M3U8ListenerSelector.UnknownError);
+				userDialogs.Toast(resourceLoader.GetText("application_error"));
 
-				MvxMessenger.PublishOnMainThread(new PlaylistCompletedMessage(this)
+				messenger.Publish(new PlaylistCompletedMessage(this)
 				{
 					Success = false,
 					TicketId = ticketId
@@ -210,22 +193,18 @@ namespace MyTV.Core
 			}
 			finally
 			{
-				// The notification for this ticket is removed whether or not the import worked.
 				semaphoreSlim.Release();
-				await notificationService.Remove(ConfigurationService.Notifications.TopicNameM3U8, ticketId);
 			}
 		}
 
 		/// <summary>
-		/// e carries the ticket ID, used both to drop the notification and to tag the failure
-		/// message.
+		/// e carries the ticket ID, used to tag the failure message.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnM3UParseError(object s, string e)
 		{
-			userDialogs.Toast(M3U8ListenerSelector.PlaylistParseFailed);
-			notificationService.Remove(ConfigurationService.Notifications.TopicNameM3U8, e);
-			MvxMessenger.PublishOnMainThread(new PlaylistCompletedMessage(this)
+			userDialogs.Toast(resourceLoader.GetText("error_playlist_not_valid"));
+			messenger.Publish(new PlaylistCompletedMessage(this)
 			{
 				Success = false,
 				TicketId = e
@@ -233,25 +212,32 @@ namespace MyTV.Core
 		}
 
 		/// <summary>
-		/// Same as a parse error but on the streaming topic, and without a toast.
+		/// Writes the playlist's text to a new temporary .m3u file under AppDataDirectory/TempM3U
+		/// and parses it with the parser of its M3U type; null when the text is no M3U playlist.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void OnPlaylistStatusError(object s, string e)
+		private async Task<IList<Section>> ParseAsync(string content, CancellationToken token)
 		{
-			notificationService.Remove(ConfigurationService.Notifications.TopicNameStreaming, e);
-			MvxMessenger.PublishOnMainThread(new PlaylistCompletedMessage(this)
+			// A new GUID per parse keeps each temporary file name distinct.
+			var path = Path.Combine(FileSystem.AppDataDirectory, "TempM3U", Guid.NewGuid() + ".m3u");
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			await File.WriteAllTextAsync(path, content ?? string.Empty, token);
+
+			using (var stream = File.OpenRead(path))
 			{
-				Success = false,
-				TicketId = e
-			});
+				if (!m3UTypeResolver.TryResolve(stream, out var m3UType))
+					return null;
+
+				return mapper.Map<IList<Section>>(await m3UParserResolver.Resolve(m3UType.Value).ParseAsync(stream, token));
+			}
 		}
-	
+
 		/// <summary>
 		/// Downloads the playlist through the backend, parses it into a new temporary .m3u file
 		/// under AppDataDirectory/TempM3U, then hands it to OnM3UParseCompleted. Any failure gives
 		/// a toast and a failed message with no ticket ID.
 		/// </summary>
-		public async Task RetrievePlaylist(Playlist playlist, CancellationToken token, bool showLoading)
+		public async Task ImportAsync(Playlist playlist, bool showLoading, CancellationToken token = default)
 		{
 			if (showLoading)
 				userDialogs.ShowLoading();
@@ -259,41 +245,35 @@ namespace MyTV.Core
 			try
 			{
 				await semaphoreSlim.WaitAsync();
-				var m3uResult = await restService.Get<string>(ConfigurationService.RestService.GetPlaylistFromUrlEndpoint(playlist.Url),
-					AppState.Security.SecretKey,
-					AppState.Security.SecretKey,
-					token: token);
+				var m3uResult = await restService.DownloadPlaylistAsync(new Uri(playlist.M3UUrl), token);
 
-				if (m3uResult.IsInvalid)
+				if (!m3uResult.IsValid)
 				{
-					OnM3UParseCompleted(m3uResult.TicketId, true);
+					OnM3UParseCompleted(playlist, true);
 					return;
 				}
 
-				// A new GUID per parse keeps each temporary file name distinct.
-				var path = Path.Combine(FileSystem.AppDataDirectory, "TempM3U", Guid.NewGuid() + ".m3u");
-				var parserResult = await m3UParserResolver.ResolvePlaylistParser(playlist.M3UType)
-					.Parse(playlist, path);
+				var parserResult = await ParseAsync(m3uResult.Result, token);
 
-				if (!parserResult.IsValid)
+				if (parserResult == null)
 					throw new Exception("Invalid M3u has been provided");
 
-				playlist.CreatedAt = DateTime.UtcNow;
-				playlist.M3U8Structure = parserResult.M3U8Structure;
+				playlist.LastModifiedDate = DateTime.UtcNow;
+				playlist.Sections = parserResult;
 
 				// Not awaited; the handler waits for this method's semaphore release before
 				// storing anything.
-				OnM3UParseCompleted(playlist.TicketId, false);
+				OnM3UParseCompleted(playlist, false);
 
 				return;
 			}
 			catch (Exception e)
 			{
 				logger.LogError(e, "Error while parsing playlist content");
-				userDialogs.Toast(M3U8ListenerSelector.PlaylistParseFailed);
+				userDialogs.Toast(resourceLoader.GetText("error_playlist_not_valid"));
 
-				playlist.EndUpdatedTime = null;
-				MvxMessenger.PublishOnMainThread(new PlaylistCompletedMessage(this)
+				playlist.LastRetrieveDate = null;
+				messenger.Publish(new PlaylistCompletedMessage(this)
 				{
 					Success = false
 				});
@@ -304,98 +284,91 @@ namespace MyTV.Core
 				userDialogs.HideLoading();
 			}
 
-			playlist.EndUpdatedTime = null;
+			playlist.LastRetrieveDate = null;
 		}
 
 		/// <summary>
 		/// Checks the ticket's status and takes one of three paths: invalid URL, fully loaded
-		/// (store it, then parse in the background through the notification queue), or still
-		/// loading (listen on the streaming topic).
+		/// (store it, then download and parse it), or still loading.
 		/// </summary>
-		public async Task CreatePlaylist(string ticketId, string password, CancellationToken token)
+		public async Task RetrieveAsync(string ticketId, CancellationToken token = default, string password = null)
 		{
 			await semaphoreSlim.WaitAsync();
-			var result = await restService.Get<Playlist>(ConfigurationService.RestService.GetPlaylistStatusEndpoint(ticketId), password, password, token: token);
 
 			try
 			{
-				if (result.IsFailure)
+				var result = await restService.RetrievePlaylistAsync(new Playlist { TicketId = ticketId, Password = password }, token);
+				if (!result.IsValid || result.Result == null)
 					throw new Exception("Invalid status endpoint: Server error");
 				else
 				{
 					var playlist = result.Result;
 					playlist.TicketId = ticketId;
 
-					// Setting EndUpdatedTime marks the invalid playlist as finished rather than
+					// Setting LastRetrieveDate marks the invalid playlist as finished rather than
 					// pending.
-					if (playlist.IsInvalid)
+					if (string.IsNullOrEmpty(playlist.M3UUrl))
 					{
-						playlist.EndUpdatedTime = DateTime.UtcNow;
-						userDialogs.Toast(M3U8ListenerSelector.InvalidUrl);
+						playlist.LastRetrieveDate = DateTime.UtcNow;
+						userDialogs.Toast(resourceLoader.GetText("error_playlist_url"));
 					}
-					else if (playlist.AllFieldsLoaded)
+					else if (playlist.Sections != null)
 					{
-						playlist.M3UType = m3UTypeResolver.ResolveFromContent(playlist.M3UType);
-						await playlistCommand.CreatePlaylist(playlist);
+						await playlistCommand.SaveAsync(playlist, token, false);
 
-						userDialogs.Toast(M3U8ListenerSelector.PlaylistSuccessfullyCompleted);
-						Settings.LastKnownPlaylistId.Set(playlist.Id.ToString());
+						userDialogs.Toast(resourceLoader.GetText("error_playlist_imported_reload"));
+						Settings.Instance.LastKnownPlaylistId = playlist.Id.ToString();
 
-						// Not awaited. beforeNotify downloads and parses into the dequeued
-						// playlist; a failed download marks its structure unvalidated, so the
-						// completion handler stops with the invalid-structure toast.
-						notificationService.Dequeue<Playlist>(ConfigurationService.Notifications.TopicNameM3U8,
-							ConfigurationService.Notifications.M3U8ParseTask,
-							result.TicketId,
-							true,
-							beforeNotify: async p =>
+						// beforeNotify downloads and parses into the playlist; a failed download
+						// clears its sections, so the completion handler stops with the
+						// invalid-structure toast.
+						Func<Playlist, Task> beforeNotify = async p =>
 							{
-								var m3uResult = await restService.Get<string>(ConfigurationService.RestService
-									.GetPlaylistFromUrlEndpoint(playlist.Url),
-									AppState.Security.SecretKey,
-									AppState.Security.SecretKey);
+								var m3uResult = await restService.DownloadPlaylistAsync(new Uri(playlist.M3UUrl), ticketId, password, token);
 
-								if (m3uResult.IsInvalid || m3uResult.IsFailure)
+								if (!m3uResult.IsValid)
 								{
-									p.M3U8Structure.Validated = false;
-									OnM3UParseCompleted(m3uResult.TicketId, false);
+									p.Sections = null;
 								}
 								else
 								{
-									var path = Path.Combine(FileSystem.AppDataDirectory, "TempM3U", Guid.NewGuid() + ".m3u");
+									var m3u8 = await ParseAsync(m3uResult.Result, token);
 
-									var m3u8 = await m3UParserResolver.ResolvePlaylistParser(playlist.M3UType)
-										.Parse(playlist, path);
-
-									if (!m3u8.IsValid)
+									if (m3u8 == null)
 										throw new Exception("Invalid M3u has been provided");
 
-									p.M3U8Structure = m3u8.M3U8Structure;
+									p.Sections = m3u8;
 								}
-							},
-							onComplete: p => OnM3UParseCompleted(result.TicketId, true),
-							error: OnM3UParseError);
+							};
+
+						try
+						{
+							await beforeNotify(playlist);
+							OnM3UParseCompleted(playlist, true);
+						}
+						catch (Exception e)
+						{
+							logger.LogError(e, "Error while parsing shared playlist content");
+							OnM3UParseError(this, ticketId);
+						}
                     }
 					else
 					{
-						// Not loaded yet: report failure for now, forget the earlier playlist ID,
-						// and finish through OnM3UParseCompleted when the streaming topic reports
-						// this ticket.
-						MvxMessenger.PublishOnMainThread(new PlaylistCompletedMessage(this)
+						// Not loaded yet: report failure for now and forget the earlier playlist ID.
+						messenger.Publish(new PlaylistCompletedMessage(this)
 						{
 							Success = false
 						});
 
-						Settings.LastKnownPlaylistId.Remove();
-						notificationService.Listen<Playlist>(ConfigurationService.Notifications.TopicNameStreaming, result.TicketId, OnM3UParseCompleted, OnPlaylistStatusError);
+						Settings.Instance.LastKnownPlaylistId = null;
 					}
 				}
 			}
 			catch (Exception e)
 			{
 				logger.LogError(e, "Error while connecting to server");
-				userDialogs.Toast(M3U8ListenerSelector.InvalidUrl);
-				MvxMessenger.PublishOnMainThread(new PlaylistCompletedMessage(this)
+				userDialogs.Toast(resourceLoader.GetText("error_playlist_pwd_empty_or_too_short"));
+				messenger.Publish(new PlaylistCompletedMessage(this)
 				{
 					Success = false
 				});
@@ -404,6 +377,18 @@ namespace MyTV.Core
 			{
 				semaphoreSlim.Release();
 			}
+		}
+
+		/// <summary>
+		/// Downloads and stores a stored playlist again, in place of its sections and channels.
+		/// The playlist shows as reloading until the new content is stored; the loading overlay
+		/// shows only when errors are to be prompted, as for a reload the user asked for.
+		/// </summary>
+		public async Task ReloadAsync(Playlist playlist, bool promptErrors, CancellationToken token = default)
+		{
+			await playlistCommand.UpdatePlaylistProcessingStateAsync(playlist.Id.Value, PlaylistProcessingState.Reloading, token);
+			playlist.PlaylistProcessingState = PlaylistProcessingState.None;
+			await ImportAsync(playlist, promptErrors, token);
 		}
 	}
 }

@@ -7,6 +7,7 @@ namespace MyTV.ServiceModel
     {
         private string _country;
         private string _playlistName;
+        private string _url;
 
         // P - PROPERTIES
         // ---------------------------
@@ -14,5 +15,10 @@ namespace MyTV.ServiceModel
         public string Country { get => _country; set => _country = value; }
 
         public string PlaylistName { get => _playlistName; set => _playlistName = value; }
+
+        /// <summary>
+        /// The address the list is downloaded from.
+        /// </summary>
+        public string Url { get => _url; set => _url = value; }
     }
 }

@@ -44,7 +44,8 @@ namespace MyTV.Host
             {
                 this.timers.ForEach(t => t.Dispose());
                 this.timers.Clear();
-                foreach (var job in this.jobResolver.GetByType(JobType.Scheduled).Where(j => j.Enabled))
+                // The jobs that recur in the app's process run on timers as well.
+                foreach (var job in this.jobResolver.GetByType(JobType.Scheduled).Concat(this.jobResolver.GetByType(JobType.ReccuringInProcess)).Where(j => j.Enabled))
                 {
                     var due = (job.EarliestBeginDate ?? DateTime.UtcNow) - DateTime.UtcNow;
                     this.timers.Add(new Timer(_ => this.Run(job), null, due < TimeSpan.Zero ? TimeSpan.Zero : due, RepeatInterval));

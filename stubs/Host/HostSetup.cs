@@ -42,6 +42,7 @@ namespace MyTV.Host
             var iocProvider = new MvxIoCContainer();
             Mvx.IoCProvider = iocProvider;
             this.IoCProvider = iocProvider;
+            Xamarin.Essentials.FileSystem.AppDataDirectory = this.DataFolder;
 
             iocProvider.RegisterSingleton<ILoggerFactory>(NullLoggerFactory.Instance);
             iocProvider.RegisterType(typeof(ILogger<>), typeof(Logger<>));

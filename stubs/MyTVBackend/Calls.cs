@@ -102,7 +102,15 @@ namespace MyTV.Backend.StandIn
             app.MapGet("/posters/{file}", (string file, BackendData data) =>
                 data.FileIn("Posters", file) is string path ? Results.File(path, "image/png") : Results.NotFound());
 
-            app.MapGet("/api/freeiptv", (BackendData data) => Json(data.FreeIptvEntries));
+            // Each entry with the address its list is downloaded from, as a playlist site gives it.
+            app.MapGet("/api/freeiptv", (HttpRequest request, BackendData data) =>
+                Json(data.FreeIptvEntries.Select(e => new { e.Country, e.PlaylistName, Url = $"{RootOf(request)}/freeiptv/{e.Country}/{e.PlaylistName}.m3u" })));
+
+            app.MapGet("/freeiptv/{country}/{name}.m3u", async (string country, string name, HttpRequest request, BackendData data) =>
+                data.FreeIptvEntries.FirstOrDefault(e => string.Equals(e.Country, country, StringComparison.OrdinalIgnoreCase)
+                                                        && string.Equals(e.PlaylistName, name, StringComparison.OrdinalIgnoreCase)) is FreeIptvEntry entry
+                    ? Results.Text((await File.ReadAllTextAsync(entry.LocalPath)).Replace("{root}", RootOf(request)), "audio/x-mpegurl")
+                    : Results.NotFound());
 
             app.MapGet("/api/freeiptv/{country}/{name}", async (string country, string name, HttpRequest request, BackendData data) =>
             {

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using MelviTra.ServiceModel.Core.Enums;
 using MyTV.Core.Contracts;
+using MyTV.DataModel.Contracts;
 
 namespace MyTV.Core.Jobs
 {
@@ -32,7 +33,9 @@ namespace MyTV.Core.Jobs
             // The reload has to finish before the message is published, so listeners only leave
             // the loading state once the playlists are back.
             IPlaylistRetriever playlistRetriever = MelviTra.ServiceModel.Core.Globals.Resolver.Resolve<IPlaylistRetriever>();
-            (await playlistRetriever.GetPlaylistsOnlineOnlyAsync(cancelToken, false)).Any();
+            IPlaylistQuery playlistQuery = MelviTra.ServiceModel.Core.Globals.Resolver.Resolve<IPlaylistQuery>();
+            foreach (var playlist in await playlistQuery.GetAllPendingAsync(cancelToken))
+                await playlistRetriever.ReloadAsync(playlist, false, cancelToken);
 
             //refresh UI
             MelviTra.ServiceModel.Core.Globals.Resolver.Resolve<MvvmCross.Plugin.Messenger.IMvxMessenger>().Publish(

@@ -6,12 +6,13 @@ using System.Threading.Tasks;
 using MelviTra.Contracts.Core.QueuedTaskProcessor;
 using MelviTra.ServiceModel.Core.Enums;
 using MyTV.Core.Contracts;
+using MyTV.DataModel.Contracts;
 
 namespace MyTV.Core.Jobs
 {
     /// <summary>
-    /// Scheduled job that queues one in-process reload for each offline playlist and then queues
-    /// itself again.
+    /// Scheduled job that queues one in-process reload for each playlist due for reloading and then
+    /// queues itself again.
     /// </summary>
     public class PlaylistReloaderScheduledJob : BaseJob, IPlaylistReloaderScheduledJob
     {
@@ -28,8 +29,8 @@ namespace MyTV.Core.Jobs
         public override async Task<bool> RunAsync(CancellationToken token = default)
         {
             IQueuedTaskProcessor jobManager = MelviTra.ServiceModel.Core.Globals.Resolver.Resolve<IQueuedTaskProcessor>();
-            IPlaylistRetriever playlistRetriever = MelviTra.ServiceModel.Core.Globals.Resolver.Resolve<IPlaylistRetriever>();
-            var data = await playlistRetriever.GetOfflinePlaylistsSiteStatusAsync(token);
+            IPlaylistQuery playlistQuery = MelviTra.ServiceModel.Core.Globals.Resolver.Resolve<IPlaylistQuery>();
+            var data = (await playlistQuery.GetAllAsync(token)).Where(PlaylistReloaderInProcessJob.IsDue);
             // The list is built before the queue is cleared, so clearing pending tasks cannot
             // affect the playlists being read.
             var offlinePlaylists = data.ToList();

@@ -1,13 +1,11 @@
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using MvvmCross.Commands;
+using MvvmCross.Localization;
 using MvvmCross.ViewModels;
+using MyTV.Core.Contracts;
+using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
-using MyTV.Backend.ServiceModel;
-using MyTV.Core.Extensions;
-using MyTV.Core.Controls;
-using MyTV.Backend.Parser.Common.Get;
-using TalviVan.ServiceModel.Common;
-using TalviVan.Extensions;
-using MyTV.Backend.ServiceModel.Parsed;
-using MyTV.Core.Models;
 
 namespace MyTV.Core.ViewModels
 {
@@ -16,8 +14,46 @@ namespace MyTV.Core.ViewModels
 	/// </summary>
 	public class EditPlaylistUrlViewModel : AddPlaylistUrlViewModel, IMvxViewModel<Playlist, Playlist>
 	{
+		private readonly IPlaylistCommand playlistCommand;
+		private Playlist playlist;
+
+		public EditPlaylistUrlViewModel(IPlaylistRetriever playlistRetriever, IUserDialogs userDialogs, IMvxTextProvider textProvider, IPlaylistCommand playlistCommand)
+			: base(playlistRetriever, userDialogs, textProvider)
+		{
+			this.playlistCommand = playlistCommand;
+			this.EditCommand = new MvxAsyncCommand(this.DoEditCommand);
+		}
+
+		/// <summary>
+		/// Stores the new name and address, then reloads the playlist from the new address and
+		/// closes with it.
+		/// </summary>
+		public IMvxCommand EditCommand { get; }
+
+		/// <summary>
+		/// The command the Done button is bound to: the edit command.
+		/// </summary>
+		public IMvxCommand EditPlaylistUrl => this.EditCommand;
+
 		public void Prepare(Playlist playlist)
 		{
+			this.playlist = playlist;
+			this.Name = playlist.Name;
+			this.Url = playlist.M3UUrl;
+		}
+
+		private async Task DoEditCommand()
+		{
+			if (!this.Validate())
+			{
+				return;
+			}
+
+			this.playlist.Name = this.Name.Trim();
+			this.playlist.M3UUrl = this.Url.Trim();
+			await this.playlistCommand.UpdatePlaylistAsync(this.playlist);
+			await this.playlistRetriever.ReloadAsync(this.playlist, true);
+			await this.NavigationService.Close(this, this.playlist);
 		}
 	}
 }

@@ -24,5 +24,14 @@ namespace MyTV.ServiceModel.Settings
             get => Preferences.Get(nameof(ApiRoot), null);
             set => Preferences.Set(nameof(ApiRoot), value);
         }
+
+        /// <summary>
+        /// The id of the playlist stored last; null until one is stored.
+        /// </summary>
+        public string LastKnownPlaylistId
+        {
+            get => Preferences.Get(nameof(LastKnownPlaylistId), null);
+            set => Preferences.Set(nameof(LastKnownPlaylistId), value);
+        }
     }
 }

@@ -323,13 +323,13 @@ namespace MyTV.iOS.Views.Playlists
             // model, not on Theme.
             set.Bind(this.playlistNameTextField).For(tf => tf.Placeholder).To(nameof(Theme.AddPlaylistXtreamCodesResources.NameTextFieldPlaceholder));
 
-            set.Bind(this.playlistUrlTextField).To(tf => tf.Url);
+            set.Bind(this.playlistUrlTextField).To(tf => tf.BaseUrlTextString);
             set.Bind(this.playlistUrlTextField).For(tf => tf.Placeholder).To(nameof(Theme.AddPlaylistXtreamCodesResources.UrlTextFieldPlaceholder));
 
-            set.Bind(this.playlistUsernameTextField).To(tf => tf.Username);
+            set.Bind(this.playlistUsernameTextField).To(tf => tf.UsernameTextString);
             set.Bind(this.playlistUsernameTextField).For(tf => tf.Placeholder).To(nameof(Theme.AddPlaylistXtreamCodesResources.UsernameTextFieldPlaceholder));
 
-            set.Bind(this.playlistPasswordTextField).To(tf => tf.Password);
+            set.Bind(this.playlistPasswordTextField).To(tf => tf.PasswordTextString);
             set.Bind(this.playlistPasswordTextField).For(tf => tf.Placeholder).To(nameof(Theme.AddPlaylistXtreamCodesResources.PasswordTextFieldPlaceholder));
 
             set.Apply();

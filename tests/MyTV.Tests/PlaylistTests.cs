@@ -1,0 +1,280 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using MvvmCross.Localization;
+using MvvmCross.Navigation;
+using MvvmCross.Plugin.Messenger;
+using MvvmCross.ViewModels;
+using MyTV.Core.Contracts;
+using MyTV.Core.Messages;
+using MyTV.Core.ViewModels;
+using MyTV.DataModel.Contracts;
+using MyTV.RestService;
+using MyTV.RestService.Contracts;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
+using Xunit;
+
+namespace MyTV.Tests
+{
+    /// <summary>
+    /// Adding, editing and reloading playlists through the screens' view models, over the backend
+    /// stand-in.
+    /// </summary>
+    public class PlaylistTests
+    {
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+
+        /// <summary>
+        /// The programme updater the retriever restarts is the EPG's; until it is registered, one
+        /// that does nothing stands in.
+        /// </summary>
+        private static async Task<AppHost> StartAsync()
+        {
+            var host = await AppHost.StartAsync();
+            if (!host.Setup.IoCProvider.CanResolve<IProgrammeUpdater>())
+            {
+                host.Setup.IoCProvider.RegisterSingleton<IProgrammeUpdater>(new IdleProgrammeUpdater());
+            }
+
+            return host;
+        }
+
+        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
+
+        private static async Task<string> DemoUrlAsync(AppHost host)
+        {
+            var mapping = Resolve<IMyTVServiceMapping>(host);
+            return mapping.BaseUrl + mapping.DemoChannelsUrl;
+        }
+
+        /// <summary>
+        /// Navigates as the playlists screen does and hands back the shown view model with the
+        /// result it will close with.
+        /// </summary>
+        private static async Task<(TViewModel ViewModel, Task<Playlist> Result)> ShowAsync<TViewModel>(AppHost host, Func<IMvxNavigationService, Task<Playlist>> navigate)
+            where TViewModel : class, IMvxViewModel
+        {
+            var shown = new TaskCompletionSource<TViewModel>(TaskCreationOptions.RunContinuationsAsynchronously);
+            EventHandler<IMvxViewModel> onShown = (s, vm) => { if (vm is TViewModel typed) shown.TrySetResult(typed); };
+            host.Setup.Presenter.Shown += onShown;
+            var result = navigate(Resolve<IMvxNavigationService>(host));
+            var viewModel = await shown.Task.WaitAsync(Wait);
+            host.Setup.Presenter.Shown -= onShown;
+            return (viewModel, result);
+        }
+
+        /// <summary>
+        /// The next playlist completed message.
+        /// </summary>
+        private static Task<PlaylistCompletedMessage> NextCompletedAsync(AppHost host)
+        {
+            var completed = new TaskCompletionSource<PlaylistCompletedMessage>(TaskCreationOptions.RunContinuationsAsynchronously);
+            MvxSubscriptionToken token = null;
+            token = Resolve<IMvxMessenger>(host).Subscribe<PlaylistCompletedMessage>(m => { completed.TrySetResult(m); token?.Dispose(); });
+            return completed.Task.WaitAsync(Wait);
+        }
+
+        private static string Text(AppHost host, string name) => Resolve<IMvxTextProvider>(host).GetText(name);
+
+        private static string LastToast() => ((UserDialogs)UserDialogs.Instance).Shown.LastOrDefault();
+
+        private static async Task<Playlist> AddByUrlAsync(AppHost host, string name, string url)
+        {
+            var (viewModel, result) = await ShowAsync<AddPlaylistUrlViewModel>(host, n => n.Navigate<AddPlaylistUrlViewModel, Playlist>());
+            var completed = NextCompletedAsync(host);
+            viewModel.Name = name;
+            viewModel.Url = url;
+            viewModel.AddCommand.Execute();
+            var playlist = await result.WaitAsync(Wait);
+            Assert.True((await completed).Success);
+            return await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value, recursive: true);
+        }
+
+        [Fact]
+        public async Task PlaylistAddedByUrlIsStoredWithItsSectionsAndChannels()
+        {
+            using var host = await StartAsync();
+
+            var stored = await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
+
+            Assert.Equal(("Demo", await DemoUrlAsync(host)), (stored.Name, stored.M3UUrl));
+            Assert.Equal(new[] { "Live", "News", "Movies", "Series" }, stored.Sections.Select(s => s.Name));
+            Assert.Equal(new[] { "Demo One", "Demo Two" }, stored.Sections[0].Channels.Select(c => c.Name));
+            var episode = stored.Sections[3].Channels.Single();
+            Assert.Equal((1, 1), (episode.Season, episode.Episode));
+            Assert.Equal(5, await Resolve<IPlaylistQuery>(host).NumberOfChannelsAsync(stored.Id.Value));
+            Assert.False(host.Setup.Presenter.Stack.OfType<AddPlaylistUrlViewModel>().Any());
+        }
+
+        [Fact]
+        public async Task AddByUrlRefusesAnEmptyFieldAFileAndAPlaylistThatCannotBeDownloaded()
+        {
+            using var host = await StartAsync();
+            var (viewModel, result) = await ShowAsync<AddPlaylistUrlViewModel>(host, n => n.Navigate<AddPlaylistUrlViewModel, Playlist>());
+
+            viewModel.Url = await DemoUrlAsync(host);
+            viewModel.AddCommand.Execute();
+            Assert.Equal(Text(host, "error_playlist_name_empty"), LastToast());
+
+            viewModel.Name = "Demo";
+            viewModel.Url = " ";
+            viewModel.AddCommand.Execute();
+            Assert.Equal(Text(host, "error_playlist_url"), LastToast());
+
+            viewModel.Url = "file:///tmp/list.m3u";
+            viewModel.AddCommand.Execute();
+            Assert.Equal(Text(host, "error_playlist_url_is_file"), LastToast());
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            viewModel.Url = $"http://127.0.0.1:{closedPort}/list.m3u";
+            await ((MvvmCross.Commands.MvxAsyncCommand)viewModel.AddCommand).ExecuteAsync();
+            await Task.Delay(500);
+            Assert.Equal(Text(host, "error_playlist_not_valid"), LastToast());
+
+            Assert.False(result.IsCompleted);
+            Assert.Contains(viewModel, host.Setup.Presenter.Stack);
+            Assert.Equal(0, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+        }
+
+        [Fact]
+        public async Task EditedUrlReplacesThePlaylistsContent()
+        {
+            using var host = await StartAsync();
+            var stored = await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
+            var entries = await Resolve<IMyTVRestService>(host).GetFreeIptvEntriesAsync();
+            var german = entries.Result.Single(e => e.Country == "DE");
+
+            var (viewModel, result) = await ShowAsync<EditPlaylistUrlViewModel>(host, n => n.Navigate<EditPlaylistUrlViewModel, Playlist, Playlist>(stored));
+            Assert.Equal(("Demo", await DemoUrlAsync(host)), (viewModel.Name, viewModel.Url));
+            var completed = NextCompletedAsync(host);
+            viewModel.Name = "German news";
+            viewModel.Url = german.Url;
+            viewModel.EditCommand.Execute();
+            await result.WaitAsync(Wait);
+            Assert.True((await completed).Success);
+
+            var edited = (await Resolve<IPlaylistQuery>(host).GetAllAsync(recursive: true)).Single();
+            Assert.Equal((stored.Id, "German news", german.Url), (edited.Id, edited.Name, edited.M3UUrl));
+            Assert.DoesNotContain(edited.Sections, s => s.Name == "Live");
+            Assert.Equal(PlaylistProcessingState.None, edited.PlaylistProcessingState);
+        }
+
+        [Fact]
+        public async Task SharedPlaylistIsAddedByCodeAndPasswordAndAWrongPasswordRefused()
+        {
+            using var host = await StartAsync();
+            var ticket = await Resolve<IMyTVRestService>(host).SharePlaylistAsync(new Uri(await DemoUrlAsync(host)), "s3cret");
+
+            var (viewModel, result) = await ShowAsync<AddPlaylistCodeViewModel>(host, n => n.Navigate<AddPlaylistCodeViewModel, Playlist>());
+            viewModel.Code = ticket.Result;
+            viewModel.Pwd = "s3c";
+            viewModel.EditCommand.Execute();
+            Assert.Equal(Text(host, "error_playlist_pwd_empty_or_too_short"), LastToast());
+
+            var refused = NextCompletedAsync(host);
+            viewModel.Pwd = "guess";
+            await ((MvvmCross.Commands.MvxAsyncCommand)viewModel.EditCommand).ExecuteAsync();
+            Assert.False((await refused).Success);
+            Assert.False(result.IsCompleted);
+            Assert.Equal(0, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+
+            var completed = NextCompletedAsync(host);
+            viewModel.Pwd = "s3cret";
+            viewModel.EditCommand.Execute();
+            var playlist = await result.WaitAsync(Wait);
+            var message = await completed;
+            Assert.True(message.Success);
+            Assert.Equal(ticket.Result, message.TicketId);
+            var stored = await Resolve<IPlaylistQuery>(host).GetByTicketIdAsync(ticket.Result, recursive: true);
+            Assert.Equal(playlist.Id, stored.Id);
+            Assert.Equal(new[] { "Live", "News", "Movies", "Series" }, stored.Sections.Select(s => s.Name));
+        }
+
+        [Fact]
+        public async Task FreeIptvPlaylistIsAddedByCountry()
+        {
+            using var host = await StartAsync();
+            var (viewModel, result) = await ShowAsync<AddPlaylistFreeIptvViewModel>(host, n => n.Navigate<AddPlaylistFreeIptvViewModel, Playlist>());
+
+            Assert.Equal(new[] { "DE", "FR", "UK" }, viewModel.AllCountriesAndSubdiv.Select(e => e.Country));
+            viewModel.Name = "French news";
+            viewModel.SelectedCountryAndSubdiv = viewModel.AllCountriesAndSubdiv[1];
+            Assert.Equal("France", viewModel.CountryName);
+            var completed = NextCompletedAsync(host);
+            viewModel.AddCommand.Execute();
+            var playlist = await result.WaitAsync(Wait);
+            Assert.True((await completed).Success);
+
+            var stored = await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value, recursive: true);
+            Assert.Equal("French news", stored.Name);
+            Assert.Equal("FR Info", stored.Sections.Single().Channels.Single().Name);
+        }
+
+        [Fact]
+        public async Task XtreamCodesPlaylistIsTheAccountsListOnTheServer()
+        {
+            using var host = await StartAsync();
+            using var server = new HttpListener();
+            var port = FreePort();
+            server.Prefixes.Add($"http://127.0.0.1:{port}/");
+            server.Start();
+            var asked = ServeOnceAsync(server, "#EXTM3U\n#EXTINF:-1 tvg-id=\"x.one\" group-title=\"Sport\",Sport One\nhttp://127.0.0.1/sport1.ts\n");
+
+            var (viewModel, result) = await ShowAsync<AddPlaylistXtreamCodesViewModel>(host, n => n.Navigate<AddPlaylistXtreamCodesViewModel, Playlist>());
+            viewModel.Name = "Xtream";
+            viewModel.BaseUrlTextString = $"http://127.0.0.1:{port}";
+            viewModel.AddPlaylistXtreamCodes.Execute();
+            Assert.Equal(Text(host, "error_playlist_url"), LastToast());
+
+            viewModel.UsernameTextString = "user";
+            viewModel.PasswordTextString = "p&ss";
+            var completed = NextCompletedAsync(host);
+            viewModel.AddPlaylistXtreamCodes.Execute();
+            var playlist = await result.WaitAsync(Wait);
+            Assert.True((await completed).Success);
+
+            Assert.Equal("/get.php?username=user&password=p%26ss&type=m3u_plus&output=ts", await asked);
+            var stored = await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value, recursive: true);
+            Assert.Equal(("Sport", "Sport One"), (stored.Sections.Single().Name, stored.Sections.Single().Channels.Single().Name));
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static async Task<string> ServeOnceAsync(HttpListener server, string text)
+        {
+            var context = await server.GetContextAsync();
+            var body = Encoding.UTF8.GetBytes(text);
+            context.Response.ContentType = "audio/x-mpegurl";
+            await context.Response.OutputStream.WriteAsync(body);
+            context.Response.Close();
+            return context.Request.RawUrl;
+        }
+
+        private sealed class IdleProgrammeUpdater : IProgrammeUpdater
+        {
+            public event PropertyChangedEventHandler PropertyChanged;
+            public event EventHandler<BackgroundTaskState> BackgroundTaskStateChanged;
+            public BackgroundTaskState BackgroundTaskState => default;
+            public Task ForceUpdateAsync(Guid? sectionId = default, CancellationToken token = default) => Task.CompletedTask;
+            public void Cancel() { }
+            public void Restart() { }
+        }
+    }
+}
