@@ -18,6 +18,11 @@ namespace MelviTra.QueuedTaskProcessor.Core
         /// The identifiers of the jobs queued or running.
         /// </summary>
         private readonly ConcurrentDictionary<string, bool> jobIdentifiers = new ConcurrentDictionary<string, bool>();
+        /// <summary>
+        /// Cancelled when the pending jobs are cleared, which ends the wait of a job for its
+        /// earliest begin date.
+        /// </summary>
+        private CancellationTokenSource pending = new CancellationTokenSource();
         private readonly ILogger<QueuedTaskProcessor> logger;
         private bool stopped;
 
@@ -97,7 +102,10 @@ namespace MelviTra.QueuedTaskProcessor.Core
                         var wait = (job.EarliestBeginDate ?? DateTime.UtcNow) - DateTime.UtcNow;
                         if (wait > TimeSpan.Zero)
                         {
-                            await Task.Delay(wait, t).ConfigureAwait(false);
+                            using (var waiting = CancellationTokenSource.CreateLinkedTokenSource(t, this.pending.Token))
+                            {
+                                await Task.Delay(wait, waiting.Token).ConfigureAwait(false);
+                            }
                         }
 
                         await job.RunAsync(t).ConfigureAwait(false);
@@ -114,6 +122,7 @@ namespace MelviTra.QueuedTaskProcessor.Core
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Task ClearPendingTasksAsync(CancellationToken token = default)
         {
+            Interlocked.Exchange(ref this.pending, new CancellationTokenSource()).Cancel();
             while (this.queue.TryDequeue(out var queueJob))
             {
                 if (queueJob.Name != null)

@@ -248,6 +248,72 @@ namespace MyTV.Tests
             Assert.Equal(("Sport", "Sport One"), (stored.Sections.Single().Name, stored.Sections.Single().Channels.Single().Name));
         }
 
+        [Fact]
+        public async Task ScheduledReloaderQueuesThePlaylistsDueForReloading()
+        {
+            using var host = await StartAsync();
+            var stored = await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
+            var playlistCommand = Resolve<IPlaylistCommand>(host);
+            await playlistCommand.SaveAsync(new Playlist { Name = "Weekly, a day old", M3UUrl = "http://127.0.0.1/weekly.m3u", UpdateFrequency = UpdateFrequency.Weekly, LastRetrieveDate = DateTime.UtcNow.AddDays(-1) });
+            await playlistCommand.SaveAsync(new Playlist { Name = "Never reloaded", M3UUrl = "http://127.0.0.1/never.m3u", LastRetrieveDate = DateTime.UtcNow.AddYears(-1) });
+            var monthly = await playlistCommand.SaveAsync(new Playlist { Name = "Monthly, two months old", M3UUrl = "http://127.0.0.1/monthly.m3u", UpdateFrequency = UpdateFrequency.Monthly, LastRetrieveDate = DateTime.UtcNow.AddMonths(-2) });
+            await playlistCommand.UpdatePlaylistUpdateFrequencyAsync(stored.Id.Value, UpdateFrequency.Daily);
+            var queue = new RecordingQueue();
+            host.Setup.IoCProvider.RegisterSingleton<MelviTra.Contracts.Core.QueuedTaskProcessor.IQueuedTaskProcessor>(queue);
+
+            var job = Resolve<MelviTra.Contracts.Core.JobManager.IJobResolver>(host).Get(typeof(IPlaylistReloaderScheduledJob).FullName);
+            Assert.True(await job.RunAsync());
+
+            Assert.Equal(new[] { monthly.Id }, queue.Jobs.OfType<MyTV.Core.Jobs.PlaylistReloaderInProcessJob>().Select(j => j.Identifier).Select(i => (Guid?)Guid.Parse(i.Split('/').Last())));
+            Assert.Same(job, queue.Jobs.Last());
+            Assert.True(queue.Cleared);
+        }
+
+        [Fact]
+        public async Task QueuedJobRunsFromItsBeginDateOnceAndNotWhenCleared()
+        {
+            using var host = await StartAsync();
+            var queue = Resolve<MelviTra.Contracts.Core.QueuedTaskProcessor.IQueuedTaskProcessor>(host);
+            var runs = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var started = DateTime.UtcNow;
+
+            await queue.EnqueueAsync(new CountingJob("a", started.AddMilliseconds(700), runs), true);
+            await queue.EnqueueAsync(new CountingJob("a", null, runs), true);
+            await queue.EnqueueAsync(new CountingJob("b", started.AddSeconds(30), runs), true);
+            await Task.Delay(1800);
+            await queue.ClearPendingTasksAsync();
+            await queue.EnqueueAsync(new CountingJob("c", null, runs), true);
+            await Task.Delay(1200);
+
+            Assert.Equal(new[] { "a", "c" }, runs);
+        }
+
+        private sealed class RecordingQueue : MelviTra.Contracts.Core.QueuedTaskProcessor.IQueuedTaskProcessor
+        {
+            public System.Collections.Generic.List<MelviTra.Contracts.Core.JobManager.IJob> Jobs { get; } = new System.Collections.Generic.List<MelviTra.Contracts.Core.JobManager.IJob>();
+            public bool Cleared { get; private set; }
+            public void Enqueue(MelviTra.ServiceModel.Core.QueueJob queueJob, CancellationToken token = default) => throw new NotSupportedException();
+            public Task EnqueueAsync(MelviTra.Contracts.Core.JobManager.IJob job, bool ignoreIfQueued, CancellationToken token = default) { this.Jobs.Add(job); return Task.CompletedTask; }
+            public Task ClearPendingTasksAsync(CancellationToken token = default) { this.Cleared = this.Jobs.Count == 0; return Task.CompletedTask; }
+        }
+
+        private sealed class CountingJob : MelviTra.Contracts.Core.JobManager.IJob
+        {
+            private readonly System.Collections.Concurrent.ConcurrentQueue<string> runs;
+
+            public CountingJob(string identifier, DateTime? earliestBeginDate, System.Collections.Concurrent.ConcurrentQueue<string> runs)
+            {
+                (this.Identifier, this.EarliestBeginDate, this.runs) = (identifier, earliestBeginDate, runs);
+            }
+
+            public string Identifier { get; }
+            public int ExecutionOrder => 0;
+            public MelviTra.ServiceModel.Core.Enums.JobType JobType => MelviTra.ServiceModel.Core.Enums.JobType.ReccuringInProcess;
+            public DateTime? EarliestBeginDate { get; }
+            public bool Enabled => true;
+            public Task<bool> RunAsync(CancellationToken cancelToken = default) { this.runs.Enqueue(this.Identifier); return Task.FromResult(true); }
+        }
+
         private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
