@@ -38,6 +38,8 @@ using Flurl.Http.Configuration;
 using MelviTra.Contracts.Core.Player;
 using MelviTra.Player.Core.Config;
 using MelviTra.Player.Core.ViewModels;
+using MelviTra.Contracts.Core.QueuedTaskProcessor;
+using MelviTra.QueuedTaskProcessor.Core;
 
 namespace MyTV.Core
 {
@@ -153,6 +155,7 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RegisterQueuedTaskProcessor(IMvxIoCProvider iocProvider)
         {
+            iocProvider.LazyConstructAndRegisterSingleton<IQueuedTaskProcessor, QueuedTaskProcessor>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -166,6 +169,7 @@ namespace MyTV.Core
             iocProvider.RegisterType<ISubtitlesViewModel, FullscreenPlayerViewModel>();
             iocProvider.RegisterType<IChromecastDiscovererViewModel, MiniPlayerViewModel>();
             iocProvider.LazyConstructAndRegisterSingleton<IProgrammeUpdater, ProgrammeUpdater>();
+            iocProvider.LazyConstructAndRegisterSingleton<IPlaylistRetriever, PlaylistRetriever>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -71,5 +71,14 @@ namespace MyTV.ServiceModel.Settings
             get => Preferences.Get(nameof(ClearEpgCache), true);
             set => Preferences.Set(nameof(ClearEpgCache), value);
         }
+
+        /// <summary>
+        /// The id of the playlist stored last; null until one is stored.
+        /// </summary>
+        public string LastKnownPlaylistId
+        {
+            get => Preferences.Get(nameof(LastKnownPlaylistId), null);
+            set => Preferences.Set(nameof(LastKnownPlaylistId), value);
+        }
     }
 }
