@@ -43,6 +43,7 @@ namespace MelviTra.ServiceDesk.Core
       this.zipper            = zipper;
       this.deviceInfo        = deviceInfo;
       this.logger            = logger;
+      this.jiraServiceDesk   = new JiraServiceDeskClient(serviceDeskConfig.ServiceDeskUrl, serviceDeskConfig.ServiceDeskUsername, serviceDeskConfig.ServiceDeskPassword);
     }
 
     /// <summary>
@@ -65,8 +66,8 @@ namespace MelviTra.ServiceDesk.Core
       var result = await jiraServiceDesk.ServiceDesk.PostAsync(
         new CustomerInfo
         {
-          ServiceDeskId = serviceDeskConfig.ProjectNumber,
-          RequestTypeId = serviceDeskConfig.ProjectIssueType,
+          ServiceDeskId = serviceDeskConfig.ServiceDeskId,
+          RequestTypeId = serviceDeskConfig.TechnicalSupportRequestTypeId,
           Summary       = summary,
           Description   = description,
           RaiseOnBehalfOf = behalfOf

@@ -47,6 +47,25 @@ namespace MelviTra.Zipper.Core
             return Task.CompletedTask;
         }
 
+        /// <summary>
+        /// The text goes into the archive as one entry, contents.txt.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<byte[]> ZipFileContentsAsync(string contents)
+        {
+            var archive = new MemoryStream();
+            using (ZipOutputStream zipStream = new ZipOutputStream(archive))
+            {
+                zipStream.PutNextEntry(new ZipEntry("contents.txt"));
+                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(contents);
+                zipStream.Write(bytes, 0, bytes.Length);
+                zipStream.CloseEntry();
+            }
+
+            logger.LogDebug($"Zipped {contents.Length} characters");
+            return Task.FromResult(archive.ToArray());
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CompressFolder(string path, ZipOutputStream zipStream, int folderOffset)
         {

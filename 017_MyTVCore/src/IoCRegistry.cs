@@ -32,6 +32,7 @@ using MelviTra.Zipper.Core;
 using MyTV.Core.Localization;
 using MelviTra.Contracts.Core.Player;
 using MelviTra.Player.Core.Config;
+using MelviTra.Contracts.Core.ServiceDesk;
 
 namespace MyTV.Core
 {
@@ -145,6 +146,8 @@ namespace MyTV.Core
             iocProvider.LazyConstructAndRegisterSingleton<IZipper, Zipper>();
             iocProvider.LazyConstructAndRegisterSingleton<ICrashReporter, CrashReporter>();
             iocProvider.RegisterSingleton<IMvxTextProvider>(new MvxResxTextProvider(LangResources.ResourceManager));
+            iocProvider.LazyConstructAndRegisterSingleton<IServiceDeskConfig, ServiceDeskConfig>();
+            iocProvider.LazyConstructAndRegisterSingleton<IServiceDesk, MelviTra.ServiceDesk.Core.JiraServiceDesk>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

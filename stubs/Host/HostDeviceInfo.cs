@@ -18,6 +18,7 @@ namespace MyTV.Host
             }
 
             this.Id = File.ReadAllText(idFile);
+            this.SourceCodePath = Path.Combine(dataFolder, "trace.txt");
         }
 
         public string Id { get; }
@@ -26,5 +27,8 @@ namespace MyTV.Host
         // This machine plays through Debian's libvlc, not the iPhone's VLCKit, so the player's
         // iOS-only parts stay off.
         public DevicePlatform Platform => DevicePlatform.Unknown;
+
+        // A help desk request carries the app's trace log, the one the crash reporter sends.
+        public string SourceCodePath { get; }
     }
 }

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.FileSystem;
 using MyTV.ServiceModel.Enums;
@@ -42,6 +43,9 @@ namespace MyTV.Host
 
         public async Task<byte[]> ReadFileAsBytesAsync(string path) =>
             System.IO.File.Exists(path) ? await System.IO.File.ReadAllBytesAsync(path) : Array.Empty<byte>();
+
+        public async Task<string> ReadFileAsync(string path, CancellationToken token) =>
+            System.IO.File.Exists(path) ? await System.IO.File.ReadAllTextAsync(path, token) : string.Empty;
 
         public Task<IList<string>> GetFilesAsync(string directory, string searchPattern) =>
             Task.FromResult<IList<string>>(System.IO.Directory.Exists(directory)

@@ -1,5 +1,6 @@
 // Stand-in for 010_MyTV's IosIoCRegistry: registers the phone's services, as stand-ins, where
 // the iOS registry registers the native ones.
+using System.IO;
 using Acr.UserDialogs;
 using MelviTra.Contracts.Core.AppInfo;
 using MelviTra.Contracts.Core.DeviceInfo;
@@ -7,6 +8,7 @@ using MelviTra.Contracts.Core.FileSystem;
 using MelviTra.Contracts.Core.JobManager;
 using MelviTra.Contracts.Core.Player;
 using MvvmCross.IoC;
+using MyTV.ConfigurationService;
 using MyTV.Core;
 
 namespace MyTV.Host
@@ -22,6 +24,14 @@ namespace MyTV.Host
 
         public override void RegisterNative(IMvxIoCProvider iocProvider)
         {
+            // The app's configuration: the help desk is the stand-in server, which files the
+            // requests under the data folder.
+            ServiceDesk.ServiceDeskDefaultId = "MYTV";
+            ServiceDesk.ServiceDeskUrl = Path.Combine(this.dataFolder, "ServiceDesk");
+            ServiceDesk.ServiceDeskUsername = "mytv-app";
+            ServiceDesk.ServiceDeskPassword = "stand-in";
+            ServiceDesk.TechnicalSupportRequestTypeId = "1";
+
             iocProvider.LazyConstructAndRegisterSingleton<IAppInfo, HostAppInfo>();
             iocProvider.RegisterSingleton<IFileSystem>(() => new HostFileSystem(this.dataFolder));
             iocProvider.RegisterSingleton<IDeviceInfo>(() => new HostDeviceInfo(this.dataFolder));

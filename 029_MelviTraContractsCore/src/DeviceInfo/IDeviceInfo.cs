@@ -18,5 +18,10 @@ namespace MelviTra.Contracts.Core.DeviceInfo
         /// The platform the device runs, which decides the player's platform-only parts.
         /// </summary>
         DevicePlatform Platform { get; }
+
+        /// <summary>
+        /// The file that goes, zipped, with each help desk request.
+        /// </summary>
+        string SourceCodePath { get; }
     }
 }

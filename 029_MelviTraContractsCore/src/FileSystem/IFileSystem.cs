@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 using MyTV.ServiceModel.Enums;
 
@@ -58,6 +59,11 @@ namespace MelviTra.Contracts.Core.FileSystem
         /// The file's bytes; none when the file does not exist.
         /// </summary>
         Task<byte[]> ReadFileAsBytesAsync(string path);
+
+        /// <summary>
+        /// The file's text; empty when the file does not exist.
+        /// </summary>
+        Task<string> ReadFileAsync(string path, CancellationToken token);
 
         /// <summary>
         /// The files of a folder whose names match the pattern (* and ? as wildcards).

@@ -13,5 +13,10 @@ namespace MelviTra.Contracts.Core.Zipper
         /// name.
         /// </summary>
         Task CreateZipFromFiles(IList<string> files, string destinationFile);
+
+        /// <summary>
+        /// The bytes of a zip archive holding the given text as its one entry.
+        /// </summary>
+        Task<byte[]> ZipFileContentsAsync(string contents);
     }
 }

@@ -1,0 +1,61 @@
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using MvvmCross.Navigation;
+using MyTV.Core.ViewModels;
+using Xunit;
+
+namespace MyTV.Tests
+{
+    public class SettingsTests
+    {
+        private static async Task<T> ShowAsync<T>(AppHost host) where T : class
+        {
+            await host.Setup.IoCProvider.Resolve<IMvxNavigationService>().Navigate(typeof(T));
+            return host.Setup.Presenter.Stack.OfType<T>().Last();
+        }
+
+        [Fact]
+        public async Task ContactFormIsFiledWithTheZippedLog()
+        {
+            using var host = await AppHost.StartAsync();
+            File.WriteAllText(Path.Combine(host.Setup.DataFolder, "trace.txt"), "the app's log");
+            var form = await ShowAsync<ServiceDeskViewModel>(host);
+            form.SettingsSummary = "No sound";
+            form.SettingsDescription = "Channel 5 plays without sound.";
+            form.SettingsSender = "user@example.com";
+
+            await ((MvvmCross.Commands.MvxAsyncCommand)form.DoneCommand).ExecuteAsync();
+
+            var request = Path.Combine(host.Setup.DataFolder, "ServiceDesk", "MYTV-1");
+            var filed = JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, string>>(File.ReadAllText(Path.Combine(request, "request.json")));
+            Assert.Equal("No sound", filed["summary"]);
+            Assert.Equal("user@example.com", filed["raiseOnBehalfOf"]);
+            using var zip = new ZipArchive(File.OpenRead(Path.Combine(request, ".zip")));
+            Assert.Equal("the app's log", new StreamReader(zip.Entries.Single().Open()).ReadToEnd());
+            Assert.DoesNotContain(form, host.Setup.Presenter.Stack);
+        }
+
+        [Theory]
+        [InlineData("", "text", "user@example.com", "Add a subject for your request.")]
+        [InlineData("No sound", " ", "user@example.com", "Insert a description of the problem you have faced.")]
+        [InlineData("No sound", "text", null, "Insert an email for service support.")]
+        public async Task ContactFormWithAnEmptyFieldIsRefused(string summary, string description, string sender, string error)
+        {
+            using var host = await AppHost.StartAsync();
+            var form = await ShowAsync<ServiceDeskViewModel>(host);
+            form.SettingsSummary = summary;
+            form.SettingsDescription = description;
+            form.SettingsSender = sender;
+
+            await ((MvvmCross.Commands.MvxAsyncCommand)form.DoneCommand).ExecuteAsync();
+
+            Assert.Equal(error, ((UserDialogs)UserDialogs.Instance).Shown.Last());
+            Assert.False(Directory.Exists(Path.Combine(host.Setup.DataFolder, "ServiceDesk", "MYTV-1")));
+            Assert.Contains(form, host.Setup.Presenter.Stack);
+        }
+    }
+}
