@@ -11,6 +11,7 @@ namespace MyTV.Core.Decorators
 
         public Playlist Playlist
         {
+            get => playlist;
             set
             {
                 playlist = value;

@@ -8,18 +8,21 @@ namespace MyTV.Core.Decorators
       Playlist _playlist;
       public Playlist Playlist
       {
+         get => _playlist;
          set => _playlist = value;
       }
 
       int _numberOfChannels;
       public int NumberOfChannels
       {
+         get => _numberOfChannels;
          set => _numberOfChannels = value;
       }
 
       PlaylistAction _playlistAction;
       public PlaylistAction PlaylistAction
       {
+         get => _playlistAction;
          set => _playlistAction = value;
       }
 
@@ -31,6 +34,7 @@ namespace MyTV.Core.Decorators
       bool isSelected;
       public bool IsSelected
       {
+         get => isSelected;
          set => isSelected = value;
       }
 

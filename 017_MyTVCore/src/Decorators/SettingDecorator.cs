@@ -14,6 +14,7 @@ namespace MyTV.Core.Decorators
 
       public SettingType SettingType
       {
+         get => _settingType;
          set => _settingType = value;
       }
 
@@ -21,6 +22,7 @@ namespace MyTV.Core.Decorators
 
       public string Title
       {
+         get => _title;
          set => _title = value;
       }
 
@@ -28,6 +30,7 @@ namespace MyTV.Core.Decorators
 
       public string Description
       {
+         get => _description;
          set => _description = value;
       }
 
@@ -35,6 +38,7 @@ namespace MyTV.Core.Decorators
 
       public IMvxCommand Command
       {
+         get => _command;
          set => _command = value;
       }
 
@@ -42,6 +46,7 @@ namespace MyTV.Core.Decorators
 
       public string ImagePath
       {
+         get => _imagePath;
          set => _imagePath = value;
       }
 

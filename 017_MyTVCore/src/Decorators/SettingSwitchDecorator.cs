@@ -11,6 +11,7 @@ namespace MyTV.Core.Decorators
       bool isEnable;
       public bool IsEnable
       {
+         get => isEnable;
          set => isEnable = value;
       }
 

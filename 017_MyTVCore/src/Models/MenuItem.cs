@@ -16,10 +16,10 @@ namespace MyTV.Core.Models
         private MenuItemGroup menuItemGroup;
         private IMvxCommand command;
 
-        public string Title { set => title = value; }
-        public string Description { set => description = value; }
-        public string ImagePath { set => imagePath = value; }
-        public MenuItemGroup MenuItemGroup { set => menuItemGroup = value; }
-        public IMvxCommand Command { set => command = value; }
+        public string Title { get => title; set => title = value; }
+        public string Description { get => description; set => description = value; }
+        public string ImagePath { get => imagePath; set => imagePath = value; }
+        public MenuItemGroup MenuItemGroup { get => menuItemGroup; set => menuItemGroup = value; }
+        public IMvxCommand Command { get => command; set => command = value; }
     }
 }

@@ -1,22 +1,18 @@
 using MelviTra.Contracts.Core;
 using MyTV.ServiceModel;
 using MelviTra.RestService.Core;
-using Plugin.InAppBilling;
 using Xamarin.Essentials;
 using MyTV.Core.Enums;
-using MyTV.Core.DispatchPriorities;
 using AutoMapper;
 using MyTV.Core.Localization;
 using System;
 using Acr.UserDialogs;
 using MyTV.RestService;
 using Humanizer;
-using MelviTra.QueuedTaskProcessor.Core;
 using Microsoft.Extensions.Logging;
 using MoreLinq;
 using MelviTra.Zipper.Core;
 using System.IO;
-using MimeTypesMap;
 using System.ComponentModel;
 using MelviTra.NotificationService.Core;
 using Microsoft.AppCenter.Crashes;
@@ -30,16 +26,33 @@ using MelviTra.ServiceModel.Core;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using MyTV.Core.Contracts;
-using MyTV.Core.Commands;
 using MyTV.Core.Decorators;
 using MyTV.Core.Models;
-using MyTV.Core.Factories;
-using MyTV.Core.Messages;
+using System.Threading.Tasks;
+using MelviTra.Contracts.Core.FileSystem;
+using MvvmCross.Localization;
+using MyTV.DataModel.Contracts;
+using MyTV.ServiceModel.Enums;
 
 namespace MyTV.Core.ViewModels
 {
 	public class SettingsDownloadViewModel : MvxNavigationViewModel
 	{
+		private readonly ISettingQuery settingQuery;
+		private readonly ISettingCommand settingCommand;
+		private readonly IFileSystem fileSystem;
+		private readonly IMvxTextProvider textProvider;
+
+		public SettingsDownloadViewModel(ISettingQuery settingQuery, ISettingCommand settingCommand, IFileSystem fileSystem, IMvxTextProvider textProvider)
+		{
+			this.settingQuery = settingQuery;
+			this.settingCommand = settingCommand;
+			this.fileSystem = fileSystem;
+			this.textProvider = textProvider;
+		}
+
+		public string SettingsName => this.textProvider.GetText("settings_download_title");
+
 		#region Events
 
 		public event EventHandler<string> ChooseDownloadDirectoryRequested;
@@ -49,59 +62,41 @@ namespace MyTV.Core.ViewModels
 		#region Public methods
 
 		/// <summary>
-		/// Stores the new download path with its placeholder keys replaced, then makes sure the
-		/// folder exists.
+		/// Stores the new download path, a relative one under the app's folder, then makes sure
+		/// the folder exists.
 		/// </summary>
-		public void SaveDownloadPath(string newPath)
+		public async Task SaveDownloadPath(string newPath)
 		{
-			var settings = ApplicationSettingsService.Instance.Read();
+			var setting = await this.settingQuery.GetBySettingTypeAsync(SettingType.Download)
+				?? new Setting { SettingType = SettingType.Download, SettingData = new DownloadSettingData() };
+			var settings = (DownloadSettingData)setting.SettingData;
 
-			settings.DownloadStoragePath = newPath;
-			settings.DownloadStoragePath = settings.DownloadStoragePath.ReplaceIfNotNull(ApplicationSettings.MDOWNLOADSPATH_KEY, settings.DownloadStoragePath);
-			// Placeholders are resolved before writing so the saved path and the directory created
+			// The path is resolved before writing so the saved path and the directory created
 			// below name the same folder.
-			settings.DownloadStoragePath = settings.DownloadStoragePath.ReplaceIfNotNull(ApplicationSettings.MROOTPATH_KEY, settings.RootStoragePath);
+			settings.DownloadPath = this.fileSystem.CombinePath(newPath);
 
-			ApplicationSettingsService.Instance.Write(settings);
+			await this.settingCommand.SaveAsync(setting);
 
 			// CreateDirectory does nothing for an existing folder and throws on an invalid path;
 			// since it runs after the write, a failure here still leaves the new path saved.
-			Directory.CreateDirectory(settings.DownloadStoragePath);
-		}
-
-		public override void ViewAppearing()
-		{
-			base.ViewAppearing();
-
-			this.PlayNavigationSound();
-		}
-
-		public override void ViewDisappearing()
-		{
-			base.ViewDisappearing();
-
-			// The navigation sound plays both when the page appears and when it disappears.
-			this.PlayNavigationSound();
+			Directory.CreateDirectory(settings.DownloadPath);
 		}
 
 		#endregion
 
 		#region Handlers
 
-		private async void DoItemSelectedCommand(SettingDecorator settingDecorator)
+		/// <summary>
+		/// The view picks the folder and hands it to SaveDownloadPath.
+		/// </summary>
+		private void DoItemSelectedCommand(SettingDecorator settingDecorator)
 		{
-			await this.NavigationService.Navigate(
-				typeof(SectionMySeductionViewModel),
-				new Section(0, settingDecorator.Name));
+			this.ChooseDownloadDirectoryRequested?.Invoke(this, settingDecorator.Description);
 		}
 
 		private async void DoGotoDownloadPathCommandAsync()
 		{
-			// The media section is marked as selected before navigating, so it is already selected
-			// when the download tab opens.
-			MessagingService.Instance.Publish(new SectionDidSelectMessage(SectionType.Media));
-
-			await this.NavigationService.Navigate(typeof(MediaTabViewModel), MediaType.Download);
+			await this.NavigationService.Navigate(typeof(DownloadsTabViewModel));
 		}
 
 		private void HandlePropertyChanged(object sender, PropertyChangedEventArgs args)

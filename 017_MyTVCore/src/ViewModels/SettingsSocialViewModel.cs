@@ -1,21 +1,17 @@
 using MelviTra.Contracts.Core;
 using MyTV.ServiceModel;
 using MelviTra.RestService.Core;
-using Plugin.InAppBilling;
 using Xamarin.Essentials;
 using MyTV.Core.Enums;
-using MyTV.Core.DispatchPriorities;
 using AutoMapper;
 using MyTV.Core.Localization;
 using System;
 using Acr.UserDialogs;
 using MyTV.RestService;
 using Humanizer;
-using MelviTra.QueuedTaskProcessor.Core;
 using Microsoft.Extensions.Logging;
 using MoreLinq;
 using MelviTra.Zipper.Core;
-using MimeTypesMap;
 using MelviTra.NotificationService.Core;
 using Microsoft.AppCenter.Crashes;
 using MyTV.DataModel;
@@ -28,11 +24,12 @@ using MelviTra.ServiceModel.Core;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using MyTV.Core.Contracts;
-using MyTV.Core.Commands;
 using MyTV.Core.Decorators;
 using MyTV.Core.Models;
-using MyTV.Core.Factories;
 using System.Diagnostics.CodeAnalysis;
+using MvvmCross.Commands;
+using MvvmCross.Localization;
+using MyTV.ServiceModel.Enums;
 
 namespace MyTV.Core.ViewModels
 {
@@ -48,12 +45,47 @@ namespace MyTV.Core.ViewModels
 
 		#endregion
 
+		private readonly IMvxTextProvider textProvider;
+
 		#region Constructors
 
+		public SettingsSocialViewModel(IMvxTextProvider textProvider)
+		{
+			this.textProvider = textProvider;
+		}
+
+		/// <summary>
+		/// The pages the app has an address for: its privacy policy and its terms.
+		/// </summary>
 		public override void Prepare()
 		{
 			base.Prepare();
+
+			this.Settings = new MvxObservableCollection<SettingDecorator>(new[]
+			{
+				this.CreateSetting(SettingType.PrivacyPolicy, "privacy_policy", "settings_privacy_policy_description"),
+				this.CreateSetting(SettingType.Terms, "terms", "settings_terms_description")
+			});
 		}
+
+		private SettingDecorator CreateSetting(SettingType settingType, string title, string description)
+		{
+			var setting = new SettingDecorator(settingType)
+			{
+				Title = this.textProvider.GetText(title),
+				Description = this.textProvider.GetText(description)
+			};
+			setting.Command = new MvxCommand(() => this.DoItemSelectedCommand(setting));
+			return setting;
+		}
+
+		#endregion
+
+		#region Properties
+
+		public string SettingsName => this.textProvider.GetText("settings_social_title");
+
+		public MvxObservableCollection<SettingDecorator> Settings { get; private set; }
 
 		#endregion
 
@@ -61,7 +93,7 @@ namespace MyTV.Core.ViewModels
 
 		private void DoItemSelectedCommand(SettingDecorator settingDecorator)
 		{
-
+			this.DoOpenExternalUrlCommand(settingDecorator.SettingType == SettingType.Terms ? Constants.Terms : Constants.PrivacyPolicy);
 		}
 
 		#endregion
