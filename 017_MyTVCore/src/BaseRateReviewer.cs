@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using MelviTra.Contracts.Core.AppInfo;
 using MyTV.Core.Contracts;
 using MyTV.DataModel.Contracts;
+using Xamarin.Essentials;
 
 namespace MyTV.Core
 {
@@ -36,5 +37,21 @@ namespace MyTV.Core
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public abstract Task ShowAsync(CancellationToken token = default);
+
+        /// <summary>
+        /// The prompt is offered once for each app version, and only to a user who has a
+        /// playlist; the version it was offered for is kept under Constants.RateReviewer.
+        /// </summary>
+        public async Task<bool> ShouldShowAsync()
+        {
+            if (Preferences.Get(Constants.RateReviewer, null) == this.AppVersion
+                || await this.playlistQuery.NumberOfPlaylistsAsync() == 0)
+            {
+                return false;
+            }
+
+            Preferences.Set(Constants.RateReviewer, this.AppVersion);
+            return true;
+        }
     }
 }

@@ -168,6 +168,7 @@ namespace MyTV.Core
             iocProvider.RegisterType<IChromecastDiscovererViewModel, MiniPlayerViewModel>();
             iocProvider.LazyConstructAndRegisterSingleton<IServiceDeskConfig, ServiceDeskConfig>();
             iocProvider.LazyConstructAndRegisterSingleton<IServiceDesk, MelviTra.ServiceDesk.Core.JiraServiceDesk>();
+            iocProvider.LazyConstructAndRegisterSingleton<INavigationManager, NavigationManager.NavigationManager>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -38,6 +38,7 @@ namespace MyTV.Host
             iocProvider.RegisterSingleton<IFileSystem>(() => new HostFileSystem(this.dataFolder));
             iocProvider.RegisterSingleton<IDeviceInfo>(() => new HostDeviceInfo(this.dataFolder));
             iocProvider.LazyConstructAndRegisterSingleton<IAppConfig, AppConfig>();
+            iocProvider.LazyConstructAndRegisterSingleton<IRateReviewer, HostRateReviewer>();
 
             // Job manager
             iocProvider.LazyConstructAndRegisterSingleton<IJobManager, HostJobManager>();

@@ -41,5 +41,10 @@ namespace MyTV.Core.Decorators
       public PlaylistDecorator()
       {
       }
+
+      /// <summary>
+      /// Two decorators are equal when they decorate the same playlist.
+      /// </summary>
+      public bool Equals(PlaylistDecorator other) => other != null && Equals(_playlist, other._playlist);
    }
 }

@@ -1,13 +1,12 @@
 using MyTV.Core.Contracts;
 using MyTV.Core.ViewModels;
 using MyTV.ServiceModel;
-using MyTV.Services.Contracts;
+using MyTV.Core.Decorators;
 using MvvmCross;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using System.Threading;
 using System.Threading.Tasks;
-using static MyTV.Core.Constants.MyTVConstants;
 
 namespace MyTV.Core.NavigationManager
 {
@@ -24,7 +23,45 @@ namespace MyTV.Core.NavigationManager
 
         public async Task ChangePlaylistAsync(Playlist playlist, CancellationToken token)
         {
-            await this.navigationService.Navigate<ShopViewModel>(cancellationToken: token);
+            await this.NavigateSectionsAsync(playlist, token);
+        }
+
+        /// <summary>
+        /// Home is the menu with the playlists grid beside it.
+        /// </summary>
+        public async Task NavigateHomeAsync(CancellationToken token = default)
+        {
+            await this.navigationService.Navigate<MenuViewModel>(cancellationToken: token);
+            await this.navigationService.Navigate<PlaylistsViewModel>(cancellationToken: token);
+        }
+
+        /// <summary>
+        /// GAP: the playlist's sections tabs (SectionsTabViewModel) are not in the build yet, so
+        /// its live sections are shown.
+        /// </summary>
+        public async Task NavigateSectionsAsync(Playlist playlist, CancellationToken token = default)
+        {
+            await this.navigationService.Navigate<LiveSectionsViewModel, Playlist>(playlist, cancellationToken: token);
+        }
+
+        public async Task NavigatePlaylistAsync(Playlist playlist, CancellationToken token = default)
+        {
+            await this.NavigateSectionsAsync(playlist, token);
+        }
+
+        public async Task NavigateMiniPlayer(PlayerInfoDecorator decorator, CancellationToken token = default)
+        {
+            await this.navigationService.Navigate<MyTVMiniPlayerViewModel, PlayerInfoDecorator>(decorator, cancellationToken: token);
+        }
+
+        public async Task NavigateFullscreenPlayer(PlayerInfoDecorator decorator, CancellationToken token = default)
+        {
+            await this.navigationService.Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(decorator, cancellationToken: token);
+        }
+
+        public async Task NavigateLiveChannels(Section section, CancellationToken token = default)
+        {
+            await this.navigationService.Navigate<LiveChannelsParentViewModel, Section>(section, cancellationToken: token);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.JobManager;
 using MvvmCross.ViewModels;
+using MyTV.Core.Contracts;
 
 namespace MyTV.Core.ViewModels
 {
@@ -12,12 +13,23 @@ namespace MyTV.Core.ViewModels
 	public partial class LandingViewModel : MvxNavigationViewModel
 	{
 	    private readonly IJobManager jobManager;
+	    private readonly INavigationManager navigationManager;
 
-	    public LandingViewModel(IJobManager jobManager)
+	    public LandingViewModel(IJobManager jobManager, INavigationManager navigationManager)
 	    {
 	        this.jobManager = jobManager;
+	        this.navigationManager = navigationManager;
 	    }
 
 	    public override Task Initialize() => Task.Run(this.jobManager.Register);
+
+	    /// <summary>
+	    /// Once the start-up jobs have run, the app goes home.
+	    /// </summary>
+	    public override async void ViewAppeared()
+	    {
+	        base.ViewAppeared();
+	        await this.navigationManager.NavigateHomeAsync();
+	    }
 	}
 }

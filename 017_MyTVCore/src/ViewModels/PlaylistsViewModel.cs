@@ -1,19 +1,17 @@
-using MelviTra.Contracts.Core.Logging;
-using MelviTra.QueuedTaskProcessor.Core;
 using MyTV.Backend.Enums;
-using MyTV.Core.Services;
 using MyTV.DataModel;
 using MyTV.ServiceModel;
 using Humanizer;
 using MoreLinq;
 using MvvmCross.Commands;
-using MvvmCross.Logging;
+using MvvmCross;
+using MyTV.Core.Contracts;
+using MyTV.DataModel.Contracts;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using MyTV.Core.Decorators;
-using MvvmCross.Navigation.EventArguments;
 using MvvmCross.ViewModels;
 using MvvmCross.Plugin.Messenger;
 using MelviTra.Zipper.Core;
@@ -22,45 +20,48 @@ namespace MyTV.Core.ViewModels
 {
     public partial class PlaylistsViewModel : MvxNavigationViewModel
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void Prepare()
+        private readonly IPlaylistQuery playlistQuery;
+        private readonly IPlaylistCommand playlistCommand;
+        private readonly INavigationManager navigationManager;
+
+        public PlaylistsViewModel(IPlaylistQuery playlistQuery, IPlaylistCommand playlistCommand, INavigationManager navigationManager)
         {
-            // Without playlists nothing is rebuilt and the existing Decorators stay as they are.
-            if (DataModel.Playlists == null) return;
-            
-            int newCount;
-            var decorators = CreatePlaylistDecorators();
-            // The first build counts every playlist as new. Later builds count only the growth: 5
-            // shown and 7 now gives 2. Equal or fewer playlists give zero or less, so no disk load
-            // starts.
-            if (!hasSetDecorators)
-            {
-                hasSetDecorators = true;
-                newCount = decorators.Count;
-            }
-            else
-            {
-                newCount = decorators.Count - ( Decorators?.Count ?? 0 );
-            }
-
-            // Replaced only after the difference is taken, because the old count is read from this
-            // property.
-            Decorators = decorators;
-
-            if (newCount > 0)
-            {
-                // Runs on the thread pool and is not awaited, so Prepare returns before the load
-                // finishes.
-                _ = Task.Run(() => DataModel.LoadAllPlaylistAssetsAgainstDisk());
-            }
+            this.playlistQuery = playlistQuery;
+            this.playlistCommand = playlistCommand;
+            this.navigationManager = navigationManager;
+            this.OpenPlaylistCommand = new MvxAsyncCommand<PlaylistDecorator>(d => this.navigationManager.NavigateSectionsAsync(d.Playlist));
+            this.DeletePlaylistCommand = new MvxAsyncCommand<PlaylistDecorator>(d => this.playlistCommand.DeleteAsync(d.Playlist.Id.Value, recursive: true));
+            // The retriever is resolved when a reload is asked for.
+            this.ReloadPlaylistCommand = new MvxAsyncCommand<PlaylistDecorator>(d => Mvx.IoCProvider.Resolve<IPlaylistRetriever>().ReloadAsync(d.Playlist, true));
         }
 
-        private List<PlaylistDecorator> CreatePlaylistDecorators()
+        public List<PlaylistDecorator> Decorators { get; private set; }
+
+        public IMvxAsyncCommand<PlaylistDecorator> OpenPlaylistCommand { get; }
+        public IMvxAsyncCommand<PlaylistDecorator> DeletePlaylistCommand { get; }
+        public IMvxAsyncCommand<PlaylistDecorator> ReloadPlaylistCommand { get; }
+
+        public override Task Initialize()
+        {
+            this.playlistCommand.DataModelChanged += this.OnDataModelChanged;
+            return this.PrepareAsync();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task PrepareAsync()
+        {
+            var decorators = await CreatePlaylistDecorators();
+            // Replaced whole, so a bound view sees one change.
+            Decorators = decorators;
+            await RaisePropertyChanged(nameof(Decorators));
+        }
+
+        private async Task<List<PlaylistDecorator>> CreatePlaylistDecorators()
         {
             var decorators = new List<PlaylistDecorator>();
-            foreach (var p in DataModel.Playlists)
+            foreach (var p in await this.playlistQuery.GetAllAsync())
             {
-                decorators.Add(new PlaylistDecorator(DataModel, p));
+                decorators.Add(new PlaylistDecorator { Playlist = p, NumberOfChannels = await this.playlistQuery.NumberOfChannelsAsync(p.Id.Value) });
             }
 
             return decorators;
@@ -69,38 +70,20 @@ namespace MyTV.Core.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void ViewDestroy(bool viewFinishing = true)
         {
-            CustomUserInterfaceCallbacks.OnNewFilesAvailable -= DoHandleNewFilesAvailable;
-            CustomUserInterfaceCallbacks.OnDownloadProgressEvent -= DoHandleDownloadProgress;
-            CustomUserInterfaceCallbacks.OnBackgroundDownloadStarted -= DoHandleBackgroundDownloadStarted;
-            CustomUserInterfaceCallbacks.OnBackgroundDownloadStopped -= DoHandleBackgroundDownloadStopped;
-
-            // The reset works on its own copy of the list, not on the Decorators property.
-            decoratorsToReset = new List<PlaylistDecorator>(Decorators);
-            Task.Run(() => ResetDecoratorsAsync());
+            this.playlistCommand.DataModelChanged -= this.OnDataModelChanged;
 
             base.ViewDestroy(viewFinishing);
         }
 
         #region Event Handlers
 
+        /// <summary>
+        /// A stored, changed or deleted playlist rebuilds the grid.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnDataModelChanged(object sender, EventArgs e)
+        private async void OnDataModelChanged(object sender, EventArgs e)
         {
-            // Rebuilding and raising change notifications happen on the main thread, since bound
-            // views observe these properties.
-            Dispatcher.RequestMainThreadAction(() =>
-            {
-                Prepare();
-
-                RaisePropertyChanged(nameof(DisplayLongText));
-                if (MosaicList != null)
-                {
-                    foreach (var item in MosaicList)
-                    {
-                        item.RaisePropertyChanged(nameof(MosaicEntry.ImagePath));
-                    }
-                }
-            });
+            await PrepareAsync();
         }
 
         #endregion

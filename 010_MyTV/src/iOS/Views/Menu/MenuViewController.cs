@@ -67,7 +67,7 @@ namespace MyTV.iOS.Views.Menu
         public override void MenuDidOpen()
         {
             base.MenuDidOpen();
-            IMenuItemCollection menuItems = ViewModel.MenuItems;
+            var menuItems = ViewModel.MenuItems;
 
             // Runs on every open, and only when the command exists and can execute. menuItems[0]
             // requires at least one item.

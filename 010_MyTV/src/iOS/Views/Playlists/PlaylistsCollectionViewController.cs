@@ -69,8 +69,8 @@ namespace MyTV.iOS.Views.Playlists
             var rateReviewer = Mvx.IoCProvider.Resolve<IRateReviewer>();
 
             // Request Review
-            if (await rateReviewer.ShouldRequestReviewAsync())
-                await rateReviewer.RequestReview();
+            if (await rateReviewer.ShouldShowAsync())
+                await rateReviewer.ShowAsync();
         }
 
         /// <summary>

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MyTV.Core;
+using MyTV.Core.Contracts;
+using MyTV.Core.ViewModels;
+using MyTV.DataModel.Contracts;
+using MyTV.Host;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
+using Xamarin.Essentials;
+using Xunit;
+
+namespace MyTV.Tests
+{
+    public class HomeTests
+    {
+        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
+
+        private static async Task<T> WaitForScreenAsync<T>(AppHost host, Func<T, bool> ready = null)
+        {
+            for (var i = 0; i < 100 && !host.Setup.Presenter.Stack.OfType<T>().Any(s => ready == null || ready(s)); i++)
+            {
+                await Task.Delay(50);
+            }
+
+            return host.Setup.Presenter.Stack.OfType<T>().Last(s => ready == null || ready(s));
+        }
+
+        private static Task<Playlist> StorePlaylistAsync(AppHost host) =>
+            Resolve<IPlaylistCommand>(host).SaveAsync(new Playlist
+            {
+                Name = "Home",
+                M3UUrl = "http://lists.test/home.m3u",
+                Sections = new List<Section>
+                {
+                    new Section { Name = "News", Channels = new List<Channel>
+                    {
+                        new Channel { Name = "BBC", NameRaw = "BBC", IndexableName = "bbc", Url = "http://streams.test/bbc", ChannelType = ChannelType.Live },
+                        new Channel { Name = "CNN", NameRaw = "CNN", IndexableName = "cnn", Url = "http://streams.test/cnn", ChannelType = ChannelType.Live, Order = 1 }
+                    } }
+                }
+            });
+
+        [Fact]
+        public async Task StartGoesHomeToTheMenuAndThePlaylists()
+        {
+            using var host = await AppHost.StartAsync();
+
+            await WaitForScreenAsync<PlaylistsViewModel>(host);
+
+            Assert.Collection(host.Setup.Presenter.Stack,
+                s => Assert.IsType<LandingViewModel>(s),
+                s => Assert.IsType<MenuViewModel>(s),
+                s => Assert.IsType<PlaylistsViewModel>(s));
+            var menu = (MenuViewModel)host.Setup.Presenter.Stack[1];
+            Assert.Equal(new[] { "Playlist", "Settings" }, menu.MenuItems.Select(m => m.Title));
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems[1]);
+            await WaitForScreenAsync<SettingsViewModel>(host);
+        }
+
+        [Fact]
+        public async Task GridShowsAStoredPlaylistWithItsChannelCountOpensAndDeletesIt()
+        {
+            using var host = await AppHost.StartAsync();
+            var grid = await WaitForScreenAsync<PlaylistsViewModel>(host, g => g.Decorators != null);
+            var playlist = await StorePlaylistAsync(host);
+
+            grid = await WaitForScreenAsync<PlaylistsViewModel>(host, g => g.Decorators.Count == 1);
+            var decorator = grid.Decorators.Single();
+            Assert.Equal("Home", decorator.Playlist.Name);
+            Assert.Equal(2, decorator.NumberOfChannels);
+            Assert.True(decorator.IsReady);
+
+            await grid.OpenPlaylistCommand.ExecuteAsync(decorator);
+            Assert.IsType<LiveSectionsViewModel>(host.Setup.Presenter.Stack.Last());
+
+            await grid.DeletePlaylistCommand.ExecuteAsync(decorator);
+            Assert.Null(await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value));
+            await WaitForScreenAsync<PlaylistsViewModel>(host, g => g.Decorators.Count == 0);
+        }
+
+        [Fact]
+        public async Task RatePromptOnlyWithAPlaylistAndOnceAVersion()
+        {
+            using var host = await AppHost.StartAsync();
+            Preferences.Set(Constants.RateReviewer, null);
+            var reviewer = Resolve<IRateReviewer>(host);
+
+            Assert.False(await reviewer.ShouldShowAsync());
+            await StorePlaylistAsync(host);
+            Assert.True(await reviewer.ShouldShowAsync());
+            Assert.False(await reviewer.ShouldShowAsync());
+            Preferences.Set(Constants.RateReviewer, "v0.9.1 unknown");
+            Assert.True(await reviewer.ShouldShowAsync());
+        }
+    }
+}
