@@ -18,6 +18,53 @@ namespace MyTV.Tests
             return host.Setup.Presenter.Stack.OfType<T>().Last();
         }
 
+        private static async Task<T> WaitForScreenAsync<T>(AppHost host)
+        {
+            for (var i = 0; i < 100 && !host.Setup.Presenter.Stack.OfType<T>().Any(); i++)
+            {
+                await Task.Delay(50);
+            }
+
+            return host.Setup.Presenter.Stack.OfType<T>().Last();
+        }
+
+        [Fact]
+        public async Task SettingsRowsOpenTheirScreensAndTheSwitchesAreStored()
+        {
+            using var host = await AppHost.StartAsync();
+            var settings = await ShowAsync<SettingsViewModel>(host);
+            Assert.Equal(new[] { "Streaming", "Download", "Recently watched", "Social", "Contact us" }, settings.Settings.Select(s => s.Title));
+
+            settings.Settings[4].Command.Execute();
+            await WaitForScreenAsync<ServiceDeskViewModel>(host);
+            settings.Settings[2].Command.Execute();
+            var recents = await WaitForScreenAsync<SettingsRecentViewModel>(host);
+            Assert.True(recents.IsLiveHistoryEnabled);
+
+            await ((MvvmCross.Commands.MvxAsyncCommand)recents.Settings[0].Command).ExecuteAsync();
+
+            var stored = await host.Setup.IoCProvider.Resolve<MyTV.DataModel.Contracts.ISettingQuery>().GetBySettingTypeAsync(MyTV.ServiceModel.Enums.SettingType.Recent);
+            var data = Assert.IsType<MyTV.ServiceModel.RecentSettingData>(stored.SettingData);
+            Assert.Equal((0, 6), (data.LiveNumberOfRecents, data.VodNumberOfRecents));
+            var reopened = await ShowAsync<SettingsRecentViewModel>(host);
+            Assert.False(reopened.IsLiveHistoryEnabled);
+            Assert.True(reopened.IsVodHistoryEnabled);
+        }
+
+        [Fact]
+        public async Task DownloadPathIsStoredUnderTheAppFolder()
+        {
+            using var host = await AppHost.StartAsync();
+            var download = await ShowAsync<SettingsDownloadViewModel>(host);
+
+            await download.SaveDownloadPath("Movies");
+
+            var stored = await host.Setup.IoCProvider.Resolve<MyTV.DataModel.Contracts.ISettingQuery>().GetBySettingTypeAsync(MyTV.ServiceModel.Enums.SettingType.Download);
+            var path = Assert.IsType<MyTV.ServiceModel.DownloadSettingData>(stored.SettingData).DownloadPath;
+            Assert.Equal(Path.Combine(host.Setup.DataFolder, "Movies"), path);
+            Assert.True(Directory.Exists(path));
+        }
+
         [Fact]
         public async Task ContactFormIsFiledWithTheZippedLog()
         {
