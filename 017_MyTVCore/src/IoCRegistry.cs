@@ -166,6 +166,7 @@ namespace MyTV.Core
             iocProvider.RegisterType<IAudioTracksViewModel, FullscreenPlayerViewModel>();
             iocProvider.RegisterType<ISubtitlesViewModel, FullscreenPlayerViewModel>();
             iocProvider.RegisterType<IChromecastDiscovererViewModel, MiniPlayerViewModel>();
+            iocProvider.LazyConstructAndRegisterSingleton<IProgrammeUpdater, ProgrammeUpdater>();
             iocProvider.LazyConstructAndRegisterSingleton<IServiceDeskConfig, ServiceDeskConfig>();
             iocProvider.LazyConstructAndRegisterSingleton<IServiceDesk, MelviTra.ServiceDesk.Core.JiraServiceDesk>();
             iocProvider.LazyConstructAndRegisterSingleton<INavigationManager, NavigationManager.NavigationManager>();
