@@ -40,6 +40,7 @@ using MelviTra.Player.Core.Config;
 using MelviTra.Player.Core.ViewModels;
 using MelviTra.Contracts.Core.QueuedTaskProcessor;
 using MelviTra.QueuedTaskProcessor.Core;
+using MelviTra.Contracts.Core.ServiceDesk;
 
 namespace MyTV.Core
 {
@@ -170,6 +171,9 @@ namespace MyTV.Core
             iocProvider.RegisterType<IChromecastDiscovererViewModel, MiniPlayerViewModel>();
             iocProvider.LazyConstructAndRegisterSingleton<IProgrammeUpdater, ProgrammeUpdater>();
             iocProvider.LazyConstructAndRegisterSingleton<IPlaylistRetriever, PlaylistRetriever>();
+            iocProvider.LazyConstructAndRegisterSingleton<IServiceDeskConfig, ServiceDeskConfig>();
+            iocProvider.LazyConstructAndRegisterSingleton<IServiceDesk, MelviTra.ServiceDesk.Core.JiraServiceDesk>();
+            iocProvider.LazyConstructAndRegisterSingleton<INavigationManager, NavigationManager.NavigationManager>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -19,6 +19,11 @@ namespace MyTV.Tests
         /// </summary>
         private static readonly Lazy<Task<string>> Backend = new Lazy<Task<string>>(StartBackendAsync);
 
+        /// <summary>
+        /// The folder of this run's apps and backend, removed when the run ends.
+        /// </summary>
+        private static readonly string RunFolder = NewRunFolder();
+
         private AppHost(HostSetup setup)
         {
             this.Setup = setup;
@@ -34,7 +39,7 @@ namespace MyTV.Tests
         public static async Task<AppHost> StartAsync()
         {
             Settings.Instance.ApiRoot = await Backend.Value;
-            var dataFolder = Path.Combine(Path.GetTempPath(), "MyTV.Tests", Guid.NewGuid().ToString("N"));
+            var dataFolder = Path.Combine(RunFolder, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dataFolder);
             var host = new AppHost(new HostSetup(dataFolder));
             host.Setup.Initialize();
@@ -42,16 +47,35 @@ namespace MyTV.Tests
             return host;
         }
 
+        /// <summary>
+        /// The app's data folder stays until the run ends: its own background work, such as a
+        /// guide update the retriever started, may still write there.
+        /// </summary>
         public void Dispose()
         {
             // The scheduled jobs' timers would otherwise fire into the tests that follow.
             (this.Setup.IoCProvider.Resolve<IJobManager>() as IDisposable)?.Dispose();
-            Directory.Delete(this.Setup.DataFolder, true);
+        }
+
+        private static string NewRunFolder()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "MyTV.Tests", Guid.NewGuid().ToString("N"));
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+            {
+                try
+                {
+                    Directory.Delete(folder, true);
+                }
+                catch (IOException)
+                {
+                }
+            };
+            return folder;
         }
 
         private static async Task<string> StartBackendAsync()
         {
-            var backend = await BackendApp.StartAsync(Path.Combine(Path.GetTempPath(), "MyTV.Tests", "Backend-" + Guid.NewGuid().ToString("N")));
+            var backend = await BackendApp.StartAsync(Path.Combine(RunFolder, "Backend"));
             return BackendApp.RootOf(backend);
         }
     }
