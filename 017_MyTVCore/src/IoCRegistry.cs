@@ -166,6 +166,7 @@ namespace MyTV.Core
             iocProvider.RegisterType<ISubtitlesViewModel, FullscreenPlayerViewModel>();
             iocProvider.RegisterType<IChromecastDiscovererViewModel, MiniPlayerViewModel>();
             iocProvider.LazyConstructAndRegisterSingleton<IProgrammeUpdater, ProgrammeUpdater>();
+            iocProvider.LazyConstructAndRegisterSingleton<IDownloadService, DownloadService>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

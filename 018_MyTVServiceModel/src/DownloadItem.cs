@@ -59,5 +59,11 @@ namespace MyTV.ServiceModel
         /// </summary>
         [IgnoreDataMember]
         public bool IsRange => _startDate.HasValue && _endDate.HasValue;
+
+        [IgnoreDataMember]
+        public Guid? Guid => Id;
+
+        [IgnoreDataMember]
+        public DownloadItemState State => new DownloadItemState(this);
     }
 }

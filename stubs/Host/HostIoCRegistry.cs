@@ -6,6 +6,7 @@ using MelviTra.Contracts.Core.DeviceInfo;
 using MelviTra.Contracts.Core.FileSystem;
 using MelviTra.Contracts.Core.JobManager;
 using MelviTra.Contracts.Core.Player;
+using MelviTra.Contracts.Core.RestService;
 using MvvmCross.IoC;
 using MyTV.Apple;
 using MyTV.Core;
@@ -35,6 +36,9 @@ namespace MyTV.Host
             iocProvider.RegisterSingleton<IPlayer>(() => iocProvider.Resolve<IPlayerManager>());
             iocProvider.LazyConstructAndRegisterSingleton<IPlayerConfig, HostPlayerConfig>();
             iocProvider.LazyConstructAndRegisterSingleton<IPlayerVideoView, HostPlayerVideoView>();
+            // Background downloads
+            iocProvider.LazyConstructAndRegisterSingleton<IBackgroundDownloadManager, HostBackgroundDownloadManager>();
+            iocProvider.LazyConstructAndRegisterSingleton<IScheduleBackgroundDownloadManager, HostScheduleBackgroundDownloadManager>();
 
             // Nuget dependencies
             iocProvider.RegisterSingleton<IUserDialogs>(() => UserDialogs.Instance);

@@ -10,6 +10,10 @@ namespace MelviTra.ServiceModel.Core.Enums
         Downloading,
         Downloaded,
         Cancelled,
-        Error
+        Error,
+        Preparing,
+        Queued,
+        Unknown,
+        WaitingToRetry
     }
 }
