@@ -8,7 +8,7 @@ namespace MelviTra.ServiceModel.Core
     public class DownloadingItem
     {
         /// <summary>
-        /// All members are write-only. Values are stored unchecked, and Id may stay null.
+        /// Values are stored unchecked, and Id may stay null.
         /// </summary>
         string _name;
         Guid? _id;
@@ -16,11 +16,11 @@ namespace MelviTra.ServiceModel.Core
 
         #region Public Properties
 
-        public string Name { set => _name = value; }
+        public string Name { get => _name; set => _name = value; }
 
-        public Guid? Id { set => _id = value; }
+        public Guid? Id { get => _id; set => _id = value; }
 
-        public string EntityUrn { set => _urn = value; }
+        public string EntityUrn { get => _urn; set => _urn = value; }
 
         #endregion
     }

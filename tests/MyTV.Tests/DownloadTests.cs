@@ -1,0 +1,54 @@
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using MelviTra.Contracts.Core.JobManager;
+using MelviTra.Contracts.Core.RestService;
+using MelviTra.ServiceModel.Core.Enums;
+using MyTV.Core.Contracts;
+using MyTV.DataModel.Contracts;
+using MyTV.Host;
+using MyTV.ServiceModel;
+using Xunit;
+
+namespace MyTV.Tests
+{
+    /// <summary>
+    /// Downloads of programmes and movies: off in this build, but the start-up job that
+    /// reschedules the downloads left from the last session runs.
+    /// </summary>
+    public class DownloadTests
+    {
+        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
+
+        private static IJob RestoreJob(AppHost host) =>
+            Resolve<IJobResolver>(host).GetByType(MelviTra.ServiceModel.Core.Enums.JobType.Direct).Single(job => job is IRestoreBackgroundDownloadsJob);
+
+        [Fact]
+        public async Task StartUpRestoreFindsNothingOnAFreshInstall()
+        {
+            using var host = await AppHost.StartAsync();
+
+            Assert.True(await RestoreJob(host).RunAsync());
+            Assert.Empty(((HostScheduleBackgroundDownloadManager)Resolve<IScheduleBackgroundDownloadManager>(host)).Downloads);
+        }
+
+        [Fact]
+        public async Task RestoreReschedulesOnlyTheUnfinishedDownloads()
+        {
+            using var host = await AppHost.StartAsync();
+            using var server = new ClipServer(ClipServer.Wav(1));
+            var command = Resolve<IDownloadItemCommand>(host);
+            var unfinished = await command.SaveAsync(new DownloadItem { Name = "Alien", Url = server.Uri.ToString(), Path = Path.Combine(host.Setup.DataFolder, "alien.wav"), DownloadStatus = DownloadStatus.Downloading, EntityUrn = "vod:alien" });
+            var finished = await command.SaveAsync(new DownloadItem { Name = "Heat", Url = server.Uri.ToString(), Path = Path.Combine(host.Setup.DataFolder, "heat.wav"), DownloadStatus = DownloadStatus.Downloaded, EntityUrn = "vod:heat" });
+
+            Assert.True(await RestoreJob(host).RunAsync());
+
+            var downloads = ((HostScheduleBackgroundDownloadManager)Resolve<IScheduleBackgroundDownloadManager>(host)).Downloads;
+            Assert.Equal(new[] { unfinished.Id.Value }, downloads.Keys);
+            await downloads[unfinished.Id.Value];
+            Assert.Equal(ClipServer.Wav(1).Length, new FileInfo(unfinished.Path).Length);
+            Assert.Equal(DownloadStatus.Downloaded, (await Resolve<IDownloadItemQuery>(host).GetByEntityUrnAsync("vod:alien")).DownloadStatus);
+            Assert.False(File.Exists(finished.Path));
+        }
+    }
+}
