@@ -1,18 +1,16 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using MyTV.DataModel.Contracts;
 using MvvmCross.ViewModels;
 using MyTV.ServiceModel;
-using MyTV.RestService.Model;
-using TalviVan.ServiceModel.Common;
 using System.Dynamic;
 using MyTV.Core.Extensions;
-using MyTV.DataModel.Sync;
-using MyTV.ServiceModel.Backend;
 using MyTV.Core.Contracts;
-using MyTV.Backend.Parser.Common.Get;
-using MyTV.Backend.ServiceModel;
 using MoreLinq.Extensions;
 using MyTV.Core.Decorators;
-using TalviVan.DataModel;
 using Humanizer;
 using MyTV.Core.Models;
 
@@ -26,6 +24,29 @@ namespace MyTV.Core.ViewModels
 		public event EventHandler LoadCompleted;
 		public event EventHandler<EPGGridProgrammeDecorator> ReminderRequested;
 
+		private readonly IChannelQuery channelQuery;
+		private readonly IProgrammeQuery programmeQuery;
+		private readonly IProgrammeCommand gridService;
+		private Section section;
+
+		/// <summary>
+		/// The guide of the section's live channels comes from the stored channels and programmes;
+		/// stored programmes raise SetupCompleted.
+		/// </summary>
+		public EPGGridViewModel(IChannelQuery channelQuery, IProgrammeQuery programmeQuery, IProgrammeCommand gridService)
+		{
+			this.channelQuery = channelQuery;
+			this.programmeQuery = programmeQuery;
+			this.gridService = gridService;
+		}
+
+		/// <summary>
+		/// One row a live channel of the section, with today's programmes.
+		/// </summary>
+		public MvxObservableCollection<EPGGridDecorator> EPGDecorators { get; } = new MvxObservableCollection<EPGGridDecorator>();
+
+		public string SectionName => section?.Name;
+
 		public override void Prepare(Section parameter)
 		{
 			// Raised before base.Prepare, so handlers run before the section reaches the base
@@ -33,6 +54,35 @@ namespace MyTV.Core.ViewModels
 			OnSetup?.Invoke(this, null);
 
 			base.Prepare(parameter);
+
+			section = parameter;
+			gridService.DataModelChanged += OnDataModelChanged;
+		}
+
+		public override Task Initialize() => LoadAsync();
+
+		/// <summary>
+		/// Builds the rows of the section's live channels, each with the channel's programmes of
+		/// today, and raises LoadCompleted.
+		/// </summary>
+		public async Task LoadAsync(CancellationToken token = default)
+		{
+			var channels = await channelQuery.GetLivesInSectionAsync(section.Id.GetValueOrDefault(), token);
+			var decorators = new List<EPGGridDecorator>();
+			foreach (var channel in channels)
+			{
+				var programmes = await programmeQuery.GetAllForTodayAsync(channel.IndexableName, token);
+				decorators.Add(new EPGGridDecorator
+				{
+					IndexableName = channel.IndexableName,
+					ProgrammeDecorators = programmes.Select(programme => new EPGGridProgrammeDecorator(channel, programme)).ToList()
+				});
+			}
+
+			EPGDecorators.Clear();
+			EPGDecorators.AddRange(decorators);
+
+			LoadCompleted?.Invoke(this, EventArgs.Empty);
 		}
 
 		public override void ViewDestroy(bool viewFinishing = true)

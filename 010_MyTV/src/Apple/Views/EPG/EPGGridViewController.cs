@@ -115,7 +115,7 @@ namespace MyTV.Apple.Views.EPG
             // view.
             headerScrollView.Scrolled += OnScrolled;
 
-            ViewModel.OnLoadCompleted += OnLoadCompleted;
+            ViewModel.LoadCompleted += OnLoadCompleted;
 
             rulerView = new EPGRulerView
             {
