@@ -23,6 +23,7 @@ namespace MyTV.ServiceModel
         private DateTime endDate;
         private bool isFavourite;
         private DateTime? lastModifiedDate;
+        private DateTime? download;
 
         #endregion
 
@@ -107,6 +108,17 @@ namespace MyTV.ServiceModel
             get => lastModifiedDate;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => lastModifiedDate = value;
+        }
+
+        /// <summary>
+        /// When the programme was downloaded; only a downloaded programme has one.
+        /// </summary>
+        public DateTime? Download
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => download;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => download = value;
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -5,6 +7,7 @@ using MelviTra.Contracts.Core.JobManager;
 using MelviTra.Contracts.Core.RestService;
 using MelviTra.ServiceModel.Core.Enums;
 using MyTV.Core.Contracts;
+using MyTV.Core.ValueConverters;
 using MyTV.DataModel.Contracts;
 using MyTV.Host;
 using MyTV.ServiceModel;
@@ -49,6 +52,17 @@ namespace MyTV.Tests
             Assert.Equal(ClipServer.Wav(1).Length, new FileInfo(unfinished.Path).Length);
             Assert.Equal(DownloadStatus.Downloaded, (await Resolve<IDownloadItemQuery>(host).GetByEntityUrnAsync("vod:alien")).DownloadStatus);
             Assert.False(File.Exists(finished.Path));
+        }
+
+        [Fact]
+        public void DownloadConvertersReadTheStatusAndTheDownloadDate()
+        {
+            var culture = CultureInfo.InvariantCulture;
+            Assert.Equal(new object[] { true, true, false }, new DownloadStatus?[] { DownloadStatus.Error, DownloadStatus.Cancelled, null }.Select(status => new DownloadStatusIsCancelledOrErrorValueConverter().Convert(status, typeof(bool), null, culture)));
+            Assert.Equal(new object[] { true, true, false }, new DownloadStatus?[] { DownloadStatus.Schedule, DownloadStatus.Pending, DownloadStatus.Downloading }.Select(status => new DownloadStatusIsScheduleOrPendingValueConverter().Convert(status, typeof(bool), null, culture)));
+
+            var programme = new Programme { Download = new DateTime(2024, 3, 5, 21, 30, 0, DateTimeKind.Local) };
+            Assert.Equal("21:30 05/03", new ProgrammeDownloadDateValueConverter().Convert(programme, typeof(string), null, culture));
         }
     }
 }

@@ -13,7 +13,7 @@ namespace MyTV.Core.ValueConverters
     {
         protected override bool Convert(DownloadStatus? value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value == DownloadStatus.Errored || value == DownloadStatus.Cancelled;
+            return value == DownloadStatus.Error || value == DownloadStatus.Cancelled;
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Globalization;
 using MvvmCross.Converters;
 using MvvmCross.IoC;
 using MyTV.ServiceModel;
+using MyTV.ServiceModel.Settings;
 
 namespace MyTV.Core.ValueConverters
 {

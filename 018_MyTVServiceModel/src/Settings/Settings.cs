@@ -71,5 +71,23 @@ namespace MyTV.ServiceModel.Settings
             get => Preferences.Get(nameof(ClearEpgCache), true);
             set => Preferences.Set(nameof(ClearEpgCache), value);
         }
+
+        /// <summary>
+        /// How times are shown, such as 21:30.
+        /// </summary>
+        public static string TimeFormat
+        {
+            get => Preferences.Get(nameof(TimeFormat), "HH:mm");
+            set => Preferences.Set(nameof(TimeFormat), value);
+        }
+
+        /// <summary>
+        /// How dates are shown, such as 05/03.
+        /// </summary>
+        public static string DateFormat
+        {
+            get => Preferences.Get(nameof(DateFormat), "dd/MM");
+            set => Preferences.Set(nameof(DateFormat), value);
+        }
     }
 }
