@@ -174,6 +174,7 @@ namespace MyTV.Core
             iocProvider.LazyConstructAndRegisterSingleton<IServiceDeskConfig, ServiceDeskConfig>();
             iocProvider.LazyConstructAndRegisterSingleton<IServiceDesk, MelviTra.ServiceDesk.Core.JiraServiceDesk>();
             iocProvider.LazyConstructAndRegisterSingleton<INavigationManager, NavigationManager.NavigationManager>();
+            iocProvider.LazyConstructAndRegisterSingleton<IDownloadService, DownloadService>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
