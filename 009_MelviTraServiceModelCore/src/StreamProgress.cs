@@ -31,7 +31,7 @@ namespace MelviTra.ServiceModel.Core
 
         #region Public Properties
 
-        public double Progress { set => _progress = value; }
+        public double Progress { get => _progress; set => _progress = value; }
 
         public long Bytes { set => _bytes = value; }
 

@@ -1,14 +1,17 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.Components;
 using MelviTra.Contracts.Core.RestService;
 using MelviTra.ServiceModel.Core;
+using MyTV.Backend.Parser.Contracts;
+using MyTV.Backend.ServiceModel;
 using MyTV.DataModel.Contracts;
 using MyTV.RestService.Contracts;
 using MyTV.ServiceModel;
 using Microsoft.Extensions.Logging;
-using MelviTra.ServiceModel.Core.Events;
 
 namespace MyTV.Core.Decorators
 {
@@ -22,6 +25,7 @@ namespace MyTV.Core.Decorators
 		private readonly IChannelCommand channelCommand;
 		private readonly IBackgroundDownloadManager downloadManager;
 		private readonly IDownloadItemQuery downloadItemQuery;
+		private readonly INameParser nameParser;
 		private readonly ILogger<TvSerieChannelDecorator> logger;
 		private EventHandler loadCompleted;
 
@@ -31,8 +35,8 @@ namespace MyTV.Core.Decorators
 			remove => loadCompleted -= value;
 		}
 
-		private MovieInfo movieInfo;
-		public MovieInfo MovieInfo
+		private TvShowInfo movieInfo;
+		public TvShowInfo MovieInfo
 		{
 			get => movieInfo;
 			// Assigning null stores it but keeps the previous poster, backdrop and title; only a
@@ -44,12 +48,12 @@ namespace MyTV.Core.Decorators
 				if (movieInfo is null)
 					return;
 
-				PosterUrl = movieInfo?.Info?.MoviePic;
+				PosterUrl = movieInfo?.ImageUrls?.FirstOrDefault();
 				HasPoster = !string.IsNullOrWhiteSpace(PosterUrl);
 
 				// Only the first backdrop is used; a missing or empty array leaves BackdropUrl
 				// null.
-				BackdropUrl = movieInfo?.Info?.Backdrops is string[] backdrop && backdrop.Length > 0
+				BackdropUrl = movieInfo?.BackdropUrls is string[] backdrop && backdrop.Length > 0
 					? backdrop[0]
 					: null;
 				HasBackdropUrl = !string.IsNullOrWhiteSpace(BackdropUrl);
@@ -57,15 +61,21 @@ namespace MyTV.Core.Decorators
 				BackdropRawUrl = BackdropUrl;
 
 				// The channel's own Name is used when the info has no name.
-				Title = movieInfo?.Info?.Name ?? Name;
+				Title = movieInfo?.Name ?? Name;
 			}
 		}
 
 		private bool isSelected;
 		public bool IsSelected
 		{
+			get => isSelected;
 			set => isSelected = value;
 		}
+
+		/// <summary>
+		/// The episodes of the serie, in their order.
+		/// </summary>
+		public List<TvSerieChannelEpisodeDecorator> Episodes { get; set; } = new List<TvSerieChannelEpisodeDecorator>();
 
 		public bool HasPoster { get; private set; }
 		public bool HasBackdropUrl { get; private set; }
@@ -87,12 +97,14 @@ namespace MyTV.Core.Decorators
 			IChannelCommand channelCommand,
 			IBackgroundDownloadManager downloadManager,
 			IDownloadItemQuery downloadItemQuery,
+			INameParser nameParser,
 			ILogger<TvSerieChannelDecorator> logger)
 		{
 			this.restService = restService;
 			this.channelCommand = channelCommand;
 			this.downloadManager = downloadManager;
 			this.downloadItemQuery = downloadItemQuery;
+			this.nameParser = nameParser;
 			this.logger = logger;
 		}
 
@@ -107,7 +119,7 @@ namespace MyTV.Core.Decorators
 		async void LoadAsync()
 		{
 			// Returns without raising LoadCompleted when the user, channel or section is unset.
-			if (LoggedUser == null || ChannelId == default || SectionId == default)
+			if (Channel?.Id == null || Channel.SectionId == null)
 				return;
 
 			if (IsDisposed)
@@ -126,31 +138,34 @@ namespace MyTV.Core.Decorators
 
 			try
 			{
-				RestResult<Uri, Error> uriResult = default;
-				Channel channel = default;
+				RestResult<TvShowInfo, Error> uriResult = default;
 
-				uriResult = await restService.GetVodSeriesInfoEndpointAsync(LoggedUser.CurrentPlaylist, LoggedUser.AuthenticationInfo, SectionId, ChannelId, true, cancellationTokenSource.Token);
+				// The backend looks the show up by the title, year and season of the channel's
+				// name.
+				var name = nameParser.Parse(Name);
+				int? year = int.TryParse(name.Year, out var parsedYear) ? parsedYear : null;
 
-				// Go on when the endpoint is valid, or, if it is not, when a channelCommand can
-				// fetch the metadata instead.
-				if (uriResult?.IsValid is true || ((uriResult is null || !uriResult.IsValid) && channelCommand != default))
+				uriResult = await restService.GetTvShowInfoAsync(name.Title, cancellationTokenSource.Token, name.Episode, name.Season, year);
+
+				// Go on when the backend knows the show.
+				if (uriResult?.IsValid is true)
 				{
 					if (IsDisposed)
 						return;
 
-					if (uriResult is null || !uriResult.IsValid)
-						channel = await channelCommand.UpsertMetadata(ChannelId, cancellationToken: cancellationTokenSource.Token);
-
-					if (IsDisposed)
-						return;
-
-					// Metadata from the upserted channel wins; otherwise it is read from the
-					// endpoint URI.
-					MovieInfo = channel?.MovieInfo ?? restService.GetVodSeriesInfo(new(uriResult.Value, false));
+					MovieInfo = uriResult.Result;
 				}
 
 				if (MovieInfo is null)
 					return;
+
+				// The backend hands the poster's full address.
+				var posterResult = await restService.GetTvShowPosterAsync(name.Title, cancellationTokenSource.Token, name.Episode, name.Season, year);
+				if (posterResult.IsValid)
+				{
+					PosterUrl = posterResult.Result.ToString();
+					HasPoster = true;
+				}
 
 				if (IsDisposed)
 					return;

@@ -1,14 +1,17 @@
-using MyTV.ServiceModel;
+using System.Linq;
+using MyTV.Backend.ServiceModel;
 
 namespace MyTV.Core.Decorators
 {
 	public partial class TvSerieChannelEpisodeDecorator : BaseChannelDecorator
     {
-		private MovieInfo movieInfo;
-		public MovieInfo MovieInfo
+		private TvShowInfo movieInfo;
+		/// <summary>
+		/// The info of the show the episode belongs to.
+		/// </summary>
+		public TvShowInfo MovieInfo
 		{
-			// This setter dereferences Info without null checks, so any non-null MovieInfo must
-			// carry Info.
+			get => movieInfo;
 			set
 			{
 				movieInfo = value;
@@ -16,18 +19,26 @@ namespace MyTV.Core.Decorators
 				if (movieInfo is null)
 					return;
 
-				PosterUrl = movieInfo.Info.MoviePic;
+				PosterUrl = movieInfo.ImageUrls?.FirstOrDefault();
 				HasPoster = !string.IsNullOrWhiteSpace(PosterUrl);
 
-				BackdropUrl = movieInfo.Info.Backdrops is string[] backdrop && backdrop.Length > 0
+				BackdropUrl = movieInfo.BackdropUrls is string[] backdrop && backdrop.Length > 0
 					? backdrop[0]
 					: null;
 				HasBackdropUrl = !string.IsNullOrWhiteSpace(BackdropUrl);
 
 				BackdropRawUrl = BackdropUrl;
 
-				Title = movieInfo.Info.Name ?? Name;
+				Title = movieInfo.Name ?? Name;
 			}
 		}
+
+		public bool HasPoster { get; private set; }
+		public bool HasBackdropUrl { get; private set; }
+
+		public string Title { get; private set; }
+		public string PosterUrl { get; private set; }
+		public string BackdropUrl { get; private set; }
+		public string BackdropRawUrl { get; private set; }
 	}
 }

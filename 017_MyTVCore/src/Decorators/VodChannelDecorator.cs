@@ -1,11 +1,12 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.Components;
 using MelviTra.Contracts.Core.RestService;
 using MelviTra.ServiceModel.Core;
 using MelviTra.ServiceModel.Core.Enums;
-using MelviTra.ServiceModel.Core.Events;
+using MyTV.Backend.Parser.Contracts;
 using MyTV.Core.Contracts;
 using MyTV.DataModel.Contracts;
 using MyTV.RestService.Contracts;
@@ -28,10 +29,15 @@ namespace MyTV.Core.Decorators
 		private readonly IBackgroundDownloadManager downloadManager;
 		private readonly IDownloadItemQuery downloadItemQuery;
 		private readonly ISectionQuery sectionQuery;
+		private readonly IMovieInfoQuery movieInfoQuery;
+		private readonly INameParser nameParser;
 		private readonly ILogger<VodChannelDecorator> logger;
 		private EventHandler loadCompleted;
 
-		public string EntityUrn { get; }
+		/// <summary>
+		/// A title is known by its stored channel's id, as its recent is.
+		/// </summary>
+		public string EntityUrn => Channel?.Id?.ToString();
 
 		public event EventHandler LoadCompleted
 		{
@@ -51,29 +57,31 @@ namespace MyTV.Core.Decorators
 				if (movieInfo is null)
 					return;
 
-				PosterUrl = movieInfo?.Info?.MoviePic;
+				PosterUrl = movieInfo?.ImageUrls?.FirstOrDefault();
 				HasPoster = !string.IsNullOrWhiteSpace(PosterUrl);
 
-				BackdropUrl = movieInfo?.Info?.Backdrops is string[] backdrop && backdrop.Length > 0
+				BackdropUrl = movieInfo?.BackdropUrls is { Count: > 0 } backdrop
 					? backdrop[0]
 					: null;
 				HasBackdropUrl = !string.IsNullOrWhiteSpace(BackdropUrl);
 
 				BackdropRawUrl = BackdropUrl;
 
-				Title = movieInfo?.Info?.Name ?? Name;
+				Title = movieInfo?.Title ?? Name;
 			}
 		}
 
 		private Section section = null;
 		public Section Section
 		{
+			get => section;
 			set => section = value;
 		}
 
 		private bool isSelected;
 		public bool IsSelected
 		{
+			get => isSelected;
 			set => isSelected = value;
 		}
 
@@ -85,8 +93,8 @@ namespace MyTV.Core.Decorators
 			set
 			{
 				downloadItem = value;
-				DownloadStatus = downloadItem?.Status;
-				CurrentProgress = downloadItem?.CreateDownloadProgress(0);
+				DownloadStatus = downloadItem?.State.Status;
+				CurrentProgress = downloadItem == null ? null : new DownloadProgress { ReferenceId = downloadItem.Id };
 			}
 		}
 
@@ -113,11 +121,19 @@ namespace MyTV.Core.Decorators
 				// A progress of -1 also notifies DownloadStatus listeners; any other value only
 				// refreshes the text progress.
 				if (value == -1)
-					NotifyPropertyChanges(nameof(DownloadStatus), nameof(DownloadTextProgress));
+				{
+					RaisePropertyChanged(nameof(DownloadStatus));
+					RaisePropertyChanged(nameof(DownloadTextProgress));
+				}
 				else
-					NotifyPropertyChanges(nameof(DownloadTextProgress));
+					RaisePropertyChanged(nameof(DownloadTextProgress));
 			}
 		}
+
+		/// <summary>
+		/// The share of the film downloaded, as a percentage.
+		/// </summary>
+		public string DownloadTextProgress => downloadProgress.ToString("P0");
 
 		private bool isLoading;
 		public bool IsLoading
@@ -132,14 +148,17 @@ namespace MyTV.Core.Decorators
 			IBackgroundDownloadManager downloadManager,
 			IDownloadItemQuery downloadItemQuery,
 			ISectionQuery sectionQuery,
+			IMovieInfoQuery movieInfoQuery,
+			INameParser nameParser,
 			ILogger<VodChannelDecorator> logger)
-			: base(downloadManager)
 		{
 			this.restService = restService;
 			this.channelCommand = channelCommand;
 			this.downloadManager = downloadManager;
 			this.downloadItemQuery = downloadItemQuery;
 			this.sectionQuery = sectionQuery;
+			this.movieInfoQuery = movieInfoQuery;
+			this.nameParser = nameParser;
 			this.logger = logger;
 		}
 
@@ -166,13 +185,12 @@ namespace MyTV.Core.Decorators
 
 		private void DownloadProgressChanged(object sender, StreamProgress streamProgress)
 		{
-			// A missing progress value is reported as 0.
-			DownloadProgress = streamProgress.Progress.GetValueOrDefault(0);
+			DownloadProgress = streamProgress.Progress;
 		}
 
 		async void LoadAsync()
 		{
-			if (LoggedUser == null || ChannelId == default || SectionId == default)
+			if (Channel?.Id == null || Channel.SectionId == null)
 				return;
 
 			if (IsDisposed)
@@ -198,33 +216,36 @@ namespace MyTV.Core.Decorators
 				var downloadItemTask = downloadItemQuery.GetByUrlAsync(Url);
 				int retry = 0;
 
-				RestResult<Uri, Error> uriResult = default;
-				Channel channel = default;
+				RestResult<MovieInfo, Error> uriResult = default;
+				MovieInfo channel = default;
+
+				// The backend looks the film up by the title and year of the channel's name.
+				var name = nameParser.Parse(Name);
+				int? year = int.TryParse(name.Year, out var parsedYear) ? parsedYear : null;
 
 				for (; retry < MAX_RETRIES && !(uriResult?.IsValid ?? false); retry++)
 				{
 					if (IsDisposed)
 						return;
 
-					uriResult = await restService.GetVodSeriesInfoEndpointAsync(LoggedUser.CurrentPlaylist, LoggedUser.AuthenticationInfo, SectionId, ChannelId, true, cancellationTokenSource.Token);
+					uriResult = await restService.GetMovieInfoAsync(name.Title, cancellationTokenSource.Token, year: year);
 				}
 
-				// Go on when the endpoint is valid, or, if it is not, when a channelCommand can
-				// fetch the metadata instead.
-				if (uriResult?.IsValid is true || ((uriResult is null || !uriResult.IsValid) && channelCommand != default))
+				// Go on when the backend knows the film, or, if it does not, when a movieInfoQuery
+				// can read the stored metadata instead.
+				if (uriResult?.IsValid is true || ((uriResult is null || !uriResult.IsValid) && movieInfoQuery != default))
 				{
 					if (IsDisposed)
 						return;
 
 					if (uriResult is null || !uriResult.IsValid)
-						channel = await channelCommand.UpsertMetadata(ChannelId, cancellationToken:cancellationTokenSource.Token);
+						channel = await movieInfoQuery.GetWithEntityUrnAsync(EntityUrn, cancellationTokenSource.Token);
 
 					if (IsDisposed)
 						return;
 
-					// Metadata from the upserted channel wins; otherwise it is read from the
-					// endpoint URI.
-					MovieInfo = channel?.MovieInfo ?? restService.GetVodSeriesInfo(new(uriResult.Value, false));
+					// The stored metadata wins; otherwise the backend's is used.
+					MovieInfo = channel ?? uriResult.Result;
 				}
 
 				// Without metadata no download item is attached, but the finally block still
@@ -235,7 +256,15 @@ namespace MyTV.Core.Decorators
 				if (IsDisposed)
 					return;
 
-				DownloadItem = await downloadItemTask;
+				// The backend hands the poster's full address.
+				var posterResult = await restService.GetMoviePosterAsync(name.Title, cancellationTokenSource.Token, year: year);
+				if (posterResult.IsValid)
+				{
+					PosterUrl = posterResult.Result.ToString();
+					HasPoster = true;
+				}
+
+				DownloadItem = (await downloadItemTask).FirstOrDefault();
 
 				if (IsDisposed)
 					return;

@@ -1,8 +1,11 @@
-using MyTV.Backend.ServiceModel;
+using System.Linq;
+using System.Threading.Tasks;
+using MyTV.Backend.Parser.Contracts;
 using MyTV.Core.Contracts;
 using MyTV.Core.Decorators;
-using MyTV.Core.Factories;
-using MyTV.Core.ServiceProviders;
+using MyTV.DataModel.Contracts;
+using MyTV.ServiceModel.Enums;
+using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 
 namespace MyTV.Core.ViewModels
@@ -13,17 +16,45 @@ namespace MyTV.Core.ViewModels
 
 		public TvSerieChannelDecorator SerieDecorator { get; private set; }
 
+		/// <summary>
+		/// Closes the episodes screen.
+		/// </summary>
+		public IMvxCommand CloseCommand { get; }
+
 		#endregion
 
 		#region Constructors
 
+		private readonly ISerieParser serieParser;
+
+		public TvSerieChannelEpisodesViewModel(IChannelQuery channelQuery, IChannelCommand channelCommand, ISerieParser serieParser)
+			: base(ChannelType.TvSerie, channelQuery, channelCommand)
+		{
+			this.serieParser = serieParser;
+			CloseCommand = new MvxAsyncCommand(() => NavigationService.Close(this));
+		}
+
 		public void Prepare(TvSerieChannelDecorator parameter)
 		{
-			// Source is a new collection filled from Episodes, so adding or removing later in one
-			// list does not show in the other. Episodes must not be null.
-			this.Source = new MvxObservableCollection<TvSerieChannelEpisodeDecorator>(parameter.Episodes);
+			// The list is filled from Episodes, so adding or removing later in one list does not
+			// show in the other. Episodes must not be null.
+			this.ChannelDecorators.AddRange(parameter.Episodes);
 
 			this.SerieDecorator = parameter;
+		}
+
+		/// <summary>
+		/// The episodes come with the serie of a section; a serie opened from the favourites,
+		/// recents or search comes alone, and its stored episodes are read by its name.
+		/// </summary>
+		public override async Task Initialize()
+		{
+			if (this.ChannelDecorators.Count > 0)
+				return;
+
+			var episodes = await ChannelQuery.GetTvSeriesByTitleAsync(serieParser.Parse(SerieDecorator.Name).Name);
+			SerieDecorator.Episodes = episodes.Select(episode => new TvSerieChannelEpisodeDecorator { Channel = episode }).ToList();
+			this.ChannelDecorators.AddRange(SerieDecorator.Episodes);
 		}
 
 		#endregion

@@ -1,14 +1,11 @@
-using System.Collections.Defaults;
+using System.Collections.Generic;
 using System.Linq;
 using MvvmCross.Commands;
-using MyTV.Backend.Enums;
-using MyTV.Backend.Framework.Extensions;
-using MyTV.Backend.Parser;
-using MyTV.Backend.ServiceModel;
+using MyTV.Backend.Parser.Contracts;
 using MyTV.Core.Decorators;
-using MyTV.RestService.Backend.Request;
+using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
-using MelviTra.Exceptions;
+using MyTV.ServiceModel.Enums;
 using PropertyChanged;
 
 namespace MyTV.Core.ViewModels
@@ -16,51 +13,41 @@ namespace MyTV.Core.ViewModels
     [AddINotifyPropertyChangedInterface]
     public class TvSerieChannelsViewModel : BaseChannelsViewModel<TvSerieChannelDecorator>
     {
+        private readonly ISerieParser serieParser;
+
+        public TvSerieChannelsViewModel(IChannelQuery channelQuery, IChannelCommand channelCommand, ISerieParser serieParser)
+            : base(ChannelType.TvSerie, channelQuery, channelCommand)
+        {
+            this.serieParser = serieParser;
+            MoreCommand = new MvxCommand<TvSerieChannelDecorator>(DoMoreCommand);
+            // The series are grouped again whenever the episodes listed change (load, refresh,
+            // search).
+            ChannelDecorators.CollectionChanged += (sender, e) => Decorators = GroupSeries();
+        }
+
+        #region Properties
+
+        public string Title { get; private set; }
+
+        /// <summary>
+        /// One decorator a serie, holding its episodes.
+        /// </summary>
+        public List<TvSerieChannelDecorator> Decorators { get; private set; }
+
+        /// <summary>
+        /// Opens the episodes of a serie.
+        /// </summary>
+        public IMvxCommand<TvSerieChannelDecorator> MoreCommand { get; }
+
+        #endregion
+
         #region Public methods
 
         public override void Prepare(Section section)
         {
-            // The text must contain a ';'. The part after the first ';' becomes the title, up to
-            // the next ';'. Text without a ';' throws.
-            Title = section.GetText(Language.LanguageCode, $"m3u_{section.Language}_category_name").Split(';')[1];
-            // All entries come back in a single page of int.MaxValue size. Each distinct,
-            // non-blank group-title becomes one decorator, kept in first-seen order, and its
-            // command captures that category.
-            Decorators = BackendManagerService.GetSections(section.Id, null, BackendManagerService.DefaultPage, int.MaxValue)
-                .Ok
-                .Where(attribute => !string.IsNullOrWhiteSpace(attribute.GetExtension("group-title")))
-                .Select(attribute => attribute.GetExtension("group-title")).Distinct()
-                .Select(category => new TvSerieChannelDecorator(null, category)
-                {
-                    DoChannelsCommand = new MvxAsyncCommand(() => DoBackendCommand(category))
-                })
-                .ToList();
-            // Only the three known categories set Columns. Any other value leaves Columns as it
-            // was.
-            switch (section.GridColumnCategories)
-            {
-                case (int)GridColumnCategory.Small:
-                    // Every entry is a factory, so each call builds a new GridColumn.
-                    Columns = new GridDefaults(() => new GridColumn(Idiom.Watch, 1),
-                        () => new GridColumn(Idiom.Watch, 1).Phone(2, 1).Tablet(3, 1),
-                        () => new GridColumn(Idiom.Watch, 2).Phone(2, 2).Tablet(3, 2),
-                        () => new GridColumn(Idiom.Watch, 3).Phone(2, 3).Tablet(3, 3));
-                    break;
-                case (int)GridColumnCategory.Medium:
-                    Columns = new GridDefaults(() => new GridColumn(Idiom.Watch, 1),
-                        () => new GridColumn(Idiom.Watch, 1).Phone(1, 1).Tablet(2, 1),
-                        () => new GridColumn(Idiom.Watch, 2).Phone(1, 2).Tablet(3, 2),
-                        () => new GridColumn(Idiom.Watch, 3).Phone(1, 3).Tablet(3, 3));
-                    break;
-                case (int)GridColumnCategory.Large:
-                    Columns = new GridDefaults(() => new GridColumn(Idiom.Watch, 1),
-                        () => new GridColumn(Idiom.Watch, 1).Phone(1, 1).Tablet(1, 1),
-                        () => new GridColumn(Idiom.Watch, 2).Phone(1, 2).Tablet(1, 2),
-                        () => new GridColumn(Idiom.Watch, 3).Phone(1, 3).Tablet(1, 3));
-                    break;
-                default:
-                    break;
-            }
+            base.Prepare(section);
+
+            Title = section.Name;
         }
 
         /// <summary>
@@ -79,8 +66,23 @@ namespace MyTV.Core.ViewModels
 
         private void DoMoreCommand(TvSerieChannelDecorator decorator)
         {
-            
+            NavigationService.Navigate<TvSerieChannelEpisodesViewModel, TvSerieChannelDecorator>(decorator);
         }
+
+        /// <summary>
+        /// Each distinct serie name becomes one decorator, kept in first-seen order: the first
+        /// episode's, with all the serie's episodes.
+        /// </summary>
+        private List<TvSerieChannelDecorator> GroupSeries() =>
+            ChannelDecorators
+                .GroupBy(decorator => serieParser.Parse(decorator.Name).Name)
+                .Select(serie =>
+                {
+                    var decorator = serie.First();
+                    decorator.Episodes = serie.Select(episode => new TvSerieChannelEpisodeDecorator { Channel = episode.Channel }).ToList();
+                    return decorator;
+                })
+                .ToList();
 
         #endregion
     }

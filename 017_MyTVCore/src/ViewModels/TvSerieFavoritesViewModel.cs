@@ -1,11 +1,7 @@
-using System.Collections.Defaults;
-using MyTV.Backend.Enums;
-using MyTV.Backend.Framework.Extensions;
-using MyTV.Backend.ServiceModel;
 using MyTV.Core.Decorators;
-using MyTV.RestService.Backend.Request;
+using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
-using MelviTra.Exceptions;
+using MyTV.ServiceModel.Enums;
 using MvvmCross.Commands;
 
 namespace MyTV.Core.ViewModels
@@ -16,11 +12,17 @@ namespace MyTV.Core.ViewModels
     /// </summary>
     public class TvSerieFavoritesViewModel : BaseFavoritesViewModel<TvSerieChannelDecorator>
     {
+        public TvSerieFavoritesViewModel(IChannelQuery channelQuery, IChannelCommand channelCommand)
+            : base(ChannelType.TvSerie, channelQuery, channelCommand)
+        {
+            NextWindowCommand = new MvxCommand<TvSerieChannelDecorator>(DoMoreCommand);
+        }
+
         #region Private methods
 
         private void DoMoreCommand(TvSerieChannelDecorator decorator)
         {
-            
+            NavigationService.Navigate<TvSerieChannelEpisodesViewModel, TvSerieChannelDecorator>(decorator);
         }
 
         #endregion

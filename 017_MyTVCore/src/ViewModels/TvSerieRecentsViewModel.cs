@@ -1,10 +1,8 @@
 using MvvmCross.Commands;
-using MyTV.Backend.Framework.Extensions;
-using MyTV.Backend.ServiceModel;
 using MyTV.Core.Decorators;
-using MyTV.RestService.Backend.Request;
+using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
-using MelviTra.Exceptions;
+using MyTV.ServiceModel.Enums;
 using MoreLinq;
 
 namespace MyTV.Core.ViewModels
@@ -14,11 +12,22 @@ namespace MyTV.Core.ViewModels
     /// </summary>
     public class TvSerieRecentsViewModel : BaseRecentsViewModel<TvSerieChannelDecorator>
     {
+        public TvSerieRecentsViewModel(IRecentQuery recentQuery, IRecentCommand recentCommand, IChannelQuery channelQuery)
+            : base(ChannelType.TvSerie, recentQuery, recentCommand, channelQuery)
+        {
+            MoreCommand = new MvxCommand<TvSerieChannelDecorator>(DoMoreCommand);
+        }
+
+        /// <summary>
+        /// Opens the episodes of a recent's serie.
+        /// </summary>
+        public IMvxCommand<TvSerieChannelDecorator> MoreCommand { get; }
+
         #region Private methods
 
         private void DoMoreCommand(TvSerieChannelDecorator decorator)
         {
-            
+            NavigationService.Navigate<TvSerieChannelEpisodesViewModel, TvSerieChannelDecorator>(decorator);
         }
 
         #endregion

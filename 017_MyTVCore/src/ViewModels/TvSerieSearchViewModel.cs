@@ -1,14 +1,12 @@
-using System.Collections.Defaults;
 using MvvmCross.Commands;
-using MyTV.Backend.Enums;
-using MyTV.Backend.Framework.Extensions;
-using MyTV.Backend.ServiceModel;
+using MvvmCross.Plugin.Messenger;
 using MyTV.Core.Decorators;
-using MyTV.RestService.Backend.Request;
-using MelviTra.Exceptions;
+using MyTV.Core.Enums;
+using MyTV.DataModel.Contracts;
 using Humanizer;
 using MoreLinq;
 using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
 using PropertyChanged;
 
 namespace MyTV.Core.ViewModels
@@ -20,11 +18,22 @@ namespace MyTV.Core.ViewModels
     [AddINotifyPropertyChangedInterface]
     public class TvSerieSearchViewModel : BaseSearchViewModel<TvSerieChannelDecorator>
     {
+        public TvSerieSearchViewModel(IChannelQuery channelQuery, IChannelCommand channelCommand, IMvxMessenger messenger)
+            : base(ChannelType.TvSerie, InnerViewType.TvSerieSearch, channelQuery, channelCommand, messenger)
+        {
+            MoreCommand = new MvxCommand<TvSerieChannelDecorator>(DoMoreCommand);
+        }
+
+        /// <summary>
+        /// Opens the episodes of a found serie.
+        /// </summary>
+        public IMvxCommand<TvSerieChannelDecorator> MoreCommand { get; }
+
         #region Private methods
 
         private void DoMoreCommand(TvSerieChannelDecorator decorator)
         {
-            
+            NavigationService.Navigate<TvSerieChannelEpisodesViewModel, TvSerieChannelDecorator>(decorator);
         }
 
         #endregion

@@ -1,6 +1,5 @@
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
-using MyTV.Backend.Enums;
 using MyTV.Core.Contracts;
 using MyTV.Core.Decorators;
 using PropertyChanged;
@@ -19,9 +18,14 @@ namespace MyTV.Core.ViewModels
         public VodChannelDecorator VodChannelDecorator { get; protected set; }
 
         /// <summary>
-        /// Callers can assign the close command, but only this class can read it.
+        /// Closes the poster screen.
         /// </summary>
-        public IMvxCommand CloseCommand { set; private get; }
+        public IMvxCommand CloseCommand { set; get; }
+
+        /// <summary>
+        /// The poster of the title shown.
+        /// </summary>
+        public string PosterURL => VodChannelDecorator?.PosterUrl;
 
         #endregion
 
@@ -29,6 +33,8 @@ namespace MyTV.Core.ViewModels
 
         public override void Prepare(VodChannelDecorator parameter)
         {
+            VodChannelDecorator = parameter;
+            CloseCommand = new MvxAsyncCommand(() => NavigationService.Close(this));
         }
 
         #endregion

@@ -1,5 +1,3 @@
-using MelviTra.NotificationService.Core.Extensions;
-using MelviTra.NotificationService.Core.Interfaces;
 using MoreLinq;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
@@ -12,12 +10,12 @@ namespace MyTV.Core.ViewModels
 {
     public partial class VodSplitViewModel : MvxNavigationViewModel
     {
+        /// <summary>
+        /// The split container of the VOD screens: MyTV has no paged header to follow, so it adds
+        /// nothing when it appears.
+        /// </summary>
         public override void ViewAppearing()
         {
-            // Runs on every appearance, and C# events call a handler once per subscription, so
-            // each appearance adds another call.
-            TvHeaderViewModel.OnPageChanged += HeaderViewModel_OnPageChanged;
-
             base.ViewAppearing();
         }
     }

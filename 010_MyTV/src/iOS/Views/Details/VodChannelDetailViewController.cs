@@ -135,13 +135,13 @@ namespace MyTV.iOS.Views.Details
         {
             var set = this.CreateBindingSet<VodChannelDetailViewController, VodChannelDetailViewModel>();
 
-            set.Bind(imageView).For(v => v.ImageUrl).To(vm => vm.MovieParticularInformation.Poster);
+            set.Bind(imageView).For(v => v.ImageUrl).To(vm => vm.VodChannelDecorator.PosterUrl);
 
-            // While IsFetching is true, the spinner is shown and animating and the table is
+            // While IsLoading is true, the spinner is shown and animating and the table is
             // hidden. Otherwise the reverse holds.
-            set.Bind(indicatorView).For(v => v.Hidden).To(vm => vm.IsFetching).WithConversion<InvertedBoolConverter>();
+            set.Bind(indicatorView).For(v => v.Hidden).To(vm => vm.IsLoading).WithConversion<InvertedBoolConverter>();
 
-            set.Bind(tableView).For(v => v.Hidden).To(vm => vm.IsFetching);
+            set.Bind(tableView).For(v => v.Hidden).To(vm => vm.IsLoading);
 
             tableView.Delegate = new MelviTra.Components.Apple.TableView.TableViewDelegate(tableView);
 
@@ -159,10 +159,10 @@ namespace MyTV.iOS.Views.Details
 
             tableView.ReloadData();
 
-            set.Bind(indicatorView).For(v => v.IsAnimating).To(vm => vm.IsFetching);
+            set.Bind(indicatorView).For(v => v.IsAnimating).To(vm => vm.IsLoading);
 
             // register for wathching events
-            ViewModel.AddToCalendarRequested += AddToCalendarRequested;
+            ViewModel.ReminderRequested += AddToCalendarRequested;
 
             set.Apply();
         }

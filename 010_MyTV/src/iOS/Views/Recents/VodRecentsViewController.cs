@@ -91,13 +91,13 @@ namespace MyTV.iOS.Views.Recents
         {
             var set = this.CreateBindingSet();
 
-            set.Bind(this.collectionView).For(ios => ios.BindEntities()).To(vm => vm.ChannelTable.Result.Entities);
+            set.Bind(this.collectionView).For(ios => ios.BindEntities()).To(vm => vm.ChannelDecorators);
             set.Bind(this.collectionView).For("ViewModel").To(vm => vm);
             // Pull-to-refresh runs RefreshCommand. The "Busy" binding keeps the spinner in step
             // with the result's loading state.
-            set.Bind(this.collectionView.RefreshControl).To(vm => vm.ChannelTable.RefreshCommand);
+            set.Bind(this.collectionView.RefreshControl).To(vm => vm.RefreshCommand);
             set.Bind(this.collectionView.RefreshControl).For(control => control.BackgroundColor).To(vm => vm.Theme.ColorBackground);
-            set.Bind(this.collectionView.RefreshControl).For("Busy").To(vm => vm.ChannelTable.Result.Busy);
+            set.Bind(this.collectionView.RefreshControl).For("Busy").To(vm => vm.IsLoading);
 
             set.Apply();
         }

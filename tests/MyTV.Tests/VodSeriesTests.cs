@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MelviTra.Contracts.Core.Components;
+using MvvmCross.Navigation;
+using MvvmCross.Plugin.Messenger;
+using MyTV.Core.Decorators;
+using MyTV.Core.Enums;
+using MyTV.Core.Models;
+using MyTV.Core.ViewModels;
+using MyTV.DataModel.Contracts;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
+using Xunit;
+
+namespace MyTV.Tests
+{
+    /// <summary>
+    /// Films and series of a stored playlist as their screens show them: the sections tabs, the
+    /// films with their info and poster from the backend stand-in (Data/movies.json, tvshows.json),
+    /// the series with their episodes, and the VOD and series favourites, recents and search.
+    /// </summary>
+    public class VodSeriesTests
+    {
+        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
+
+        private static Channel NewChannel(string name, ChannelType type, int order) =>
+            new Channel { Name = name, NameRaw = name, IndexableName = "ext", Url = $"http://streams.test/{Uri.EscapeDataString(name)}", ChannelType = type, Order = order };
+
+        /// <summary>
+        /// Stores a playlist: News (a live), Movies (two films), Series (two episodes of a show).
+        /// </summary>
+        private static async Task<Playlist> StorePlaylistAsync(AppHost host) =>
+            await Resolve<IPlaylistCommand>(host).SaveAsync(new Playlist
+            {
+                Name = "Home",
+                M3UUrl = "http://lists.test/home.m3u",
+                Sections = new List<Section>
+                {
+                    new Section { Name = "News", Order = 0, Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live, 0) } },
+                    new Section { Name = "Movies", Order = 1, Channels = new List<Channel> { NewChannel("Big Buck Bunny (2008)", ChannelType.Vod, 0), NewChannel("Sintel (2010)", ChannelType.Vod, 1) } },
+                    new Section { Name = "Series", Order = 2, Channels = new List<Channel> { NewChannel("Open Movie S01 E01", ChannelType.TvSerie, 0), NewChannel("Open Movie S01 E02", ChannelType.TvSerie, 1) } },
+                },
+            });
+
+        private static async Task<T> WaitForScreenAsync<T>(AppHost host)
+        {
+            for (var i = 0; i < 100 && !host.Setup.Presenter.Stack.OfType<T>().Any(); i++)
+            {
+                await Task.Delay(50);
+            }
+
+            return host.Setup.Presenter.Stack.OfType<T>().Last();
+        }
+
+        private static async Task WaitUntilAsync(Func<bool> condition)
+        {
+            for (var i = 0; i < 100 && !condition(); i++)
+            {
+                await Task.Delay(50);
+            }
+
+            Assert.True(condition());
+        }
+
+        private static async Task LoadAsync(ILoadableEntity entity)
+        {
+            var loaded = new TaskCompletionSource<bool>();
+            entity.LoadCompleted += (s, e) => loaded.TrySetResult(true);
+            entity.LoadIfNeededAsync();
+            await loaded.Task.WaitAsync(TimeSpan.FromSeconds(20));
+        }
+
+        /// <summary>
+        /// Opens the playlist's tabs and the section of the given name in the tab of type T.
+        /// </summary>
+        private static async Task OpenSectionAsync<T>(AppHost host, Playlist playlist, string name) where T : BaseSectionsViewModel
+        {
+            await Resolve<IMvxNavigationService>(host).Navigate<SectionsTabViewModel, Playlist>(playlist);
+            var tab = await WaitForScreenAsync<T>(host);
+            await LoadAsync(tab);
+            var section = tab.Sections.Single(s => s.Section.Name == name);
+            await tab.OpenItemCommand.ExecuteAsync(section);
+        }
+
+        [Fact]
+        public async Task SectionsTabsShowTheLiveVodAndSeriesSectionsWithTheirCounts()
+        {
+            using var host = await AppHost.StartAsync();
+            var playlist = await StorePlaylistAsync(host);
+
+            await Resolve<IMvxNavigationService>(host).Navigate<SectionsTabViewModel, Playlist>(playlist);
+            var live = await WaitForScreenAsync<LiveSectionsViewModel>(host);
+            var vod = await WaitForScreenAsync<VodSectionsViewModel>(host);
+            var series = await WaitForScreenAsync<TvSerieSectionsViewModel>(host);
+            await LoadAsync(vod);
+            await LoadAsync(series);
+
+            var movies = vod.Sections.Single(s => !s.Section.IsCustom);
+            Assert.Equal("Movies", movies.Section.Name);
+            await LoadAsync(movies);
+            Assert.Equal(2, movies.NumberOfChannels);
+            Assert.Equal("Series", series.Sections.Single(s => !s.Section.IsCustom).Section.Name);
+        }
+
+        [Fact]
+        public async Task FilmOfAVodSectionShowsItsMovieInfoPosterAndPosterScreen()
+        {
+            using var host = await AppHost.StartAsync();
+            var playlist = await StorePlaylistAsync(host);
+
+            await OpenSectionAsync<VodSectionsViewModel>(host, playlist, "Movies");
+            var films = await WaitForScreenAsync<VodChannelsViewModel>(host);
+            Assert.Equal(new[] { "Big Buck Bunny (2008)", "Sintel (2010)" }, films.ChannelDecorators.Select(c => c.Name));
+
+            // The detail loads the film's info and poster from the backend by title and year.
+            await Resolve<IMvxNavigationService>(host).Navigate<VodChannelDetailViewModel, VodChannelDecorator>(films.ChannelDecorators[0]);
+            var detail = await WaitForScreenAsync<VodChannelDetailViewModel>(host);
+            await WaitUntilAsync(() => detail.VodChannelDecorator.MovieInfo != null && !detail.IsLoading);
+            Assert.Equal("Big Buck Bunny", detail.Title);
+            Assert.Equal(10, detail.VodChannelDecorator.MovieInfo.Runtime);
+            Assert.StartsWith("http://127.0.0.1", detail.VodChannelDecorator.PosterUrl);
+            Assert.EndsWith("/posters/big-buck-bunny.png", detail.VodChannelDecorator.PosterUrl);
+
+            // Its poster opens full screen; closing it goes back to the detail.
+            detail.OpenPosterCommand.Execute();
+            var poster = await WaitForScreenAsync<VodChannelDetailPosterViewModel>(host);
+            Assert.Equal(detail.VodChannelDecorator.PosterUrl, poster.PosterURL);
+            poster.CloseCommand.Execute();
+            await WaitUntilAsync(() => !host.Setup.Presenter.Stack.OfType<VodChannelDetailPosterViewModel>().Any());
+
+            // A reminder spans the film's runtime.
+            var reminded = false;
+            detail.ReminderRequested += (s, e) => reminded = true;
+            detail.ReminderCommand.Execute();
+            Assert.True(reminded);
+            Assert.Equal(TimeSpan.FromMinutes(10), detail.EndTime - detail.StartTime);
+        }
+
+        [Fact]
+        public async Task SeriesOfASectionGroupTheirEpisodesAndOpenThem()
+        {
+            using var host = await AppHost.StartAsync();
+            var playlist = await StorePlaylistAsync(host);
+
+            await OpenSectionAsync<TvSerieSectionsViewModel>(host, playlist, "Series");
+            var series = await WaitForScreenAsync<TvSerieChannelsViewModel>(host);
+            Assert.Equal("Series", series.Title);
+            var show = Assert.Single(series.Decorators);
+            Assert.Equal(2, show.Episodes.Count);
+
+            // The show's info and poster come from the backend by title and season.
+            await LoadAsync(show);
+            Assert.Equal("Open Movie", show.Title);
+            Assert.EndsWith("/posters/open-movie.png", show.PosterUrl);
+
+            series.MoreCommand.Execute(show);
+            var episodes = await WaitForScreenAsync<TvSerieChannelEpisodesViewModel>(host);
+            Assert.Equal(new[] { "Open Movie S01 E01", "Open Movie S01 E02" }, episodes.ChannelDecorators.Select(e => e.Name));
+        }
+
+        [Fact]
+        public async Task VodAndSeriesFavouritesRecentsAndSearchListTheirOwnType()
+        {
+            using var host = await AppHost.StartAsync();
+            await StorePlaylistAsync(host);
+            var channels = Resolve<IChannelQuery>(host);
+            var film = await channels.GetByUrlAsync("http://streams.test/Sintel%20%282010%29");
+            var episode = await channels.GetByUrlAsync("http://streams.test/Open%20Movie%20S01%20E02");
+            var navigation = Resolve<IMvxNavigationService>(host);
+
+            // The detail's favourite button stores the film as favourite.
+            var decorator = host.Setup.IoCProvider.IoCConstruct<VodChannelDecorator>();
+            decorator.Channel = film;
+            await navigation.Navigate<VodChannelDetailViewModel, VodChannelDecorator>(decorator);
+            var detail = await WaitForScreenAsync<VodChannelDetailViewModel>(host);
+            detail.FavouriteCommand.Execute();
+            await WaitUntilAsync(() => channels.GetByUrlAsync(film.Url).Result.IsFavourite);
+            episode.IsFavourite = true;
+            await Resolve<IChannelCommand>(host).UpdateChannels(new[] { episode });
+
+            await navigation.Navigate<VodFavoritesViewModel>();
+            var vodFavourites = await WaitForScreenAsync<VodFavoritesViewModel>(host);
+            Assert.Equal("Sintel (2010)", Assert.Single(vodFavourites.Favorites).Name);
+            await navigation.Navigate<TvSerieFavoritesViewModel>();
+            var serieFavourites = await WaitForScreenAsync<TvSerieFavoritesViewModel>(host);
+            Assert.Equal("Open Movie S01 E02", Assert.Single(serieFavourites.Favorites).Name);
+
+            // Recents: each list shows its own type; a serie's recent opens all its episodes.
+            var recents = Resolve<IRecentCommand>(host);
+            await recents.AddToRecentsAsync(film, maxNumberOfItems: 6);
+            await recents.AddToRecentsAsync(episode, maxNumberOfItems: 6);
+            await navigation.Navigate<VodRecentsViewModel>();
+            var vodRecents = await WaitForScreenAsync<VodRecentsViewModel>(host);
+            Assert.Equal("Sintel (2010)", Assert.Single(vodRecents.ChannelDecorators).Name);
+            await navigation.Navigate<TvSerieRecentsViewModel>();
+            var serieRecents = await WaitForScreenAsync<TvSerieRecentsViewModel>(host);
+            serieRecents.MoreCommand.Execute(Assert.Single(serieRecents.ChannelDecorators));
+            var episodes = await WaitForScreenAsync<TvSerieChannelEpisodesViewModel>(host);
+            await WaitUntilAsync(() => episodes.ChannelDecorators.Count == 2);
+
+            // Search: each scope answers with its own type.
+            await navigation.Navigate<VodSearchViewModel, Section>(null);
+            await navigation.Navigate<TvSerieSearchViewModel, Section>(null);
+            var vodSearch = await WaitForScreenAsync<VodSearchViewModel>(host);
+            var serieSearch = await WaitForScreenAsync<TvSerieSearchViewModel>(host);
+            var messenger = Resolve<IMvxMessenger>(host);
+            messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.VodSearch, Query = "bunny" });
+            messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.TvSerieSearch, Query = "open" });
+            await WaitUntilAsync(() => vodSearch.ChannelDecorators.Count == 1 && serieSearch.ChannelDecorators.Count == 2);
+            Assert.Equal("Big Buck Bunny (2008)", vodSearch.ChannelDecorators.Single().Name);
+        }
+
+        [Theory]
+        [InlineData("Unknown Film (2001)")]
+        [InlineData("Sintel (1999)")]
+        public async Task FilmTheBackendDoesNotKnowCompletesWithoutInfo(string name)
+        {
+            using var host = await AppHost.StartAsync();
+            var stored = (await Resolve<IChannelCommand>(host).SaveAllAsync(new[] { NewChannel(name, ChannelType.Vod, 0) })).Single();
+            stored.SectionId = Guid.NewGuid();
+            var decorator = host.Setup.IoCProvider.IoCConstruct<VodChannelDecorator>();
+            decorator.Channel = stored;
+
+            await LoadAsync(decorator);
+
+            Assert.Null(decorator.MovieInfo);
+            Assert.False(decorator.HasPoster);
+            Assert.False(decorator.IsLoading);
+        }
+    }
+}
