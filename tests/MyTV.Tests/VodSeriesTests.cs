@@ -212,6 +212,22 @@ namespace MyTV.Tests
             Assert.Equal("Big Buck Bunny (2008)", vodSearch.ChannelDecorators.Single().Name);
         }
 
+        [Fact]
+        public async Task FavouritesAndRecentsTabsShowTheirLiveVodAndSeriesLists()
+        {
+            using var host = await AppHost.StartAsync();
+            var navigation = Resolve<IMvxNavigationService>(host);
+
+            await navigation.Navigate<FavoritesTabViewModel>();
+            await WaitForScreenAsync<LiveFavoritesViewModel>(host);
+            await WaitForScreenAsync<VodFavoritesViewModel>(host);
+            await WaitForScreenAsync<TvSerieFavoritesViewModel>(host);
+            await navigation.Navigate<RecentsTabViewModel>();
+            await WaitForScreenAsync<LiveRecentsViewModel>(host);
+            await WaitForScreenAsync<VodRecentsViewModel>(host);
+            await WaitForScreenAsync<TvSerieRecentsViewModel>(host);
+        }
+
         [Theory]
         [InlineData("Unknown Film (2001)")]
         [InlineData("Sintel (1999)")]

@@ -4,11 +4,22 @@ namespace MyTV.Core.ViewModels
 {
 	public class FavoritesTabViewModel : MvxNavigationViewModel
 	{
+		private bool tabsShown;
+
 		/// <summary>
-		/// Does not call the base method, so nothing runs on appearing.
+		/// The first appearance shows the three tabs (live, VOD, series) of the favourites.
 		/// </summary>
-		public override void ViewAppearing()
+		public override async void ViewAppearing()
 		{
+			base.ViewAppearing();
+
+			if (tabsShown)
+				return;
+
+			tabsShown = true;
+			await NavigationService.Navigate<LiveFavoritesViewModel>();
+			await NavigationService.Navigate<VodFavoritesViewModel>();
+			await NavigationService.Navigate<TvSerieFavoritesViewModel>();
 		}
 	}
 }

@@ -1,16 +1,11 @@
-using MelviTra.Contracts.Core.Logging;
-using MelviTra.QueuedTaskProcessor.Core;
 using MyTV.Backend.Enums;
-using MyTV.Core.Services;
 using MyTV.DataModel;
 using MyTV.ServiceModel;
 using Humanizer;
 using MoreLinq;
 using MvvmCross.Commands;
-using MvvmCross.Logging;
 using System.Runtime.CompilerServices;
 using MyTV.Core.Decorators;
-using MvvmCross.Navigation.EventArguments;
 using MvvmCross.ViewModels;
 using MvvmCross.Plugin.Messenger;
 using MelviTra.Zipper.Core;
@@ -19,13 +14,23 @@ namespace MyTV.Core.ViewModels
 {
     public class RecentsTabViewModel : MvxNavigationViewModel
     {
+        private bool tabsShown;
+
         /// <summary>
-        /// The body is empty and does not call the base, so the base ViewAppearing never runs for
-        /// this tab.
+        /// The first appearance shows the three tabs (live, VOD, series) of the recents.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void ViewAppearing()
+        public override async void ViewAppearing()
         {
+            base.ViewAppearing();
+
+            if (tabsShown)
+                return;
+
+            tabsShown = true;
+            await NavigationService.Navigate<LiveRecentsViewModel>();
+            await NavigationService.Navigate<VodRecentsViewModel>();
+            await NavigationService.Navigate<TvSerieRecentsViewModel>();
         }
     }
 }
