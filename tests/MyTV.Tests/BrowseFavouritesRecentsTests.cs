@@ -78,11 +78,11 @@ namespace MyTV.Tests
             Assert.True(favourites.IsEditing);
             await favourites.DeleteCommand.ExecuteAsync(favourites.Favorites[0]);
             Assert.False((await Resolve<IChannelQuery>(host).GetByUrlAsync("http://streams.test/BBC")).IsFavourite);
-            Assert.Equal("CNN", Assert.Single(favourites.Favorites).Name);
+            await WaitUntilAsync(() => favourites.Favorites.Select(c => c.Name).SequenceEqual(new[] { "CNN" }));
 
             // With the last one deleted the screen closes itself.
             await favourites.DeleteCommand.ExecuteAsync(favourites.Favorites[0]);
-            Assert.False(favourites.LoadingViewModel.HasItems);
+            await WaitUntilAsync(() => !favourites.LoadingViewModel.HasItems);
             await WaitUntilAsync(() => !host.Setup.Presenter.Stack.OfType<LiveFavoritesViewModel>().Any());
         }
 
@@ -99,7 +99,7 @@ namespace MyTV.Tests
             // The film is a recent of the VOD list, not of the live one.
             await Resolve<IMvxNavigationService>(host).Navigate<LiveRecentsViewModel>();
             var live = await WaitForScreenAsync<LiveRecentsViewModel>(host);
-            Assert.Equal(new[] { "CNN", "BBC" }, live.ChannelDecorators.Select(c => c.Name));
+            await WaitUntilAsync(() => live.ChannelDecorators.Select(c => c.Name).SequenceEqual(new[] { "CNN", "BBC" }));
 
             // Watching BBC again makes it the latest; the open list follows.
             await Assert.ThrowsAsync<RecordExistsException>(() => recents.AddToRecentsAsync(channels[0], maxNumberOfItems: 3));
