@@ -174,6 +174,19 @@ namespace MyTV.Tests
         }
 
         [Theory]
+        [InlineData("http://127.0.0.1/live/user/pass/1.ts", "BBC One", true, false)]
+        [InlineData("http://127.0.0.1/hls/news.m3u8", "News", true, false)]
+        [InlineData("http://127.0.0.1/movie/user/pass/2.mkv", "Alien (1979)", false, true)]
+        [InlineData("http://127.0.0.1/films/alien.MP4?token=1", "Alien", false, true)]
+        [InlineData("http://127.0.0.1/series/user/pass/3.mp4", "Dark.S02.E10.720p", false, false)]
+        public void ChannelIsLiveFilmOrEpisodeByItsAddressAndName(string url, string name, bool isLive, bool isVod)
+        {
+            var channel = new MyTV.Backend.ServiceModel.Channel { Url = url, Name = name, NameRaw = name };
+
+            Assert.Equal((isLive, isVod), (channel.IsLive, channel.IsVod));
+        }
+
+        [Theory]
         [InlineData("Breaking Bad S01E02", "Breaking Bad", 1, 2)]
         [InlineData("Dark.S02.E10.720p", "Dark", 2, 10)]
         [InlineData("The Office - 3x07", "The Office", 3, 7)]

@@ -109,6 +109,8 @@ namespace MyTV.Tests
             Assert.Equal(new[] { "Demo One", "Demo Two" }, stored.Sections[0].Channels.Select(c => c.Name));
             var episode = stored.Sections[3].Channels.Single();
             Assert.Equal((1, 1), (episode.Season, episode.Episode));
+            Assert.Equal(new ChannelType?[] { ChannelType.Live, ChannelType.Live, ChannelType.Vod, ChannelType.TvSerie },
+                new[] { 0, 1, 2, 3 }.Select(i => stored.Sections[i].Channels.First().ChannelType));
             Assert.Equal(5, await Resolve<IPlaylistQuery>(host).NumberOfChannelsAsync(stored.Id.Value));
             Assert.False(host.Setup.Presenter.Stack.OfType<AddPlaylistUrlViewModel>().Any());
         }
