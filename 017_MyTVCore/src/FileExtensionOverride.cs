@@ -13,6 +13,15 @@ namespace MyTV.Core
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public FileExtensionOverride()
         {
+            this.Extensions = new Dictionary<string, string>();
+        }
+
+        /// <summary>
+        /// The extension Extensions maps the value to, or the value itself when it has no mapping.
+        /// </summary>
+        public string Override(string value)
+        {
+            return this.Extensions.TryGetValue(value, out var extension) ? extension : value;
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Xamarin.Essentials;
-using MyTV.Services.Contracts;
 
 namespace MyTV.Core.Models
 {

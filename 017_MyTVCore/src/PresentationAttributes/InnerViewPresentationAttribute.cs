@@ -1,5 +1,4 @@
 using System;
-using MyTV.Services.Contracts;
 using MvvmCross.Views;
 using MvvmCross.Presenters.Attributes;
 using MyTV.Core.ViewModels;
@@ -8,7 +7,7 @@ using MyTV.Core.Enums;
 namespace MyTV.Core.PresentationAttributes
 {
     /// <summary>
-    /// Holds a container view type and an InnerViewType, each stored through a setter-only
+    /// Holds a container view type and an InnerViewType, each stored through its own
     /// property.
     /// </summary>
     public class InnerViewPresentationAttribute : MvxBasePresentationAttribute
@@ -16,7 +15,7 @@ namespace MyTV.Core.PresentationAttributes
         private Type containerViewType;
         private InnerViewType innerViewType;
 
-        public Type ContainerViewType { set => containerViewType = value; }
-        public InnerViewType InnerViewType { set => innerViewType = value; }
+        public Type ContainerViewType { get => containerViewType; set => containerViewType = value; }
+        public InnerViewType InnerViewType { get => innerViewType; set => innerViewType = value; }
     }
 }

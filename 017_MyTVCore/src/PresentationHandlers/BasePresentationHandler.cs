@@ -1,7 +1,5 @@
 using System.Threading.Tasks;
-using MyTV.Services.Contracts;
 using MvvmCross.Views;
-using MyTV.Core.Constants;
 using MvvmCross.ViewModels;
 using MvvmCross.Presenters;
 using MvvmCross.Presenters.Attributes;

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using MvvmCross.Base;
 using MvvmCross.ViewModels;
 using MyTV.Core.PresentationHints;
@@ -11,6 +12,15 @@ namespace MyTV.Core.PresentationHandlers
     {
         public ChildViewControllerPresentationHandler()
         {
+        }
+
+        /// <summary>
+        /// Showing a child view controller is the platform presenter's work: nothing here presents
+        /// it, so the hint is reported as not handled.
+        /// </summary>
+        public override Task<bool> HandleAsync(ChildViewControllerPresentationHint hint)
+        {
+            return Task.FromResult(false);
         }
     }
 }
