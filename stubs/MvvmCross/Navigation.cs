@@ -33,7 +33,7 @@ namespace MvvmCross.Navigation
     /// Builds each view model through IoC, prepares and initializes it, then hands it to the host's
     /// presenter. A view model with a result is awaited until it closes with that result.
     /// </summary>
-    public class MvxNavigationService : IMvxNavigationService
+    public partial class MvxNavigationService : IMvxNavigationService
     {
         public MvxNavigationService()
         {
