@@ -42,7 +42,7 @@ namespace MyTV.Apple.Views.Channels
     /// Shown as the master child inside LiveChannelsParentViewController. It also acts as the
     /// delegate for the calendar event editor.
     /// </summary>
-    [MyTV.Core.PresentationAttributes.InnerViewPresentation(ContainerViewType = typeof(LiveChannelsParentViewController), InnerViewType = MyTV.Core.Enums.InnerViewType.MasterChildView)]
+    [MyTV.Core.PresentationAttributes.InnerViewPresentation(ContainerViewType = typeof(LiveChannelsParentViewController), InnerViewType = MyTV.Core.Enums.InnerViewType.ChannelList)]
     public class LiveChannelsViewController
         : BaseChannelsViewController<LiveChannelsViewModel, LiveChannelDecorator>
         , IEKEventEditViewDelegate

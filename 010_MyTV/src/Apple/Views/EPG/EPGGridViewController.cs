@@ -32,7 +32,7 @@ namespace MyTV.Apple.Views.EPG
     /// Programme guide grid shown as the Grid inner view of LiveChannelsParentViewController. A
     /// header ruler scrolls horizontally with the grid, and a line marks the current time.
     /// </summary>
-    [InnerViewPresentation(ContainerViewType = typeof(LiveChannelsParentViewController), InnerViewType = InnerViewType.Grid)]
+    [InnerViewPresentation(ContainerViewType = typeof(LiveChannelsParentViewController), InnerViewType = InnerViewType.EPGGrid)]
     public class EPGGridViewController : MvxViewController<EPGGridViewModel>, IChildViewController, IEKEventEditViewDelegate
     {
         /// <summary>
