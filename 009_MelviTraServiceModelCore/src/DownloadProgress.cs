@@ -15,6 +15,9 @@ namespace MelviTra.ServiceModel.Core
         /// </summary>
         EventHandler<DownloadStatus> _downloadStatusChanged;
         Guid? _referenceId;
+        string _fileNameToSave;
+        Uri _uri;
+        StreamProgress _lastProgress;
 
         #region Public Properties
 
@@ -22,6 +25,23 @@ namespace MelviTra.ServiceModel.Core
         /// Write-only. It becomes the event sender as a string, or null if never set.
         /// </summary>
         public Guid? ReferenceId { set => _referenceId = value; }
+
+        /// <summary>
+        /// The file the download is saved to.
+        /// </summary>
+        public string FileNameToSave { get => _fileNameToSave; set => _fileNameToSave = value; }
+
+        /// <summary>
+        /// The address downloaded.
+        /// </summary>
+        public Uri Uri { get => _uri; set => _uri = value; }
+
+        /// <summary>
+        /// The bytes received so far and the size of the whole download, as last reported.
+        /// </summary>
+        public long DownloadedLength => _lastProgress?.Bytes ?? 0;
+
+        public long TotalBytesLength => _lastProgress?.TotalBytes ?? 0;
 
         #endregion
 
@@ -36,6 +56,15 @@ namespace MelviTra.ServiceModel.Core
         #endregion
 
         #region Private Methods
+
+        /// <summary>
+        /// Keeps the stream's progress as it is reported, before the handlers hear it.
+        /// </summary>
+        protected override void OnReport(StreamProgress value)
+        {
+            _lastProgress = value;
+            base.OnReport(value);
+        }
 
         /// <summary>
         /// Explicit implementation: callers must hold an IDownloadProgress to report a status.

@@ -33,9 +33,9 @@ namespace MelviTra.ServiceModel.Core
 
         public double Progress { get => _progress; set => _progress = value; }
 
-        public long Bytes { set => _bytes = value; }
+        public long Bytes { get => _bytes; set => _bytes = value; }
 
-        public long TotalBytes { set => _totalBytes = value; }
+        public long TotalBytes { get => _totalBytes; set => _totalBytes = value; }
 
         #endregion
 

@@ -1,7 +1,15 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using MelviTra.Contracts.Core.RestService;
 using MelviTra.ServiceModel.Core;
+using MelviTra.ServiceModel.Core.Enums;
+using MyTV.Core.AutoMappings;
+using MyTV.Core.Extensions;
 using MyTV.DataModel.Contracts;
+using MyTV.ServiceModel;
 
 namespace MyTV.Core
 {
@@ -12,11 +20,75 @@ namespace MyTV.Core
     public class DownloadManagerHelper : IBackgroundDownloadManagerHelper
     {
         private readonly IChannelQuery channelQuery;
+        private readonly IDownloadItemQuery downloadItemQuery;
+        private readonly IDownloadItemCommand downloadItemCommand;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public DownloadManagerHelper(IChannelQuery channelQuery)
+        public DownloadManagerHelper(IChannelQuery channelQuery, IDownloadItemQuery downloadItemQuery, IDownloadItemCommand downloadItemCommand)
         {
             this.channelQuery = channelQuery;
+            this.downloadItemQuery = downloadItemQuery;
+            this.downloadItemCommand = downloadItemCommand;
+        }
+
+        /// <summary>
+        /// The stored queue: the items still pending or downloading.
+        /// </summary>
+        public async System.Threading.Tasks.Task<IEnumerable<DownloadingItem>> RetrieveDownloadingQueueAsync()
+        {
+            var downloadItems = await this.downloadItemQuery.GetPendingsAndDownloadingsAsync().ConfigureAwait(false);
+            return downloadItems.Select(downloadItem => downloadItem.ToMelviTraModel()).ToList();
+        }
+
+        /// <summary>
+        /// Stores each queued download (a download entry or a downloading item) not stored yet, as
+        /// pending.
+        /// </summary>
+        public async System.Threading.Tasks.Task SaveDownloadingQueueAsync<TItem>(ConcurrentQueue<TItem> queue)
+        {
+            foreach (var queued in queue)
+            {
+                var downloadEntry = queued as DownloadEntry;
+                var downloadingItem = downloadEntry?.DownloadingItem ?? queued as DownloadingItem;
+                var url = downloadEntry?.Url ?? downloadingItem?.Url;
+                if (url == null || await this.downloadItemQuery.ExistsAsync(url).ConfigureAwait(false))
+                {
+                    continue;
+                }
+
+                await this.downloadItemCommand.SaveAsync(new DownloadItem
+                {
+                    Id = downloadingItem?.Id,
+                    Name = downloadingItem?.Name ?? Path.GetFileName(url),
+                    Url = url,
+                    Path = downloadEntry?.DestinationFilePath,
+                    EntityUrn = downloadingItem?.EntityUrn,
+                    DownloadStatus = DownloadStatus.Pending
+                }).ConfigureAwait(false);
+            }
+        }
+
+        /// <summary>
+        /// The stored items of the URL are downloaded.
+        /// </summary>
+        public async System.Threading.Tasks.Task SaveFinishedDownloads(string url)
+        {
+            foreach (var downloadItem in await this.downloadItemQuery.GetByUrlAsync(url).ConfigureAwait(false))
+            {
+                downloadItem.DownloadStatus = DownloadStatus.Downloaded;
+                await this.downloadItemCommand.SaveAsync(downloadItem).ConfigureAwait(false);
+            }
+        }
+
+        /// <summary>
+        /// The stored items of the URL are removed.
+        /// </summary>
+        public async System.Threading.Tasks.Task RemoveFromCache(string url)
+        {
+            foreach (var downloadItem in await this.downloadItemQuery.GetByUrlAsync(url).ConfigureAwait(false))
+            {
+                await this.downloadItemCommand.DeleteAsync(downloadItem.Id.Value).ConfigureAwait(false);
+            }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -33,7 +105,7 @@ namespace MyTV.Core
             {
                 // get item
                 downloadingItem =
-                    new DownloadingItem(channel.UriPathAsString, channel.GetCacheThumbnailFilePath()) {
+                    new DownloadingItem(channel.Url, channel.GetCacheThumbnailFilePath()) {
                         Channel = channel
                     };
             }

@@ -31,6 +31,7 @@ using MyTV.Core.Jobs;
 using MelviTra.Contracts.Core.Zipper;
 using MelviTra.Zipper.Core;
 using MyTV.Core.Localization;
+using MyTV.Core.Handlers;
 using MyTV.RealtimeService.Contracts;
 using MyTV.RestService.Contracts;
 using MyTV.ServiceModel.Settings;
@@ -175,6 +176,9 @@ namespace MyTV.Core
             iocProvider.LazyConstructAndRegisterSingleton<IServiceDesk, MelviTra.ServiceDesk.Core.JiraServiceDesk>();
             iocProvider.LazyConstructAndRegisterSingleton<INavigationManager, NavigationManager.NavigationManager>();
             iocProvider.LazyConstructAndRegisterSingleton<IDownloadService, DownloadService>();
+            iocProvider.LazyConstructAndRegisterSingleton<IDownloadManager, DownloadManager>();
+            iocProvider.LazyConstructAndRegisterSingleton<IBackgroundDownloadManagerHelper, DownloadManagerHelper>();
+            iocProvider.LazyConstructAndRegisterSingleton<IDownloadProgressHandler, DownloadProgressHandler>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -21,6 +21,8 @@ namespace MyTV.ServiceModel
         private string _entityUrn;
         private DateTime? _startDate;
         private DateTime? _endDate;
+        private long _totalBytesLength;
+        private long _downloadedLength;
 
         // P - PROPERTIES
         // -----------------------
@@ -52,6 +54,15 @@ namespace MyTV.ServiceModel
 
         [IgnoreDataMember]
         public DateTime? EndDate { get => _endDate; set => _endDate = value; }
+
+        /// <summary>
+        /// The size of the download and the bytes received so far, as last reported.
+        /// </summary>
+        [IgnoreDataMember]
+        public long TotalBytesLength { get => _totalBytesLength; set => _totalBytesLength = value; }
+
+        [IgnoreDataMember]
+        public long DownloadedLength { get => _downloadedLength; set => _downloadedLength = value; }
 
         /// <summary>
         /// True only when both dates are set. A start without an end is not a range, and start is

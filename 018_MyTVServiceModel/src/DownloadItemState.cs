@@ -29,5 +29,7 @@ namespace MyTV.ServiceModel
         public string Url { get => _item.Url; set => _item.Url = value; }
 
         public string FileName { get => _item.Path; set => _item.Path = value; }
+
+        public DownloadItemProgress Progress => new DownloadItemProgress(_item);
     }
 }

@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.NotificationService;
 using MelviTra.Contracts.Core.RestService;
 using MelviTra.ServiceModel.Core;
+using MelviTra.ServiceModel.Core.Enums;
 using MvvmCross.Localization;
+using MyTV.ServiceModel;
 
 namespace MelviTra.RestService.Core
 {
@@ -37,6 +40,18 @@ namespace MelviTra.RestService.Core
             this.resourceLoader = resourceLoader;
             concurrentQueue = new ConcurrentQueue<DownloadEntry>();
         }
+
+        public event EventHandler<DownloadProgress> ProgressChanged;
+
+        /// <summary>
+        /// Read from the queued entry of the channel's URL.
+        /// </summary>
+        public DownloadStatus? GetDownloadStatus(Channel channel) => FindDownloadEntry(channel)?.DownloadStatus;
+
+        public DownloadProgress GetDownloadProgress(Channel channel) => FindDownloadEntry(channel)?.Progress as DownloadProgress;
+
+        private DownloadEntry FindDownloadEntry(Channel channel) =>
+            concurrentQueue.FirstOrDefault(entry => entry != null && entry.Url == channel?.Url);
 
         /// <summary>
         /// Because this is async void, callers cannot await it and its exceptions are raised on the
@@ -105,6 +120,11 @@ namespace MelviTra.RestService.Core
                 // The queue is saved after the entry is added and before its download starts, so
                 // the stored queue includes the item in progress.
                 await helper.SaveDownloadingQueueAsync(concurrentQueue).ConfigureAwait(false);
+
+                if (currentDownloadEntry.Progress is DownloadProgress progress)
+                {
+                    progress.ProgressChanged += (sender, streamProgress) => ProgressChanged?.Invoke(this, progress);
+                }
 
                 string filePath;
                 try

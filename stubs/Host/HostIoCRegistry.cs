@@ -7,6 +7,7 @@ using MelviTra.Contracts.Core.DeviceInfo;
 using MelviTra.Contracts.Core.FileSystem;
 using MelviTra.Contracts.Core.JobManager;
 using MelviTra.Contracts.Core.Player;
+using MelviTra.Contracts.Core.NotificationService;
 using MelviTra.Contracts.Core.RestService;
 using MvvmCross.IoC;
 using MyTV.Apple;
@@ -50,6 +51,7 @@ namespace MyTV.Host
             // Background downloads
             iocProvider.LazyConstructAndRegisterSingleton<IBackgroundDownloadManager, HostBackgroundDownloadManager>();
             iocProvider.LazyConstructAndRegisterSingleton<IScheduleBackgroundDownloadManager, HostScheduleBackgroundDownloadManager>();
+            iocProvider.LazyConstructAndRegisterSingleton<INotificationService, HostNotificationService>();
 
             // Nuget dependencies
             iocProvider.RegisterSingleton<IUserDialogs>(() => UserDialogs.Instance);

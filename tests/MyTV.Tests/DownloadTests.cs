@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.JobManager;
 using MelviTra.Contracts.Core.RestService;
+using MelviTra.ServiceModel.Core;
 using MelviTra.ServiceModel.Core.Enums;
 using MyTV.Core.Contracts;
 using MyTV.Core.ValueConverters;
@@ -52,6 +53,26 @@ namespace MyTV.Tests
             Assert.Equal(ClipServer.Wav(1).Length, new FileInfo(unfinished.Path).Length);
             Assert.Equal(DownloadStatus.Downloaded, (await Resolve<IDownloadItemQuery>(host).GetByEntityUrnAsync("vod:alien")).DownloadStatus);
             Assert.False(File.Exists(finished.Path));
+        }
+
+        [Fact]
+        public async Task ProgressHandlerStoresTheProgressAndStatusOfTheItemSavedToTheFile()
+        {
+            using var host = await AppHost.StartAsync();
+            var command = Resolve<IDownloadItemCommand>(host);
+            var path = Path.Combine(host.Setup.DataFolder, "alien.ts");
+            await command.SaveAsync(new DownloadItem { Name = "Alien", Url = "http://127.0.0.1/alien.ts", Path = path, DownloadStatus = DownloadStatus.Pending, EntityUrn = "vod:alien" });
+            await command.SaveAsync(new DownloadItem { Name = "Heat", Url = "http://127.0.0.1/heat.ts", Path = Path.Combine(host.Setup.DataFolder, "heat.ts"), DownloadStatus = DownloadStatus.Pending, EntityUrn = "vod:heat" });
+            var progress = new DownloadProgress { FileNameToSave = path, Uri = new Uri("http://127.0.0.1/alien.ts") };
+            new StreamProgress(1000, progress).Report(250);
+
+            await Resolve<IDownloadProgressHandler>(host).OnDownloadProgressAsync(progress, DownloadStatus.Downloading);
+
+            var query = Resolve<IDownloadItemQuery>(host);
+            var alien = await query.GetByEntityUrnAsync("vod:alien");
+            Assert.Equal((DownloadStatus.Downloading, 1000L, 250L), (alien.DownloadStatus, alien.TotalBytesLength, alien.DownloadedLength));
+            var heat = await query.GetByEntityUrnAsync("vod:heat");
+            Assert.Equal((DownloadStatus.Pending, 0L, 0L), (heat.DownloadStatus, heat.TotalBytesLength, heat.DownloadedLength));
         }
 
         [Fact]

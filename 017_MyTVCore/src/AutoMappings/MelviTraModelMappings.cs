@@ -15,7 +15,8 @@ namespace MyTV.Core.AutoMappings
             {
                 Name = downloadItem.Name,
                 Id = downloadItem.Id,
-                EntityUrn = downloadItem.EntityUrn
+                EntityUrn = downloadItem.EntityUrn,
+                Url = downloadItem.Url
             };
         }
 

@@ -1,5 +1,4 @@
 using System;
-using MelviTra.Contracts.Core.Messages;
 using MelviTra.Contracts.Core.RestService;
 using MelviTra.ServiceModel.Core.Enums;
 using MyTV.Core.Contracts;
@@ -32,7 +31,7 @@ namespace MyTV.Core.Decorators
       {
       }
 
-      ProgrammeDecorator(IMyTVServiceMapping serviceMapping, IDownloadManager downloadManager)
+      public ProgrammeDecorator(IMyTVServiceMapping serviceMapping, IDownloadManager downloadManager)
       {
          this.serviceMapping = serviceMapping;
          this.downloadManager = downloadManager;
@@ -40,6 +39,7 @@ namespace MyTV.Core.Decorators
 
       public Programme Programme
       {
+         get => programme;
          set
          {
             programme = value;
@@ -48,6 +48,7 @@ namespace MyTV.Core.Decorators
 
       public Channel Channel
       {
+         get => channel;
          set
          {
             channel = value;
@@ -56,6 +57,7 @@ namespace MyTV.Core.Decorators
 
       public DownloadItem DownloadItem
       {
+         get => downloadItem;
          set => downloadItem = value;
       }
 
@@ -74,7 +76,7 @@ namespace MyTV.Core.Decorators
       public string Placeholder => _placeholder;
 
       public string ChannelPiconUrl =>
-         serviceMapping.GenerateCompositeUri(MyTVServiceStore.LogoRetriverStore, channel).ToString();
+         new Uri($"{serviceMapping.BaseUrl}{serviceMapping.PiconByChannelUrl}?url={Uri.EscapeDataString(channel.Url)}").ToString();
 
       DownloadProgress CurrentProgress =>
          downloadManager.GetDownloadProgress(channel);
@@ -87,6 +89,14 @@ namespace MyTV.Core.Decorators
       {
          downloadManager.ProgressChanged -= UpdateProgress;
          downloadStatusChangedSubscription.Dispose();
+      }
+
+      /// <summary>
+      /// A download's progress was reported: bindings read the channel's progress again.
+      /// </summary>
+      void UpdateProgress(object sender, DownloadProgress downloadProgress)
+      {
+         RaisePropertyChanged(nameof(CurrentProgress));
       }
 
       /// <summary>

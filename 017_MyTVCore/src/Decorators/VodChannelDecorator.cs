@@ -108,7 +108,7 @@ namespace MyTV.Core.Decorators
 		public string BackdropUrl { get; private set; }
 		public string BackdropRawUrl { get; private set; }
 
-		public DownloadStatus? DownloadStatus { get; private set; }
+		public DownloadStatus? DownloadStatus { get; set; }
 
 		private double downloadProgress;
 		public double DownloadProgress

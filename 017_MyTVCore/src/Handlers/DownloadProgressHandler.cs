@@ -54,7 +54,7 @@ namespace MyTV.Core.Handlers
                 // The status passed in overrides the stored one.
                 download.State.Progress.Status = status;
                 
-                await downloadItemCommand.AddOrUpdateAsync(download, cancellationToken).ConfigureAwait(false);
+                await downloadItemCommand.SaveAsync(download, cancellationToken).ConfigureAwait(false);
             }
         }
     }

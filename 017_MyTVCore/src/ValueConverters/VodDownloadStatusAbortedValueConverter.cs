@@ -8,7 +8,7 @@ using MyTV.ServiceModel;
 namespace MyTV.Core.ValueConverters
 {
     /// <summary>
-    /// Drops null entries and sets every item not Completed to Cancelled in place. Select is lazy,
+    /// Drops null entries and sets every item not Downloaded to Cancelled in place. Select is lazy,
     /// so this happens on each enumeration.
     /// </summary>
     public class VodDownloadStatusAbortedValueConverter : IValueConverter<IEnumerable<VodChannelDecorator>, IEnumerable<VodChannelDecorator>>
@@ -17,7 +17,7 @@ namespace MyTV.Core.ValueConverters
         {
             return sourceMember.Where(x => x != null).Select(item =>
             {
-                if (item.DownloadStatus == DownloadStatus.Completed) return item;
+                if (item.DownloadStatus == DownloadStatus.Downloaded) return item;
 
                 item.DownloadStatus = DownloadStatus.Cancelled;
                 return item;

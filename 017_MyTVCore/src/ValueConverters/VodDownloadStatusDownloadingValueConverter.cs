@@ -4,8 +4,7 @@ using System.Linq;
 using AutoMapper;
 using MvvmCross;
 using MyTV.Core.Decorators;
-using MyTV.Models;
-using MyTV.Services.Contracts;
+using MelviTra.ServiceModel.Core.Enums;
 
 namespace MyTV.Core.ValueConverters
 {

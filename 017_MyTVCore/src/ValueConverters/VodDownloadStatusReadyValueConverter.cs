@@ -4,8 +4,7 @@ using System.Linq;
 using AutoMapper;
 using MvvmCross;
 using MyTV.Core.Decorators;
-using MyTV.Models;
-using MyTV.Services.Contracts;
+using MelviTra.ServiceModel.Core.Enums;
 
 namespace MyTV.Core.ValueConverters
 {
@@ -19,9 +18,9 @@ namespace MyTV.Core.ValueConverters
         #region IValueConverter implementation
         public IEnumerable<VodChannelDecorator> Convert(IEnumerable<VodChannelDecorator> sourceMember, ResolutionContext context)
         {
-            // Keeps only Ready items. A null source passes through as null, and filtering happens
+            // Keeps only downloaded items. A null source passes through as null, and filtering happens
             // only when the result is enumerated.
-            return sourceMember?.Where(vod => vod.DownloadStatus == DownloadStatus.Ready);
+            return sourceMember?.Where(vod => vod.DownloadStatus == DownloadStatus.Downloaded);
         }
         #endregion
     }

@@ -57,5 +57,13 @@ namespace MyTV.DataModel.Contracts
         /// <param name="cancellationToken">The cancellation token.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
         Task<DownloadItem> GetByEntityUrnAsync(string entityUrn, CancellationToken cancellationToken = default(CancellationToken));
+
+        /// <summary>
+        /// Gets the download item saved to the specified file.
+        /// </summary>
+        /// <param name="fileName">The file the item is saved to.</param>
+        /// <param name="cancellationToken">The cancellation token.</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<DownloadItem> GetByFileNameAsync(string fileName, CancellationToken cancellationToken = default(CancellationToken));
     }
 }

@@ -34,5 +34,7 @@ namespace MyTV.DataModel.Dao
         public string EntityUrn { get; set; }
         public DateTime? StartDate { get; set; }
         public DateTime? EndDate { get; set; }
+        public long TotalBytesLength { get; set; }
+        public long DownloadedLength { get; set; }
     }
 }

@@ -72,5 +72,10 @@ namespace MyTV.DataModel.Queries
             return mapper.Map<ServiceModel.DownloadItem>(item);
         }
 
+        public async Task<ServiceModel.DownloadItem> GetByFileNameAsync(string fileName, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            var item = (await databaseManager.GetReadConnection().QueryAsync<DbDownloadItem>("SELECT * FROM [DbDownloadItem] WHERE [Path] = ?", fileName).ConfigureAwait(false)).FirstOrDefault();
+            return item is null ? null : mapper.Map<ServiceModel.DownloadItem>(item);
+        }
     }
 }

@@ -1,3 +1,8 @@
+using System;
+using MelviTra.ServiceModel.Core;
+using MelviTra.ServiceModel.Core.Enums;
+using MyTV.ServiceModel;
+
 namespace MelviTra.Contracts.Core.RestService
 {
     /// <summary>
@@ -6,5 +11,20 @@ namespace MelviTra.Contracts.Core.RestService
     public interface IDownloadManager
     {
         void CancelDownload(string url);
+
+        /// <summary>
+        /// The status of the channel's download; none when it is not queued.
+        /// </summary>
+        DownloadStatus? GetDownloadStatus(Channel channel);
+
+        /// <summary>
+        /// The progress of the channel's download; none when it is not queued.
+        /// </summary>
+        DownloadProgress GetDownloadProgress(Channel channel);
+
+        /// <summary>
+        /// Raised with a download's progress each time it reports.
+        /// </summary>
+        event EventHandler<DownloadProgress> ProgressChanged;
     }
 }
