@@ -6,6 +6,7 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using MyTV.Core.Decorators;
 
@@ -17,6 +18,11 @@ namespace MyTV.Core.ViewModels
     public abstract partial class BaseFavoritesViewModel<TDecorator> : MvvmCross.ViewModels.MvxNavigationViewModel where TDecorator : BaseChannelDecorator
     {
         private readonly ChannelType channelType;
+
+        /// <summary>
+        /// One load at a time, in the order of the changes, so the last change's list is shown.
+        /// </summary>
+        private readonly SemaphoreSlim loading = new SemaphoreSlim(1, 1);
         protected readonly IChannelQuery ChannelQuery;
         protected readonly IChannelCommand ChannelCommand;
         private bool isEditing;
@@ -134,13 +140,21 @@ namespace MyTV.Core.ViewModels
         /// </summary>
         private async Task LoadFavouritesAsync()
         {
-            var favourites = await ChannelQuery.GetFavouritesAsync(channelType);
-            if (ChannelDecorators is null)
-                return;
+            await loading.WaitAsync();
+            try
+            {
+                var favourites = await ChannelQuery.GetFavouritesAsync(channelType);
+                if (ChannelDecorators is null)
+                    return;
 
-            ChannelDecorators.Clear();
-            ChannelDecorators.AddRange(favourites.Select(CreateChannelDecorator));
-            LoadingViewModel.HasItems = ChannelDecorators.Count > 0;
+                ChannelDecorators.Clear();
+                ChannelDecorators.AddRange(favourites.Select(CreateChannelDecorator));
+                LoadingViewModel.HasItems = ChannelDecorators.Count > 0;
+            }
+            finally
+            {
+                loading.Release();
+            }
         }
 
         /// <summary>

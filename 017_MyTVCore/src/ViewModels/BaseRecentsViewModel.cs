@@ -9,6 +9,7 @@ using MvvmCross.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace MyTV.Core.ViewModels
@@ -19,6 +20,11 @@ namespace MyTV.Core.ViewModels
     public abstract partial class BaseRecentsViewModel<TDecorator> : MvvmCross.ViewModels.MvxNavigationViewModel where TDecorator : BaseChannelDecorator
     {
         private readonly ChannelType channelType;
+
+        /// <summary>
+        /// One load at a time, in the order of the changes, so the last change's list is shown.
+        /// </summary>
+        private readonly SemaphoreSlim loading = new SemaphoreSlim(1, 1);
         protected readonly IRecentQuery RecentQuery;
         protected readonly IRecentCommand RecentCommand;
         protected readonly IChannelQuery ChannelQuery;
@@ -133,6 +139,19 @@ namespace MyTV.Core.ViewModels
         /// recents' order, the latest first.
         /// </summary>
         private async Task LoadRecentsAsync()
+        {
+            await loading.WaitAsync();
+            try
+            {
+                await LoadLatestRecentsAsync();
+            }
+            finally
+            {
+                loading.Release();
+            }
+        }
+
+        private async Task LoadLatestRecentsAsync()
         {
             IsLoading = true;
             var channels = new List<Channel>();
