@@ -13,6 +13,8 @@ namespace MyTV.ServiceModel
         /// This is a plain class, not a BaseServiceModel, so it has no Id and no protobuf helper.
         /// </summary>
         private bool _isWifiOnly;
+        private string _url;
+        private string _filePath;
 
         // P - PROPERTIES
         // -----------------------
@@ -20,5 +22,9 @@ namespace MyTV.ServiceModel
         public string DownloadPath { get => _downloadPath; set => _downloadPath = value; }
 
         public bool IsWifiOnly { get => _isWifiOnly; set => _isWifiOnly = value; }
+
+        public string Url { get => _url; set => _url = value; }
+
+        public string FilePath { get => _filePath; set => _filePath = value; }
     }
 }

@@ -2,6 +2,7 @@
 // MvvmCross's services and the app's, creates App and starts it.
 using System;
 using System.Threading.Tasks;
+using MelviTra.Contracts.Core.AppInfo;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using MvvmCross;
@@ -54,6 +55,9 @@ namespace MyTV.Host
             var registry = new HostIoCRegistry(this.DataFolder);
             registry.RegisterCore(iocProvider);
             registry.RegisterNative(iocProvider);
+            // The device the app reads in its settings: the host's app platform, on an iPhone.
+            Xamarin.Essentials.Device.RuntimePlatform = iocProvider.Resolve<IAppInfo>().OperatingSystem.ToString();
+            Xamarin.Essentials.Device.Idiom = "Phone";
 
             new App().Initialize();
             ReportCrashes();

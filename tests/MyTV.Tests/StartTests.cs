@@ -1,7 +1,11 @@
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using MelviTra.Contracts.Core.FileSystem;
 using MyTV.Core.ViewModels;
+using MyTV.DataModel.Contracts;
 using MyTV.RealtimeService;
+using MyTV.ServiceModel.Enums;
 using Xunit;
 
 namespace MyTV.Tests
@@ -24,6 +28,19 @@ namespace MyTV.Tests
             var wrapper = host.Setup.IoCProvider.Resolve<RealtimeServiceWrapper>();
 
             Assert.NotNull(wrapper.RealtimeService.ConnectionId);
+        }
+
+        [Fact]
+        public async Task StartLoadsTheAppInfoSettingsAndKeepsTheWhatsNewPage()
+        {
+            using var host = await AppHost.StartAsync();
+            var settingQuery = host.Setup.IoCProvider.Resolve<ISettingQuery>();
+
+            Assert.Equal("1.0.0", (await settingQuery.GetBySettingTypeAsync(SettingType.AppVersion)).SettingData);
+            Assert.Equal("Ios", (await settingQuery.GetBySettingTypeAsync(SettingType.OsInfo)).SettingData);
+            Assert.Equal("Phone", (await settingQuery.GetBySettingTypeAsync(SettingType.DeviceType)).SettingData);
+            var page = host.Setup.IoCProvider.Resolve<IFileSystem>().GetSettingsFilePath(SettingType.WhatsNewHtml);
+            Assert.Contains("Free IPTV lists by country.", File.ReadAllText(page));
         }
     }
 }

@@ -5,6 +5,7 @@ using MyTV.Core.Contracts;
 using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
+using MyTV.ServiceModel.Settings;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -46,15 +47,16 @@ namespace MyTV.Core.Jobs
             {
                 SettingType.AppPackage,
                 SettingType.AppVersion,
+                SettingType.OsInfo,
                 SettingType.DeviceType
             };
 
             foreach (SettingType settingType in appInfoSettings)
             {
-                Setting setting = await settingQuery.GetByUniqueNameAsync(settingType.ToString(),true);
+                Setting setting = await settingQuery.GetBySettingTypeAsync(settingType, token) ?? new Setting { SettingType = settingType };
                 // A type with no arm reaches the default case and throws
                 // ArgumentOutOfRangeException, which ends the job before anything is saved.
-                setting.Value = settingType switch
+                setting.SettingData = settingType switch
                 {
                     SettingType.AppPackage => "",
                     SettingType.OsInfo => Device.RuntimePlatform,
@@ -87,8 +89,7 @@ namespace MyTV.Core.Jobs
 
             // Saving comes last, so settings are only stored once both page fetches have
             // completed.
-            IEnumerable<Setting> availableSettings = await settingQuery.GetAvailableSettingsForClientAsync("", valuesList);
-            await settingCommand.SaveAsync(availableSettings);
+            await settingCommand.SaveAllAsync(valuesList, token);
 
             return true;
 

@@ -1,7 +1,7 @@
 namespace MyTV.ServiceModel.Enums
 {
     /// <summary>
-    /// The seventeen implicit values run from 0 to 16. Insert new members only at the end so stored
+    /// The twenty-two implicit values run from 0 to 21. Insert new members only at the end so stored
     /// settings keep their meaning.
     /// </summary>
     public enum SettingType
@@ -22,6 +22,11 @@ namespace MyTV.ServiceModel.Enums
         Help,
         PrivacyPolicy,
         Terms,
-        RestorePurchases
+        RestorePurchases,
+        AppPackage,
+        AppVersion,
+        DeviceType,
+        OsInfo,
+        WhatsNewHtml
     }
 }

@@ -1,4 +1,8 @@
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
 using AutoMapper;
+using MelviTra.Contracts.Core.RestService;
 using Microsoft.Extensions.Logging;
 using MvvmCross.Base;
 using MyTV.DataModel.Contracts;
@@ -8,13 +12,25 @@ using MyTV.ServiceModel;
 namespace MyTV.DataModel.Commands
 {
     /// <summary>
-    /// Adds no members beyond its constructor. All behaviour comes from AutoMapperCommand for
-    /// Setting and DbSetting.
+    /// Adds the download of the settings pages. All other behaviour comes from AutoMapperCommand
+    /// for Setting and DbSetting.
     /// </summary>
     public class SettingCommand : AutoMapperCommand<Setting, DbSetting>, ISettingCommand
     {
-        public SettingCommand(IDatabaseManager databaseManager, IMapper mapper, ILoggerFactory loggerFactory, IMvxMainThreadAsyncDispatcher asyncDispatcher) : base(databaseManager, mapper, loggerFactory, asyncDispatcher)
+        private readonly IDownloadService downloadService;
+
+        public SettingCommand(IDatabaseManager databaseManager, IMapper mapper, ILoggerFactory loggerFactory, IMvxMainThreadAsyncDispatcher asyncDispatcher, IDownloadService downloadService) : base(databaseManager, mapper, loggerFactory, asyncDispatcher)
         {
+            this.downloadService = downloadService;
+        }
+
+        /// <summary>
+        /// The page is downloaded to its file, which is then read back.
+        /// </summary>
+        public async Task<string> GetUrlSettingDataAsync(DownloadSettingData downloadSettingData, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            var filePath = await this.downloadService.DownloadFileAsync(downloadSettingData.Url, cancellationToken: cancellationToken, destinationFilePath: downloadSettingData.FilePath).ConfigureAwait(false);
+            return await File.ReadAllTextAsync(filePath, cancellationToken).ConfigureAwait(false);
         }
     }
 }

@@ -1,5 +1,7 @@
 namespace MyTV.DataModel.Contracts
 {
+    using System.Threading;
+    using System.Threading.Tasks;
     using MyTV.ServiceModel;
 
     /// <summary>
@@ -7,5 +9,10 @@ namespace MyTV.DataModel.Contracts
     /// </summary>
     public interface ISettingCommand : ICommand<Setting>
     {
+        /// <summary>
+        /// Fetches the settings page at the data's Url, keeps it at its FilePath and returns its
+        /// text.
+        /// </summary>
+        Task<string> GetUrlSettingDataAsync(DownloadSettingData downloadSettingData, CancellationToken cancellationToken = default(CancellationToken));
     }
 }
