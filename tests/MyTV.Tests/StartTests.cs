@@ -42,5 +42,24 @@ namespace MyTV.Tests
             var page = host.Setup.IoCProvider.Resolve<IFileSystem>().GetSettingsFilePath(SettingType.WhatsNewHtml);
             Assert.Contains("Free IPTV lists by country.", File.ReadAllText(page));
         }
+
+        [Fact]
+        public async Task LandingGoesHomeOnceAndNotWhenItAppearsAgain()
+        {
+            using var host = await AppHost.StartAsync();
+            var presenter = host.Setup.Presenter;
+            for (var i = 0; i < 100 && !presenter.Stack.OfType<PlaylistsViewModel>().Any(); i++)
+            {
+                await Task.Delay(50);
+            }
+
+            ((LandingViewModel)presenter.Stack[0]).ViewAppearing();
+            await Task.Delay(200);
+
+            Assert.Collection(presenter.Stack,
+                s => Assert.IsType<LandingViewModel>(s),
+                s => Assert.IsType<MenuViewModel>(s),
+                s => Assert.IsType<PlaylistsViewModel>(s));
+        }
     }
 }

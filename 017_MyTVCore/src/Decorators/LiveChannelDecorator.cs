@@ -76,6 +76,16 @@ namespace MyTV.Core.Decorators
       }
 
       /// <summary>
+      /// A placeholder row of a group: it shows the programme's title as its placeholder and
+      /// belongs to the group's section.
+      /// </summary>
+      public LiveChannelDecorator(Programme placeholder, Tuple<ChannelType, Section> properties)
+      {
+         _placeholder = placeholder.Title;
+         _section = properties.Item2;
+      }
+
+      /// <summary>
       /// Queries run only while one of the two programmes is unknown. A null result keeps the old
       /// value and raises no change, so a channel without a next programme is queried again on
       /// every call.

@@ -1,5 +1,4 @@
 using MelviTra.Contracts.Core;
-using MelviTra.DataModel.Core;
 using MelviTra.Player.Core;
 using MelviTra.RestService.Core;
 using MelviTra.ServiceDesk.Core;
@@ -8,16 +7,14 @@ using Microsoft.Extensions.Logging;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Xamarin.Essentials;
-using MelviTra.Contracts.Core.WeakEvents;
 using MyTV.Core.Decorators;
+using MyTV.Core.Localization;
 using MyTV.Core.Messages;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using MvvmCross.Commands.WeakSubscription;
-using MvvmCross.Plugin.Messenger.WeakSubscription;
 
 namespace MyTV.Core.ViewModels
 {
@@ -39,14 +36,14 @@ namespace MyTV.Core.ViewModels
                 {
                     _isLoading = true;
                     var groupedDecorator =
-                        new GroupedChannelsDecorator(DataModelManager.EpisodeLogos.Where(i => i.Item.IsLive).Select(i => i.Item).ToList(),
-                            new Tuple<EloquaPage, EloquaAudience>(EloquaPage.Aggregated,
-                                EloquaAudience.Aggregated));
+                        new GroupedChannelsDecorator(await GetLiveChannelDecoratorsAsync(),
+                            new Tuple<ChannelType, Section>(ChannelType.Live,
+                                new Section()));
                     groupedDecorator.ItemsSource = new MvxObservableCollection<LiveChannelDecorator>(groupedDecorator.Items);
-                    // A placeholder entry titled with PersistentNotifyOptionLabel sits at index 0,
+                    // A placeholder entry titled with live_tv sits at index 0,
                     // so the real live channels start at index 1.
                     groupedDecorator.ItemsSource.Insert(0, new LiveChannelDecorator(
-                        new SchedulingSchedule {Title = TextResource.PersistentNotifyOptionLabel},
+                        new Programme {Title = LangResources.live_tv},
                         groupedDecorator.Properties));
                     groupedDecorator.IsSelected = true;
                     await DoSectionCommand(MainSection);
