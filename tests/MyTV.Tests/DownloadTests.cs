@@ -7,8 +7,10 @@ using MelviTra.Contracts.Core.JobManager;
 using MelviTra.Contracts.Core.RestService;
 using MelviTra.ServiceModel.Core;
 using MelviTra.ServiceModel.Core.Enums;
+using MvvmCross.Navigation;
 using MyTV.Core.Contracts;
 using MyTV.Core.ValueConverters;
+using MyTV.Core.ViewModels;
 using MyTV.DataModel.Contracts;
 using MyTV.Host;
 using MyTV.ServiceModel;
@@ -84,6 +86,24 @@ namespace MyTV.Tests
 
             var programme = new Programme { Download = new DateTime(2024, 3, 5, 21, 30, 0, DateTimeKind.Local) };
             Assert.Equal("21:30 05/03", new ProgrammeDownloadDateValueConverter().Convert(programme, typeof(string), null, culture));
+        }
+
+        [Fact]
+        public async Task DownloadsScreenListsTheStoredDownloadItemsAndStartsNone()
+        {
+            using var host = await AppHost.StartAsync();
+            var command = Resolve<IDownloadItemCommand>(host);
+            await command.SaveAsync(new DownloadItem { Name = "Alien", Url = "http://127.0.0.1/alien.ts", Path = Path.Combine(host.Setup.DataFolder, "alien.ts"), DownloadStatus = DownloadStatus.Pending, EntityUrn = "vod:alien" });
+            await command.SaveAsync(new DownloadItem { Name = "Heat", Url = "http://127.0.0.1/heat.ts", Path = Path.Combine(host.Setup.DataFolder, "heat.ts"), DownloadStatus = DownloadStatus.Downloaded, EntityUrn = "vod:heat" });
+
+            await Resolve<IMvxNavigationService>(host).Navigate<ProgrammeDownloadsViewModel, Playlist>(new Playlist { Name = "Home" });
+            var downloads = host.Setup.Presenter.Stack.OfType<ProgrammeDownloadsViewModel>().Single();
+
+            Assert.Equal("Home", downloads.Name);
+            Assert.Equal(new[] { "Alien", "Heat" }, downloads.Downloads.Select(d => d.DownloadItem.Name).OrderBy(n => n));
+            Assert.True(downloads.LoadingViewModel.HasItems);
+            Assert.Empty(((HostScheduleBackgroundDownloadManager)Resolve<IScheduleBackgroundDownloadManager>(host)).Downloads);
+            Assert.Equal(DownloadStatus.Pending, (await Resolve<IDownloadItemQuery>(host).GetByEntityUrnAsync("vod:alien")).DownloadStatus);
         }
     }
 }

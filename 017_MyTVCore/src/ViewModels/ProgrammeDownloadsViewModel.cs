@@ -1,48 +1,73 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using MelviTra.Contracts.Core.Logging;
+using MelviTra.Contracts.Core.NotificationService;
+using MelviTra.Contracts.Core.RestService;
+using MelviTra.ServiceModel.Core;
 using MelviTra.QueuedTaskProcessor.Core;
-using MelviTra.RestService.Core.Exceptions;
 using MelviTra.Zipper.Core;
 using MyTV.Backend.Enums;
 using MyTV.Core.Decorators;
-using MyTV.Core.Services;
 using MyTV.DataModel;
+using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 using Humanizer;
 using MoreLinq;
+using MvvmCross;
+using MvvmCross.Base;
 using MvvmCross.Commands;
-using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
+using System.Linq;
 
 namespace MyTV.Core.ViewModels
 {
     public partial class ProgrammeDownloadsViewModel : BaseDownloadsViewModel<ProgrammeDecorator>
     {
+        private readonly IDownloadManager downloadManager;
+
         public event EventHandler<IEnumerable<ProgrammeDecorator>> ShareRequested;
 
         /// <summary>
-        /// Detaches the same four download callbacks that the playlist screen detaches when its
-        /// view is destroyed.
+        /// The list follows the progress the download manager reports.
+        /// </summary>
+        public ProgrammeDownloadsViewModel(INotificationService notificationService, IDownloadItemQuery downloadItemQuery, IDownloadItemCommand downloadItemCommand, IDownloadManager downloadManager)
+            : base(notificationService, downloadItemQuery, downloadItemCommand)
+        {
+            this.downloadManager = downloadManager;
+            WatchCommand = new MvxCommand<ProgrammeDecorator>(DoHandleMoreProgrammeCommand);
+            downloadManager.ProgressChanged += DoHandleDownloadProgress;
+        }
+
+        /// <summary>
+        /// Runs on a tap on the list.
+        /// </summary>
+        public IMvxCommand<ProgrammeDecorator> WatchCommand { get; }
+
+        /// <summary>
+        /// Detaches the download manager's progress callback when the view is destroyed.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void ViewDestroy(bool viewFinishing = true)
         {
-            // Base teardown runs first, and these four handlers stay attached until it returns, so
+            // Base teardown runs first, and the handler stays attached until it returns, so
             // callbacks can still arrive during it.
             base.ViewDestroy(viewFinishing);
-            CustomUserInterfaceCallbacks.OnNewFilesAvailable -= DoHandleNewFilesAvailable;
-            CustomUserInterfaceCallbacks.OnDownloadProgressEvent -= DoHandleDownloadProgress;
-            CustomUserInterfaceCallbacks.OnBackgroundDownloadStarted -= DoHandleBackgroundDownloadStarted;
-            CustomUserInterfaceCallbacks.OnBackgroundDownloadStopped -= DoHandleBackgroundDownloadStopped;
+            downloadManager.ProgressChanged -= DoHandleDownloadProgress;
+        }
+
+        /// <summary>
+        /// A download reported progress: the row of its file reads its progress again.
+        /// </summary>
+        private void DoHandleDownloadProgress(object sender, DownloadProgress progress)
+        {
+            Downloads.FirstOrDefault(d => d.DownloadItem?.Path == progress.FileNameToSave)?.RaisePropertyChanged(nameof(ProgrammeDecorator.DownloadItem));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DoHandleMoreProgrammeCommand(ProgrammeDecorator decorator)
         {
-            Dispatcher.RequestMainThreadAction(() =>
+            Mvx.IoCProvider.Resolve<IMvxMainThreadAsyncDispatcher>().ExecuteOnMainThreadAsync(() =>
             {
             });
         }
