@@ -2,8 +2,10 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using MvvmCross.Commands;
 using MvvmCross.Localization;
+using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using MyTV.Core.Contracts;
+using MyTV.Core.Messages;
 using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 
@@ -15,13 +17,16 @@ namespace MyTV.Core.ViewModels
 		private readonly IPlaylistQuery playlistQuery;
 		private readonly IUserDialogs userDialogs;
 		private readonly IMvxTextProvider textProvider;
+		private readonly IMvxMessenger messenger;
+		private MvxSubscriptionToken completedToken;
 
 		private string name;
 		private string code;
 		private string pwd;
 
-		public AddPlaylistCodeViewModel(IPlaylistRetriever playlistRetriever, IPlaylistQuery playlistQuery, IUserDialogs userDialogs, IMvxTextProvider textProvider)
+		public AddPlaylistCodeViewModel(IPlaylistRetriever playlistRetriever, IPlaylistQuery playlistQuery, IUserDialogs userDialogs, IMvxTextProvider textProvider, IMvxMessenger messenger)
 		{
+			this.messenger = messenger;
 			this.playlistRetriever = playlistRetriever;
 			this.playlistQuery = playlistQuery;
 			this.userDialogs = userDialogs;
@@ -85,13 +90,31 @@ namespace MyTV.Core.ViewModels
 				return;
 			}
 
+			// The retriever stores the playlist's channels after it returns; its completed message
+			// tells when the playlist is stored whole.
+			this.completedToken ??= this.messenger.Subscribe<PlaylistCompletedMessage>(this.OnPlaylistCompleted);
 			await this.playlistRetriever.RetrieveAsync(this.Code.Trim(), default, this.Pwd);
-			var playlist = await this.playlistQuery.GetByTicketIdAsync(this.Code.Trim());
+		}
+
+		private async void OnPlaylistCompleted(PlaylistCompletedMessage message)
+		{
+			if (!message.Success || message.TicketId != this.Code?.Trim())
+			{
+				return;
+			}
+
+			var playlist = await this.playlistQuery.GetByTicketIdAsync(message.TicketId);
 
 			if (playlist != null)
 			{
 				await this.NavigationService.Close(this, playlist);
 			}
+		}
+
+		public override void ViewDestroy(bool viewFinishing = true)
+		{
+			this.completedToken?.Dispose();
+			base.ViewDestroy(viewFinishing);
 		}
 	}
 }
