@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.JobManager;
 using MyTV.Backend.StandIn;
 using MyTV.Host;
 using MyTV.ServiceModel.Settings;
+using Xunit;
 
 namespace MyTV.Tests
 {
@@ -55,6 +57,29 @@ namespace MyTV.Tests
         {
             // The scheduled jobs' timers would otherwise fire into the tests that follow.
             (this.Setup.IoCProvider.Resolve<IJobManager>() as IDisposable)?.Dispose();
+        }
+
+        /// <summary>
+        /// The last screen of that type the presenter shows (and ready, if asked), once it is
+        /// there.
+        /// </summary>
+        public async Task<T> WaitForScreenAsync<T>(Func<T, bool> ready = null)
+        {
+            await WaitUntilAsync(() => this.Setup.Presenter.Stack.OfType<T>().Any(s => ready == null || ready(s)));
+            return this.Setup.Presenter.Stack.OfType<T>().Last(s => ready == null || ready(s));
+        }
+
+        /// <summary>
+        /// Waits up to five seconds for the condition, which must then hold.
+        /// </summary>
+        public static async Task WaitUntilAsync(Func<bool> condition)
+        {
+            for (var i = 0; i < 100 && !condition(); i++)
+            {
+                await Task.Delay(50);
+            }
+
+            Assert.True(condition());
         }
 
         private static string NewRunFolder()

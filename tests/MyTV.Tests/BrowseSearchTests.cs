@@ -38,23 +38,11 @@ namespace MyTV.Tests
 
         private static async Task<T> WaitForScreenAsync<T>(AppHost host)
         {
-            for (var i = 0; i < 100 && !host.Setup.Presenter.Stack.OfType<T>().Any(); i++)
-            {
-                await Task.Delay(50);
-            }
-
+            await host.WaitForScreenAsync<T>();
             return host.Setup.Presenter.Stack.OfType<T>().Single();
         }
 
-        private static async Task WaitUntilAsync(Func<bool> condition)
-        {
-            for (var i = 0; i < 100 && !condition(); i++)
-            {
-                await Task.Delay(50);
-            }
-
-            Assert.True(condition());
-        }
+        private static Task WaitUntilAsync(Func<bool> condition) => AppHost.WaitUntilAsync(condition);
 
         [Fact]
         public async Task LiveSearchShowsTheLiveChannelsFoundInTheChosenPlaylistsOfItsScopeOnly()

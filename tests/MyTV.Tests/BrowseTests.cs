@@ -43,11 +43,7 @@ namespace MyTV.Tests
 
         private static async Task<T> WaitForScreenAsync<T>(AppHost host)
         {
-            for (var i = 0; i < 100 && !host.Setup.Presenter.Stack.OfType<T>().Any(); i++)
-            {
-                await Task.Delay(50);
-            }
-
+            await host.WaitForScreenAsync<T>();
             return host.Setup.Presenter.Stack.OfType<T>().Single();
         }
 

@@ -18,15 +18,7 @@ namespace MyTV.Tests
     {
         private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
 
-        private static async Task<T> WaitForScreenAsync<T>(AppHost host, Func<T, bool> ready = null)
-        {
-            for (var i = 0; i < 100 && !host.Setup.Presenter.Stack.OfType<T>().Any(s => ready == null || ready(s)); i++)
-            {
-                await Task.Delay(50);
-            }
-
-            return host.Setup.Presenter.Stack.OfType<T>().Last(s => ready == null || ready(s));
-        }
+        private static Task<T> WaitForScreenAsync<T>(AppHost host, Func<T, bool> ready = null) => host.WaitForScreenAsync(ready);
 
         private static Task<Playlist> StorePlaylistAsync(AppHost host) =>
             Resolve<IPlaylistCommand>(host).SaveAsync(new Playlist

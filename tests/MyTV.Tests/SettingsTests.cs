@@ -18,15 +18,7 @@ namespace MyTV.Tests
             return host.Setup.Presenter.Stack.OfType<T>().Last();
         }
 
-        private static async Task<T> WaitForScreenAsync<T>(AppHost host)
-        {
-            for (var i = 0; i < 100 && !host.Setup.Presenter.Stack.OfType<T>().Any(); i++)
-            {
-                await Task.Delay(50);
-            }
-
-            return host.Setup.Presenter.Stack.OfType<T>().Last();
-        }
+        private static Task<T> WaitForScreenAsync<T>(AppHost host) => host.WaitForScreenAsync<T>();
 
         [Fact]
         public async Task SettingsRowsOpenTheirScreensAndTheSwitchesAreStored()

@@ -44,25 +44,9 @@ namespace MyTV.Tests
                 },
             });
 
-        private static async Task<T> WaitForScreenAsync<T>(AppHost host)
-        {
-            for (var i = 0; i < 100 && !host.Setup.Presenter.Stack.OfType<T>().Any(); i++)
-            {
-                await Task.Delay(50);
-            }
+        private static Task<T> WaitForScreenAsync<T>(AppHost host) => host.WaitForScreenAsync<T>();
 
-            return host.Setup.Presenter.Stack.OfType<T>().Last();
-        }
-
-        private static async Task WaitUntilAsync(Func<bool> condition)
-        {
-            for (var i = 0; i < 100 && !condition(); i++)
-            {
-                await Task.Delay(50);
-            }
-
-            Assert.True(condition());
-        }
+        private static Task WaitUntilAsync(Func<bool> condition) => AppHost.WaitUntilAsync(condition);
 
         private static async Task LoadAsync(ILoadableEntity entity)
         {

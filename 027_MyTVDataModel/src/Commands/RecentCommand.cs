@@ -62,7 +62,10 @@ namespace MyTV.DataModel.Commands
             await SaveAsync(recent, token).ConfigureAwait(false);
 
             // The oldest recents past the limit go.
-            await connection.ExecuteAsync("DELETE FROM [DbRecent] WHERE [Id] NOT IN (SELECT [Id] FROM [DbRecent] ORDER BY [LastModifiedDate] DESC LIMIT ?)", maxNumberOfItems).ConfigureAwait(false);
+            if (await connection.ExecuteAsync("DELETE FROM [DbRecent] WHERE [Id] NOT IN (SELECT [Id] FROM [DbRecent] ORDER BY [LastModifiedDate] DESC LIMIT ?)", maxNumberOfItems).ConfigureAwait(false) > 0)
+            {
+                RaiseDataModelChanged();
+            }
 
             return recent;
         }

@@ -40,11 +40,14 @@ namespace MyTV.DataModel.Managers
 
             // One connection serves both reads and writes. Create makes the database file if it is
             // missing.
-            readWriteConnection = new SQLiteAsyncConnection(config.DatabaseFilePath,
+            // Dates stored as text keep every digit of their ticks, so rows written within one
+            // millisecond, such as two recents, still sort in the order they were written.
+            readWriteConnection = new SQLiteAsyncConnection(new SQLiteConnectionString(config.DatabaseFilePath,
                                                         SQLiteOpenFlags.ReadWrite |
                                                         SQLiteOpenFlags.Create |
                                                         SQLiteOpenFlags.SharedCache,
-                                                        config.StoreDatesAsTicks);
+                                                        config.StoreDatesAsTicks,
+                                                        dateTimeStringFormat: "yyyy'-'MM'-'dd'T'HH':'mm':'ss.fffffff"));
 
             // Table creation runs in the background, so the constructor returns before the tables
             // exist; the first call for a connection waits for it.
