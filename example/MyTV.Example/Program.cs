@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using MyTV.Host;
 using MyTV.ServiceModel.Settings;
@@ -24,9 +27,24 @@ namespace MyTV.Example
             Console.WriteLine($"Backend: {Settings.Instance.ApiRoot}");
 
             var setup = new HostSetup(dataFolder);
-            setup.Presenter.Shown += (sender, viewModel) => Console.WriteLine($"Screen: {viewModel.GetType().Name}");
+            setup.Presenter.Shown += (sender, viewModel) => Console.WriteLine($"Screen: {viewModel.GetType().Name}{BoundValues(viewModel)}");
             setup.Initialize();
             await setup.StartAsync();
+        }
+
+        /// <summary>
+        /// The screen's texts, numbers, switches and lists, as its view would show them.
+        /// </summary>
+        private static string BoundValues(object viewModel)
+        {
+            var values = viewModel.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0
+                            && (p.PropertyType == typeof(string) || p.PropertyType == typeof(int) || p.PropertyType == typeof(bool)
+                                || typeof(ICollection).IsAssignableFrom(p.PropertyType)))
+                .Select(p => (p.Name, Value: p.GetValue(viewModel)))
+                .Select(v => v.Value is ICollection items ? $"{v.Name}: {items.Count} items" : $"{v.Name}={v.Value}")
+                .ToList();
+            return values.Count == 0 ? string.Empty : $" ({string.Join(", ", values)})";
         }
     }
 }
