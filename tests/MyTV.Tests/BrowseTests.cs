@@ -60,7 +60,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var playlist = await StorePlaylistAsync(host);
-            var now = DateTime.Now;
+            var now = DateTime.UtcNow;
             await Resolve<IProgrammeCommand>(host).SaveAllAsync(new List<Programme>
             {
                 new Programme { IndexableName = "bbc", Title = "Newsnight", StartDate = now.AddMinutes(-10), EndDate = now.AddMinutes(20) },

@@ -131,7 +131,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             await StorePlaylistAsync(host);
-            var now = DateTime.Now;
+            var now = DateTime.UtcNow;
             Programme At(string title, int fromHours, int toHours) =>
                 new Programme { IndexableName = "bbc", Title = title, StartDate = now.AddHours(fromHours), EndDate = now.AddHours(toHours) };
             await Resolve<IProgrammeCommand>(host).SaveAllAsync(new[] { At("Past", -48, -47), At("Now", -1, 1), At("Next", 1, 2) });

@@ -34,7 +34,7 @@ namespace MyTV.Tests
                     new Section { Name = "News", Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live, 0), NewChannel("CNN", ChannelType.Live, 1), NewChannel("Alien", ChannelType.Vod, 2) } },
                 },
             });
-            var today = DateTime.Today;
+            var today = DateTime.Today.ToUniversalTime();
             await Resolve<IProgrammeCommand>(host).SaveAllAsync(new List<Programme>
             {
                 new Programme { IndexableName = "bbc", Title = "Weather", StartDate = today.AddHours(9), EndDate = today.AddHours(10) },

@@ -92,11 +92,11 @@ namespace MyTV.Tests
         public async Task CleanupJobRemovesProgrammesEndedADayAgo()
         {
             using var host = await StartAsync();
-            var now = DateTime.Now;
+            var now = DateTime.UtcNow;
             await Resolve<IProgrammeCommand>(host).SaveAllAsync(new[]
             {
                 new Programme { IndexableName = "demo.one", Title = "Old", StartDate = now.AddHours(-30), EndDate = now.AddHours(-25) },
-                new Programme { IndexableName = "demo.one", Title = "Recent", StartDate = now.AddHours(-3), EndDate = now.AddHours(-2) },
+                new Programme { IndexableName = "demo.one", Title = "Recent", StartDate = now.AddHours(-24), EndDate = now.AddHours(-23) },
             });
 
             await RunJobAsync<IProgrammeCleanupJob>(host);
@@ -132,7 +132,7 @@ namespace MyTV.Tests
         {
             using var host = await StartAsync();
             await StorePlaylistAsync(host);
-            var now = DateTime.Now;
+            var now = DateTime.UtcNow;
             await Resolve<IProgrammeCommand>(host).SaveAllAsync(new[] { new Programme { IndexableName = "demo.one", Title = "Kept", StartDate = now.AddHours(-1), EndDate = now.AddHours(1) } });
             // The REST service is built on first use from the API root setting: no server listens there.
             Settings.Instance.ApiRoot = "http://127.0.0.1:9";

@@ -69,7 +69,7 @@ namespace MyTV.Tests
             var (playlist, channels) = await StoreChannelsAsync(host, server);
             var player = Resolve<IPlayerManager>(host);
             var recents = Resolve<IRecentQuery>(host);
-            channels[0].CurrentProgramme = new Programme { Title = "Morning News", StartDate = DateTime.Now.AddMinutes(-5), EndDate = DateTime.Now.AddMinutes(26) };
+            channels[0].CurrentProgramme = new Programme { Title = "Morning News", StartDate = DateTime.UtcNow.AddMinutes(-5), EndDate = DateTime.UtcNow.AddMinutes(26) };
 
             await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());

@@ -48,9 +48,9 @@ namespace MyTV.Core.Decorators
       }
       
       /// <summary>
-      /// Compared with DateTime.Now, so local time. A programme whose end equals now has not yet
+      /// Compared with DateTime.UtcNow, as times are stored in UTC. A programme whose end equals now has not yet
       /// passed.
       /// </summary>
-      public bool HasPassed => Programme.EndDate < DateTime.Now;
+      public bool HasPassed => Programme.EndDate < DateTime.UtcNow;
    }
 }

@@ -83,7 +83,7 @@ namespace MyTV.Core.Decorators
       /// </summary>
       public string FinishesIn => _currentProgramme == null
          ? string.Empty
-         : (_currentProgramme.EndDate - DateTime.Now).Humanize();
+         : (_currentProgramme.EndDate - DateTime.UtcNow).Humanize();
 
       /// <summary>
       /// Prefers the current programme's description, then the movie's, else empty. If both a

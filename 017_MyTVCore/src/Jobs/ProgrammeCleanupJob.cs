@@ -34,7 +34,7 @@ namespace MyTV.Core.Jobs
             IProgrammeCommand programmeCommand = MelviTra.ServiceModel.Core.Globals.Resolver.Resolve<IProgrammeCommand>();
             // ConfigureAwait(false) may resume off the calling context. Nothing after this line
             // depends on that context.
-            await programmeCommand.DeleteProgrammesAsync(DateTime.Now.AddHours(-24), token).ConfigureAwait(false);
+            await programmeCommand.DeleteProgrammesAsync(DateTime.UtcNow.AddHours(-24), token).ConfigureAwait(false);
 
             return true;
         }

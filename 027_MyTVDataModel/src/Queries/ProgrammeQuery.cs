@@ -16,8 +16,8 @@ using MyTV.ServiceModel.Enums;
 namespace MyTV.DataModel.Queries
 {
     /// <summary>
-    /// Every method reads through the database manager's connection. Times are compared with the
-    /// device's local time, as Programme.IsCurrent does.
+    /// Every method reads through the database manager's connection. Programme times are stored
+    /// in UTC and compared with the UTC time; today is the device's day, from its local midnight.
     /// </summary>
     public class ProgrammeQuery : BaseQuery<ServiceModel.Programme, DbProgramme>, IProgrammeQuery
     {
@@ -43,7 +43,7 @@ namespace MyTV.DataModel.Queries
 
         public async Task<ServiceModel.Programme> GetCurrentProgrammeForChannelAsync(string indexableName, CancellationToken token = default(CancellationToken))
         {
-            var nowTime = DateTime.Now;
+            var nowTime = DateTime.UtcNow;
 
             // A programme counts as playing when it began at or before now and ends after now.
             // The latest-starting one wins.
@@ -68,7 +68,7 @@ namespace MyTV.DataModel.Queries
             return mapper.Map<ServiceModel.Programme>((await databaseManager.GetReadConnection()
                                 .QueryAsync<DbProgramme>(
                                     "SELECT * FROM [DbProgramme] WHERE [IndexableName] = ? AND [StartDate] > ? ORDER BY [StartDate] ASC LIMIT 1",
-                                    indexableName,DateTime.Now)
+                                    indexableName,DateTime.UtcNow)
                                 .ConfigureAwait(false))
                             .FirstOrDefault());
         }
@@ -79,7 +79,7 @@ namespace MyTV.DataModel.Queries
             return (await databaseManager.GetReadConnection()
                                 .QueryAsync<DbProgramme>(
                                     "SELECT * FROM [DbProgramme] WHERE [IndexableName] = ? AND [StartDate] >= ? AND [StartDate] < ? ORDER BY [StartDate] ASC",
-                                    indexableName, DateTime.Today, DateTime.Today.AddDays(1))
+                                    indexableName, DateTime.Today.ToUniversalTime(), DateTime.Today.AddDays(1).ToUniversalTime())
                                 .ConfigureAwait(false))
                             .Select(mapper.Map<ServiceModel.Programme>).ToArray();
         }
@@ -90,7 +90,7 @@ namespace MyTV.DataModel.Queries
             return databaseManager.GetReadConnection()
                                 .ExecuteScalarAsync<int>(
                                     "SELECT COUNT(*) FROM [DbProgramme] WHERE [IndexableName] = ? AND [EndDate] > ? AND [StartDate] < ?",
-                                    indexableName, DateTime.Now, DateTime.Today.AddDays(1));
+                                    indexableName, DateTime.UtcNow, DateTime.Today.AddDays(1).ToUniversalTime());
         }
 
         public Task<int> NumberOfProgrammesTodayAsync(string indexableName, CancellationToken cancellationToken = default(CancellationToken))
@@ -98,7 +98,7 @@ namespace MyTV.DataModel.Queries
             return databaseManager.GetReadConnection()
                                 .ExecuteScalarAsync<int>(
                                     "SELECT COUNT(*) FROM [DbProgramme] WHERE [IndexableName] = ? AND [StartDate] >= ? AND [StartDate] < ?",
-                                    indexableName, DateTime.Today, DateTime.Today.AddDays(1));
+                                    indexableName, DateTime.Today.ToUniversalTime(), DateTime.Today.AddDays(1).ToUniversalTime());
         }
 
         /// <summary>
