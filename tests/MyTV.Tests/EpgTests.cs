@@ -9,6 +9,7 @@ using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MyTV.Backend.Enums;
 using MyTV.Core.Contracts;
+using MyTV.Core.Decorators;
 using MyTV.Core.Messages;
 using MyTV.Core.ViewModels;
 using MyTV.DataModel.Contracts;
@@ -64,13 +65,22 @@ namespace MyTV.Tests
         private static Task RunJobAsync<TJob>(AppHost host) where TJob : IJob =>
             Resolve<IJobResolver>(host).Get(typeof(TJob).FullName).RunAsync();
 
+        /// <summary>
+        /// Run under a zone other than UTC (.ci/run does), it checks that the current programme
+        /// and the grid's day are the phone's, while the guide's times are stored in UTC.
+        /// </summary>
         [Fact]
-        public async Task ScheduledJobFetchesAndStoresTheGuide()
+        public async Task ScheduledJobFetchesAndStoresTheGuideAndTheOpenGridShowsTheDay()
         {
             using var host = await StartAsync();
-            await StorePlaylistAsync(host);
+            var playlist = await StorePlaylistAsync(host);
             var changes = new List<EpgChangedMessage>();
             using var subscription = Resolve<IMvxMessenger>(host).Subscribe<EpgChangedMessage>(changes.Add);
+            await Resolve<IMvxNavigationService>(host).Navigate<EPGGridViewModel, Section>(playlist.Sections.Single(s => s.Name == "Live"));
+            var grid = host.Setup.Presenter.Stack.OfType<EPGGridViewModel>().Single();
+            // What each load shows, read when it completes, as the view does.
+            List<EPGGridProgrammeDecorator> demoOne = null;
+            grid.LoadCompleted += (sender, e) => demoOne = grid.EPGDecorators.Single(row => row.IndexableName == "demo.one").ProgrammeDecorators;
 
             await RunJobAsync<IProgrammeUpdaterScheduledJob>(host);
 
@@ -81,6 +91,15 @@ namespace MyTV.Tests
             Assert.Equal(current.EndDate, next.StartDate);
             Assert.Equal(DemoOne[(DateTime.UtcNow.Hour / 3 + 1) % 8], next.Title);
             Assert.NotNull(await programmeQuery.GetCurrentProgrammeForChannelAsync("demo.news"));
+
+            // The open grid is loaded again: the programmes of the phone's day not yet ended (the
+            // guide holds today and tomorrow, UTC, in three-hour slots).
+            await AppHost.WaitUntilAsync(() => demoOne?.Count > 0);
+            var now = DateTime.UtcNow;
+            var onToday = Enumerable.Range(0, 16).Select(slot => now.Date.AddHours(3 * slot))
+                .Where(start => start.AddHours(3) > now && start.ToLocalTime().Date == DateTime.Today);
+            Assert.Equal(onToday.Select(start => DemoOne[start.Hour / 3]), demoOne.Select(cell => cell.Programme.Title));
+            Assert.DoesNotContain(demoOne, cell => cell.HasPassed);
 
             Assert.True(Assert.Single(changes).Success);
             var task = await Resolve<IBackgroundTaskQuery>(host).GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);

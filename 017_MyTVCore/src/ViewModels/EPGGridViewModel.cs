@@ -30,8 +30,13 @@ namespace MyTV.Core.ViewModels
 		private Section section;
 
 		/// <summary>
+		/// One load at a time, in the order of the changes, so the last change's grid is shown.
+		/// </summary>
+		private readonly SemaphoreSlim loading = new SemaphoreSlim(1, 1);
+
+		/// <summary>
 		/// The guide of the section's live channels comes from the stored channels and programmes;
-		/// stored programmes raise SetupCompleted.
+		/// a change of the stored programmes loads it again.
 		/// </summary>
 		public EPGGridViewModel(IChannelQuery channelQuery, IProgrammeQuery programmeQuery, IProgrammeCommand gridService)
 		{
@@ -67,22 +72,30 @@ namespace MyTV.Core.ViewModels
 		/// </summary>
 		public async Task LoadAsync(CancellationToken token = default)
 		{
-			var channels = await channelQuery.GetLivesInSectionAsync(section.Id.GetValueOrDefault(), token);
-			var decorators = new List<EPGGridDecorator>();
-			foreach (var channel in channels)
+			await loading.WaitAsync(token);
+			try
 			{
-				var programmes = await programmeQuery.GetAllForTodayAsync(channel.IndexableName, token);
-				decorators.Add(new EPGGridDecorator
+				var channels = await channelQuery.GetLivesInSectionAsync(section.Id.GetValueOrDefault(), token);
+				var decorators = new List<EPGGridDecorator>();
+				foreach (var channel in channels)
 				{
-					IndexableName = channel.IndexableName,
-					ProgrammeDecorators = programmes.Select(programme => new EPGGridProgrammeDecorator(channel, programme)).ToList()
-				});
+					var programmes = await programmeQuery.GetAllForTodayAsync(channel.IndexableName, token);
+					decorators.Add(new EPGGridDecorator
+					{
+						IndexableName = channel.IndexableName,
+						ProgrammeDecorators = programmes.Select(programme => new EPGGridProgrammeDecorator(channel, programme)).ToList()
+					});
+				}
+
+				EPGDecorators.Clear();
+				EPGDecorators.AddRange(decorators);
+
+				LoadCompleted?.Invoke(this, EventArgs.Empty);
 			}
-
-			EPGDecorators.Clear();
-			EPGDecorators.AddRange(decorators);
-
-			LoadCompleted?.Invoke(this, EventArgs.Empty);
+			finally
+			{
+				loading.Release();
+			}
 		}
 
 		public override void ViewDestroy(bool viewFinishing = true)
@@ -93,10 +106,12 @@ namespace MyTV.Core.ViewModels
 			gridService.DataModelChanged -= OnDataModelChanged;
 		}
 
-		private void OnDataModelChanged(object sender, EventArgs e)
+		private async void OnDataModelChanged(object sender, EventArgs e)
 		{
 			// Every data model change raises SetupCompleted with null arguments.
 			SetupCompleted?.Invoke(this, null);
+			// The grid is built again from the store; its LoadCompleted reloads the view.
+			await LoadAsync();
 		}
 	}
 }
