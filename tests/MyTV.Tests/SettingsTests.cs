@@ -25,9 +25,12 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var settings = await ShowAsync<SettingsViewModel>(host);
-            Assert.Equal(new[] { "Streaming", "Download", "Recently watched", "Social", "Contact us" }, settings.Settings.Select(s => s.Title));
+            Assert.Equal(new[] { "Streaming", "Download", "Recently watched", "Social", "Custom Programme Guide", "Contact us" }, settings.Settings.Select(s => s.Title));
 
             settings.Settings[4].Command.Execute();
+            var customEpg = await WaitForScreenAsync<CustomEpgViewModel>(host);
+            Assert.All(new[] { customEpg.SettingsUrlLabel, customEpg.SettingsUrlHintText, customEpg.SettingsIsCompressedLabel, customEpg.SettingsRefreshRateLabel, customEpg.SettingsFileTypeLabel }, Assert.NotEmpty);
+            settings.Settings[5].Command.Execute();
             await WaitForScreenAsync<ServiceDeskViewModel>(host);
             settings.Settings[2].Command.Execute();
             var recents = await WaitForScreenAsync<SettingsRecentViewModel>(host);

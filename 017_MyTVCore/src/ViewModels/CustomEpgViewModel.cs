@@ -49,6 +49,16 @@ namespace MyTV.Core.ViewModels
 
 		public string SettingsSenderHintText => this.textProvider.GetText("your_email_hint");
 
+		public string SettingsUrlLabel => this.textProvider.GetText("settings_customepg_url_title");
+
+		public string SettingsUrlHintText => this.textProvider.GetText("settings_customepg_url_hint");
+
+		public string SettingsIsCompressedLabel => this.textProvider.GetText("settings_customepg_iscompressed_title");
+
+		public string SettingsRefreshRateLabel => this.textProvider.GetText("settings_customepg_refreshrate_title");
+
+		public string SettingsFileTypeLabel => this.textProvider.GetText("settings_customepg_filetype_title");
+
 		/// <summary>
 		/// The values the screen's pickers offer.
 		/// </summary>

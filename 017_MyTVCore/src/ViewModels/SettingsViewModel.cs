@@ -46,6 +46,7 @@ namespace MyTV.Core.ViewModels
 				this.CreateSetting(SettingType.Download, "settings_download_title", "settings_download_description"),
 				this.CreateSetting(SettingType.Recent, "settings_recent_title", "settings_recent_description"),
 				this.CreateSetting(SettingType.Social, "settings_social_title", "settings_social_description"),
+				this.CreateSetting(SettingType.CustomEpg, "settings_customepg_title", "settings_customepg_description"),
 				this.CreateSetting(SettingType.Help, "settings_contact_us_title", "settings_contact_us_summary")
 			});
 		}
@@ -103,6 +104,11 @@ namespace MyTV.Core.ViewModels
 			{
 				await NavigationService.Navigate(
 					typeof(SettingsSocialViewModel));
+			}
+			else if (setting.SettingType == SettingType.CustomEpg)
+			{
+				await NavigationService.Navigate(
+					typeof(CustomEpgViewModel));
 			}
 		}
 
