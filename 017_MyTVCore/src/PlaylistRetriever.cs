@@ -291,7 +291,7 @@ namespace MyTV.Core
 		/// Checks the ticket's status and takes one of three paths: invalid URL, fully loaded
 		/// (store it, then download and parse it), or still loading.
 		/// </summary>
-		public async Task RetrieveAsync(string ticketId, CancellationToken token = default, string password = null)
+		public async Task RetrieveAsync(string ticketId, CancellationToken token = default, string password = null, string name = null)
 		{
 			await semaphoreSlim.WaitAsync();
 
@@ -304,6 +304,8 @@ namespace MyTV.Core
 				{
 					var playlist = result.Result;
 					playlist.TicketId = ticketId;
+					// The playlist keeps the name the user gave it, the backend's when none was typed.
+					playlist.Name = name ?? playlist.Name;
 
 					// Setting LastRetrieveDate marks the invalid playlist as finished rather than
 					// pending.

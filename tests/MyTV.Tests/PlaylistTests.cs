@@ -191,6 +191,7 @@ namespace MyTV.Tests
             Assert.Equal(0, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
 
             var completed = NextCompletedAsync(host);
+            viewModel.Name = "Shared news";
             viewModel.Pwd = "s3cret";
             viewModel.EditCommand.Execute();
             var playlist = await result.WaitAsync(Wait);
@@ -198,7 +199,7 @@ namespace MyTV.Tests
             Assert.True(message.Success);
             Assert.Equal(ticket.Result, message.TicketId);
             var stored = await Resolve<IPlaylistQuery>(host).GetByTicketIdAsync(ticket.Result, recursive: true);
-            Assert.Equal(playlist.Id, stored.Id);
+            Assert.Equal((playlist.Id, "Shared news"), (stored.Id, stored.Name));
             Assert.Equal(new[] { "Live", "News", "Movies", "Series" }, stored.Sections.Select(s => s.Name));
         }
 

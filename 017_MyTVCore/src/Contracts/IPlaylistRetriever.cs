@@ -10,7 +10,7 @@ namespace MyTV.Core.Contracts
 	public interface IPlaylistRetriever
 	{
 		Task ImportAsync(Playlist playlist, bool showLoading, CancellationToken token = default);
-		Task RetrieveAsync(string ticketId, CancellationToken token = default, string password = null);
+		Task RetrieveAsync(string ticketId, CancellationToken token = default, string password = null, string name = null);
 		Task ReloadAsync(Playlist playlist, bool promptErrors, CancellationToken token = default);
 	}
 }

@@ -93,7 +93,7 @@ namespace MyTV.Core.ViewModels
 			// The retriever stores the playlist's channels after it returns; its completed message
 			// tells when the playlist is stored whole.
 			this.completedToken ??= this.messenger.Subscribe<PlaylistCompletedMessage>(this.OnPlaylistCompleted);
-			await this.playlistRetriever.RetrieveAsync(this.Code.Trim(), default, this.Pwd);
+			await this.playlistRetriever.RetrieveAsync(this.Code.Trim(), default, this.Pwd, this.Name?.Trim());
 		}
 
 		private async void OnPlaylistCompleted(PlaylistCompletedMessage message)
