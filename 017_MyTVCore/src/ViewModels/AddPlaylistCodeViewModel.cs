@@ -58,7 +58,7 @@ namespace MyTV.Core.ViewModels
 
 		public string CodeTextFieldPlaceholder => this.textProvider.GetText("error_playlist_code_empty");
 
-		public string PwdTextFieldPlaceholder { get; set; }
+		public string PwdTextFieldPlaceholder => this.textProvider.GetText("playlist_password_hint");
 
 		/// <summary>
 		/// Retrieves the shared playlist by its code and password and closes with it once stored.

@@ -74,9 +74,9 @@ namespace MyTV.Core.ViewModels
 
         public string UrlTextFieldPlaceholder => this.textProvider.GetText("add_playlist_from_xtream_codes");
 
-        public string UsernameTextFieldPlaceholder { get; set; }
+        public string UsernameTextFieldPlaceholder => this.textProvider.GetText("playlist_username_hint");
 
-        public string PasswordTextFieldPlaceholder { get; set; }
+        public string PasswordTextFieldPlaceholder => this.textProvider.GetText("playlist_password_hint");
 
         /// <summary>
         /// Builds the account's M3U Plus address on the server and imports it as a playlist by URL.
