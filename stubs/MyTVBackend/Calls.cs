@@ -60,6 +60,20 @@ namespace MyTV.Backend.StandIn
             app.MapGet("/api/playlist/shared/{code}/content", (string code, string password, BackendStore store, PlaylistFetcher fetcher, CancellationToken token) =>
                 SharedAsync(code, password, store, share => ContentAsync(share.Url, fetcher, token)));
 
+            // A channel's picon, fetched from the address its parsed playlist gave it.
+            app.MapGet("/api/picon", async (string url, PlaylistFetcher fetcher, HttpClient httpClient, CancellationToken token) =>
+            {
+                if (fetcher.PiconOf(url) is not string picon)
+                {
+                    return Results.NotFound();
+                }
+
+                using var response = await httpClient.GetAsync(picon, token);
+                return response.IsSuccessStatusCode
+                    ? Results.File(await response.Content.ReadAsByteArrayAsync(token), response.Content.Headers.ContentType?.MediaType ?? "image/png")
+                    : Results.NotFound();
+            });
+
             app.MapPost("/api/programmes/channels", async (HttpRequest request, Guide guide, CancellationToken token) =>
             {
                 var body = await ReadAsync<GetProgrammesByChannelsRequest>(request);
@@ -181,6 +195,12 @@ namespace MyTV.Backend.StandIn
         private static async Task<IResult> ContentAsync(string url, PlaylistFetcher fetcher, CancellationToken token)
         {
             var text = await FetchAsync(url, fetcher, token);
+            if (text.Refused == null)
+            {
+                // Parsed too, so the backend knows the picons of the channels it hands on.
+                await fetcher.ParseAsync(text.Content, token);
+            }
+
             return text.Refused ?? Json(text.Content);
         }
 

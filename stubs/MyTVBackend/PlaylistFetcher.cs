@@ -1,6 +1,7 @@
 // Part of the MyTV backend stand-in: fetches a playlist from its URL and parses it with 025's
-// M3U parsers.
+// M3U parsers, learning each channel's picon (its tvg-logo) on the way.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -18,6 +19,7 @@ namespace MyTV.Backend.StandIn
         private readonly HttpClient httpClient;
         private readonly IM3UTypeResolver typeResolver;
         private readonly IM3UParserResolver parserResolver;
+        private readonly ConcurrentDictionary<string, string> picons = new ConcurrentDictionary<string, string>();
 
         public PlaylistFetcher(HttpClient httpClient, IM3UTypeResolver typeResolver, IM3UParserResolver parserResolver)
         {
@@ -43,7 +45,17 @@ namespace MyTV.Backend.StandIn
             }
 
             var sections = await this.parserResolver.Resolve(m3UType.Value).ParseAsync(stream, token);
+            foreach (var channel in sections.SelectMany(s => s.Channels).Where(c => c.Logo != null))
+            {
+                this.picons[channel.Url] = channel.Logo;
+            }
+
             return sections.ToList();
         }
+
+        /// <summary>
+        /// The address of the picon a parsed playlist gave the channel at channelUrl, or null.
+        /// </summary>
+        public string PiconOf(string channelUrl) => this.picons.TryGetValue(channelUrl, out var picon) ? picon : null;
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -12,6 +13,7 @@ using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using MyTV.Core.Contracts;
+using MyTV.Core.Decorators;
 using MyTV.Core.Messages;
 using MyTV.Core.ViewModels;
 using MyTV.DataModel.Contracts;
@@ -85,6 +87,16 @@ namespace MyTV.Tests
 
         private static string LastToast() => ((UserDialogs)UserDialogs.Instance).Shown.LastOrDefault();
 
+        /// <summary>
+        /// The picon address a live channel's row shows.
+        /// </summary>
+        private static string PiconUrl(AppHost host, Channel channel)
+        {
+            var row = host.Setup.IoCProvider.IoCConstruct<LiveChannelDecorator>();
+            row.Channel = channel;
+            return row.ChannelPiconUrl;
+        }
+
         private static async Task<Playlist> AddByUrlAsync(AppHost host, string name, string url)
         {
             var (viewModel, result) = await ShowAsync<AddPlaylistUrlViewModel>(host, n => n.Navigate<AddPlaylistUrlViewModel, Playlist>());
@@ -113,6 +125,11 @@ namespace MyTV.Tests
                 new[] { 0, 1, 2, 3 }.Select(i => stored.Sections[i].Channels.First().ChannelType));
             Assert.Equal(5, await Resolve<IPlaylistQuery>(host).NumberOfChannelsAsync(stored.Id.Value));
             Assert.False(host.Setup.Presenter.Stack.OfType<AddPlaylistUrlViewModel>().Any());
+
+            // A channel's picon is the logo its playlist gave it, handed on by the backend.
+            using var http = new HttpClient();
+            var logo = await http.GetByteArrayAsync(Resolve<IMyTVServiceMapping>(host).BaseUrl + "/posters/channel.png");
+            Assert.Equal(logo, await http.GetByteArrayAsync(PiconUrl(host, stored.Sections[0].Channels[0])));
         }
 
         [Fact]
@@ -221,6 +238,10 @@ namespace MyTV.Tests
             var stored = await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value, recursive: true);
             Assert.Equal("French news", stored.Name);
             Assert.Equal("FR Info", stored.Sections.Single().Channels.Single().Name);
+
+            // Its channel has no logo, so no picon.
+            using var http = new HttpClient();
+            Assert.Equal(HttpStatusCode.NotFound, (await http.GetAsync(PiconUrl(host, stored.Sections.Single().Channels.Single()))).StatusCode);
         }
 
         [Fact]
