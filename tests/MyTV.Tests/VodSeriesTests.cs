@@ -229,5 +229,20 @@ namespace MyTV.Tests
             Assert.False(decorator.HasPoster);
             Assert.False(decorator.IsLoading);
         }
+
+        [Fact]
+        public async Task ShowTheBackendDoesNotKnowIsTitledByItsParsedName()
+        {
+            using var host = await AppHost.StartAsync();
+            var stored = (await Resolve<IChannelCommand>(host).SaveAllAsync(new[] { NewChannel("Unknown Show S02 E03", ChannelType.TvSerie, 0) })).Single();
+            stored.SectionId = Guid.NewGuid();
+            var decorator = host.Setup.IoCProvider.IoCConstruct<TvSerieChannelDecorator>();
+            decorator.Channel = stored;
+
+            await LoadAsync(decorator);
+
+            Assert.Null(decorator.MovieInfo);
+            Assert.Equal("Unknown Show", decorator.Title);
+        }
     }
 }

@@ -156,8 +156,12 @@ namespace MyTV.Core.Decorators
 					MovieInfo = uriResult.Result;
 				}
 
+				// A show the backend does not know is titled by the name parsed from its channel's.
 				if (MovieInfo is null)
+				{
+					Title = name.Title;
 					return;
+				}
 
 				// The backend hands the poster's full address.
 				var posterResult = await restService.GetTvShowPosterAsync(name.Title, cancellationTokenSource.Token, name.Episode, name.Season, year);
