@@ -49,8 +49,8 @@ namespace MyTV.Core.ViewModels
 						existingCustomSections.ForEach(x => Sections.Remove(x));
 				}
 
-				// One custom section a custom type (the favourites), counted within the playlist.
-				var genericSections = Enum.GetValues<CustomSectionType>().Select(type => new Section { Name = LangResources.favourites, CustomSectionType = type });
+				// One custom section a custom type (favourites, recents), counted within the playlist.
+				var genericSections = Enum.GetValues<CustomSectionType>().Select(type => new Section { Name = type == CustomSectionType.RecentChannels ? LangResources.recents : LangResources.favourites, CustomSectionType = type });
 				foreach (var section in genericSections)
 				{
 					// Their custom type flags them as custom, which is what lets a later clearing
