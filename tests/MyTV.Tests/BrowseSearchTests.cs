@@ -69,6 +69,16 @@ namespace MyTV.Tests
             // An empty query clears the results.
             messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.LiveSearch, Query = "" });
             await WaitUntilAsync(() => search.ChannelDecorators.Count == 0);
+
+            // Typing searches on each change, one search at a time: the last text's list shows.
+            foreach (var text in new[] { "b", "bb", "bbc", "bbc ", "bbc o", "bbc", "bbc t", "bbc", "b", "", "cnn" })
+            {
+                messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.LiveSearch, Query = text });
+            }
+
+            await WaitUntilAsync(() => search.ChannelDecorators.Count == 1 && search.ChannelDecorators[0].Name == "CNN");
+            await Task.Delay(500);
+            Assert.Equal("CNN", Assert.Single(search.ChannelDecorators).Name);
         }
     }
 }

@@ -7,6 +7,7 @@ using MyTV.ServiceModel.Enums;
 using MvvmCross.Plugin.Messenger;
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace MyTV.Core.ViewModels
@@ -19,6 +20,11 @@ namespace MyTV.Core.ViewModels
         private readonly ChannelType channelType;
         private readonly InnerViewType innerViewType;
         private readonly MvxSubscriptionToken searchItemSubscription;
+
+        /// <summary>
+        /// One search at a time, in the order of the changes, so the last text's list is shown.
+        /// </summary>
+        private readonly SemaphoreSlim searching = new SemaphoreSlim(1, 1);
 
         /// <summary>
         /// The view model answers the searches of its scope (innerViewType) with the channels of
@@ -55,22 +61,30 @@ namespace MyTV.Core.ViewModels
             if (searchItem.InnerViewType != innerViewType)
                 return;
 
-            IsLoading = true;
-            Channel[] channels = Array.Empty<Channel>();
-            // An empty query clears the results; the search covers the chosen playlists, or all
-            // of them when none is chosen.
-            if (!string.IsNullOrWhiteSpace(searchItem.Query))
+            await searching.WaitAsync();
+            try
             {
-                var playlistIds = searchItem.Playlists?.Select(p => p.Id).ToList();
-                if (playlistIds?.Count == 0) playlistIds = null;
-                channels = channelType == ChannelType.Live ? await ChannelQuery.SearchLivesAsync(searchItem.Query, playlistIds: playlistIds)
-                    : channelType == ChannelType.Vod ? await ChannelQuery.SearchVodsAsync(searchItem.Query, playlistIds: playlistIds)
-                    : await ChannelQuery.SearchTvSeriesAsync(searchItem.Query, playlistIds: playlistIds);
-            }
+                IsLoading = true;
+                Channel[] channels = Array.Empty<Channel>();
+                // An empty query clears the results; the search covers the chosen playlists, or all
+                // of them when none is chosen.
+                if (!string.IsNullOrWhiteSpace(searchItem.Query))
+                {
+                    var playlistIds = searchItem.Playlists?.Select(p => p.Id).ToList();
+                    if (playlistIds?.Count == 0) playlistIds = null;
+                    channels = channelType == ChannelType.Live ? await ChannelQuery.SearchLivesAsync(searchItem.Query, playlistIds: playlistIds)
+                        : channelType == ChannelType.Vod ? await ChannelQuery.SearchVodsAsync(searchItem.Query, playlistIds: playlistIds)
+                        : await ChannelQuery.SearchTvSeriesAsync(searchItem.Query, playlistIds: playlistIds);
+                }
 
-            ChannelDecorators.Clear();
-            ChannelDecorators.AddRange(channels.Select(CreateChannelDecorator));
-            IsLoading = false;
+                ChannelDecorators.Clear();
+                ChannelDecorators.AddRange(channels.Select(CreateChannelDecorator));
+                IsLoading = false;
+            }
+            finally
+            {
+                searching.Release();
+            }
         }
     }
 }
