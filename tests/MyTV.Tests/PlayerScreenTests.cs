@@ -70,6 +70,11 @@ namespace MyTV.Tests
             var player = Resolve<IPlayerManager>(host);
             var recents = Resolve<IRecentQuery>(host);
             channels[0].CurrentProgramme = new Programme { Title = "Morning News", StartDate = DateTime.Now.AddMinutes(-5), EndDate = DateTime.Now.AddMinutes(26) };
+            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new List<Programme>
+            {
+                new Programme { IndexableName = "two", Title = "Midday", StartDate = DateTime.Now.AddMinutes(-10), EndDate = DateTime.Now.AddMinutes(20) },
+                new Programme { IndexableName = "two", Title = "Sport", StartDate = DateTime.Now.AddMinutes(20), EndDate = DateTime.Now.AddMinutes(50) },
+            });
 
             await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
@@ -81,12 +86,14 @@ namespace MyTV.Tests
             await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[0].Channel.Url));
             await WaitUntil(() => recents.GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
 
-            // The zapping view's choice plays in the same player, which shows the new channel.
+            // The zapping view's choice plays in the same player, which shows the new channel and its
+            // programmes.
             var raised = new List<string>();
             fullscreen.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
             Resolve<IMvxMessenger>(host).Publish(new ZappingMessage(this, channels[1], channels[1].Section));
             await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
             Assert.Equal(channels[1].Channel, fullscreen.PlayerInfoDecorator.Channel);
+            Assert.Equal(("Midday", "Sport"), (fullscreen.PlayerInfoDecorator.CurrentProgrammeTitle, fullscreen.PlayerInfoDecorator.NextProgrammeTitle));
             Assert.Equal(new Uri(channels[1].Channel.Url), fullscreen.MediaUri);
             Assert.Contains(nameof(fullscreen.PlayerInfoDecorator), raised);
             await WaitUntil(() => recents.GetWithChannelAsync(channels[1].Channel).Result?.Position >= TimeSpan.FromSeconds(1));

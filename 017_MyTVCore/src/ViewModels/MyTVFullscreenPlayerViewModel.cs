@@ -17,20 +17,23 @@ using MyTV.Core.Enums;
 using MyTV.Backend.ServiceModel;
 using MyTV.RestService;
 using MvvmCross.Commands;
+using MyTV.DataModel.Contracts;
 
 namespace MyTV.Core.ViewModels
 {
     public class MyTVFullscreenPlayerViewModel : FullscreenPlayerViewModel, IMvxViewModel<PlayerInfoDecorator>
     {
         private readonly IPlayerHelper playerHelper;
+        private readonly IProgrammeQuery programmeQuery;
         private readonly MvxSubscriptionToken zappingToken;
         private PlayerInfoDecorator playerInfo;
 
         public MyTVFullscreenPlayerViewModel(ILoggerFactory loggerFactory, IPlayerManager playerManager, IRemotePlayerDiscoverer remotePlayerDiscoverer,
-            IPlayerHelper playerHelper, IMvxMessenger messenger)
+            IPlayerHelper playerHelper, IMvxMessenger messenger, IProgrammeQuery programmeQuery)
             : base(loggerFactory, playerManager, remotePlayerDiscoverer)
         {
             this.playerHelper = playerHelper;
+            this.programmeQuery = programmeQuery;
 
             // The zapping view publishes the channel chosen to play in this player.
             zappingToken = messenger.Subscribe<ZappingMessage>(OnZappingMessage);
@@ -93,6 +96,9 @@ namespace MyTV.Core.ViewModels
             // from.
             var decorator = message.LiveChannelDecorator.ToPlayerInfoDecorator(PlayerInfoDecorator.Playlist?.Id);
             decorator.Section = message.Section;
+            // The info panel shows the chosen channel's current and next programme.
+            decorator.CurrentProgramme = await programmeQuery.GetCurrentProgrammeForChannelAsync(decorator.Channel.IndexableName);
+            decorator.NextProgramme = await programmeQuery.GetNextProgrammeForChannelAsync(decorator.Channel.IndexableName);
 
             await playerHelper.PrepareAsync(decorator);
             Prepare(decorator);

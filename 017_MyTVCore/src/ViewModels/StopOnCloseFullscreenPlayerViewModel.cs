@@ -13,6 +13,7 @@ using MelviTra.Zipper.Core;
 using MelviTra.NotificationService.Core;
 using Microsoft.AppCenter.Crashes;
 using MyTV.DataModel;
+using MyTV.DataModel.Contracts;
 using MyTV.Backend.Parser;
 using MyTV.Backend.Enums;
 using MyTV.ServiceModel;
@@ -41,8 +42,8 @@ namespace MyTV.Core.ViewModels
 		#region Constructors
 
 		public StopOnCloseFullscreenPlayerViewModel(ILoggerFactory loggerFactory, IPlayerManager playerManager, IRemotePlayerDiscoverer remotePlayerDiscoverer,
-			IPlayerHelper playerHelper, IMvxMessenger messenger)
-			: base(loggerFactory, playerManager, remotePlayerDiscoverer, playerHelper, messenger)
+			IPlayerHelper playerHelper, IMvxMessenger messenger, IProgrammeQuery programmeQuery)
+			: base(loggerFactory, playerManager, remotePlayerDiscoverer, playerHelper, messenger, programmeQuery)
 		{
 		}
 
