@@ -492,8 +492,8 @@ namespace MelviTra.Player.Core
                 var time = e.Time;
 
                 // Example: with Length 600000, times from 597000 on are not forwarded. While
-                // Length is still 0, every time passes this check, so nothing is forwarded.
-                if (time >= Length - 3000)
+                // Length is 0, as a live stream's is, every time is forwarded.
+                if (Length > 0 && time >= Length - 3000)
                     return;
 
                 if (time < 0)

@@ -8,16 +8,19 @@ using System.Threading.Tasks;
 namespace MyTV.Tests
 {
     /// <summary>
-    /// Serves one clip at /clip.wav on 127.0.0.1, with byte ranges so the player can seek.
+    /// Serves one clip at /clip.wav on 127.0.0.1, with byte ranges so the player can seek; a live
+    /// clip as a stream that tells no size, so the player finds no length.
     /// </summary>
     internal sealed class ClipServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly byte[] clip;
+        private readonly bool live;
 
-        public ClipServer(byte[] clip)
+        public ClipServer(byte[] clip, bool live = false)
         {
             this.clip = clip;
+            this.live = live;
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -89,6 +92,14 @@ namespace MyTV.Tests
                 if (context.Request.Url.AbsolutePath != this.Uri.AbsolutePath)
                 {
                     response.StatusCode = 404;
+                    response.Close();
+                    return;
+                }
+
+                if (this.live)
+                {
+                    response.SendChunked = true;
+                    response.OutputStream.Write(this.clip);
                     response.Close();
                     return;
                 }

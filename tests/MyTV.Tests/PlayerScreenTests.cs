@@ -173,6 +173,23 @@ namespace MyTV.Tests
             await WaitUntil(() => player.IsStopped);
         }
 
+        [Fact]
+        public async Task LiveStreamWithoutALengthAdvancesItsTimeAndWatchedPosition()
+        {
+            using var host = await AppHost.StartAsync();
+            using var server = new ClipServer(Wav(60), live: true);
+            var (playlist, channels) = await StoreChannelsAsync(host, server);
+            var player = Resolve<IPlayerManager>(host);
+
+            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
+            player.TimeChanged += (sender, e) => fullscreen.PlayerTimeReceivedCommand.Execute(e.Time);
+            await WaitUntil(() => fullscreen.Time >= 1000 && Resolve<IRecentQuery>(host).GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
+            Assert.Equal(0, player.Length);
+            player.Stop();
+            await WaitUntil(() => player.IsStopped);
+        }
+
         private static async Task WaitUntil(Func<bool> condition)
         {
             var deadline = DateTime.UtcNow.AddSeconds(20);
