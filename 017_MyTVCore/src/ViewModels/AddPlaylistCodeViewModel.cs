@@ -58,7 +58,7 @@ namespace MyTV.Core.ViewModels
 
 		public string CodeTextFieldPlaceholder => this.textProvider.GetText("error_playlist_code_empty");
 
-		public string PwdTextFieldPlaceholder { get; set; }
+		public string PwdTextFieldPlaceholder => this.textProvider.GetText("playlist_password_hint");
 
 		/// <summary>
 		/// Retrieves the shared playlist by its code and password and closes with it once stored.
@@ -93,7 +93,7 @@ namespace MyTV.Core.ViewModels
 			// The retriever stores the playlist's channels after it returns; its completed message
 			// tells when the playlist is stored whole.
 			this.completedToken ??= this.messenger.Subscribe<PlaylistCompletedMessage>(this.OnPlaylistCompleted);
-			await this.playlistRetriever.RetrieveAsync(this.Code.Trim(), default, this.Pwd);
+			await this.playlistRetriever.RetrieveAsync(this.Code.Trim(), default, this.Pwd, this.Name?.Trim());
 		}
 
 		private async void OnPlaylistCompleted(PlaylistCompletedMessage message)
