@@ -251,6 +251,75 @@ namespace MyTV.Tests
         }
 
         [Fact]
+        public async Task PlaylistsScreensAddCommandOpensTheScreenOfTheKindChosen()
+        {
+            using var host = await StartAsync();
+            var grid = await host.WaitForScreenAsync<PlaylistsViewModel>();
+            var answers = ((UserDialogs)UserDialogs.Instance).Answers;
+
+            async Task OpensAsync<TViewModel>(string kind) where TViewModel : ICloseable
+            {
+                answers.Enqueue(Text(host, kind));
+                grid.AddPlaylistCommand.Execute();
+                var screen = await host.WaitForScreenAsync<TViewModel>();
+                screen.CloseCommand.Execute();
+                await AppHost.WaitUntilAsync(() => !host.Setup.Presenter.Stack.OfType<TViewModel>().Any());
+            }
+
+            await OpensAsync<AddPlaylistUrlViewModel>("add_playlist_from_url");
+            await OpensAsync<AddPlaylistCodeViewModel>("add_playlist_from_code");
+            await OpensAsync<AddPlaylistFreeIptvViewModel>("add_playlist_from_freeiptv");
+            await OpensAsync<AddPlaylistXtreamCodesViewModel>("add_playlist_from_xtream_codes");
+            await grid.AddPlaylistCommand.ExecuteAsync();
+            Assert.IsType<PlaylistsViewModel>(host.Setup.Presenter.Stack.Last());
+        }
+
+        [Fact]
+        public async Task PlaylistsMoreCommandEditsSetsReloadingSharesReloadsAndDeletesAPlaylist()
+        {
+            using var host = await StartAsync();
+            await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
+            var grid = await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators?.Count == 1);
+            var answers = ((UserDialogs)UserDialogs.Instance).Answers;
+            async Task<TViewModel> MoreAsync<TViewModel>(params string[] answered)
+            {
+                foreach (var answer in answered)
+                    answers.Enqueue(answer);
+                grid.MoreRowCommand.Execute(grid.Decorators[0]);
+                return await host.WaitForScreenAsync<TViewModel>();
+            }
+
+            var edit = await MoreAsync<EditPlaylistUrlViewModel>(Text(host, "edit_playlist"));
+            Assert.Equal("Demo", edit.Name);
+            edit.CloseCommand.Execute();
+            var reloading = await MoreAsync<PlaylistAutoReloadingSettingsViewModel>(Text(host, "auto_reloading"));
+            Assert.Equal("Demo", reloading.Name);
+            reloading.CloseCommand.Execute();
+
+            var reloaded = NextCompletedAsync(host);
+            answers.Enqueue(Text(host, "reload"));
+            await grid.MoreRowCommand.ExecuteAsync(grid.Decorators[0]);
+            Assert.True((await reloaded).Success);
+
+            // Shared under a password, then deleted, its code adds it again from the add command.
+            var demo = (await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators.Count == 1)).Decorators[0];
+            answers.Enqueue(Text(host, "playlist_share"));
+            answers.Enqueue(Text(host, "ok"));
+            answers.Enqueue("s3cret");
+            await grid.MoreRowCommand.ExecuteAsync(demo);
+            var code = LastToast().Substring(Text(host, "playlist_share").Length + 2);
+            answers.Enqueue(Text(host, "delete"));
+            await grid.MoreRowCommand.ExecuteAsync(demo);
+            Assert.Equal(0, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+            answers.Enqueue(Text(host, "add_playlist_from_code"));
+            grid.AddPlaylistCommand.Execute();
+            var add = await host.WaitForScreenAsync<AddPlaylistCodeViewModel>();
+            (add.Code, add.Pwd) = (code, "s3cret");
+            add.EditCommand.Execute();
+            await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators.SingleOrDefault()?.Playlist.TicketId == code);
+        }
+
+        [Fact]
         public async Task ScheduledReloaderQueuesThePlaylistsDueForReloading()
         {
             using var host = await StartAsync();
