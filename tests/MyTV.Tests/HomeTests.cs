@@ -65,8 +65,11 @@ namespace MyTV.Tests
             Assert.Equal(2, decorator.NumberOfChannels);
             Assert.True(decorator.IsReady);
 
+            // Opening it shows its tabs: live, VOD and series.
             await grid.OpenPlaylistCommand.ExecuteAsync(decorator);
-            Assert.IsType<LiveSectionsViewModel>(host.Setup.Presenter.Stack.Last());
+            await WaitForScreenAsync<TvSerieSectionsViewModel>(host);
+            Assert.Equal(new[] { typeof(SectionsTabViewModel), typeof(LiveSectionsViewModel), typeof(VodSectionsViewModel), typeof(TvSerieSectionsViewModel) },
+                host.Setup.Presenter.Stack.Skip(3).Select(s => s.GetType()));
 
             await grid.DeletePlaylistCommand.ExecuteAsync(decorator);
             Assert.Null(await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value));

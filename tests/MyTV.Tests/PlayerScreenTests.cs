@@ -102,6 +102,40 @@ namespace MyTV.Tests
         }
 
         [Fact]
+        public async Task LiveSectionFromHomeShowsItsListAndGridAndAChosenChannelPlaysBesideTheListThenFullscreen()
+        {
+            using var host = await AppHost.StartAsync();
+            using var server = new ClipServer(Wav(200));
+            await StoreChannelsAsync(host, server);
+            var player = Resolve<IPlayerManager>(host);
+
+            // Home's grid opens the playlist's tabs; the live tab opens the section's screen,
+            // which shows the channel list and the EPG grid of the section.
+            var grid = await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators?.Count == 1);
+            await grid.OpenPlaylistCommand.ExecuteAsync(grid.Decorators[0]);
+            var live = await host.WaitForScreenAsync<LiveSectionsViewModel>();
+            live.LoadIfNeededAsync();
+            await WaitUntil(() => live.Sections.Any(s => s.Section.Name == "News"));
+            await live.OpenItemCommand.ExecuteAsync(live.Sections.Single(s => s.Section.Name == "News"));
+            var channels = await host.WaitForScreenAsync<LiveChannelsViewModel>(c => c.ChannelDecorators.Count == 2);
+            Assert.Equal("News", (await host.WaitForScreenAsync<EPGGridViewModel>()).SectionName);
+
+            // The channel chosen plays in the mini player; choosing it again does not restart it.
+            await channels.SelectChannelCommand.ExecuteAsync(channels.ChannelDecorators[0]);
+            var mini = Assert.IsType<MyTVMiniPlayerViewModel>(host.Setup.Presenter.Stack.Last());
+            await WaitUntil(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(1));
+            await channels.SelectChannelCommand.ExecuteAsync(channels.ChannelDecorators[0]);
+            Assert.Same(mini, host.Setup.Presenter.Stack.Last());
+            Assert.True(player.TimeSpanPosition >= TimeSpan.FromSeconds(1));
+
+            await ((MvxAsyncCommand)mini.FullscreenCommand).ExecuteAsync();
+            var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
+            Assert.Equal(channels.ChannelDecorators[0].Channel, fullscreen.PlayerInfoDecorator.Channel);
+            player.Stop();
+            await WaitUntil(() => player.IsStopped);
+        }
+
+        [Fact]
         public async Task ChannelResumesWhereItWasWatchedAndTheMiniPlayerGoesFullscreenWithoutRestarting()
         {
             using var host = await AppHost.StartAsync();

@@ -36,12 +36,11 @@ namespace MyTV.Core.NavigationManager
         }
 
         /// <summary>
-        /// GAP: the playlist's sections tabs (SectionsTabViewModel) are not in the build yet, so
-        /// its live sections are shown.
+        /// The playlist's sections tabs: live, VOD and series.
         /// </summary>
         public async Task NavigateSectionsAsync(Playlist playlist, CancellationToken token = default)
         {
-            await this.navigationService.Navigate<LiveSectionsViewModel, Playlist>(playlist, cancellationToken: token);
+            await this.navigationService.Navigate<SectionsTabViewModel, Playlist>(playlist, cancellationToken: token);
         }
 
         public async Task NavigatePlaylistAsync(Playlist playlist, CancellationToken token = default)

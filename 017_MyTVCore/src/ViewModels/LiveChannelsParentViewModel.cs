@@ -31,7 +31,7 @@ namespace MyTV.Core.ViewModels
         public bool ViewModelSetupCompleted { get; private set; }
 
         /// <summary>
-        /// Raised once the section's channel list has been shown.
+        /// Raised once the section's channel list and EPG grid have been shown.
         /// </summary>
         public event EventHandler SetupCompleted;
         
@@ -55,11 +55,12 @@ namespace MyTV.Core.ViewModels
         }
 
         /// <summary>
-        /// Shows the channel list of the section inside this screen.
+        /// Shows the channel list and the EPG grid of the section inside this screen.
         /// </summary>
         private async Task DoSectionCommand(Section section)
         {
             await NavigationService.Navigate<LiveChannelsViewModel, Section>(section);
+            await NavigationService.Navigate<EPGGridViewModel, Section>(section);
             SetupCompleted?.Invoke(this, EventArgs.Empty);
         }
     }

@@ -16,6 +16,9 @@ using MyTV.DataModel;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using MvvmCross.Plugin.Messenger;
+using MelviTra.Contracts.Core.Player;
+using MyTV.Core.Contracts;
+using MyTV.Core.Extensions;
 
 namespace MyTV.Core.ViewModels
 {
@@ -33,11 +36,19 @@ namespace MyTV.Core.ViewModels
         /// </summary>
         public LiveChannelDecorator CurrentLiveEventChannel { get; private set; }
 
+        /// <summary>
+        /// Loads the channel's programmes and plays it in the mini player beside the list.
+        /// </summary>
         public IMvxAsyncCommand<LiveChannelDecorator> SelectChannelCommand { get; }
 
-        public LiveChannelsViewModel(IChannelQuery channelQuery, IChannelCommand channelCommand)
+        private readonly INavigationManager navigationManager;
+        private readonly IPlayerManager playerManager;
+
+        public LiveChannelsViewModel(IChannelQuery channelQuery, IChannelCommand channelCommand, INavigationManager navigationManager, IPlayerManager playerManager)
             : base(ChannelType.Live, channelQuery, channelCommand)
         {
+            this.navigationManager = navigationManager;
+            this.playerManager = playerManager;
             SelectChannelCommand = new MvxAsyncCommand<LiveChannelDecorator>(DoSelectChannelCommand);
         }
 
@@ -51,12 +62,20 @@ namespace MyTV.Core.ViewModels
             return decorator;
         }
 
-        private Task DoSelectChannelCommand(LiveChannelDecorator decorator)
+        /// <summary>
+        /// A channel the player plays or pauses already goes on as it is (the view selects the
+        /// current channel again to reload its programmes).
+        /// </summary>
+        private async Task DoSelectChannelCommand(LiveChannelDecorator decorator)
         {
             CurrentLiveEventChannel = decorator;
             RaisePropertyChanged(nameof(CurrentLiveEventChannel));
             decorator.LoadIfNeededAsync();
-            return Task.CompletedTask;
+
+            if (playerManager.CurrentMediaUri == new Uri(decorator.Url) && (playerManager.IsPlaying || playerManager.IsPaused))
+                return;
+
+            await navigationManager.NavigateMiniPlayer(decorator.ToPlayerInfoDecorator(Section.PlaylistId));
         }
         
         /// <summary>
