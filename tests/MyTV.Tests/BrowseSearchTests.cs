@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using MvvmCross.Navigation;
-using MvvmCross.Plugin.Messenger;
-using MyTV.Core.Enums;
-using MyTV.Core.Models;
 using MyTV.Core.ViewModels;
 using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
@@ -45,30 +41,38 @@ namespace MyTV.Tests
         private static Task WaitUntilAsync(Func<bool> condition) => AppHost.WaitUntilAsync(condition);
 
         [Fact]
-        public async Task LiveSearchShowsTheLiveChannelsFoundInTheChosenPlaylistsOfItsScopeOnly()
+        public async Task SearchFromTheMenuShowsItsScopesListsWithTheChannelsFoundInTheChosenPlaylists()
         {
             using var host = await AppHost.StartAsync();
-            var home = await StorePlaylistAsync(host, "Home", ("BBC One", ChannelType.Live), ("BBC Films", ChannelType.Vod), ("CNN", ChannelType.Live));
-            var away = await StorePlaylistAsync(host, "Away", ("BBC Two", ChannelType.Live));
-            await Resolve<IMvxNavigationService>(host).Navigate<LiveSearchViewModel, Section>(null);
-            var search = await WaitForScreenAsync<LiveSearchViewModel>(host);
-            Assert.Empty(search.ChannelDecorators);
-            var messenger = Resolve<IMvxMessenger>(host);
+            await StorePlaylistAsync(host, "Home", ("BBC One", ChannelType.Live), ("BBC Films", ChannelType.Vod), ("CNN", ChannelType.Live));
+            await StorePlaylistAsync(host, "Away", ("BBC Two", ChannelType.Live));
+            var menu = await WaitForScreenAsync<MenuViewModel>(host);
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Search"));
+            var parent = await WaitForScreenAsync<SearchParentViewModel>(host);
+            var live = await WaitForScreenAsync<LiveSearchViewModel>(host);
+            var vod = await WaitForScreenAsync<VodSearchViewModel>(host);
+            await WaitForScreenAsync<TvSerieSearchViewModel>(host);
+            Assert.Empty(live.ChannelDecorators);
 
-            // Over all playlists, only the live channels are found.
-            messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.LiveSearch, Query = "bbc" });
-            await WaitUntilAsync(() => search.ChannelDecorators.Count == 2);
-            Assert.Equal(new[] { "BBC One", "BBC Two" }, search.ChannelDecorators.Select(c => c.Name).OrderBy(n => n));
+            // Over all playlists, the live scope finds only the live channels.
+            parent.SearchTerm = "bbc";
+            await WaitUntilAsync(() => live.ChannelDecorators.Count == 2);
+            Assert.Equal(new[] { "BBC One", "BBC Two" }, live.ChannelDecorators.Select(c => c.Name).OrderBy(n => n));
 
-            // A search of another scope leaves the list; one of a chosen playlist narrows it.
-            messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.VodSearch, Query = "cnn" });
-            messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.LiveSearch, Query = "bbc", Playlists = new List<Playlist> { away } });
-            await WaitUntilAsync(() => search.ChannelDecorators.Count == 1);
-            Assert.Equal("BBC Two", search.ChannelDecorators.Single().Name);
+            // Another scope answers in its own list and leaves the live one; a chosen playlist
+            // narrows the search.
+            parent.SelectedIndex = 1;
+            await WaitUntilAsync(() => vod.ChannelDecorators.Count == 1);
+            Assert.Equal("BBC Films", vod.ChannelDecorators.Single().Name);
+            await WaitUntilAsync(() => parent.Playlists.Count == 2);
+            parent.Playlists.Single(p => p.Playlist.Name == "Away").IsSelected = true;
+            parent.SelectedIndex = 0;
+            await WaitUntilAsync(() => live.ChannelDecorators.Count == 1);
+            Assert.Equal("BBC Two", live.ChannelDecorators.Single().Name);
 
             // An empty query clears the results.
-            messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.LiveSearch, Query = "" });
-            await WaitUntilAsync(() => search.ChannelDecorators.Count == 0);
+            parent.SearchTerm = "";
+            await WaitUntilAsync(() => live.ChannelDecorators.Count == 0);
         }
     }
 }

@@ -47,8 +47,8 @@ namespace MyTV.Tests
                 s => Assert.IsType<MenuViewModel>(s),
                 s => Assert.IsType<PlaylistsViewModel>(s));
             var menu = (MenuViewModel)host.Setup.Presenter.Stack[1];
-            Assert.Equal(new[] { "Playlist", "Settings" }, menu.MenuItems.Select(m => m.Title));
-            menu.SelectMenuItemCommand.Execute(menu.MenuItems[1]);
+            Assert.Equal(new[] { "Playlist", "Recently watched", "Favourites", "Search", "Settings" }, menu.MenuItems.Select(m => m.Title));
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems[4]);
             await WaitForScreenAsync<SettingsViewModel>(host);
         }
 

@@ -200,13 +200,13 @@ namespace MyTV.Tests
         public async Task FavouritesAndRecentsTabsShowTheirLiveVodAndSeriesLists()
         {
             using var host = await AppHost.StartAsync();
-            var navigation = Resolve<IMvxNavigationService>(host);
+            var menu = await WaitForScreenAsync<MenuViewModel>(host);
 
-            await navigation.Navigate<FavoritesTabViewModel>();
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Favourites"));
             await WaitForScreenAsync<LiveFavoritesViewModel>(host);
             await WaitForScreenAsync<VodFavoritesViewModel>(host);
             await WaitForScreenAsync<TvSerieFavoritesViewModel>(host);
-            await navigation.Navigate<RecentsTabViewModel>();
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Recently watched"));
             await WaitForScreenAsync<LiveRecentsViewModel>(host);
             await WaitForScreenAsync<VodRecentsViewModel>(host);
             await WaitForScreenAsync<TvSerieRecentsViewModel>(host);

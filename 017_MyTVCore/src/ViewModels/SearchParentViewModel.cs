@@ -39,6 +39,7 @@ namespace MyTV.Core.ViewModels
 		private readonly IMvxMessenger messenger;
 		private string searchTerm;
 		private int selectedIndex;
+		private bool scopesShown;
 
 		/// <summary>
 		/// Raised with null event args, so handlers must not read them.
@@ -92,6 +93,23 @@ namespace MyTV.Core.ViewModels
 			this.Playlists = new MvxObservableCollection<PlaylistDecorator>();
 
 			this.LoadPlaylists(parameter);
+		}
+
+		/// <summary>
+		/// The first appearance shows the lists of the three scopes (live, VOD, series), which
+		/// the searches of their scope go to.
+		/// </summary>
+		public override async void ViewAppearing()
+		{
+			base.ViewAppearing();
+
+			if (scopesShown)
+				return;
+
+			scopesShown = true;
+			await NavigationService.Navigate<LiveSearchViewModel, MyTV.ServiceModel.Section>(null);
+			await NavigationService.Navigate<VodSearchViewModel, MyTV.ServiceModel.Section>(null);
+			await NavigationService.Navigate<TvSerieSearchViewModel, MyTV.ServiceModel.Section>(null);
 		}
 
 		/// <summary>
