@@ -57,11 +57,12 @@ namespace MyTV.Tests
         }
 
         /// <summary>
-        /// Opens the playlist's tabs and the section of the given name in the tab of type T.
+        /// Opens the playlist from home, then the section of the given name in the tab of type T.
         /// </summary>
-        private static async Task OpenSectionAsync<T>(AppHost host, Playlist playlist, string name) where T : BaseSectionsViewModel
+        private static async Task OpenSectionAsync<T>(AppHost host, string name) where T : BaseSectionsViewModel
         {
-            await Resolve<IMvxNavigationService>(host).Navigate<SectionsTabViewModel, Playlist>(playlist);
+            var grid = await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators?.Count == 1);
+            await grid.OpenPlaylistCommand.ExecuteAsync(grid.Decorators[0]);
             var tab = await WaitForScreenAsync<T>(host);
             await LoadAsync(tab);
             var section = tab.Sections.Single(s => s.Section.Name == name);
@@ -92,14 +93,14 @@ namespace MyTV.Tests
         public async Task FilmOfAVodSectionShowsItsMovieInfoPosterAndPosterScreen()
         {
             using var host = await AppHost.StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            await StorePlaylistAsync(host);
 
-            await OpenSectionAsync<VodSectionsViewModel>(host, playlist, "Movies");
+            await OpenSectionAsync<VodSectionsViewModel>(host, "Movies");
             var films = await WaitForScreenAsync<VodChannelsViewModel>(host);
             Assert.Equal(new[] { "Big Buck Bunny (2008)", "Sintel (2010)" }, films.ChannelDecorators.Select(c => c.Name));
 
             // The detail loads the film's info and poster from the backend by title and year.
-            await Resolve<IMvxNavigationService>(host).Navigate<VodChannelDetailViewModel, VodChannelDecorator>(films.ChannelDecorators[0]);
+            await films.MoreCommand.ExecuteAsync(films.ChannelDecorators[0]);
             var detail = await WaitForScreenAsync<VodChannelDetailViewModel>(host);
             await WaitUntilAsync(() => detail.VodChannelDecorator.MovieInfo != null && !detail.IsLoading);
             Assert.Equal("Big Buck Bunny", detail.Title);
@@ -126,9 +127,9 @@ namespace MyTV.Tests
         public async Task SeriesOfASectionGroupTheirEpisodesAndOpenThem()
         {
             using var host = await AppHost.StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            await StorePlaylistAsync(host);
 
-            await OpenSectionAsync<TvSerieSectionsViewModel>(host, playlist, "Series");
+            await OpenSectionAsync<TvSerieSectionsViewModel>(host, "Series");
             var series = await WaitForScreenAsync<TvSerieChannelsViewModel>(host);
             Assert.Equal("Series", series.Title);
             var show = Assert.Single(series.Decorators);
@@ -142,6 +143,17 @@ namespace MyTV.Tests
             series.MoreCommand.Execute(show);
             var episodes = await WaitForScreenAsync<TvSerieChannelEpisodesViewModel>(host);
             Assert.Equal(new[] { "Open Movie S01 E01", "Open Movie S01 E02" }, episodes.ChannelDecorators.Select(e => e.Name));
+
+            // The list refreshes and searches within the serie's section; an episode plays fullscreen.
+            await episodes.RefreshCommand.ExecuteAsync();
+            Assert.Equal(2, episodes.ChannelDecorators.Count);
+            await episodes.SearchEpgCommand.ExecuteAsync("E02");
+            var episode = Assert.Single(episodes.ChannelDecorators);
+            await episodes.PlayCommand.ExecuteAsync(episode);
+            var player = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
+            Assert.Equal(new Uri(episode.Url), player.MediaUri);
+            Assert.Equal(episode.Channel, player.PlayerInfoDecorator.Channel);
+            Resolve<MelviTra.Contracts.Core.Player.IPlayerManager>(host).Stop();
         }
 
         [Fact]

@@ -7,6 +7,8 @@ using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel.Enums;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
+using MyTV.ServiceModel;
+using System;
 
 namespace MyTV.Core.ViewModels
 {
@@ -21,6 +23,11 @@ namespace MyTV.Core.ViewModels
 		/// </summary>
 		public IMvxCommand CloseCommand { get; }
 
+		/// <summary>
+		/// Plays an episode in the fullscreen player.
+		/// </summary>
+		public IMvxAsyncCommand<TvSerieChannelEpisodeDecorator> PlayCommand { get; }
+
 		#endregion
 
 		#region Constructors
@@ -32,10 +39,22 @@ namespace MyTV.Core.ViewModels
 		{
 			this.serieParser = serieParser;
 			CloseCommand = new MvxAsyncCommand(() => NavigationService.Close(this));
+			PlayCommand = new MvxAsyncCommand<TvSerieChannelEpisodeDecorator>(episode => NavigationService.Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(new PlayerInfoDecorator
+			{
+				Playlist = episode.Playlist ?? new Playlist { Id = Section.PlaylistId },
+				Section = Section,
+				Channel = episode.Channel,
+				MediaUri = new Uri(episode.Url)
+			}));
 		}
 
+		/// <summary>
+		/// The list's section is the serie's: the one its channel is stored in.
+		/// </summary>
 		public void Prepare(TvSerieChannelDecorator parameter)
 		{
+			base.Prepare(new Section { Id = parameter.Channel.SectionId });
+
 			// The list is filled from Episodes, so adding or removing later in one list does not
 			// show in the other. Episodes must not be null.
 			this.ChannelDecorators.AddRange(parameter.Episodes);

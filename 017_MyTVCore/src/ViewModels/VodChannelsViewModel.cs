@@ -1,3 +1,4 @@
+using MvvmCross.Commands;
 using MyTV.Core.Decorators;
 using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
@@ -13,7 +14,13 @@ namespace MyTV.Core.ViewModels
         public VodChannelsViewModel(IChannelQuery channelQuery, IChannelCommand channelCommand)
             : base(ChannelType.Vod, channelQuery, channelCommand)
         {
+            MoreCommand = new MvxAsyncCommand<VodChannelDecorator>(decorator => NavigationService.Navigate<VodChannelDetailViewModel, VodChannelDecorator>(decorator));
         }
+
+        /// <summary>
+        /// Opens the detail of a film.
+        /// </summary>
+        public IMvxAsyncCommand<VodChannelDecorator> MoreCommand { get; }
 
         /// <summary>
         /// A film loads its info and poster within the section shown.
