@@ -1,10 +1,10 @@
 // Stand-in for 010_MyTV's Setup (MvxIosSetup<App>): builds the IoC container, registers
 // MvvmCross's services and the app's, creates App and starts it.
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.AppInfo;
 using Microsoft.Extensions.Logging;
-using Microsoft.Extensions.Logging.Abstractions;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.IoC;
@@ -14,6 +14,8 @@ using MvvmCross.ViewModels;
 using MvvmCross.Views;
 using MyTV.Core;
 using MyTV.Core.Contracts;
+using Serilog;
+using Serilog.Extensions.Logging;
 
 namespace MyTV.Host
 {
@@ -45,7 +47,10 @@ namespace MyTV.Host
             this.IoCProvider = iocProvider;
             Xamarin.Essentials.FileSystem.AppDataDirectory = this.DataFolder;
 
-            iocProvider.RegisterSingleton<ILoggerFactory>(NullLoggerFactory.Instance);
+            // The app's log goes to trace.txt in its files folder, which the crash reporter and the
+            // contact form send.
+            iocProvider.RegisterSingleton<ILoggerFactory>(new SerilogLoggerFactory(
+                new LoggerConfiguration().WriteTo.File(Path.Combine(this.DataFolder, "trace.txt")).CreateLogger(), dispose: true));
             iocProvider.RegisterType(typeof(ILogger<>), typeof(Logger<>));
             iocProvider.RegisterSingleton<IMvxViewPresenter>(this.Presenter);
             iocProvider.LazyConstructAndRegisterSingleton<IMvxNavigationService, MvxNavigationService>();

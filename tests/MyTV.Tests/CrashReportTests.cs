@@ -16,7 +16,6 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var folder = host.Setup.DataFolder;
-            File.WriteAllText(Path.Combine(folder, "trace.txt"), "current");
             File.WriteAllText(Path.Combine(folder, "trace.txt.1"), "older");
             File.WriteAllText(Path.Combine(folder, "trace.txt.2"), "oldest");
             var exception = new InvalidOperationException("boom");
@@ -32,14 +31,16 @@ namespace MyTV.Tests
         }
 
         [Fact]
-        public async Task ReportWithoutTracesHasNoAttachments()
+        public async Task ReportWithoutRolledTracesCarriesTheAppsLog()
         {
             using var host = await AppHost.StartAsync();
             var exception = new InvalidOperationException("boom");
 
             await host.Setup.IoCProvider.Resolve<ICrashReporter>().ReportAsync("crash", exception);
 
-            Assert.Empty(Crashes.SentReports.Single(r => r.Exception == exception).Attachments);
+            var log = Assert.Single(Crashes.SentReports.Single(r => r.Exception == exception).Attachments);
+            Assert.Equal("trace.txt", log.FileName);
+            Assert.Contains("[INF] Realtime connection", System.Text.Encoding.UTF8.GetString(log.Data));
         }
     }
 }

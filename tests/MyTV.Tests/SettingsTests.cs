@@ -58,11 +58,11 @@ namespace MyTV.Tests
         }
 
         [Fact]
-        public async Task ContactFormIsFiledWithTheZippedLog()
+        public async Task ContactFormShowsTheVersionAndIsFiledWithTheAppsZippedLog()
         {
             using var host = await AppHost.StartAsync();
-            File.WriteAllText(Path.Combine(host.Setup.DataFolder, "trace.txt"), "the app's log");
             var form = await ShowAsync<ServiceDeskViewModel>(host);
+            Assert.Equal("1.0.0 (1)", form.SettingsAppVersion);
             form.SettingsSummary = "No sound";
             form.SettingsDescription = "Channel 5 plays without sound.";
             form.SettingsSender = "user@example.com";
@@ -74,7 +74,7 @@ namespace MyTV.Tests
             Assert.Equal("No sound", filed["summary"]);
             Assert.Equal("user@example.com", filed["raiseOnBehalfOf"]);
             using var zip = new ZipArchive(File.OpenRead(Path.Combine(request, ".zip")));
-            Assert.Equal("the app's log", new StreamReader(zip.Entries.Single().Open()).ReadToEnd());
+            Assert.Contains("[INF] Realtime connection", new StreamReader(zip.Entries.Single().Open()).ReadToEnd());
             Assert.DoesNotContain(form, host.Setup.Presenter.Stack);
         }
 

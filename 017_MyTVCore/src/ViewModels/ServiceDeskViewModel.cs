@@ -28,6 +28,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.ServiceDesk;
+using MelviTra.Contracts.Core.AppInfo;
 using MvvmCross.Commands;
 using MvvmCross.Localization;
 
@@ -44,11 +45,13 @@ namespace MyTV.Core.ViewModels
 
 		#region Constructors
 
-		public ServiceDeskViewModel(IServiceDesk serviceDesk, IMvxTextProvider textProvider, IUserDialogs userDialogs)
+		public ServiceDeskViewModel(IServiceDesk serviceDesk, IMvxTextProvider textProvider, IUserDialogs userDialogs, IAppInfo appInfo)
 		{
 			this.serviceDesk = serviceDesk;
 			this.textProvider = textProvider;
 			this.userDialogs = userDialogs;
+			// The app's version and build, as the phone shows them: 1.4.2 (45).
+			this.SettingsAppVersion = $"{appInfo.Version} ({appInfo.BuildNumber})";
 			this.CloseCommand = new MvxAsyncCommand(() => this.NavigationService.Close(this));
 			this.DoneCommand = new MvxAsyncCommand(this.DoDoneCommandAsync);
 		}
