@@ -6,6 +6,8 @@ using MelviTra.ServiceModel.Core.EventArgs;
 using MyTV.Core.Contracts;
 using MyTV.Core.Decorators;
 using MyTV.DataModel.Contracts;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
 using MyTV.ServiceModel.Exceptions;
 
 namespace MyTV.Core
@@ -19,6 +21,7 @@ namespace MyTV.Core
         private readonly IRecentCommand recentCommand;
         private readonly IRecentQuery recentQuery;
         private readonly IAppConfig appConfig;
+        private readonly ISettingQuery settingQuery;
         private PlayerInfoDecorator playerInfoDecorator;
         private int? watchedUntilPosition;
         private int? writtenPosition;
@@ -36,12 +39,13 @@ namespace MyTV.Core
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public PlayerHelper(IPlayerManager playerManager, IRecentCommand recentCommand,
-            IRecentQuery recentQuery, IAppConfig appConfig)
+            IRecentQuery recentQuery, IAppConfig appConfig, ISettingQuery settingQuery)
         {
             this.playerManager = playerManager;
             this.recentCommand = recentCommand;
             this.recentQuery = recentQuery;
             this.appConfig = appConfig;
+            this.settingQuery = settingQuery;
 
             // Playing puts the item in the recents; each second it plays on is written as its
             // watched position.
@@ -114,10 +118,18 @@ namespace MyTV.Core
                 position = TimeSpan.FromSeconds(seconds);
             }
 
+            // The history limit stored for the channel's kind, the app's own until one is stored;
+            // a history turned off (0) keeps no recent.
+            var limits = (await this.settingQuery.GetBySettingTypeAsync(SettingType.Recent).ConfigureAwait(false))?.SettingData as RecentSettingData;
+            var maxNumberOfItems = limits == null ? this.appConfig.MaxNumberOfRecents
+                : decorator.Channel.ChannelType == ChannelType.Live ? limits.LiveNumberOfRecents : limits.VodNumberOfRecents;
+            if (maxNumberOfItems == 0)
+                return;
+
             try
             {
                 await this.recentCommand.AddToRecentsAsync(decorator.Channel, position: position,
-                    maxNumberOfItems: this.appConfig.MaxNumberOfRecents).ConfigureAwait(false);
+                    maxNumberOfItems: maxNumberOfItems).ConfigureAwait(false);
             }
             catch (RecordExistsException)
             {

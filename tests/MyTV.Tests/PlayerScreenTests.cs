@@ -102,6 +102,25 @@ namespace MyTV.Tests
         }
 
         [Fact]
+        public async Task ChannelPlayedWithLiveHistoryOffWritesNoRecent()
+        {
+            using var host = await AppHost.StartAsync();
+            using var server = new ClipServer(Wav(200));
+            var (playlist, channels) = await StoreChannelsAsync(host, server);
+            var player = Resolve<IPlayerManager>(host);
+            await Resolve<IMvxNavigationService>(host).Navigate<SettingsRecentViewModel>();
+            var history = host.Setup.Presenter.Stack.OfType<SettingsRecentViewModel>().Single();
+            await ((MvxAsyncCommand)history.Settings[0].Command).ExecuteAsync();
+
+            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            await WaitUntil(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(2));
+
+            Assert.Empty(await Resolve<IRecentQuery>(host).GetAllAsync());
+            player.Stop();
+            await WaitUntil(() => player.IsStopped);
+        }
+
+        [Fact]
         public async Task ChannelResumesWhereItWasWatchedAndTheMiniPlayerGoesFullscreenWithoutRestarting()
         {
             using var host = await AppHost.StartAsync();
