@@ -11,9 +11,9 @@ using MyTV.Backend.StandIn;
 namespace MyTV.Example
 {
     /// <summary>
-    /// Does the phone's part: starts the backend stand-in on 127.0.0.1 at a free port and points
-    /// the API root setting at it, sets the app up over a fresh data folder, starts it, and prints
-    /// each screen the navigation shows.
+    /// Does the phone's part: starts the backend stand-in on 127.0.0.1 at a free port, sets the
+    /// app up over a fresh data folder, points the API root setting at the backend, starts the
+    /// app, and prints each screen the navigation shows.
     /// </summary>
     public static class Program
     {
@@ -23,12 +23,13 @@ namespace MyTV.Example
             Directory.CreateDirectory(dataFolder);
 
             await using var backend = await BackendApp.StartAsync(Path.Combine(dataFolder, "Backend"));
-            Settings.Instance.ApiRoot = BackendApp.RootOf(backend);
-            Console.WriteLine($"Backend: {Settings.Instance.ApiRoot}");
 
             var setup = new HostSetup(dataFolder);
             setup.Presenter.Shown += (sender, viewModel) => Console.WriteLine($"Screen: {viewModel.GetType().Name}{BoundValues(viewModel)}");
             setup.Initialize();
+            // The settings are kept in the app's files folder, which the setup has named.
+            Settings.Instance.ApiRoot = BackendApp.RootOf(backend);
+            Console.WriteLine($"Backend: {Settings.Instance.ApiRoot}");
             await setup.StartAsync();
         }
 

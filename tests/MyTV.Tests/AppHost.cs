@@ -38,13 +38,17 @@ namespace MyTV.Tests
         /// </summary>
         public static Task<string> BackendRootAsync() => Backend.Value;
 
-        public static async Task<AppHost> StartAsync()
+        /// <summary>
+        /// Starts an app over a fresh data folder, or again over the one given, as the phone
+        /// starts the app again over its files.
+        /// </summary>
+        public static async Task<AppHost> StartAsync(string dataFolder = null)
         {
-            Settings.Instance.ApiRoot = await Backend.Value;
-            var dataFolder = Path.Combine(RunFolder, Guid.NewGuid().ToString("N"));
+            dataFolder ??= Path.Combine(RunFolder, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dataFolder);
             var host = new AppHost(new HostSetup(dataFolder));
             host.Setup.Initialize();
+            Settings.Instance.ApiRoot = await Backend.Value;
             await host.Setup.StartAsync();
             return host;
         }

@@ -53,11 +53,10 @@ namespace MyTV.Tests
         }
 
         /// <summary>
-        /// Starts the app with no guide fetched in this process yet (the settings outlive a test).
+        /// Starts the app with no guide fetched yet (each app keeps its settings in its own folder).
         /// </summary>
         private static Task<AppHost> StartAsync()
         {
-            Settings.LastFidasEpgUpdateTime = DateTime.MinValue;
             return AppHost.StartAsync();
         }
 

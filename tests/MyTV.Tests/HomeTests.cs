@@ -74,15 +74,30 @@ namespace MyTV.Tests
         }
 
         [Fact]
-        public async Task RatePromptOnlyWithAPlaylistAndOnceAVersion()
+        public async Task RatePromptOnlyWithAPlaylistAndOnceAVersionAcrossRestarts()
         {
-            using var host = await AppHost.StartAsync();
-            Preferences.Set(Constants.RateReviewer, null);
-            var reviewer = Resolve<IRateReviewer>(host);
+            // Each app is home before the next starts, so no start of one shows on another.
+            var first = await AppHost.StartAsync();
+            await WaitForScreenAsync<PlaylistsViewModel>(first);
+            var reviewer = Resolve<IRateReviewer>(first);
 
             Assert.False(await reviewer.ShouldShowAsync());
-            await StorePlaylistAsync(host);
+            await StorePlaylistAsync(first);
             Assert.True(await reviewer.ShouldShowAsync());
+            first.Dispose();
+
+            // Another install keeps its own preferences; started again over its files, the app
+            // remembers the version it was offered for.
+            using (var other = await AppHost.StartAsync())
+            {
+                await WaitForScreenAsync<PlaylistsViewModel>(other);
+                await StorePlaylistAsync(other);
+                Assert.True(await Resolve<IRateReviewer>(other).ShouldShowAsync());
+            }
+
+            using var host = await AppHost.StartAsync(first.Setup.DataFolder);
+            await WaitForScreenAsync<PlaylistsViewModel>(host);
+            reviewer = Resolve<IRateReviewer>(host);
             Assert.False(await reviewer.ShouldShowAsync());
             Preferences.Set(Constants.RateReviewer, "v0.9.1 unknown");
             Assert.True(await reviewer.ShouldShowAsync());
