@@ -104,6 +104,16 @@ namespace MyTV.Tests
             Assert.True(downloads.LoadingViewModel.HasItems);
             Assert.Empty(((HostScheduleBackgroundDownloadManager)Resolve<IScheduleBackgroundDownloadManager>(host)).Downloads);
             Assert.Equal(DownloadStatus.Pending, (await Resolve<IDownloadItemQuery>(host).GetByEntityUrnAsync("vod:alien")).DownloadStatus);
+
+            // The list follows one change, then the next once it appears again: here when a
+            // screen shown over it closes.
+            Task SaveAsync(string name) => command.SaveAsync(new DownloadItem { Name = name, Url = $"http://127.0.0.1/{name}.ts", Path = Path.Combine(host.Setup.DataFolder, $"{name}.ts"), DownloadStatus = DownloadStatus.Pending, EntityUrn = $"vod:{name}" });
+            await SaveAsync("Jaws");
+            await AppHost.WaitUntilAsync(() => downloads.Downloads.Count == 3);
+            await Resolve<IMvxNavigationService>(host).Navigate<SettingsViewModel>();
+            await Resolve<IMvxNavigationService>(host).Close(host.Setup.Presenter.Stack.Last());
+            await SaveAsync("Cars");
+            await AppHost.WaitUntilAsync(() => downloads.Downloads.Count == 4);
         }
     }
 }
