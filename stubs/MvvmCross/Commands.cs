@@ -1,5 +1,6 @@
 // Stand-in for MvvmCross's commands: written from the calls MyTV makes on them.
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
@@ -83,12 +84,14 @@ namespace MvvmCross.Commands
     }
 
     /// <summary>
-    /// Runs an asynchronous action; ExecuteAsync lets a caller await it.
+    /// Runs an asynchronous action; ExecuteAsync lets a caller await it. As MvvmCross's default
+    /// (no concurrent executions), an execute while the action runs is ignored.
     /// </summary>
     public class MvxAsyncCommand : IMvxAsyncCommand
     {
         private readonly Func<Task> execute;
         private readonly Func<bool> canExecute;
+        private int running;
 
         public MvxAsyncCommand(Func<Task> execute, Func<bool> canExecute = null)
         {
@@ -98,11 +101,28 @@ namespace MvvmCross.Commands
 
         public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute() => this.canExecute == null || this.canExecute();
+        public bool CanExecute() => this.running == 0 && (this.canExecute == null || this.canExecute());
 
         public bool CanExecute(object parameter) => this.CanExecute();
 
-        public Task ExecuteAsync() => this.CanExecute() ? this.execute() : Task.CompletedTask;
+        public async Task ExecuteAsync()
+        {
+            if (!this.CanExecute() || Interlocked.Exchange(ref this.running, 1) == 1)
+            {
+                return;
+            }
+
+            this.RaiseCanExecuteChanged();
+            try
+            {
+                await this.execute();
+            }
+            finally
+            {
+                this.running = 0;
+                this.RaiseCanExecuteChanged();
+            }
+        }
 
         public async void Execute() => await this.ExecuteAsync();
 

@@ -116,6 +116,25 @@ namespace MyTV.Tests
         }
 
         [Fact]
+        public async Task OneDoneTapImportsThePlaylistOnce()
+        {
+            using var host = await StartAsync();
+            var (viewModel, result) = await ShowAsync<AddPlaylistUrlViewModel>(host, n => n.Navigate<AddPlaylistUrlViewModel, Playlist>());
+            viewModel.Name = "Demo";
+            viewModel.Url = await DemoUrlAsync(host);
+            var toasts = ((UserDialogs)UserDialogs.Instance).Shown.Count;
+
+            // The view runs Done through its binding and its Clicked handler alike.
+            viewModel.AddCommand.Execute();
+            viewModel.AddCommand.Execute();
+            await result.WaitAsync(Wait);
+            await Task.Delay(500);
+
+            Assert.Equal(1, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+            Assert.Equal(toasts, ((UserDialogs)UserDialogs.Instance).Shown.Count);
+        }
+
+        [Fact]
         public async Task AddByUrlRefusesAnEmptyFieldAFileAndAPlaylistThatCannotBeDownloaded()
         {
             using var host = await StartAsync();
