@@ -19,7 +19,7 @@ namespace MelviTra.ServiceModel.Core
         public DateTime? StartTime => _startTime;
         public DateTime? EndTime => _endTime;
 
-        public System.IO.Stream Stream { get => _stream; set => _stream = value; }
+        public System.IO.Stream Stream { set => _stream = value; }
 
         /// <summary>
         /// True until a stream is assigned. Assigning null makes it scheduled again.
@@ -72,7 +72,7 @@ namespace MelviTra.ServiceModel.Core
 
         public DownloadStatus? DownloadStatus { get => _downloadStatus; set => _downloadStatus = value; }
 
-        public string RequestIdentifier { get => _requestIdentifier; set => _requestIdentifier = value; }
+        public string RequestIdentifier { set => _requestIdentifier = value; }
 
         public DownloadingItem DownloadingItem { get => _localizationDataBinding; set => _localizationDataBinding = value; }
 

@@ -44,7 +44,7 @@ namespace MelviTra.ServiceModel.Core
 
         public string Url { get => _url; set => _url = value; }
 
-        public string ThumbnailFilePath { get => _thumbnailFilePath; set => _thumbnailFilePath = value; }
+        public string ThumbnailFilePath { set => _thumbnailFilePath = value; }
 
         /// <summary>
         /// The app's channel the URL belongs to, when it is one.

@@ -42,6 +42,7 @@ namespace MyTV.Core
         /// The prompt is offered once for each app version, and only to a user who has a
         /// playlist; the version it was offered for is kept under Constants.RateReviewer.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public async Task<bool> ShouldShowAsync()
         {
             if (Preferences.Get(Constants.RateReviewer, null) == this.AppVersion

@@ -34,6 +34,7 @@ namespace MyTV.Core
         /// <summary>
         /// The stored queue: the items still pending or downloading.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public async System.Threading.Tasks.Task<IEnumerable<DownloadingItem>> RetrieveDownloadingQueueAsync()
         {
             var downloadItems = await this.downloadItemQuery.GetPendingsAndDownloadingsAsync().ConfigureAwait(false);
@@ -44,6 +45,7 @@ namespace MyTV.Core
         /// Stores each queued download (a download entry or a downloading item) not stored yet, as
         /// pending.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public async System.Threading.Tasks.Task SaveDownloadingQueueAsync<TItem>(ConcurrentQueue<TItem> queue)
         {
             foreach (var queued in queue)
@@ -71,6 +73,7 @@ namespace MyTV.Core
         /// <summary>
         /// The stored items of the URL are downloaded.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public async System.Threading.Tasks.Task SaveFinishedDownloads(string url)
         {
             foreach (var downloadItem in await this.downloadItemQuery.GetByUrlAsync(url).ConfigureAwait(false))
@@ -83,6 +86,7 @@ namespace MyTV.Core
         /// <summary>
         /// The stored items of the URL are removed.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public async System.Threading.Tasks.Task RemoveFromCache(string url)
         {
             foreach (var downloadItem in await this.downloadItemQuery.GetByUrlAsync(url).ConfigureAwait(false))

@@ -19,6 +19,7 @@ namespace MyTV.Core
         /// <summary>
         /// The extension Extensions maps the value to, or the value itself when it has no mapping.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string Override(string value)
         {
             return this.Extensions.TryGetValue(value, out var extension) ? extension : value;

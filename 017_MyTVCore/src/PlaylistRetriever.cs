@@ -26,8 +26,8 @@ using Xamarin.Essentials;
 namespace MyTV.Core
 {
 	/// <summary>
-	/// Turns a parsed playlist into stored sections, channels and locked-item state, and reports
-	/// each outcome through a PlaylistCompletedMessage.
+	/// Turns a parsed playlist into stored sections and channels, and reports each outcome
+	/// through a PlaylistCompletedMessage.
 	/// </summary>
 	public class PlaylistRetriever : IPlaylistRetriever
 	{

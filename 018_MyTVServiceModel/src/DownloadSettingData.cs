@@ -21,7 +21,7 @@ namespace MyTV.ServiceModel
 
         public string DownloadPath { get => _downloadPath; set => _downloadPath = value; }
 
-        public bool IsWifiOnly { get => _isWifiOnly; set => _isWifiOnly = value; }
+        public bool IsWifiOnly { set => _isWifiOnly = value; }
 
         public string Url { get => _url; set => _url = value; }
 

@@ -18,6 +18,9 @@ namespace MvvmCross.Navigation
         Task<TResult> Navigate<TViewModel, TParameter, TResult>(TParameter parameter, IMvxBundle presentationValues = null, IMvxBundle navigationParameters = null, CancellationToken cancellationToken = default)
             where TViewModel : IMvxViewModel<TParameter, TResult>;
 
+        Task<TResult> Navigate<TViewModel, TResult>(IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
+            where TViewModel : IMvxViewModelResult<TResult>;
+
         Task<bool> Navigate(Type viewModelType, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default);
 
         Task<bool> Navigate<TParameter>(Type viewModelType, TParameter param, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default);
@@ -58,14 +61,17 @@ namespace MvvmCross.Navigation
             where TViewModel : IMvxViewModel<TParameter, TResult>
         {
             var viewModel = (TViewModel)Mvx.IoCProvider.IoCConstruct(typeof(TViewModel));
-            viewModel.CloseCompletionSource = new TaskCompletionSource<object>();
             viewModel.Prepare();
             viewModel.Prepare(parameter);
-            await this.ShowAsync(viewModel, presentationValues).ConfigureAwait(false);
-            using (cancellationToken.Register(() => viewModel.CloseCompletionSource.TrySetCanceled()))
-            {
-                return (TResult)await viewModel.CloseCompletionSource.Task.ConfigureAwait(false);
-            }
+            return await this.ShowForResultAsync<TResult>(viewModel, presentationValues, cancellationToken).ConfigureAwait(false);
+        }
+
+        public Task<TResult> Navigate<TViewModel, TResult>(IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
+            where TViewModel : IMvxViewModelResult<TResult>
+        {
+            var viewModel = (TViewModel)Mvx.IoCProvider.IoCConstruct(typeof(TViewModel));
+            viewModel.Prepare();
+            return this.ShowForResultAsync<TResult>(viewModel, presentationBundle, cancellationToken);
         }
 
         public async Task<bool> Navigate(Type viewModelType, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
@@ -100,6 +106,19 @@ namespace MvvmCross.Navigation
         {
             await viewModel.Initialize().ConfigureAwait(false);
             return await this.Presenter.Show(new MvxViewModelInstanceRequest(viewModel, presentationBundle)).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Shows the view model and returns the result it closes with.
+        /// </summary>
+        private async Task<TResult> ShowForResultAsync<TResult>(IMvxViewModelResult<TResult> viewModel, IMvxBundle presentationBundle, CancellationToken cancellationToken)
+        {
+            viewModel.CloseCompletionSource = new TaskCompletionSource<object>();
+            await this.ShowAsync(viewModel, presentationBundle).ConfigureAwait(false);
+            using (cancellationToken.Register(() => viewModel.CloseCompletionSource.TrySetCanceled()))
+            {
+                return (TResult)await viewModel.CloseCompletionSource.Task.ConfigureAwait(false);
+            }
         }
     }
 }

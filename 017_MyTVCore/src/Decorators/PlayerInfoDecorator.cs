@@ -67,17 +67,6 @@ namespace MyTV.Core.Decorators
          : _nextProgramme.Title;
 
       /// <summary>
-      /// The start times the info panel shows beside the titles, empty without a programme.
-      /// </summary>
-      public string CurrentProgrammeDate => _currentProgramme == null
-         ? string.Empty
-         : _currentProgramme.StartDate.ToString("t");
-
-      public string NextProgrammeDate => _nextProgramme == null
-         ? string.Empty
-         : _nextProgramme.StartDate.ToString("t");
-
-      /// <summary>
       /// How long the current programme still runs, as the mini player shows it ("25 minutes");
       /// empty without a programme.
       /// </summary>

@@ -41,6 +41,7 @@ namespace MyTV.Core.Jobs
         /// A playlist is due when it has an update frequency and was last retrieved a day, a week
         /// or a month ago, or never.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsDue(Playlist playlist)
         {
             if (!playlist.UpdateFrequency.HasValue)

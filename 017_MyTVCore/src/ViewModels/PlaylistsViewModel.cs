@@ -30,6 +30,7 @@ namespace MyTV.Core.ViewModels
         private readonly IUserDialogs userDialogs;
         private readonly IAppConfig appConfig;
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public PlaylistsViewModel(IPlaylistQuery playlistQuery, IPlaylistCommand playlistCommand, INavigationManager navigationManager,
             IUserDialogs userDialogs, IAppConfig appConfig)
         {
@@ -62,6 +63,7 @@ namespace MyTV.Core.ViewModels
         /// </summary>
         public IMvxAsyncCommand<PlaylistDecorator> MoreRowCommand { get; }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public override Task Initialize()
         {
             this.playlistCommand.DataModelChanged += this.OnDataModelChanged;
@@ -77,6 +79,7 @@ namespace MyTV.Core.ViewModels
             await RaisePropertyChanged(nameof(Decorators));
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task<List<PlaylistDecorator>> CreatePlaylistDecorators()
         {
             var decorators = new List<PlaylistDecorator>();
@@ -92,6 +95,7 @@ namespace MyTV.Core.ViewModels
         /// From a URL, a shared playlist's code, a free IPTV country (while the app offers it) or
         /// an Xtream Codes account.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task DoAddPlaylistCommand()
         {
             var kinds = new List<string> { LangResources.add_playlist_from_url, LangResources.add_playlist_from_code };
@@ -115,6 +119,7 @@ namespace MyTV.Core.ViewModels
         /// Edit its URL (its result is not awaited, as for an added playlist), set how often it
         /// reloads, share it, reload or delete it.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task DoMoreRowCommand(PlaylistDecorator decorator)
         {
             var action = await this.userDialogs.ActionSheetAsync(decorator.Playlist.Name, LangResources.cancel, LangResources.delete, null,
@@ -135,6 +140,7 @@ namespace MyTV.Core.ViewModels
         /// Once confirmed, the playlist's URL is shared under the password asked; the code it is
         /// shared under is shown, which adds it from its code together with the password.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task SharePlaylistAsync(Playlist playlist)
         {
             if (!await this.userDialogs.ConfirmAsync(LangResources.playlist_share_msg, LangResources.playlist_share, LangResources.ok, LangResources.cancel))

@@ -31,6 +31,7 @@ namespace MyTV.Core.ViewModels
         /// <summary>
         /// The list follows the progress the download manager reports.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public ProgrammeDownloadsViewModel(INotificationService notificationService, IDownloadItemQuery downloadItemQuery, IDownloadItemCommand downloadItemCommand, IDownloadManager downloadManager)
             : base(notificationService, downloadItemQuery, downloadItemCommand)
         {
@@ -59,6 +60,7 @@ namespace MyTV.Core.ViewModels
         /// <summary>
         /// A download reported progress: the row of its file reads its progress again.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DoHandleDownloadProgress(object sender, DownloadProgress progress)
         {
             Downloads.FirstOrDefault(d => d.DownloadItem?.Path == progress.FileNameToSave)?.RaisePropertyChanged(nameof(ProgrammeDecorator.DownloadItem));

@@ -48,6 +48,7 @@ namespace MyTV.Core.ViewModels
         private readonly IUserDialogs userDialogs;
         private readonly ILogger<VodChannelDetailViewModel> logger;
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public VodChannelDetailViewModel(IChannelCommand channelCommand, IUserDialogs userDialogs, ILogger<VodChannelDetailViewModel> logger)
         {
             this.channelCommand = channelCommand;
@@ -91,11 +92,10 @@ namespace MyTV.Core.ViewModels
         public override void Prepare(VodChannelDecorator parameter)
         {
             // Must be assigned before anything below reads VodChannelDecorator, because the
-            // recommendation query and the reminder subscription both use it.
+            // commands built below use it.
             VodChannelDecorator = parameter;
             IsLoading = false;
-            // Forwards the decorator's reminder request to the view with the original sender
-            // and args.
+            // Asks the view for a reminder of the film from now on.
             ReminderCommand = new MvxCommand(() =>
             {
                 StartTime = DateTimeOffset.Now;
@@ -167,6 +167,7 @@ namespace MyTV.Core.ViewModels
         /// A film opened before its info was loaded loads it now; the screen shows it is loading
         /// meanwhile.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public override async Task Initialize()
         {
             if (VodChannelDecorator.MovieInfo != null)

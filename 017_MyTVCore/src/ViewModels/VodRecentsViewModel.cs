@@ -15,6 +15,7 @@ namespace MyTV.Core.ViewModels
 {
     public class VodRecentsViewModel : BaseRecentsViewModel<VodChannelDecorator>
     {
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public VodRecentsViewModel(IRecentQuery recentQuery, IRecentCommand recentCommand, IChannelQuery channelQuery)
             : base(ChannelType.Vod, recentQuery, recentCommand, channelQuery)
         {

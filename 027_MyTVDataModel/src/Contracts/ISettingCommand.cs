@@ -1,5 +1,6 @@
 namespace MyTV.DataModel.Contracts
 {
+    using System.Runtime.CompilerServices;
     using System.Threading;
     using System.Threading.Tasks;
     using MyTV.ServiceModel;
@@ -13,6 +14,7 @@ namespace MyTV.DataModel.Contracts
         /// Fetches the settings page at the data's Url, keeps it at its FilePath and returns its
         /// text.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         Task<string> GetUrlSettingDataAsync(DownloadSettingData downloadSettingData, CancellationToken cancellationToken = default(CancellationToken));
     }
 }
