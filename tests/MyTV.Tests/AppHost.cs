@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.JobManager;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using MyTV.Backend.StandIn;
 using MyTV.Host;
 using MyTV.ServiceModel.Settings;
@@ -19,7 +21,7 @@ namespace MyTV.Tests
         /// <summary>
         /// The backend stand-in, started once for all the tests on 127.0.0.1 at a free port.
         /// </summary>
-        private static readonly Lazy<Task<string>> Backend = new Lazy<Task<string>>(StartBackendAsync);
+        private static readonly Lazy<Task<WebApplication>> Backend = new Lazy<Task<WebApplication>>(() => BackendApp.StartAsync(Path.Combine(RunFolder, "Backend")));
 
         /// <summary>
         /// The folder of this run's apps and backend, removed when the run ends.
@@ -34,9 +36,9 @@ namespace MyTV.Tests
         public HostSetup Setup { get; }
 
         /// <summary>
-        /// The backend stand-in's root address, such as http://127.0.0.1:41234.
+        /// What the backend stand-in keeps of what it was sent (custom EPG requests, shares).
         /// </summary>
-        public static Task<string> BackendRootAsync() => Backend.Value;
+        public static async Task<BackendStore> BackendStoreAsync() => (await Backend.Value).Services.GetRequiredService<BackendStore>();
 
         /// <summary>
         /// Starts an app over a fresh data folder, or again over the one given, as the phone
@@ -48,7 +50,7 @@ namespace MyTV.Tests
             Directory.CreateDirectory(dataFolder);
             var host = new AppHost(new HostSetup(dataFolder));
             host.Setup.Initialize();
-            Settings.Instance.ApiRoot = await Backend.Value;
+            Settings.Instance.ApiRoot = BackendApp.RootOf(await Backend.Value);
             await host.Setup.StartAsync();
             return host;
         }
@@ -100,12 +102,6 @@ namespace MyTV.Tests
                 }
             };
             return folder;
-        }
-
-        private static async Task<string> StartBackendAsync()
-        {
-            var backend = await BackendApp.StartAsync(Path.Combine(RunFolder, "Backend"));
-            return BackendApp.RootOf(backend);
         }
     }
 }

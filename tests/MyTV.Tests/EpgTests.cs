@@ -185,6 +185,8 @@ namespace MyTV.Tests
 
             Assert.Single(dialogs.Shown);
             Assert.DoesNotContain(screen, host.Setup.Presenter.Stack);
+            var sent = (await AppHost.BackendStoreAsync()).CustomEpgs.Last();
+            Assert.Equal(("http://guides.test/guide.xml.gz", CustomEpgFileType.Xmltv, CustomEpgRefreshRate.Daily, (bool?)true), (sent.Url, sent.FileType, sent.RefreshRate, sent.IsCompressed));
         }
     }
 }
