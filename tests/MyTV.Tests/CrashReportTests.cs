@@ -24,23 +24,11 @@ namespace MyTV.Tests
 
             var report = Crashes.SentReports.Single(r => r.Exception == exception);
             Assert.Equal(new[] { "trace.txt", "traceDirectory.zip" }, report.Attachments.Select(a => a.FileName));
+            Assert.Contains("[INF] Realtime connection", System.Text.Encoding.UTF8.GetString(report.Attachments[0].Data));
             using var zip = new ZipArchive(new MemoryStream(report.Attachments[1].Data));
             Assert.Equal(new[] { "trace.txt.1", "trace.txt.2" }, zip.Entries.Select(e => e.Name).OrderBy(n => n));
             Assert.False(File.Exists(Path.Combine(folder, "Documents", "traceArchive.zip")));
             Assert.NotEmpty(report.Properties["Id"]);
-        }
-
-        [Fact]
-        public async Task ReportWithoutRolledTracesCarriesTheAppsLog()
-        {
-            using var host = await AppHost.StartAsync();
-            var exception = new InvalidOperationException("boom");
-
-            await host.Setup.IoCProvider.Resolve<ICrashReporter>().ReportAsync("crash", exception);
-
-            var log = Assert.Single(Crashes.SentReports.Single(r => r.Exception == exception).Attachments);
-            Assert.Equal("trace.txt", log.FileName);
-            Assert.Contains("[INF] Realtime connection", System.Text.Encoding.UTF8.GetString(log.Data));
         }
     }
 }

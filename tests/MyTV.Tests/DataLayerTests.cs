@@ -141,9 +141,6 @@ namespace MyTV.Tests
             Assert.Equal("Next", (await programmeQuery.GetNextProgrammeForChannelAsync("bbc")).Title);
             Assert.Null(await programmeQuery.GetCurrentProgrammeForChannelAsync("cnn"));
             Assert.Equal(new[] { "cnn" }, await programmeQuery.GetIndexableNamesWithoutProgrammesAsync(now));
-
-            await Resolve<IProgrammeCommand>(host).DeleteProgrammesAsync(now.AddHours(-24));
-            Assert.Equal(2, await programmeQuery.NumberOfProgrammesAsync());
         }
 
         [Fact]

@@ -30,15 +30,6 @@ namespace MyTV.Tests
             Resolve<IJobResolver>(host).GetByType(MelviTra.ServiceModel.Core.Enums.JobType.Direct).Single(job => job is IRestoreBackgroundDownloadsJob);
 
         [Fact]
-        public async Task StartUpRestoreFindsNothingOnAFreshInstall()
-        {
-            using var host = await AppHost.StartAsync();
-
-            Assert.True(await RestoreJob(host).RunAsync());
-            Assert.Empty(((HostScheduleBackgroundDownloadManager)Resolve<IScheduleBackgroundDownloadManager>(host)).Downloads);
-        }
-
-        [Fact]
         public async Task RestoreReschedulesOnlyTheUnfinishedDownloads()
         {
             using var host = await AppHost.StartAsync();

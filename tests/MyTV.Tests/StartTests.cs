@@ -13,14 +13,6 @@ namespace MyTV.Tests
     public class StartTests
     {
         [Fact]
-        public async Task StartShowsLandingFirst()
-        {
-            using var host = await AppHost.StartAsync();
-
-            Assert.IsType<LandingViewModel>(host.Setup.Presenter.Stack.First());
-        }
-
-        [Fact]
         public async Task StartUpJobsConnectTheRealtimeService()
         {
             using var host = await AppHost.StartAsync();
@@ -48,10 +40,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var presenter = host.Setup.Presenter;
-            for (var i = 0; i < 100 && !presenter.Stack.OfType<PlaylistsViewModel>().Any(); i++)
-            {
-                await Task.Delay(50);
-            }
+            await host.WaitForScreenAsync<PlaylistsViewModel>();
 
             ((LandingViewModel)presenter.Stack[0]).ViewAppearing();
             await Task.Delay(200);

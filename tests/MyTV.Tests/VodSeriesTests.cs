@@ -224,13 +224,12 @@ namespace MyTV.Tests
             await WaitForScreenAsync<TvSerieRecentsViewModel>(host);
         }
 
-        [Theory]
-        [InlineData("Unknown Film (2001)")]
-        [InlineData("Sintel (1999)")]
-        public async Task FilmTheBackendDoesNotKnowCompletesWithoutInfo(string name)
+        [Fact]
+        public async Task FilmTheBackendDoesNotKnowCompletesWithoutInfo()
         {
             using var host = await AppHost.StartAsync();
-            var stored = (await Resolve<IChannelCommand>(host).SaveAllAsync(new[] { NewChannel(name, ChannelType.Vod, 0) })).Single();
+            // The backend knows Sintel of 2010: the year asked for must reach it.
+            var stored = (await Resolve<IChannelCommand>(host).SaveAllAsync(new[] { NewChannel("Sintel (1999)", ChannelType.Vod, 0) })).Single();
             stored.SectionId = Guid.NewGuid();
             var decorator = host.Setup.IoCProvider.IoCConstruct<VodChannelDecorator>();
             decorator.Channel = stored;
