@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using MvvmCross.Navigation;
 using MyTV.Core.ViewModels;
 using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
@@ -56,7 +55,8 @@ namespace MyTV.Tests
             }
             await Resolve<IChannelCommand>(host).UpdateChannels(channels);
 
-            await Resolve<IMvxNavigationService>(host).Navigate<LiveFavoritesViewModel>();
+            var menu = await WaitForScreenAsync<MenuViewModel>(host);
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Favourites"));
             var favourites = await WaitForScreenAsync<LiveFavoritesViewModel>(host);
             Assert.Equal(new[] { "BBC", "CNN" }, favourites.Favorites.Select(c => c.Name));
             Assert.True(favourites.LoadingViewModel.HasItems);
@@ -85,7 +85,8 @@ namespace MyTV.Tests
             await recents.AddToRecentsAsync(channels[2], maxNumberOfItems: 3);
 
             // The film is a recent of the VOD list, not of the live one.
-            await Resolve<IMvxNavigationService>(host).Navigate<LiveRecentsViewModel>();
+            var menu = await WaitForScreenAsync<MenuViewModel>(host);
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Recently watched"));
             var live = await WaitForScreenAsync<LiveRecentsViewModel>(host);
             await WaitUntilAsync(() => live.ChannelDecorators.Select(c => c.Name).SequenceEqual(new[] { "CNN", "BBC" }));
 

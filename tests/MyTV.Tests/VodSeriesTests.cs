@@ -176,21 +176,21 @@ namespace MyTV.Tests
             episode.IsFavourite = true;
             await Resolve<IChannelCommand>(host).UpdateChannels(new[] { episode });
 
-            await navigation.Navigate<VodFavoritesViewModel>();
+            // The menu's favourites and recents show each type in its own tab.
+            var menu = await WaitForScreenAsync<MenuViewModel>(host);
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Favourites"));
             var vodFavourites = await WaitForScreenAsync<VodFavoritesViewModel>(host);
             Assert.Equal("Sintel (2010)", Assert.Single(vodFavourites.Favorites).Name);
-            await navigation.Navigate<TvSerieFavoritesViewModel>();
             var serieFavourites = await WaitForScreenAsync<TvSerieFavoritesViewModel>(host);
             Assert.Equal("Open Movie S01 E02", Assert.Single(serieFavourites.Favorites).Name);
 
-            // Recents: each list shows its own type; a serie's recent opens all its episodes.
+            // A serie's recent opens all its episodes.
             var recents = Resolve<IRecentCommand>(host);
             await recents.AddToRecentsAsync(film, maxNumberOfItems: 6);
             await recents.AddToRecentsAsync(episode, maxNumberOfItems: 6);
-            await navigation.Navigate<VodRecentsViewModel>();
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Recently watched"));
             var vodRecents = await WaitForScreenAsync<VodRecentsViewModel>(host);
             Assert.Equal("Sintel (2010)", Assert.Single(vodRecents.ChannelDecorators).Name);
-            await navigation.Navigate<TvSerieRecentsViewModel>();
             var serieRecents = await WaitForScreenAsync<TvSerieRecentsViewModel>(host);
             serieRecents.MoreCommand.Execute(Assert.Single(serieRecents.ChannelDecorators));
             var episodes = await WaitForScreenAsync<TvSerieChannelEpisodesViewModel>(host);
@@ -206,22 +206,6 @@ namespace MyTV.Tests
             messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.TvSerieSearch, Query = "open" });
             await WaitUntilAsync(() => vodSearch.ChannelDecorators.Count == 1 && serieSearch.ChannelDecorators.Count == 2);
             Assert.Equal("Big Buck Bunny (2008)", vodSearch.ChannelDecorators.Single().Name);
-        }
-
-        [Fact]
-        public async Task FavouritesAndRecentsTabsShowTheirLiveVodAndSeriesLists()
-        {
-            using var host = await AppHost.StartAsync();
-            var menu = await WaitForScreenAsync<MenuViewModel>(host);
-
-            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Favourites"));
-            await WaitForScreenAsync<LiveFavoritesViewModel>(host);
-            await WaitForScreenAsync<VodFavoritesViewModel>(host);
-            await WaitForScreenAsync<TvSerieFavoritesViewModel>(host);
-            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Recently watched"));
-            await WaitForScreenAsync<LiveRecentsViewModel>(host);
-            await WaitForScreenAsync<VodRecentsViewModel>(host);
-            await WaitForScreenAsync<TvSerieRecentsViewModel>(host);
         }
 
         [Fact]
