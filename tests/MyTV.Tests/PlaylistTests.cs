@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -32,21 +31,6 @@ namespace MyTV.Tests
     public class PlaylistTests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
-
-        /// <summary>
-        /// The programme updater the retriever restarts is the EPG's; until it is registered, one
-        /// that does nothing stands in.
-        /// </summary>
-        private static async Task<AppHost> StartAsync()
-        {
-            var host = await AppHost.StartAsync();
-            if (!host.Setup.IoCProvider.CanResolve<IProgrammeUpdater>())
-            {
-                host.Setup.IoCProvider.RegisterSingleton<IProgrammeUpdater>(new IdleProgrammeUpdater());
-            }
-
-            return host;
-        }
 
         private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
 
@@ -112,7 +96,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task PlaylistAddedByUrlIsStoredWithItsSectionsAndChannels()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
 
             var stored = await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
 
@@ -135,7 +119,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task OneDoneTapImportsThePlaylistOnce()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var (viewModel, result) = await ShowAsync<AddPlaylistUrlViewModel>(host, n => n.Navigate<AddPlaylistUrlViewModel, Playlist>());
             viewModel.Name = "Demo";
             viewModel.Url = await DemoUrlAsync(host);
@@ -154,7 +138,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task AddByUrlRefusesAnEmptyFieldAFileAndAPlaylistThatCannotBeDownloaded()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var (viewModel, result) = await ShowAsync<AddPlaylistUrlViewModel>(host, n => n.Navigate<AddPlaylistUrlViewModel, Playlist>());
 
             viewModel.Url = await DemoUrlAsync(host);
@@ -187,7 +171,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task EditedUrlReplacesThePlaylistsContent()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var stored = await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
             var entries = await Resolve<IMyTVRestService>(host).GetFreeIptvEntriesAsync();
             var german = entries.Result.Single(e => e.Country == "DE");
@@ -210,7 +194,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task SharedPlaylistIsAddedByCodeAndPasswordAndAWrongPasswordRefused()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var ticket = await Resolve<IMyTVRestService>(host).SharePlaylistAsync(new Uri(await DemoUrlAsync(host)), "s3cret");
 
             var (viewModel, result) = await ShowAsync<AddPlaylistCodeViewModel>(host, n => n.Navigate<AddPlaylistCodeViewModel, Playlist>());
@@ -242,7 +226,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task FreeIptvPlaylistIsAddedByCountry()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var (viewModel, result) = await ShowAsync<AddPlaylistFreeIptvViewModel>(host, n => n.Navigate<AddPlaylistFreeIptvViewModel, Playlist>());
 
             Assert.Equal(new[] { "DE", "FR", "UK" }, viewModel.AllCountriesAndSubdiv.Select(e => e.Country));
@@ -266,7 +250,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task XtreamCodesPlaylistIsTheAccountsListOnTheServer()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             using var server = new HttpListener();
             var port = FreePort();
             server.Prefixes.Add($"http://127.0.0.1:{port}/");
@@ -294,7 +278,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task PlaylistsScreensAddCommandOpensTheScreenOfTheKindChosen()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var grid = await host.WaitForScreenAsync<PlaylistsViewModel>();
             var answers = ((UserDialogs)UserDialogs.Instance).Answers;
 
@@ -318,7 +302,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task PlaylistsMoreCommandEditsSetsReloadingSharesReloadsAndDeletesAPlaylist()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
             var grid = await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators?.Count == 1);
             var answers = ((UserDialogs)UserDialogs.Instance).Answers;
@@ -363,7 +347,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task ScheduledReloaderQueuesThePlaylistsDueForReloading()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var stored = await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
             var playlistCommand = Resolve<IPlaylistCommand>(host);
             await playlistCommand.SaveAsync(new Playlist { Name = "Weekly, a day old", M3UUrl = "http://127.0.0.1/weekly.m3u", UpdateFrequency = UpdateFrequency.Weekly, LastRetrieveDate = DateTime.UtcNow.AddDays(-1) });
@@ -384,7 +368,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task QueuedJobRunsFromItsBeginDateOnceAndNotWhenCleared()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var queue = Resolve<MelviTra.Contracts.Core.QueuedTaskProcessor.IQueuedTaskProcessor>(host);
             var runs = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var started = DateTime.UtcNow;
@@ -443,16 +427,6 @@ namespace MyTV.Tests
             await context.Response.OutputStream.WriteAsync(body);
             context.Response.Close();
             return context.Request.RawUrl;
-        }
-
-        private sealed class IdleProgrammeUpdater : IProgrammeUpdater
-        {
-            public event PropertyChangedEventHandler PropertyChanged;
-            public event EventHandler<BackgroundTaskState> BackgroundTaskStateChanged;
-            public BackgroundTaskState BackgroundTaskState => default;
-            public Task ForceUpdateAsync(Guid? sectionId = default, CancellationToken token = default) => Task.CompletedTask;
-            public void Cancel() { }
-            public void Restart() { }
         }
     }
 }
