@@ -62,8 +62,13 @@ namespace MyTV.Tests
         public void Dispose()
         {
             // The scheduled jobs' timers would otherwise fire into the tests that follow.
-            (this.Setup.IoCProvider.Resolve<IJobManager>() as IDisposable)?.Dispose();
+            (this.Resolve<IJobManager>() as IDisposable)?.Dispose();
         }
+
+        /// <summary>
+        /// The app's registered T, as the app resolves it.
+        /// </summary>
+        public T Resolve<T>() where T : class => this.Setup.IoCProvider.Resolve<T>();
 
         /// <summary>
         /// The last screen of that type the presenter shows (and ready, if asked), once it is

@@ -16,8 +16,6 @@ namespace MyTV.Tests
     /// </summary>
     public class BrowseFavouritesRecentsTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static async Task<Channel[]> StoreChannelsAsync(AppHost host)
         {
             Channel NewChannel(string name, ChannelType type) =>
@@ -31,8 +29,8 @@ namespace MyTV.Tests
                     new Section { Name = "All", Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live), NewChannel("CNN", ChannelType.Live), NewChannel("Alien", ChannelType.Vod) } },
                 },
             };
-            await Resolve<IPlaylistCommand>(host).SaveAsync(playlist);
-            var query = Resolve<IChannelQuery>(host);
+            await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
+            var query = host.Resolve<IChannelQuery>();
             return new[] { await query.GetByUrlAsync("http://streams.test/BBC"), await query.GetByUrlAsync("http://streams.test/CNN"), await query.GetByUrlAsync("http://streams.test/Alien") };
         }
 
@@ -53,7 +51,7 @@ namespace MyTV.Tests
             {
                 channel.IsFavourite = true;
             }
-            await Resolve<IChannelCommand>(host).UpdateChannels(channels);
+            await host.Resolve<IChannelCommand>().UpdateChannels(channels);
 
             var menu = await WaitForScreenAsync<MenuViewModel>(host);
             menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Favourites"));
@@ -65,7 +63,7 @@ namespace MyTV.Tests
             favourites.StartEditingCommand.Execute();
             Assert.True(favourites.IsEditing);
             await favourites.DeleteCommand.ExecuteAsync(favourites.Favorites[0]);
-            Assert.False((await Resolve<IChannelQuery>(host).GetByUrlAsync("http://streams.test/BBC")).IsFavourite);
+            Assert.False((await host.Resolve<IChannelQuery>().GetByUrlAsync("http://streams.test/BBC")).IsFavourite);
             await WaitUntilAsync(() => favourites.Favorites.Select(c => c.Name).SequenceEqual(new[] { "CNN" }));
 
             // With the last one deleted the screen closes itself.
@@ -79,7 +77,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var channels = await StoreChannelsAsync(host);
-            var recents = Resolve<IRecentCommand>(host);
+            var recents = host.Resolve<IRecentCommand>();
             await recents.AddToRecentsAsync(channels[0], maxNumberOfItems: 3);
             await recents.AddToRecentsAsync(channels[1], maxNumberOfItems: 3);
             await recents.AddToRecentsAsync(channels[2], maxNumberOfItems: 3);
@@ -97,7 +95,7 @@ namespace MyTV.Tests
 
             // Past the limit the oldest recent (CNN, with the film watched since) goes.
             var more = new Channel { Name = "Sky", NameRaw = "Sky", IndexableName = "sky", Url = "http://streams.test/Sky", ChannelType = ChannelType.Vod };
-            var sky = (await Resolve<IChannelCommand>(host).SaveAllAsync(new[] { more })).Single();
+            var sky = (await host.Resolve<IChannelCommand>().SaveAllAsync(new[] { more })).Single();
             await recents.AddToRecentsAsync(sky, maxNumberOfItems: 3);
             await WaitUntilAsync(() => live.ChannelDecorators.Count == 1);
             Assert.Equal("BBC", live.ChannelDecorators.Single().Name);

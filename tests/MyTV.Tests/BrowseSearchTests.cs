@@ -16,8 +16,6 @@ namespace MyTV.Tests
     /// </summary>
     public class BrowseSearchTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static async Task<Playlist> StorePlaylistAsync(AppHost host, string name, params (string Name, ChannelType Type)[] channels)
         {
             var playlist = new Playlist
@@ -29,7 +27,7 @@ namespace MyTV.Tests
                     new Section { Name = "All", Channels = channels.Select(c => new Channel { Name = c.Name, NameRaw = c.Name, IndexableName = c.Name.ToLowerInvariant(), Url = $"http://streams.test/{name}/{c.Name}", ChannelType = c.Type }).ToList() },
                 },
             };
-            return await Resolve<IPlaylistCommand>(host).SaveAsync(playlist);
+            return await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
         }
 
         private static async Task<T> WaitForScreenAsync<T>(AppHost host)

@@ -18,8 +18,6 @@ namespace MyTV.Tests
     /// </summary>
     public class BrowseTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static Channel NewChannel(string name, ChannelType type, int order = 0) =>
             new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = $"http://streams.test/{name}", ChannelType = type, Order = order };
 
@@ -38,7 +36,7 @@ namespace MyTV.Tests
                     new Section { Name = "Films", Order = 1, Channels = new List<Channel> { NewChannel("Alien", ChannelType.Vod), NewChannel("Lost S01E01", ChannelType.TvSerie) } },
                 },
             };
-            return await Resolve<IPlaylistCommand>(host).SaveAsync(playlist);
+            return await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
         }
 
         private static async Task<T> WaitForScreenAsync<T>(AppHost host)
@@ -61,14 +59,14 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             var playlist = await StorePlaylistAsync(host);
             var now = DateTime.UtcNow;
-            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new List<Programme>
+            await host.Resolve<IProgrammeCommand>().SaveAllAsync(new List<Programme>
             {
                 new Programme { IndexableName = "bbc", Title = "Newsnight", StartDate = now.AddMinutes(-10), EndDate = now.AddMinutes(20) },
                 new Programme { IndexableName = "bbc", Title = "Weather", StartDate = now.AddMinutes(20), EndDate = now.AddMinutes(30) },
             });
-            var news = (await Resolve<ISectionQuery>(host).GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
+            var news = (await host.Resolve<ISectionQuery>().GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
 
-            await Resolve<IMvxNavigationService>(host).Navigate<LiveChannelsParentViewModel, Section>(news);
+            await host.Resolve<IMvxNavigationService>().Navigate<LiveChannelsParentViewModel, Section>(news);
             var channels = await WaitForScreenAsync<LiveChannelsViewModel>(host);
             Assert.Equal(new[] { "BBC", "CNN" }, channels.ChannelDecorators.Select(c => c.Name));
 
@@ -85,7 +83,7 @@ namespace MyTV.Tests
 
             // Marking it favourite stores it; the search of the section finds one channel.
             await channels.ToggleFavouriteCommand.ExecuteAsync(bbc);
-            Assert.True((await Resolve<IChannelQuery>(host).GetByUrlAsync("http://streams.test/BBC")).IsFavourite);
+            Assert.True((await host.Resolve<IChannelQuery>().GetByUrlAsync("http://streams.test/BBC")).IsFavourite);
             await channels.SearchEpgCommand.ExecuteAsync("cnn");
             Assert.Equal("CNN", Assert.Single(channels.ChannelDecorators).Name);
         }
@@ -95,7 +93,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var playlist = await StorePlaylistAsync(host);
-            var films = (await Resolve<ISectionQuery>(host).GetAllAsync(ChannelType.Vod, playlistId: playlist.Id)).Single();
+            var films = (await host.Resolve<ISectionQuery>().GetAllAsync(ChannelType.Vod, playlistId: playlist.Id)).Single();
 
             // The Films section holds one film and one episode: each tab counts only its type.
             var vod = host.Setup.IoCProvider.IoCConstruct<VodSectionDecorator>();
@@ -108,22 +106,22 @@ namespace MyTV.Tests
             Assert.Equal(1, series.NumberOfChannels);
 
             // The favourites section has no id: it counts and lists the playlist's live favourites.
-            var cnn = await Resolve<IChannelQuery>(host).GetByUrlAsync("http://streams.test/CNN");
+            var cnn = await host.Resolve<IChannelQuery>().GetByUrlAsync("http://streams.test/CNN");
             cnn.IsFavourite = true;
-            await Resolve<IChannelCommand>(host).UpdateChannels(new[] { cnn });
+            await host.Resolve<IChannelCommand>().UpdateChannels(new[] { cnn });
             var favourites = new Section { Name = "Favourites", CustomSectionType = CustomSectionType.Favourites, PlaylistId = playlist.Id };
             var live = host.Setup.IoCProvider.IoCConstruct<LiveSectionDecorator>();
             live.Section = favourites;
             await LoadAsync(live);
             Assert.Equal(1, live.NumberOfChannels);
 
-            await Resolve<IMvxNavigationService>(host).Navigate<LiveChannelsViewModel, Section>(favourites);
+            await host.Resolve<IMvxNavigationService>().Navigate<LiveChannelsViewModel, Section>(favourites);
             var channels = await WaitForScreenAsync<LiveChannelsViewModel>(host);
             Assert.Equal("CNN", Assert.Single(channels.ChannelDecorators).Name);
 
             // Unmarking it from the list updates the decorator's text once the store has changed.
             await channels.ToggleFavouriteCommand.ExecuteAsync(channels.ChannelDecorators[0]);
-            Assert.False((await Resolve<IChannelQuery>(host).GetByUrlAsync("http://streams.test/CNN")).IsFavourite);
+            Assert.False((await host.Resolve<IChannelQuery>().GetByUrlAsync("http://streams.test/CNN")).IsFavourite);
             for (var i = 0; i < 100 && channels.ChannelDecorators[0].FavouriteText != "Mark favourite"; i++)
             {
                 await Task.Delay(50);

@@ -20,7 +20,7 @@ namespace MyTV.Tests
             File.WriteAllText(Path.Combine(folder, "trace.txt.2"), "oldest");
             var exception = new InvalidOperationException("boom");
 
-            await host.Setup.IoCProvider.Resolve<ICrashReporter>().ReportAsync("crash", exception);
+            await host.Resolve<ICrashReporter>().ReportAsync("crash", exception);
 
             var report = Crashes.SentReports.Single(r => r.Exception == exception);
             Assert.Equal(new[] { "trace.txt", "traceDirectory.zip" }, report.Attachments.Select(a => a.FileName));

@@ -18,8 +18,6 @@ namespace MyTV.Tests
     /// </summary>
     public class DataLayerTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static Channel NewChannel(string name, ChannelType type, int order = 0) =>
             new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = $"http://streams.test/{name}", ChannelType = type, Order = order };
 
@@ -35,7 +33,7 @@ namespace MyTV.Tests
                     new Section { Name = "Films", Order = 0, Channels = new List<Channel> { NewChannel("Alien", ChannelType.Vod), NewChannel("Lost S01E01", ChannelType.TvSerie) } },
                 },
             };
-            return await Resolve<IPlaylistCommand>(host).SaveAsync(playlist);
+            return await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
         }
 
         [Fact]
@@ -44,26 +42,26 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             var playlist = await StorePlaylistAsync(host);
 
-            var stored = await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value, recursive: true);
+            var stored = await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value, recursive: true);
             Assert.Equal("http://lists.test/home.m3u", stored.M3UUrl);
             Assert.Equal(new[] { "Films", "News" }, stored.Sections.Select(s => s.Name));
             Assert.Equal(new[] { "CNN", "BBC" }, stored.Sections[1].Channels.Select(c => c.Name));
-            Assert.Equal(4, await Resolve<IPlaylistQuery>(host).NumberOfChannelsAsync(playlist.Id.Value));
+            Assert.Equal(4, await host.Resolve<IPlaylistQuery>().NumberOfChannelsAsync(playlist.Id.Value));
 
-            var sectionQuery = Resolve<ISectionQuery>(host);
+            var sectionQuery = host.Resolve<ISectionQuery>();
             var lives = await sectionQuery.GetAllAsync(ChannelType.Live, playlistId: playlist.Id);
             Assert.Equal("News", Assert.Single(lives).Name);
             Assert.Equal(1, await sectionQuery.NumberOfChannelsAsync(stored.Sections[0].Id.Value, ChannelType.TvSerie));
 
-            var channelQuery = Resolve<IChannelQuery>(host);
+            var channelQuery = host.Resolve<IChannelQuery>();
             Assert.Equal(2, (await channelQuery.GetLivesInSectionAsync(lives[0].Id.Value)).Length);
             Assert.True(await channelQuery.IsChannelInPlaylist(playlist.Id.Value, "http://streams.test/BBC"));
             Assert.Equal("Lost S01E01", Assert.Single(await channelQuery.SearchTvSeriesAsync("lost")).Name);
             Assert.Equal("BBC", (await channelQuery.GetByUrlAsync("http://streams.test/BBC", playlistId: playlist.Id)).Name);
 
             // A recursive delete takes the sections and channels with the playlist.
-            await Resolve<IPlaylistCommand>(host).DeleteAsync(playlist.Id.Value, recursive: true);
-            Assert.Null(await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value));
+            await host.Resolve<IPlaylistCommand>().DeleteAsync(playlist.Id.Value, recursive: true);
+            Assert.Null(await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value));
             Assert.Empty(await channelQuery.GetLivesAsync());
         }
 
@@ -72,13 +70,13 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var playlist = await StorePlaylistAsync(host);
-            var channelQuery = Resolve<IChannelQuery>(host);
+            var channelQuery = host.Resolve<IChannelQuery>();
 
             var bbc = await channelQuery.GetByUrlAsync("http://streams.test/BBC");
             var alien = await channelQuery.GetByUrlAsync("http://streams.test/Alien");
             bbc.IsFavourite = true;
             alien.IsFavourite = true;
-            await Resolve<IChannelCommand>(host).UpdateChannels(new[] { bbc, alien });
+            await host.Resolve<IChannelCommand>().UpdateChannels(new[] { bbc, alien });
 
             Assert.Equal(2, (await channelQuery.GetFavouritesAsync(null)).Length);
             Assert.Equal("BBC", Assert.Single(await channelQuery.GetFavouritesInPlaylistAsync(playlist.Id.Value, ChannelType.Live)).Name);
@@ -90,9 +88,9 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             await StorePlaylistAsync(host);
-            var channels = (await Resolve<IChannelQuery>(host).GetAllAsync()).ToArray();
-            var recentCommand = Resolve<IRecentCommand>(host);
-            var recentQuery = Resolve<IRecentQuery>(host);
+            var channels = (await host.Resolve<IChannelQuery>().GetAllAsync()).ToArray();
+            var recentCommand = host.Resolve<IRecentCommand>();
+            var recentQuery = host.Resolve<IRecentQuery>();
 
             foreach (var channel in channels.Take(3))
             {
@@ -113,8 +111,8 @@ namespace MyTV.Tests
         public async Task SettingsAreReadBackAsTheirType()
         {
             using var host = await AppHost.StartAsync();
-            var settingCommand = Resolve<ISettingCommand>(host);
-            var settingQuery = Resolve<ISettingQuery>(host);
+            var settingCommand = host.Resolve<ISettingCommand>();
+            var settingQuery = host.Resolve<ISettingQuery>();
 
             Assert.Null(await settingQuery.GetBySettingTypeAsync(SettingType.Recent));
             await settingCommand.SaveAsync(new Setting { SettingType = SettingType.Recent, SettingData = new RecentSettingData { LiveNumberOfRecents = 6, VodNumberOfRecents = 3 } });
@@ -134,8 +132,8 @@ namespace MyTV.Tests
             var now = DateTime.UtcNow;
             Programme At(string title, int fromHours, int toHours) =>
                 new Programme { IndexableName = "bbc", Title = title, StartDate = now.AddHours(fromHours), EndDate = now.AddHours(toHours) };
-            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new[] { At("Past", -48, -47), At("Now", -1, 1), At("Next", 1, 2) });
-            var programmeQuery = Resolve<IProgrammeQuery>(host);
+            await host.Resolve<IProgrammeCommand>().SaveAllAsync(new[] { At("Past", -48, -47), At("Now", -1, 1), At("Next", 1, 2) });
+            var programmeQuery = host.Resolve<IProgrammeQuery>();
 
             Assert.Equal("Now", (await programmeQuery.GetCurrentProgrammeForChannelAsync("bbc")).Title);
             Assert.Equal("Next", (await programmeQuery.GetNextProgrammeForChannelAsync("bbc")).Title);
@@ -147,16 +145,16 @@ namespace MyTV.Tests
         public async Task LockedAndDownloadItemsFollowTheirState()
         {
             using var host = await AppHost.StartAsync();
-            var lockedItemQuery = Resolve<ILockedItemQuery>(host);
-            await Resolve<ILockedItemCommand>(host).SaveAsync(new LockedItem { EntityUrn = "section:adults" });
+            var lockedItemQuery = host.Resolve<ILockedItemQuery>();
+            await host.Resolve<ILockedItemCommand>().SaveAsync(new LockedItem { EntityUrn = "section:adults" });
             Assert.True(await lockedItemQuery.IsLockedAsync("section:adults"));
-            await Resolve<ILockedItemCommand>(host).DeleteByEntityUrnAsync("section:adults");
+            await host.Resolve<ILockedItemCommand>().DeleteByEntityUrnAsync("section:adults");
             Assert.False(await lockedItemQuery.IsLockedAsync("section:adults"));
 
-            var downloadItemQuery = Resolve<IDownloadItemQuery>(host);
-            await Resolve<IDownloadItemCommand>(host).SaveAsync(new DownloadItem { Name = "Alien", Url = "http://streams.test/Alien", DownloadStatus = DownloadStatus.Downloading, EntityUrn = "vod:alien" });
+            var downloadItemQuery = host.Resolve<IDownloadItemQuery>();
+            await host.Resolve<IDownloadItemCommand>().SaveAsync(new DownloadItem { Name = "Alien", Url = "http://streams.test/Alien", DownloadStatus = DownloadStatus.Downloading, EntityUrn = "vod:alien" });
             Assert.Single(await downloadItemQuery.GetPendingsAndDownloadingsAsync());
-            await Resolve<IDownloadItemCommand>(host).MarkPendingAndDownloadingAsCanceled();
+            await host.Resolve<IDownloadItemCommand>().MarkPendingAndDownloadingAsCanceled();
             Assert.Empty(await downloadItemQuery.GetPendingsAndDownloadingsAsync());
             Assert.Equal(DownloadStatus.Cancelled, (await downloadItemQuery.GetByEntityUrnAsync("vod:alien")).DownloadStatus);
             Assert.Null(await downloadItemQuery.GetByEntityUrnAsync("vod:missing"));

@@ -24,27 +24,25 @@ namespace MyTV.Tests
     /// </summary>
     public class DownloadTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static IJob RestoreJob(AppHost host) =>
-            Resolve<IJobResolver>(host).GetByType(MelviTra.ServiceModel.Core.Enums.JobType.Direct).Single(job => job is IRestoreBackgroundDownloadsJob);
+            host.Resolve<IJobResolver>().GetByType(MelviTra.ServiceModel.Core.Enums.JobType.Direct).Single(job => job is IRestoreBackgroundDownloadsJob);
 
         [Fact]
         public async Task RestoreReschedulesOnlyTheUnfinishedDownloads()
         {
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(ClipServer.Wav(1));
-            var command = Resolve<IDownloadItemCommand>(host);
+            var command = host.Resolve<IDownloadItemCommand>();
             var unfinished = await command.SaveAsync(new DownloadItem { Name = "Alien", Url = server.Uri.ToString(), Path = Path.Combine(host.Setup.DataFolder, "alien.wav"), DownloadStatus = DownloadStatus.Downloading, EntityUrn = "vod:alien" });
             var finished = await command.SaveAsync(new DownloadItem { Name = "Heat", Url = server.Uri.ToString(), Path = Path.Combine(host.Setup.DataFolder, "heat.wav"), DownloadStatus = DownloadStatus.Downloaded, EntityUrn = "vod:heat" });
 
             Assert.True(await RestoreJob(host).RunAsync());
 
-            var downloads = ((HostScheduleBackgroundDownloadManager)Resolve<IScheduleBackgroundDownloadManager>(host)).Downloads;
+            var downloads = ((HostScheduleBackgroundDownloadManager)host.Resolve<IScheduleBackgroundDownloadManager>()).Downloads;
             Assert.Equal(new[] { unfinished.Id.Value }, downloads.Keys);
             await downloads[unfinished.Id.Value];
             Assert.Equal(ClipServer.Wav(1).Length, new FileInfo(unfinished.Path).Length);
-            Assert.Equal(DownloadStatus.Downloaded, (await Resolve<IDownloadItemQuery>(host).GetByEntityUrnAsync("vod:alien")).DownloadStatus);
+            Assert.Equal(DownloadStatus.Downloaded, (await host.Resolve<IDownloadItemQuery>().GetByEntityUrnAsync("vod:alien")).DownloadStatus);
             Assert.False(File.Exists(finished.Path));
         }
 
@@ -52,16 +50,16 @@ namespace MyTV.Tests
         public async Task ProgressHandlerStoresTheProgressAndStatusOfTheItemSavedToTheFile()
         {
             using var host = await AppHost.StartAsync();
-            var command = Resolve<IDownloadItemCommand>(host);
+            var command = host.Resolve<IDownloadItemCommand>();
             var path = Path.Combine(host.Setup.DataFolder, "alien.ts");
             await command.SaveAsync(new DownloadItem { Name = "Alien", Url = "http://127.0.0.1/alien.ts", Path = path, DownloadStatus = DownloadStatus.Pending, EntityUrn = "vod:alien" });
             await command.SaveAsync(new DownloadItem { Name = "Heat", Url = "http://127.0.0.1/heat.ts", Path = Path.Combine(host.Setup.DataFolder, "heat.ts"), DownloadStatus = DownloadStatus.Pending, EntityUrn = "vod:heat" });
             var progress = new DownloadProgress { FileNameToSave = path, Uri = new Uri("http://127.0.0.1/alien.ts") };
             new StreamProgress(1000, progress).Report(250);
 
-            await Resolve<IDownloadProgressHandler>(host).OnDownloadProgressAsync(progress, DownloadStatus.Downloading);
+            await host.Resolve<IDownloadProgressHandler>().OnDownloadProgressAsync(progress, DownloadStatus.Downloading);
 
-            var query = Resolve<IDownloadItemQuery>(host);
+            var query = host.Resolve<IDownloadItemQuery>();
             var alien = await query.GetByEntityUrnAsync("vod:alien");
             Assert.Equal((DownloadStatus.Downloading, 1000L, 250L), (alien.DownloadStatus, alien.TotalBytesLength, alien.DownloadedLength));
             var heat = await query.GetByEntityUrnAsync("vod:heat");
@@ -83,26 +81,26 @@ namespace MyTV.Tests
         public async Task DownloadsScreenListsTheStoredDownloadItemsAndStartsNone()
         {
             using var host = await AppHost.StartAsync();
-            var command = Resolve<IDownloadItemCommand>(host);
+            var command = host.Resolve<IDownloadItemCommand>();
             await command.SaveAsync(new DownloadItem { Name = "Alien", Url = "http://127.0.0.1/alien.ts", Path = Path.Combine(host.Setup.DataFolder, "alien.ts"), DownloadStatus = DownloadStatus.Pending, EntityUrn = "vod:alien" });
             await command.SaveAsync(new DownloadItem { Name = "Heat", Url = "http://127.0.0.1/heat.ts", Path = Path.Combine(host.Setup.DataFolder, "heat.ts"), DownloadStatus = DownloadStatus.Downloaded, EntityUrn = "vod:heat" });
 
-            await Resolve<IMvxNavigationService>(host).Navigate<ProgrammeDownloadsViewModel, Playlist>(new Playlist { Name = "Home" });
+            await host.Resolve<IMvxNavigationService>().Navigate<ProgrammeDownloadsViewModel, Playlist>(new Playlist { Name = "Home" });
             var downloads = host.Setup.Presenter.Stack.OfType<ProgrammeDownloadsViewModel>().Single();
 
             Assert.Equal("Home", downloads.Name);
             Assert.Equal(new[] { "Alien", "Heat" }, downloads.Downloads.Select(d => d.DownloadItem.Name).OrderBy(n => n));
             Assert.True(downloads.LoadingViewModel.HasItems);
-            Assert.Empty(((HostScheduleBackgroundDownloadManager)Resolve<IScheduleBackgroundDownloadManager>(host)).Downloads);
-            Assert.Equal(DownloadStatus.Pending, (await Resolve<IDownloadItemQuery>(host).GetByEntityUrnAsync("vod:alien")).DownloadStatus);
+            Assert.Empty(((HostScheduleBackgroundDownloadManager)host.Resolve<IScheduleBackgroundDownloadManager>()).Downloads);
+            Assert.Equal(DownloadStatus.Pending, (await host.Resolve<IDownloadItemQuery>().GetByEntityUrnAsync("vod:alien")).DownloadStatus);
 
             // The list follows one change, then the next once it appears again: here when a
             // screen shown over it closes.
             Task SaveAsync(string name) => command.SaveAsync(new DownloadItem { Name = name, Url = $"http://127.0.0.1/{name}.ts", Path = Path.Combine(host.Setup.DataFolder, $"{name}.ts"), DownloadStatus = DownloadStatus.Pending, EntityUrn = $"vod:{name}" });
             await SaveAsync("Jaws");
             await AppHost.WaitUntilAsync(() => downloads.Downloads.Count == 3);
-            await Resolve<IMvxNavigationService>(host).Navigate<SettingsViewModel>();
-            await Resolve<IMvxNavigationService>(host).Close(host.Setup.Presenter.Stack.Last());
+            await host.Resolve<IMvxNavigationService>().Navigate<SettingsViewModel>();
+            await host.Resolve<IMvxNavigationService>().Close(host.Setup.Presenter.Stack.Last());
             await SaveAsync("Cars");
             await AppHost.WaitUntilAsync(() => downloads.Downloads.Count == 4);
         }

@@ -16,8 +16,6 @@ namespace MyTV.Tests
     /// </summary>
     public class EpgGridTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static Channel NewChannel(string name, ChannelType type, int order = 0) =>
             new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = $"http://streams.test/{name}", ChannelType = type, Order = order };
 
@@ -25,7 +23,7 @@ namespace MyTV.Tests
         public async Task GridShowsTheLiveChannelsOfTheSectionWithTodaysProgrammes()
         {
             using var host = await AppHost.StartAsync();
-            var playlist = await Resolve<IPlaylistCommand>(host).SaveAsync(new Playlist
+            var playlist = await host.Resolve<IPlaylistCommand>().SaveAsync(new Playlist
             {
                 Name = "Home",
                 M3UUrl = "http://lists.test/home.m3u",
@@ -35,15 +33,15 @@ namespace MyTV.Tests
                 },
             });
             var today = DateTime.Today.ToUniversalTime();
-            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new List<Programme>
+            await host.Resolve<IProgrammeCommand>().SaveAllAsync(new List<Programme>
             {
                 new Programme { IndexableName = "bbc", Title = "Weather", StartDate = today.AddHours(9), EndDate = today.AddHours(10) },
                 new Programme { IndexableName = "bbc", Title = "Breakfast", StartDate = today.AddHours(7), EndDate = today.AddHours(9) },
                 new Programme { IndexableName = "bbc", Title = "Tomorrow", StartDate = today.AddDays(1).AddHours(7), EndDate = today.AddDays(1).AddHours(8) },
             });
-            var news = (await Resolve<ISectionQuery>(host).GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
+            var news = (await host.Resolve<ISectionQuery>().GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
 
-            await Resolve<IMvxNavigationService>(host).Navigate<EPGGridViewModel, Section>(news);
+            await host.Resolve<IMvxNavigationService>().Navigate<EPGGridViewModel, Section>(news);
             var grid = host.Setup.Presenter.Stack.OfType<EPGGridViewModel>().Single();
 
             Assert.Equal("News", grid.SectionName);

@@ -29,8 +29,6 @@ namespace MyTV.Tests
     {
         private static readonly string[] DemoOne = { "Morning Show", "Cartoons", "Midday News", "Afternoon Film", "Quiz", "Evening News", "Drama", "Late Show" };
 
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static Channel Live(string indexableName) =>
             new Channel { Name = indexableName, NameRaw = indexableName, IndexableName = indexableName, Url = $"http://streams.test/{indexableName}", ChannelType = ChannelType.Live };
 
@@ -50,7 +48,7 @@ namespace MyTV.Tests
                     new Section { Name = "News", Order = 1, Channels = new List<Channel> { Live("demo.news") } },
                 },
             };
-            return await Resolve<IPlaylistCommand>(host).SaveAsync(playlist);
+            return await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
         }
 
         /// <summary>
@@ -62,7 +60,7 @@ namespace MyTV.Tests
         }
 
         private static Task RunJobAsync<TJob>(AppHost host) where TJob : IJob =>
-            Resolve<IJobResolver>(host).Get(typeof(TJob).FullName).RunAsync();
+            host.Resolve<IJobResolver>().Get(typeof(TJob).FullName).RunAsync();
 
         /// <summary>
         /// Run under a zone other than UTC (.ci/run does), it checks that the current programme
@@ -74,8 +72,8 @@ namespace MyTV.Tests
             using var host = await StartAsync();
             var playlist = await StorePlaylistAsync(host);
             var changes = new List<EpgChangedMessage>();
-            using var subscription = Resolve<IMvxMessenger>(host).Subscribe<EpgChangedMessage>(changes.Add);
-            await Resolve<IMvxNavigationService>(host).Navigate<EPGGridViewModel, Section>(playlist.Sections.Single(s => s.Name == "Live"));
+            using var subscription = host.Resolve<IMvxMessenger>().Subscribe<EpgChangedMessage>(changes.Add);
+            await host.Resolve<IMvxNavigationService>().Navigate<EPGGridViewModel, Section>(playlist.Sections.Single(s => s.Name == "Live"));
             var grid = host.Setup.Presenter.Stack.OfType<EPGGridViewModel>().Single();
             // What each load shows, read when it completes, as the view does.
             List<EPGGridProgrammeDecorator> demoOne = null;
@@ -83,7 +81,7 @@ namespace MyTV.Tests
 
             await RunJobAsync<IProgrammeUpdaterScheduledJob>(host);
 
-            var programmeQuery = Resolve<IProgrammeQuery>(host);
+            var programmeQuery = host.Resolve<IProgrammeQuery>();
             var current = await programmeQuery.GetCurrentProgrammeForChannelAsync("demo.one");
             Assert.Equal(DemoOne[DateTime.UtcNow.Hour / 3], current.Title);
             var next = await programmeQuery.GetNextProgrammeForChannelAsync("demo.one");
@@ -101,9 +99,9 @@ namespace MyTV.Tests
             Assert.DoesNotContain(demoOne, cell => cell.HasPassed);
 
             Assert.True(Assert.Single(changes).Success);
-            var task = await Resolve<IBackgroundTaskQuery>(host).GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);
+            var task = await host.Resolve<IBackgroundTaskQuery>().GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);
             Assert.Equal(BackgroundTaskState.Completed, task.BackgroundTaskState);
-            Assert.Equal(BackgroundTaskState.Idle, Resolve<IProgrammeUpdater>(host).BackgroundTaskState);
+            Assert.Equal(BackgroundTaskState.Idle, host.Resolve<IProgrammeUpdater>().BackgroundTaskState);
         }
 
         [Fact]
@@ -111,7 +109,7 @@ namespace MyTV.Tests
         {
             using var host = await StartAsync();
             var now = DateTime.UtcNow;
-            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new[]
+            await host.Resolve<IProgrammeCommand>().SaveAllAsync(new[]
             {
                 new Programme { IndexableName = "demo.one", Title = "Old", StartDate = now.AddHours(-30), EndDate = now.AddHours(-25) },
                 new Programme { IndexableName = "demo.one", Title = "Recent", StartDate = now.AddHours(-24), EndDate = now.AddHours(-23) },
@@ -119,7 +117,7 @@ namespace MyTV.Tests
 
             await RunJobAsync<IProgrammeCleanupJob>(host);
 
-            Assert.Equal(new[] { "Recent" }, (await Resolve<IProgrammeQuery>(host).GetAllAsync()).Select(p => p.Title));
+            Assert.Equal(new[] { "Recent" }, (await host.Resolve<IProgrammeQuery>().GetAllAsync()).Select(p => p.Title));
         }
 
         [Fact]
@@ -129,9 +127,9 @@ namespace MyTV.Tests
             var playlist = await StorePlaylistAsync(host);
             var news = playlist.Sections.Single(s => s.Name == "News");
             var changes = new List<EpgChangedMessage>();
-            using var subscription = Resolve<IMvxMessenger>(host).Subscribe<EpgChangedMessage>(changes.Add);
-            var updater = Resolve<IProgrammeUpdater>(host);
-            var programmeQuery = Resolve<IProgrammeQuery>(host);
+            using var subscription = host.Resolve<IMvxMessenger>().Subscribe<EpgChangedMessage>(changes.Add);
+            var updater = host.Resolve<IProgrammeUpdater>();
+            var programmeQuery = host.Resolve<IProgrammeQuery>();
 
             await updater.ForceUpdateAsync(news.Id);
 
@@ -151,14 +149,14 @@ namespace MyTV.Tests
             using var host = await StartAsync();
             await StorePlaylistAsync(host);
             var now = DateTime.UtcNow;
-            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new[] { new Programme { IndexableName = "demo.one", Title = "Kept", StartDate = now.AddHours(-1), EndDate = now.AddHours(1) } });
+            await host.Resolve<IProgrammeCommand>().SaveAllAsync(new[] { new Programme { IndexableName = "demo.one", Title = "Kept", StartDate = now.AddHours(-1), EndDate = now.AddHours(1) } });
             // The REST service is built on first use from the API root setting: no server listens there.
             Settings.Instance.ApiRoot = "http://127.0.0.1:9";
 
-            await Resolve<IProgrammeUpdater>(host).ForceUpdateAsync();
+            await host.Resolve<IProgrammeUpdater>().ForceUpdateAsync();
 
-            Assert.Equal("Kept", (await Resolve<IProgrammeQuery>(host).GetCurrentProgrammeForChannelAsync("demo.one")).Title);
-            var task = await Resolve<IBackgroundTaskQuery>(host).GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);
+            Assert.Equal("Kept", (await host.Resolve<IProgrammeQuery>().GetCurrentProgrammeForChannelAsync("demo.one")).Title);
+            var task = await host.Resolve<IBackgroundTaskQuery>().GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);
             Assert.Equal(BackgroundTaskState.Error, task.BackgroundTaskState);
             Assert.Equal(DateTime.MinValue, Settings.LastFidasEpgUpdateTime);
         }
@@ -167,9 +165,9 @@ namespace MyTV.Tests
         public async Task CustomEpgRequestIsRefusedWithoutUrlAndSentWhenComplete()
         {
             using var host = await StartAsync();
-            await Resolve<IMvxNavigationService>(host).Navigate<CustomEpgViewModel>();
+            await host.Resolve<IMvxNavigationService>().Navigate<CustomEpgViewModel>();
             var screen = host.Setup.Presenter.Stack.OfType<CustomEpgViewModel>().Single();
-            var dialogs = (UserDialogs)Resolve<IUserDialogs>(host);
+            var dialogs = (UserDialogs)host.Resolve<IUserDialogs>();
             dialogs.Shown.Clear();
             screen.FileType = CustomEpgFileType.Xmltv;
             screen.RefreshRate = CustomEpgRefreshRate.Daily;

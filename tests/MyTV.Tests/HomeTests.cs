@@ -16,12 +16,10 @@ namespace MyTV.Tests
 {
     public class HomeTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static Task<T> WaitForScreenAsync<T>(AppHost host, Func<T, bool> ready = null) => host.WaitForScreenAsync(ready);
 
         private static Task<Playlist> StorePlaylistAsync(AppHost host) =>
-            Resolve<IPlaylistCommand>(host).SaveAsync(new Playlist
+            host.Resolve<IPlaylistCommand>().SaveAsync(new Playlist
             {
                 Name = "Home",
                 M3UUrl = "http://lists.test/home.m3u",
@@ -72,7 +70,7 @@ namespace MyTV.Tests
                 host.Setup.Presenter.Stack.Skip(3).Select(s => s.GetType()));
 
             await grid.DeletePlaylistCommand.ExecuteAsync(decorator);
-            Assert.Null(await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value));
+            Assert.Null(await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value));
             await WaitForScreenAsync<PlaylistsViewModel>(host, g => g.Decorators.Count == 0);
         }
 
@@ -82,7 +80,7 @@ namespace MyTV.Tests
             // Each app is home before the next starts, so no start of one shows on another.
             var first = await AppHost.StartAsync();
             await WaitForScreenAsync<PlaylistsViewModel>(first);
-            var reviewer = Resolve<IRateReviewer>(first);
+            var reviewer = first.Resolve<IRateReviewer>();
 
             Assert.False(await reviewer.ShouldShowAsync());
             await StorePlaylistAsync(first);
@@ -95,12 +93,12 @@ namespace MyTV.Tests
             {
                 await WaitForScreenAsync<PlaylistsViewModel>(other);
                 await StorePlaylistAsync(other);
-                Assert.True(await Resolve<IRateReviewer>(other).ShouldShowAsync());
+                Assert.True(await other.Resolve<IRateReviewer>().ShouldShowAsync());
             }
 
             using var host = await AppHost.StartAsync(first.Setup.DataFolder);
             await WaitForScreenAsync<PlaylistsViewModel>(host);
-            reviewer = Resolve<IRateReviewer>(host);
+            reviewer = host.Resolve<IRateReviewer>();
             Assert.False(await reviewer.ShouldShowAsync());
             Preferences.Set(Constants.RateReviewer, "v0.9.1 unknown");
             Assert.True(await reviewer.ShouldShowAsync());

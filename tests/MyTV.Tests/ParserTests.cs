@@ -45,8 +45,8 @@ namespace MyTV.Tests
         public async Task StartedAppReadsLegacyPlaylist()
         {
             using var host = await AppHost.StartAsync();
-            var typeResolver = host.Setup.IoCProvider.Resolve<IM3UTypeResolver>();
-            var parserResolver = host.Setup.IoCProvider.Resolve<IM3UParserResolver>();
+            var typeResolver = host.Resolve<IM3UTypeResolver>();
+            var parserResolver = host.Resolve<IM3UParserResolver>();
             using var stream = Text(LegacyPlaylist);
 
             Assert.True(typeResolver.TryResolve(stream, out var type));
@@ -65,8 +65,8 @@ namespace MyTV.Tests
         public async Task StartedAppReadsPlusPlaylist()
         {
             using var host = await AppHost.StartAsync();
-            var typeResolver = host.Setup.IoCProvider.Resolve<IM3UTypeResolver>();
-            var parserResolver = host.Setup.IoCProvider.Resolve<IM3UParserResolver>();
+            var typeResolver = host.Resolve<IM3UTypeResolver>();
+            var parserResolver = host.Resolve<IM3UParserResolver>();
             using var stream = Text(PlusPlaylist);
 
             Assert.True(typeResolver.TryResolve(stream, out var type));

@@ -25,15 +25,13 @@ namespace MyTV.Tests
     /// </summary>
     public class PlayerScreenTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         /// <summary>
         /// Stores a playlist with a live section of two channels on the clip, and returns the
         /// channels' decorators as the live sections hand them on.
         /// </summary>
         private static async Task<(Playlist Playlist, LiveChannelDecorator[] Channels)> StoreChannelsAsync(AppHost host, ClipServer server)
         {
-            var playlist = await Resolve<IPlaylistCommand>(host).SaveAsync(new Playlist
+            var playlist = await host.Resolve<IPlaylistCommand>().SaveAsync(new Playlist
             {
                 Name = "Home",
                 M3UUrl = "http://127.0.0.1/home.m3u",
@@ -50,8 +48,8 @@ namespace MyTV.Tests
                     },
                 },
             });
-            var section = (await Resolve<ISectionQuery>(host).GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
-            var channels = await Resolve<IChannelQuery>(host).GetLivesInSectionAsync(section.Id.Value);
+            var section = (await host.Resolve<ISectionQuery>().GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
+            var channels = await host.Resolve<IChannelQuery>().GetLivesInSectionAsync(section.Id.Value);
             return (playlist, channels.OrderBy(c => c.Order).Select(channel =>
             {
                 var decorator = host.Setup.IoCProvider.IoCConstruct<LiveChannelDecorator>();
@@ -67,16 +65,16 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(200));
             var (playlist, channels) = await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
-            var recents = Resolve<IRecentQuery>(host);
+            var player = host.Resolve<IPlayerManager>();
+            var recents = host.Resolve<IRecentQuery>();
             channels[0].CurrentProgramme = new Programme { Title = "Morning News", StartDate = DateTime.UtcNow.AddMinutes(-5), EndDate = DateTime.UtcNow.AddMinutes(26) };
-            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new List<Programme>
+            await host.Resolve<IProgrammeCommand>().SaveAllAsync(new List<Programme>
             {
                 new Programme { IndexableName = "two", Title = "Midday", StartDate = DateTime.UtcNow.AddMinutes(-10), EndDate = DateTime.UtcNow.AddMinutes(20) },
                 new Programme { IndexableName = "two", Title = "Sport", StartDate = DateTime.UtcNow.AddMinutes(20), EndDate = DateTime.UtcNow.AddMinutes(50) },
             });
 
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             Assert.True(fullscreen.PlayerInfoDecorator.ShouldShowInfoPanel);
             Assert.Equal("Morning News", fullscreen.PlayerInfoDecorator.CurrentProgrammeTitle);
@@ -90,7 +88,7 @@ namespace MyTV.Tests
             // programmes.
             var raised = new List<string>();
             fullscreen.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
-            Resolve<IMvxMessenger>(host).Publish(new ZappingMessage(this, channels[1], channels[1].Section));
+            host.Resolve<IMvxMessenger>().Publish(new ZappingMessage(this, channels[1], channels[1].Section));
             await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
             Assert.Equal(channels[1].Channel, fullscreen.PlayerInfoDecorator.Channel);
             Assert.Equal(("Midday", "Sport"), (fullscreen.PlayerInfoDecorator.CurrentProgrammeTitle, fullscreen.PlayerInfoDecorator.NextProgrammeTitle));
@@ -101,7 +99,7 @@ namespace MyTV.Tests
 
             // Closing the screen stops listening: a later choice plays nowhere.
             await ((MvxAsyncCommand)fullscreen.CloseCommand).ExecuteAsync();
-            Resolve<IMvxMessenger>(host).Publish(new ZappingMessage(this, channels[0], channels[0].Section));
+            host.Resolve<IMvxMessenger>().Publish(new ZappingMessage(this, channels[0], channels[0].Section));
             await Task.Delay(500);
             Assert.Equal(new Uri(channels[1].Channel.Url), player.CurrentMediaUri);
             player.Stop();
@@ -114,7 +112,7 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(200));
             await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
+            var player = host.Resolve<IPlayerManager>();
 
             // Home's grid opens the playlist's tabs; the live tab opens the section's screen,
             // which shows the channel list and the EPG grid of the section.
@@ -148,15 +146,15 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(200));
             var (playlist, channels) = await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
-            await Resolve<IMvxNavigationService>(host).Navigate<SettingsRecentViewModel>();
+            var player = host.Resolve<IPlayerManager>();
+            await host.Resolve<IMvxNavigationService>().Navigate<SettingsRecentViewModel>();
             var history = host.Setup.Presenter.Stack.OfType<SettingsRecentViewModel>().Single();
             await ((MvxAsyncCommand)history.Settings[0].Command).ExecuteAsync();
 
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             await WaitUntil(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(2));
 
-            Assert.Empty(await Resolve<IRecentQuery>(host).GetAllAsync());
+            Assert.Empty(await host.Resolve<IRecentQuery>().GetAllAsync());
             player.Stop();
             await WaitUntil(() => player.IsStopped);
         }
@@ -167,10 +165,10 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(200));
             var (playlist, channels) = await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
-            await Resolve<IRecentCommand>(host).AddToRecentsAsync(channels[0].Channel, position: TimeSpan.FromSeconds(60));
+            var player = host.Resolve<IPlayerManager>();
+            await host.Resolve<IRecentCommand>().AddToRecentsAsync(channels[0].Channel, position: TimeSpan.FromSeconds(60));
 
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVMiniPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVMiniPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             var mini = Assert.IsType<MyTVMiniPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             await WaitUntil(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(60));
 
@@ -187,7 +185,7 @@ namespace MyTV.Tests
             Assert.InRange(player.TimeSpanPosition, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(90));
 
             // A channel never watched starts at the beginning.
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[1].ToPlayerInfoDecorator(playlist.Id));
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[1].ToPlayerInfoDecorator(playlist.Id));
             await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
             await Task.Delay(500);
             Assert.InRange(player.TimeSpanPosition, TimeSpan.Zero, TimeSpan.FromSeconds(30));
@@ -201,25 +199,25 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(30));
             var (playlist, channels) = await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            var player = host.Resolve<IPlayerManager>();
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             await WaitUntil(() => player.IsPlaying && player.AudioTracks.Count == 2);
 
             // The panels resolve their view models as the fullscreen view does, and show the
             // player's tracks once their show command ran.
-            var audio = Resolve<IAudioTracksViewModel>(host);
+            var audio = host.Resolve<IAudioTracksViewModel>();
             audio.ShowAudioTracksViewCommand.Execute();
             Assert.Equal(new[] { -1, 0 }, audio.AudioTracks.Select(t => t.Id));
             audio.SelectAudioTrackCommand.Execute(audio.AudioTracks[0]);
             await WaitUntil(() => player.CurrentAudioTrack.Id == -1);
-            var subtitles = Resolve<ISubtitlesViewModel>(host);
+            var subtitles = host.Resolve<ISubtitlesViewModel>();
             subtitles.ShowSubtitlesViewCommand.Execute();
             Assert.Empty(subtitles.SubtitleTracks);
 
             // No Chromecast is found on this machine: choosing a name casts nowhere and the media
             // goes on playing here.
-            var discoverer = Resolve<IRemotePlayerDiscoverer>(host);
-            Resolve<IChromecastDiscovererViewModel>(host).RemotePlayerSelectedCommand.Execute("Living Room");
+            var discoverer = host.Resolve<IRemotePlayerDiscoverer>();
+            host.Resolve<IChromecastDiscovererViewModel>().RemotePlayerSelectedCommand.Execute("Living Room");
             Assert.False(discoverer.IsCasting);
             Assert.True(player.IsPlaying);
             player.Stop();
@@ -232,12 +230,12 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(60), live: true);
             var (playlist, channels) = await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
+            var player = host.Resolve<IPlayerManager>();
 
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             player.TimeChanged += (sender, e) => fullscreen.PlayerTimeReceivedCommand.Execute(e.Time);
-            await WaitUntil(() => fullscreen.Time >= 1000 && Resolve<IRecentQuery>(host).GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
+            await WaitUntil(() => fullscreen.Time >= 1000 && host.Resolve<IRecentQuery>().GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
             Assert.Equal(0, player.Length);
             player.Stop();
             await WaitUntil(() => player.IsStopped);

@@ -18,10 +18,10 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(200));
-            var player = host.Setup.IoCProvider.Resolve<IPlayerManager>();
+            var player = host.Resolve<IPlayerManager>();
             host.Setup.Presenter.Shown += (sender, viewModel) => AttachAsView(player, (MiniPlayerViewModel)viewModel);
 
-            await host.Setup.IoCProvider.Resolve<IMvxNavigationService>().Navigate<MiniPlayerViewModel, Uri>(server.Uri);
+            await host.Resolve<IMvxNavigationService>().Navigate<MiniPlayerViewModel, Uri>(server.Uri);
             var mini = (MiniPlayerViewModel)host.Setup.Presenter.Stack.Last();
             await WaitUntil(() => mini.IsPlaying && mini.Length == 200000);
 
@@ -62,9 +62,9 @@ namespace MyTV.Tests
             var folder = host.Setup.DataFolder;
             File.WriteAllBytes(Path.Combine(folder, "clip.wav"), Wav(30));
             File.WriteAllText(Path.Combine(folder, "clip.srt"), "1\n00:00:00,000 --> 00:00:30,000\nHello\n\n");
-            var player = host.Setup.IoCProvider.Resolve<IPlayerManager>();
+            var player = host.Resolve<IPlayerManager>();
 
-            await host.Setup.IoCProvider.Resolve<IMvxNavigationService>().Navigate<FullscreenPlayerViewModel, Uri>(new Uri(Path.Combine(folder, "clip.wav")));
+            await host.Resolve<IMvxNavigationService>().Navigate<FullscreenPlayerViewModel, Uri>(new Uri(Path.Combine(folder, "clip.wav")));
             var fullscreen = (FullscreenPlayerViewModel)host.Setup.Presenter.Stack.Last();
             await WaitUntil(() => player.IsPlaying && player.Subtitles.Count == 2);
 
@@ -88,8 +88,8 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(1));
-            var player = host.Setup.IoCProvider.Resolve<IPlayerManager>();
-            var navigation = host.Setup.IoCProvider.Resolve<IMvxNavigationService>();
+            var player = host.Resolve<IPlayerManager>();
+            var navigation = host.Resolve<IMvxNavigationService>();
             var played = false;
             player.Playing += (sender, e) => played = true;
 

@@ -32,11 +32,9 @@ namespace MyTV.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static async Task<string> DemoUrlAsync(AppHost host)
         {
-            var mapping = Resolve<IMyTVServiceMapping>(host);
+            var mapping = host.Resolve<IMyTVServiceMapping>();
             return mapping.BaseUrl + mapping.DemoChannelsUrl;
         }
 
@@ -50,7 +48,7 @@ namespace MyTV.Tests
             var shown = new TaskCompletionSource<TViewModel>(TaskCreationOptions.RunContinuationsAsynchronously);
             EventHandler<IMvxViewModel> onShown = (s, vm) => { if (vm is TViewModel typed) shown.TrySetResult(typed); };
             host.Setup.Presenter.Shown += onShown;
-            var result = navigate(Resolve<IMvxNavigationService>(host));
+            var result = navigate(host.Resolve<IMvxNavigationService>());
             var viewModel = await shown.Task.WaitAsync(Wait);
             host.Setup.Presenter.Shown -= onShown;
             return (viewModel, result);
@@ -63,11 +61,11 @@ namespace MyTV.Tests
         {
             var completed = new TaskCompletionSource<PlaylistCompletedMessage>(TaskCreationOptions.RunContinuationsAsynchronously);
             MvxSubscriptionToken token = null;
-            token = Resolve<IMvxMessenger>(host).Subscribe<PlaylistCompletedMessage>(m => { completed.TrySetResult(m); token?.Dispose(); });
+            token = host.Resolve<IMvxMessenger>().Subscribe<PlaylistCompletedMessage>(m => { completed.TrySetResult(m); token?.Dispose(); });
             return completed.Task.WaitAsync(Wait);
         }
 
-        private static string Text(AppHost host, string name) => Resolve<IMvxTextProvider>(host).GetText(name);
+        private static string Text(AppHost host, string name) => host.Resolve<IMvxTextProvider>().GetText(name);
 
         private static string LastToast() => ((UserDialogs)UserDialogs.Instance).Shown.LastOrDefault();
 
@@ -90,7 +88,7 @@ namespace MyTV.Tests
             viewModel.AddCommand.Execute();
             var playlist = await result.WaitAsync(Wait);
             Assert.True((await completed).Success);
-            return await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value, recursive: true);
+            return await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value, recursive: true);
         }
 
         [Fact]
@@ -107,12 +105,12 @@ namespace MyTV.Tests
             Assert.Equal((1, 1), (episode.Season, episode.Episode));
             Assert.Equal(new ChannelType?[] { ChannelType.Live, ChannelType.Live, ChannelType.Vod, ChannelType.TvSerie },
                 new[] { 0, 1, 2, 3 }.Select(i => stored.Sections[i].Channels.First().ChannelType));
-            Assert.Equal(5, await Resolve<IPlaylistQuery>(host).NumberOfChannelsAsync(stored.Id.Value));
+            Assert.Equal(5, await host.Resolve<IPlaylistQuery>().NumberOfChannelsAsync(stored.Id.Value));
             Assert.False(host.Setup.Presenter.Stack.OfType<AddPlaylistUrlViewModel>().Any());
 
             // A channel's picon is the logo its playlist gave it, handed on by the backend.
             using var http = new HttpClient();
-            var logo = await http.GetByteArrayAsync(Resolve<IMyTVServiceMapping>(host).BaseUrl + "/posters/channel.png");
+            var logo = await http.GetByteArrayAsync(host.Resolve<IMyTVServiceMapping>().BaseUrl + "/posters/channel.png");
             Assert.Equal(logo, await http.GetByteArrayAsync(PiconUrl(host, stored.Sections[0].Channels[0])));
         }
 
@@ -131,7 +129,7 @@ namespace MyTV.Tests
             await result.WaitAsync(Wait);
             await Task.Delay(500);
 
-            Assert.Equal(1, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+            Assert.Equal(1, await host.Resolve<IPlaylistQuery>().NumberOfPlaylistsAsync());
             Assert.Equal(toasts, ((UserDialogs)UserDialogs.Instance).Shown.Count);
         }
 
@@ -165,7 +163,7 @@ namespace MyTV.Tests
 
             Assert.False(result.IsCompleted);
             Assert.Contains(viewModel, host.Setup.Presenter.Stack);
-            Assert.Equal(0, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+            Assert.Equal(0, await host.Resolve<IPlaylistQuery>().NumberOfPlaylistsAsync());
         }
 
         [Fact]
@@ -173,7 +171,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var stored = await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
-            var entries = await Resolve<IMyTVRestService>(host).GetFreeIptvEntriesAsync();
+            var entries = await host.Resolve<IMyTVRestService>().GetFreeIptvEntriesAsync();
             var german = entries.Result.Single(e => e.Country == "DE");
 
             var (viewModel, result) = await ShowAsync<EditPlaylistUrlViewModel>(host, n => n.Navigate<EditPlaylistUrlViewModel, Playlist, Playlist>(stored));
@@ -185,7 +183,7 @@ namespace MyTV.Tests
             await result.WaitAsync(Wait);
             Assert.True((await completed).Success);
 
-            var edited = (await Resolve<IPlaylistQuery>(host).GetAllAsync(recursive: true)).Single();
+            var edited = (await host.Resolve<IPlaylistQuery>().GetAllAsync(recursive: true)).Single();
             Assert.Equal((stored.Id, "German news", german.Url), (edited.Id, edited.Name, edited.M3UUrl));
             Assert.DoesNotContain(edited.Sections, s => s.Name == "Live");
             Assert.Equal(PlaylistProcessingState.None, edited.PlaylistProcessingState);
@@ -195,7 +193,7 @@ namespace MyTV.Tests
         public async Task SharedPlaylistIsAddedByCodeAndPasswordAndAWrongPasswordRefused()
         {
             using var host = await AppHost.StartAsync();
-            var ticket = await Resolve<IMyTVRestService>(host).SharePlaylistAsync(new Uri(await DemoUrlAsync(host)), "s3cret");
+            var ticket = await host.Resolve<IMyTVRestService>().SharePlaylistAsync(new Uri(await DemoUrlAsync(host)), "s3cret");
 
             var (viewModel, result) = await ShowAsync<AddPlaylistCodeViewModel>(host, n => n.Navigate<AddPlaylistCodeViewModel, Playlist>());
             viewModel.Code = ticket.Result;
@@ -208,7 +206,7 @@ namespace MyTV.Tests
             await ((MvvmCross.Commands.MvxAsyncCommand)viewModel.EditCommand).ExecuteAsync();
             Assert.False((await refused).Success);
             Assert.False(result.IsCompleted);
-            Assert.Equal(0, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+            Assert.Equal(0, await host.Resolve<IPlaylistQuery>().NumberOfPlaylistsAsync());
 
             var completed = NextCompletedAsync(host);
             viewModel.Name = "Shared news";
@@ -218,7 +216,7 @@ namespace MyTV.Tests
             var message = await completed;
             Assert.True(message.Success);
             Assert.Equal(ticket.Result, message.TicketId);
-            var stored = await Resolve<IPlaylistQuery>(host).GetByTicketIdAsync(ticket.Result, recursive: true);
+            var stored = await host.Resolve<IPlaylistQuery>().GetByTicketIdAsync(ticket.Result, recursive: true);
             Assert.Equal((playlist.Id, "Shared news"), (stored.Id, stored.Name));
             Assert.Equal(new[] { "Live", "News", "Movies", "Series" }, stored.Sections.Select(s => s.Name));
         }
@@ -238,7 +236,7 @@ namespace MyTV.Tests
             var playlist = await result.WaitAsync(Wait);
             Assert.True((await completed).Success);
 
-            var stored = await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value, recursive: true);
+            var stored = await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value, recursive: true);
             Assert.Equal("French news", stored.Name);
             Assert.Equal("FR Info", stored.Sections.Single().Channels.Single().Name);
 
@@ -271,7 +269,7 @@ namespace MyTV.Tests
             Assert.True((await completed).Success);
 
             Assert.Equal("/get.php?username=user&password=p%26ss&type=m3u_plus&output=ts", await asked);
-            var stored = await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value, recursive: true);
+            var stored = await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value, recursive: true);
             Assert.Equal(("Sport", "Sport One"), (stored.Sections.Single().Name, stored.Sections.Single().Channels.Single().Name));
         }
 
@@ -335,7 +333,7 @@ namespace MyTV.Tests
             var code = LastToast().Substring(Text(host, "playlist_share").Length + 2);
             answers.Enqueue(Text(host, "delete"));
             await grid.MoreRowCommand.ExecuteAsync(demo);
-            Assert.Equal(0, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+            Assert.Equal(0, await host.Resolve<IPlaylistQuery>().NumberOfPlaylistsAsync());
             answers.Enqueue(Text(host, "add_playlist_from_code"));
             grid.AddPlaylistCommand.Execute();
             var add = await host.WaitForScreenAsync<AddPlaylistCodeViewModel>();
@@ -349,7 +347,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var stored = await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
-            var playlistCommand = Resolve<IPlaylistCommand>(host);
+            var playlistCommand = host.Resolve<IPlaylistCommand>();
             await playlistCommand.SaveAsync(new Playlist { Name = "Weekly, a day old", M3UUrl = "http://127.0.0.1/weekly.m3u", UpdateFrequency = UpdateFrequency.Weekly, LastRetrieveDate = DateTime.UtcNow.AddDays(-1) });
             await playlistCommand.SaveAsync(new Playlist { Name = "Never reloaded", M3UUrl = "http://127.0.0.1/never.m3u", LastRetrieveDate = DateTime.UtcNow.AddYears(-1) });
             var monthly = await playlistCommand.SaveAsync(new Playlist { Name = "Monthly, two months old", M3UUrl = "http://127.0.0.1/monthly.m3u", UpdateFrequency = UpdateFrequency.Monthly, LastRetrieveDate = DateTime.UtcNow.AddMonths(-2) });
@@ -357,7 +355,7 @@ namespace MyTV.Tests
             var queue = new RecordingQueue();
             host.Setup.IoCProvider.RegisterSingleton<MelviTra.Contracts.Core.QueuedTaskProcessor.IQueuedTaskProcessor>(queue);
 
-            var job = Resolve<MelviTra.Contracts.Core.JobManager.IJobResolver>(host).Get(typeof(IPlaylistReloaderScheduledJob).FullName);
+            var job = host.Resolve<MelviTra.Contracts.Core.JobManager.IJobResolver>().Get(typeof(IPlaylistReloaderScheduledJob).FullName);
             Assert.True(await job.RunAsync());
 
             Assert.Equal(new[] { monthly.Id }, queue.Jobs.OfType<MyTV.Core.Jobs.PlaylistReloaderInProcessJob>().Select(j => j.Identifier).Select(i => (Guid?)Guid.Parse(i.Split('/').Last())));
@@ -369,7 +367,7 @@ namespace MyTV.Tests
         public async Task QueuedJobRunsFromItsBeginDateOnceAndNotWhenCleared()
         {
             using var host = await AppHost.StartAsync();
-            var queue = Resolve<MelviTra.Contracts.Core.QueuedTaskProcessor.IQueuedTaskProcessor>(host);
+            var queue = host.Resolve<MelviTra.Contracts.Core.QueuedTaskProcessor.IQueuedTaskProcessor>();
             var runs = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var started = DateTime.UtcNow;
 

@@ -42,8 +42,8 @@ namespace MyTV.Tests
         public async Task M3UValidatorAndResolverKnowPlaylists()
         {
             using var host = await AppHost.StartAsync();
-            var validator = host.Setup.IoCProvider.Resolve<IM3UValidator>();
-            var resolver = host.Setup.IoCProvider.Resolve<IM3UResolver>();
+            var validator = host.Resolve<IM3UValidator>();
+            var resolver = host.Resolve<IM3UResolver>();
 
             Assert.True(await validator.ValidateAsync(new MemoryStream(Encoding.UTF8.GetBytes(" #extm3u \n#EXTINF:-1,One\n"))));
             Assert.False(await validator.ValidateAsync(new MemoryStream(Encoding.UTF8.GetBytes("<html>\n"))));

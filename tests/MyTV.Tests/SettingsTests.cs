@@ -14,7 +14,7 @@ namespace MyTV.Tests
     {
         private static async Task<T> ShowAsync<T>(AppHost host) where T : class
         {
-            await host.Setup.IoCProvider.Resolve<IMvxNavigationService>().Navigate(typeof(T));
+            await host.Resolve<IMvxNavigationService>().Navigate(typeof(T));
             return host.Setup.Presenter.Stack.OfType<T>().Last();
         }
 
@@ -38,7 +38,7 @@ namespace MyTV.Tests
 
             await ((MvvmCross.Commands.MvxAsyncCommand)recents.Settings[0].Command).ExecuteAsync();
 
-            var stored = await host.Setup.IoCProvider.Resolve<MyTV.DataModel.Contracts.ISettingQuery>().GetBySettingTypeAsync(MyTV.ServiceModel.Enums.SettingType.Recent);
+            var stored = await host.Resolve<MyTV.DataModel.Contracts.ISettingQuery>().GetBySettingTypeAsync(MyTV.ServiceModel.Enums.SettingType.Recent);
             var data = Assert.IsType<MyTV.ServiceModel.RecentSettingData>(stored.SettingData);
             Assert.Equal((0, 6), (data.LiveNumberOfRecents, data.VodNumberOfRecents));
             var reopened = await ShowAsync<SettingsRecentViewModel>(host);
@@ -54,7 +54,7 @@ namespace MyTV.Tests
 
             await download.SaveDownloadPath("Movies");
 
-            var stored = await host.Setup.IoCProvider.Resolve<MyTV.DataModel.Contracts.ISettingQuery>().GetBySettingTypeAsync(MyTV.ServiceModel.Enums.SettingType.Download);
+            var stored = await host.Resolve<MyTV.DataModel.Contracts.ISettingQuery>().GetBySettingTypeAsync(MyTV.ServiceModel.Enums.SettingType.Download);
             var path = Assert.IsType<MyTV.ServiceModel.DownloadSettingData>(stored.SettingData).DownloadPath;
             Assert.Equal(Path.Combine(host.Setup.DataFolder, "Movies"), path);
             Assert.True(Directory.Exists(path));

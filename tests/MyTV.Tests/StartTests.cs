@@ -17,7 +17,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
 
-            var wrapper = host.Setup.IoCProvider.Resolve<RealtimeServiceWrapper>();
+            var wrapper = host.Resolve<RealtimeServiceWrapper>();
 
             Assert.NotNull(wrapper.RealtimeService.ConnectionId);
         }
@@ -26,12 +26,12 @@ namespace MyTV.Tests
         public async Task StartLoadsTheAppInfoSettingsAndKeepsTheWhatsNewPage()
         {
             using var host = await AppHost.StartAsync();
-            var settingQuery = host.Setup.IoCProvider.Resolve<ISettingQuery>();
+            var settingQuery = host.Resolve<ISettingQuery>();
 
             Assert.Equal("1.0.0", (await settingQuery.GetBySettingTypeAsync(SettingType.AppVersion)).SettingData);
             Assert.Equal("Ios", (await settingQuery.GetBySettingTypeAsync(SettingType.OsInfo)).SettingData);
             Assert.Equal("Phone", (await settingQuery.GetBySettingTypeAsync(SettingType.DeviceType)).SettingData);
-            var page = host.Setup.IoCProvider.Resolve<IFileSystem>().GetSettingsFilePath(SettingType.WhatsNewHtml);
+            var page = host.Resolve<IFileSystem>().GetSettingsFilePath(SettingType.WhatsNewHtml);
             Assert.Contains("Free IPTV lists by country.", File.ReadAllText(page));
         }
 

@@ -23,8 +23,6 @@ namespace MyTV.Tests
     /// </summary>
     public class VodSeriesTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static Channel NewChannel(string name, ChannelType type, int order) =>
             new Channel { Name = name, NameRaw = name, IndexableName = "ext", Url = $"http://streams.test/{Uri.EscapeDataString(name)}", ChannelType = type, Order = order };
 
@@ -32,7 +30,7 @@ namespace MyTV.Tests
         /// Stores a playlist: News (a live), Movies (two films), Series (two episodes of a show).
         /// </summary>
         private static async Task<Playlist> StorePlaylistAsync(AppHost host) =>
-            await Resolve<IPlaylistCommand>(host).SaveAsync(new Playlist
+            await host.Resolve<IPlaylistCommand>().SaveAsync(new Playlist
             {
                 Name = "Home",
                 M3UUrl = "http://lists.test/home.m3u",
@@ -75,7 +73,7 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             var playlist = await StorePlaylistAsync(host);
 
-            await Resolve<IMvxNavigationService>(host).Navigate<SectionsTabViewModel, Playlist>(playlist);
+            await host.Resolve<IMvxNavigationService>().Navigate<SectionsTabViewModel, Playlist>(playlist);
             var live = await WaitForScreenAsync<LiveSectionsViewModel>(host);
             var vod = await WaitForScreenAsync<VodSectionsViewModel>(host);
             var series = await WaitForScreenAsync<TvSerieSectionsViewModel>(host);
@@ -153,7 +151,7 @@ namespace MyTV.Tests
             var player = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             Assert.Equal(new Uri(episode.Url), player.MediaUri);
             Assert.Equal(episode.Channel, player.PlayerInfoDecorator.Channel);
-            Resolve<MelviTra.Contracts.Core.Player.IPlayerManager>(host).Stop();
+            host.Resolve<MelviTra.Contracts.Core.Player.IPlayerManager>().Stop();
         }
 
         [Fact]
@@ -161,10 +159,10 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             await StorePlaylistAsync(host);
-            var channels = Resolve<IChannelQuery>(host);
+            var channels = host.Resolve<IChannelQuery>();
             var film = await channels.GetByUrlAsync("http://streams.test/Sintel%20%282010%29");
             var episode = await channels.GetByUrlAsync("http://streams.test/Open%20Movie%20S01%20E02");
-            var navigation = Resolve<IMvxNavigationService>(host);
+            var navigation = host.Resolve<IMvxNavigationService>();
 
             // The detail's favourite button stores the film as favourite.
             var decorator = host.Setup.IoCProvider.IoCConstruct<VodChannelDecorator>();
@@ -174,7 +172,7 @@ namespace MyTV.Tests
             detail.FavouriteCommand.Execute();
             await WaitUntilAsync(() => channels.GetByUrlAsync(film.Url).Result.IsFavourite);
             episode.IsFavourite = true;
-            await Resolve<IChannelCommand>(host).UpdateChannels(new[] { episode });
+            await host.Resolve<IChannelCommand>().UpdateChannels(new[] { episode });
 
             // The menu's favourites and recents show each type in its own tab.
             var menu = await WaitForScreenAsync<MenuViewModel>(host);
@@ -185,7 +183,7 @@ namespace MyTV.Tests
             Assert.Equal("Open Movie S01 E02", Assert.Single(serieFavourites.Favorites).Name);
 
             // A serie's recent opens all its episodes.
-            var recents = Resolve<IRecentCommand>(host);
+            var recents = host.Resolve<IRecentCommand>();
             await recents.AddToRecentsAsync(film, maxNumberOfItems: 6);
             await recents.AddToRecentsAsync(episode, maxNumberOfItems: 6);
             menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Recently watched"));
@@ -201,7 +199,7 @@ namespace MyTV.Tests
             await navigation.Navigate<TvSerieSearchViewModel, Section>(null);
             var vodSearch = await WaitForScreenAsync<VodSearchViewModel>(host);
             var serieSearch = await WaitForScreenAsync<TvSerieSearchViewModel>(host);
-            var messenger = Resolve<IMvxMessenger>(host);
+            var messenger = host.Resolve<IMvxMessenger>();
             messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.VodSearch, Query = "bunny" });
             messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.TvSerieSearch, Query = "open" });
             await WaitUntilAsync(() => vodSearch.ChannelDecorators.Count == 1 && serieSearch.ChannelDecorators.Count == 2);
@@ -213,7 +211,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             // The backend knows Sintel of 2010: the year asked for must reach it.
-            var stored = (await Resolve<IChannelCommand>(host).SaveAllAsync(new[] { NewChannel("Sintel (1999)", ChannelType.Vod, 0) })).Single();
+            var stored = (await host.Resolve<IChannelCommand>().SaveAllAsync(new[] { NewChannel("Sintel (1999)", ChannelType.Vod, 0) })).Single();
             stored.SectionId = Guid.NewGuid();
             var decorator = host.Setup.IoCProvider.IoCConstruct<VodChannelDecorator>();
             decorator.Channel = stored;
@@ -229,7 +227,7 @@ namespace MyTV.Tests
         public async Task ShowTheBackendDoesNotKnowIsTitledByItsParsedName()
         {
             using var host = await AppHost.StartAsync();
-            var stored = (await Resolve<IChannelCommand>(host).SaveAllAsync(new[] { NewChannel("Unknown Show S02 E03", ChannelType.TvSerie, 0) })).Single();
+            var stored = (await host.Resolve<IChannelCommand>().SaveAllAsync(new[] { NewChannel("Unknown Show S02 E03", ChannelType.TvSerie, 0) })).Single();
             stored.SectionId = Guid.NewGuid();
             var decorator = host.Setup.IoCProvider.IoCConstruct<TvSerieChannelDecorator>();
             decorator.Channel = stored;
