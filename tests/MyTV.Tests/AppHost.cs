@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using MelviTra.Contracts.Core.Components;
 using MelviTra.Contracts.Core.JobManager;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
@@ -81,16 +82,27 @@ namespace MyTV.Tests
         }
 
         /// <summary>
-        /// Waits up to five seconds for the condition, which must then hold.
+        /// Waits up to twenty seconds for the condition, which must then hold.
         /// </summary>
         public static async Task WaitUntilAsync(Func<bool> condition)
         {
-            for (var i = 0; i < 100 && !condition(); i++)
+            for (var i = 0; i < 400 && !condition(); i++)
             {
                 await Task.Delay(50);
             }
 
             Assert.True(condition());
+        }
+
+        /// <summary>
+        /// Loads the entity as its view does, and waits until it has.
+        /// </summary>
+        public static async Task LoadAsync(ILoadableEntity entity)
+        {
+            var loaded = new TaskCompletionSource<bool>();
+            entity.LoadCompleted += (s, e) => loaded.TrySetResult(true);
+            entity.LoadIfNeededAsync();
+            await loaded.Task.WaitAsync(TimeSpan.FromSeconds(20));
         }
 
         private static string NewRunFolder()

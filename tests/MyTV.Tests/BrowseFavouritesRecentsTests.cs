@@ -8,6 +8,7 @@ using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using MyTV.ServiceModel.Exceptions;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
@@ -34,14 +35,6 @@ namespace MyTV.Tests
             return new[] { await query.GetByUrlAsync("http://streams.test/BBC"), await query.GetByUrlAsync("http://streams.test/CNN"), await query.GetByUrlAsync("http://streams.test/Alien") };
         }
 
-        private static async Task<T> WaitForScreenAsync<T>(AppHost host)
-        {
-            await host.WaitForScreenAsync<T>();
-            return host.Setup.Presenter.Stack.OfType<T>().Single();
-        }
-
-        private static Task WaitUntilAsync(Func<bool> condition) => AppHost.WaitUntilAsync(condition);
-
         [Fact]
         public async Task LiveFavouritesListTheMarkedLiveChannelsAndDeletingTheLastClosesTheScreen()
         {
@@ -53,9 +46,9 @@ namespace MyTV.Tests
             }
             await host.Resolve<IChannelCommand>().UpdateChannels(channels);
 
-            var menu = await WaitForScreenAsync<MenuViewModel>(host);
+            var menu = await host.WaitForScreenAsync<MenuViewModel>();
             menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Favourites"));
-            var favourites = await WaitForScreenAsync<LiveFavoritesViewModel>(host);
+            var favourites = await host.WaitForScreenAsync<LiveFavoritesViewModel>();
             Assert.Equal(new[] { "BBC", "CNN" }, favourites.Favorites.Select(c => c.Name));
             Assert.True(favourites.LoadingViewModel.HasItems);
 
@@ -83,9 +76,9 @@ namespace MyTV.Tests
             await recents.AddToRecentsAsync(channels[2], maxNumberOfItems: 3);
 
             // The film is a recent of the VOD list, not of the live one.
-            var menu = await WaitForScreenAsync<MenuViewModel>(host);
+            var menu = await host.WaitForScreenAsync<MenuViewModel>();
             menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Recently watched"));
-            var live = await WaitForScreenAsync<LiveRecentsViewModel>(host);
+            var live = await host.WaitForScreenAsync<LiveRecentsViewModel>();
             await WaitUntilAsync(() => live.ChannelDecorators.Select(c => c.Name).SequenceEqual(new[] { "CNN", "BBC" }));
 
             // Watching BBC again makes it the latest; the open list follows.

@@ -7,6 +7,7 @@ using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
@@ -30,26 +31,18 @@ namespace MyTV.Tests
             return await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
         }
 
-        private static async Task<T> WaitForScreenAsync<T>(AppHost host)
-        {
-            await host.WaitForScreenAsync<T>();
-            return host.Setup.Presenter.Stack.OfType<T>().Single();
-        }
-
-        private static Task WaitUntilAsync(Func<bool> condition) => AppHost.WaitUntilAsync(condition);
-
         [Fact]
         public async Task SearchFromTheMenuShowsItsScopesListsWithTheChannelsFoundInTheChosenPlaylists()
         {
             using var host = await AppHost.StartAsync();
             await StorePlaylistAsync(host, "Home", ("BBC One", ChannelType.Live), ("BBC Films", ChannelType.Vod), ("CNN", ChannelType.Live));
             await StorePlaylistAsync(host, "Away", ("BBC Two", ChannelType.Live));
-            var menu = await WaitForScreenAsync<MenuViewModel>(host);
+            var menu = await host.WaitForScreenAsync<MenuViewModel>();
             menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Search"));
-            var parent = await WaitForScreenAsync<SearchParentViewModel>(host);
-            var live = await WaitForScreenAsync<LiveSearchViewModel>(host);
-            var vod = await WaitForScreenAsync<VodSearchViewModel>(host);
-            await WaitForScreenAsync<TvSerieSearchViewModel>(host);
+            var parent = await host.WaitForScreenAsync<SearchParentViewModel>();
+            var live = await host.WaitForScreenAsync<LiveSearchViewModel>();
+            var vod = await host.WaitForScreenAsync<VodSearchViewModel>();
+            await host.WaitForScreenAsync<TvSerieSearchViewModel>();
             Assert.Empty(live.ChannelDecorators);
 
             // Over all playlists, the live scope finds only the live channels.

@@ -9,6 +9,7 @@ using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
@@ -39,20 +40,6 @@ namespace MyTV.Tests
             return await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
         }
 
-        private static async Task<T> WaitForScreenAsync<T>(AppHost host)
-        {
-            await host.WaitForScreenAsync<T>();
-            return host.Setup.Presenter.Stack.OfType<T>().Single();
-        }
-
-        private static async Task LoadAsync(MelviTra.Contracts.Core.Components.ILoadableEntity entity)
-        {
-            var loaded = new TaskCompletionSource<bool>();
-            entity.LoadCompleted += (s, e) => loaded.TrySetResult(true);
-            entity.LoadIfNeededAsync();
-            await loaded.Task.WaitAsync(TimeSpan.FromSeconds(10));
-        }
-
         [Fact]
         public async Task LiveChannelsOfASectionShowTheirProgrammesAndFavourites()
         {
@@ -67,7 +54,7 @@ namespace MyTV.Tests
             var news = (await host.Resolve<ISectionQuery>().GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
 
             await host.Resolve<IMvxNavigationService>().Navigate<LiveChannelsParentViewModel, Section>(news);
-            var channels = await WaitForScreenAsync<LiveChannelsViewModel>(host);
+            var channels = await host.WaitForScreenAsync<LiveChannelsViewModel>();
             Assert.Equal(new[] { "BBC", "CNN" }, channels.ChannelDecorators.Select(c => c.Name));
 
             // Selecting a channel loads its current and next programme.
@@ -116,17 +103,13 @@ namespace MyTV.Tests
             Assert.Equal(1, live.NumberOfChannels);
 
             await host.Resolve<IMvxNavigationService>().Navigate<LiveChannelsViewModel, Section>(favourites);
-            var channels = await WaitForScreenAsync<LiveChannelsViewModel>(host);
+            var channels = await host.WaitForScreenAsync<LiveChannelsViewModel>();
             Assert.Equal("CNN", Assert.Single(channels.ChannelDecorators).Name);
 
             // Unmarking it from the list updates the decorator's text once the store has changed.
             await channels.ToggleFavouriteCommand.ExecuteAsync(channels.ChannelDecorators[0]);
             Assert.False((await host.Resolve<IChannelQuery>().GetByUrlAsync("http://streams.test/CNN")).IsFavourite);
-            for (var i = 0; i < 100 && channels.ChannelDecorators[0].FavouriteText != "Mark favourite"; i++)
-            {
-                await Task.Delay(50);
-            }
-            Assert.Equal("Mark favourite", channels.ChannelDecorators[0].FavouriteText);
+            await WaitUntilAsync(() => channels.ChannelDecorators[0].FavouriteText == "Mark favourite");
         }
     }
 }

@@ -16,8 +16,6 @@ namespace MyTV.Tests
 {
     public class HomeTests
     {
-        private static Task<T> WaitForScreenAsync<T>(AppHost host, Func<T, bool> ready = null) => host.WaitForScreenAsync(ready);
-
         private static Task<Playlist> StorePlaylistAsync(AppHost host) =>
             host.Resolve<IPlaylistCommand>().SaveAsync(new Playlist
             {
@@ -38,7 +36,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
 
-            await WaitForScreenAsync<PlaylistsViewModel>(host);
+            await host.WaitForScreenAsync<PlaylistsViewModel>();
 
             Assert.Collection(host.Setup.Presenter.Stack,
                 s => Assert.IsType<LandingViewModel>(s),
@@ -47,17 +45,17 @@ namespace MyTV.Tests
             var menu = (MenuViewModel)host.Setup.Presenter.Stack[1];
             Assert.Equal(new[] { "Playlist", "Recently watched", "Favourites", "Search", "Settings" }, menu.MenuItems.Select(m => m.Title));
             menu.SelectMenuItemCommand.Execute(menu.MenuItems[4]);
-            await WaitForScreenAsync<SettingsViewModel>(host);
+            await host.WaitForScreenAsync<SettingsViewModel>();
         }
 
         [Fact]
         public async Task GridShowsAStoredPlaylistWithItsChannelCountOpensAndDeletesIt()
         {
             using var host = await AppHost.StartAsync();
-            var grid = await WaitForScreenAsync<PlaylistsViewModel>(host, g => g.Decorators != null);
+            var grid = await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators != null);
             var playlist = await StorePlaylistAsync(host);
 
-            grid = await WaitForScreenAsync<PlaylistsViewModel>(host, g => g.Decorators.Count == 1);
+            grid = await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators.Count == 1);
             var decorator = grid.Decorators.Single();
             Assert.Equal("Home", decorator.Playlist.Name);
             Assert.Equal(2, decorator.NumberOfChannels);
@@ -65,13 +63,13 @@ namespace MyTV.Tests
 
             // Opening it shows its tabs: live, VOD and series.
             await grid.OpenPlaylistCommand.ExecuteAsync(decorator);
-            await WaitForScreenAsync<TvSerieSectionsViewModel>(host);
+            await host.WaitForScreenAsync<TvSerieSectionsViewModel>();
             Assert.Equal(new[] { typeof(SectionsTabViewModel), typeof(LiveSectionsViewModel), typeof(VodSectionsViewModel), typeof(TvSerieSectionsViewModel) },
                 host.Setup.Presenter.Stack.Skip(3).Select(s => s.GetType()));
 
             await grid.DeletePlaylistCommand.ExecuteAsync(decorator);
             Assert.Null(await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value));
-            await WaitForScreenAsync<PlaylistsViewModel>(host, g => g.Decorators.Count == 0);
+            await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators.Count == 0);
         }
 
         [Fact]
@@ -79,7 +77,7 @@ namespace MyTV.Tests
         {
             // Each app is home before the next starts, so no start of one shows on another.
             var first = await AppHost.StartAsync();
-            await WaitForScreenAsync<PlaylistsViewModel>(first);
+            await first.WaitForScreenAsync<PlaylistsViewModel>();
             var reviewer = first.Resolve<IRateReviewer>();
 
             Assert.False(await reviewer.ShouldShowAsync());
@@ -91,13 +89,13 @@ namespace MyTV.Tests
             // remembers the version it was offered for.
             using (var other = await AppHost.StartAsync())
             {
-                await WaitForScreenAsync<PlaylistsViewModel>(other);
+                await other.WaitForScreenAsync<PlaylistsViewModel>();
                 await StorePlaylistAsync(other);
                 Assert.True(await other.Resolve<IRateReviewer>().ShouldShowAsync());
             }
 
             using var host = await AppHost.StartAsync(first.Setup.DataFolder);
-            await WaitForScreenAsync<PlaylistsViewModel>(host);
+            await host.WaitForScreenAsync<PlaylistsViewModel>();
             reviewer = host.Resolve<IRateReviewer>();
             Assert.False(await reviewer.ShouldShowAsync());
             Preferences.Set(Constants.RateReviewer, "v0.9.1 unknown");

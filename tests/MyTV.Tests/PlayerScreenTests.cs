@@ -15,6 +15,7 @@ using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using Xunit;
+using static MyTV.Tests.AppHost;
 using static MyTV.Tests.ClipServer;
 
 namespace MyTV.Tests
@@ -81,20 +82,20 @@ namespace MyTV.Tests
             Assert.Equal("25 minutes", fullscreen.PlayerInfoDecorator.FinishesIn);
 
             // Playing puts the channel in the recents, with the position it is watched until.
-            await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[0].Channel.Url));
-            await WaitUntil(() => recents.GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
+            await WaitUntilAsync(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[0].Channel.Url));
+            await WaitUntilAsync(() => recents.GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
 
             // The zapping view's choice plays in the same player, which shows the new channel and its
             // programmes.
             var raised = new List<string>();
             fullscreen.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
             host.Resolve<IMvxMessenger>().Publish(new ZappingMessage(this, channels[1], channels[1].Section));
-            await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
+            await WaitUntilAsync(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
             Assert.Equal(channels[1].Channel, fullscreen.PlayerInfoDecorator.Channel);
             Assert.Equal(("Midday", "Sport"), (fullscreen.PlayerInfoDecorator.CurrentProgrammeTitle, fullscreen.PlayerInfoDecorator.NextProgrammeTitle));
             Assert.Equal(new Uri(channels[1].Channel.Url), fullscreen.MediaUri);
             Assert.Contains(nameof(fullscreen.PlayerInfoDecorator), raised);
-            await WaitUntil(() => recents.GetWithChannelAsync(channels[1].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
+            await WaitUntilAsync(() => recents.GetWithChannelAsync(channels[1].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
             Assert.Equal(2, (await recents.GetAllAsync()).Count());
 
             // Closing the screen stops listening: a later choice plays nowhere.
@@ -103,7 +104,7 @@ namespace MyTV.Tests
             await Task.Delay(500);
             Assert.Equal(new Uri(channels[1].Channel.Url), player.CurrentMediaUri);
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
+            await WaitUntilAsync(() => player.IsStopped);
         }
 
         [Fact]
@@ -120,7 +121,7 @@ namespace MyTV.Tests
             await grid.OpenPlaylistCommand.ExecuteAsync(grid.Decorators[0]);
             var live = await host.WaitForScreenAsync<LiveSectionsViewModel>();
             live.LoadIfNeededAsync();
-            await WaitUntil(() => live.Sections.Any(s => s.Section.Name == "News"));
+            await WaitUntilAsync(() => live.Sections.Any(s => s.Section.Name == "News"));
             await live.OpenItemCommand.ExecuteAsync(live.Sections.Single(s => s.Section.Name == "News"));
             var channels = await host.WaitForScreenAsync<LiveChannelsViewModel>(c => c.ChannelDecorators.Count == 2);
             Assert.Equal("News", (await host.WaitForScreenAsync<EPGGridViewModel>()).SectionName);
@@ -128,7 +129,7 @@ namespace MyTV.Tests
             // The channel chosen plays in the mini player; choosing it again does not restart it.
             await channels.SelectChannelCommand.ExecuteAsync(channels.ChannelDecorators[0]);
             var mini = Assert.IsType<MyTVMiniPlayerViewModel>(host.Setup.Presenter.Stack.Last());
-            await WaitUntil(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(1));
+            await WaitUntilAsync(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(1));
             await channels.SelectChannelCommand.ExecuteAsync(channels.ChannelDecorators[0]);
             Assert.Same(mini, host.Setup.Presenter.Stack.Last());
             Assert.True(player.TimeSpanPosition >= TimeSpan.FromSeconds(1));
@@ -137,7 +138,7 @@ namespace MyTV.Tests
             var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             Assert.Equal(channels.ChannelDecorators[0].Channel, fullscreen.PlayerInfoDecorator.Channel);
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
+            await WaitUntilAsync(() => player.IsStopped);
         }
 
         [Fact]
@@ -152,11 +153,11 @@ namespace MyTV.Tests
             await ((MvxAsyncCommand)history.Settings[0].Command).ExecuteAsync();
 
             await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
-            await WaitUntil(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(2));
+            await WaitUntilAsync(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(2));
 
             Assert.Empty(await host.Resolve<IRecentQuery>().GetAllAsync());
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
+            await WaitUntilAsync(() => player.IsStopped);
         }
 
         [Fact]
@@ -170,7 +171,7 @@ namespace MyTV.Tests
 
             await host.Resolve<IMvxNavigationService>().Navigate<MyTVMiniPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             var mini = Assert.IsType<MyTVMiniPlayerViewModel>(host.Setup.Presenter.Stack.Last());
-            await WaitUntil(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(60));
+            await WaitUntilAsync(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(60));
 
             // Fullscreen takes the same channel on where it plays: not started again, nor moved on
             // by the stored position a second time.
@@ -178,19 +179,19 @@ namespace MyTV.Tests
             var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             Assert.Same(mini.PlayerInfoDecorator, fullscreen.PlayerInfoDecorator);
             fullscreen.PlayPauseCommand.Execute();
-            await WaitUntil(() => player.IsPaused);
+            await WaitUntilAsync(() => player.IsPaused);
             fullscreen.PlayPauseCommand.Execute();
-            await WaitUntil(() => player.IsPlaying);
+            await WaitUntilAsync(() => player.IsPlaying);
             await Task.Delay(500);
             Assert.InRange(player.TimeSpanPosition, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(90));
 
             // A channel never watched starts at the beginning.
             await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[1].ToPlayerInfoDecorator(playlist.Id));
-            await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
+            await WaitUntilAsync(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
             await Task.Delay(500);
             Assert.InRange(player.TimeSpanPosition, TimeSpan.Zero, TimeSpan.FromSeconds(30));
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
+            await WaitUntilAsync(() => player.IsStopped);
         }
 
         [Fact]
@@ -201,7 +202,7 @@ namespace MyTV.Tests
             var (playlist, channels) = await StoreChannelsAsync(host, server);
             var player = host.Resolve<IPlayerManager>();
             await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
-            await WaitUntil(() => player.IsPlaying && player.AudioTracks.Count == 2);
+            await WaitUntilAsync(() => player.IsPlaying && player.AudioTracks.Count == 2);
 
             // The panels resolve their view models as the fullscreen view does, and show the
             // player's tracks once their show command ran.
@@ -209,7 +210,7 @@ namespace MyTV.Tests
             audio.ShowAudioTracksViewCommand.Execute();
             Assert.Equal(new[] { -1, 0 }, audio.AudioTracks.Select(t => t.Id));
             audio.SelectAudioTrackCommand.Execute(audio.AudioTracks[0]);
-            await WaitUntil(() => player.CurrentAudioTrack.Id == -1);
+            await WaitUntilAsync(() => player.CurrentAudioTrack.Id == -1);
             var subtitles = host.Resolve<ISubtitlesViewModel>();
             subtitles.ShowSubtitlesViewCommand.Execute();
             Assert.Empty(subtitles.SubtitleTracks);
@@ -221,7 +222,7 @@ namespace MyTV.Tests
             Assert.False(discoverer.IsCasting);
             Assert.True(player.IsPlaying);
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
+            await WaitUntilAsync(() => player.IsStopped);
         }
 
         [Fact]
@@ -235,20 +236,10 @@ namespace MyTV.Tests
             await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             player.TimeChanged += (sender, e) => fullscreen.PlayerTimeReceivedCommand.Execute(e.Time);
-            await WaitUntil(() => fullscreen.Time >= 1000 && host.Resolve<IRecentQuery>().GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
+            await WaitUntilAsync(() => fullscreen.Time >= 1000 && host.Resolve<IRecentQuery>().GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
             Assert.Equal(0, player.Length);
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (!condition())
-            {
-                Assert.True(DateTime.UtcNow < deadline, "timed out");
-                await Task.Delay(50);
-            }
+            await WaitUntilAsync(() => player.IsStopped);
         }
     }
 }

@@ -7,6 +7,7 @@ using MelviTra.Player.Core.ViewModels;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using Xunit;
+using static MyTV.Tests.AppHost;
 using static MyTV.Tests.ClipServer;
 
 namespace MyTV.Tests
@@ -23,24 +24,24 @@ namespace MyTV.Tests
 
             await host.Resolve<IMvxNavigationService>().Navigate<MiniPlayerViewModel, Uri>(server.Uri);
             var mini = (MiniPlayerViewModel)host.Setup.Presenter.Stack.Last();
-            await WaitUntil(() => mini.IsPlaying && mini.Length == 200000);
+            await WaitUntilAsync(() => mini.IsPlaying && mini.Length == 200000);
 
             // Fullscreen takes over what the mini player plays, without starting it again.
             await ((MvxAsyncCommand)mini.FullscreenCommand).ExecuteAsync();
             var fullscreen = Assert.IsType<FullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             Assert.Equal(server.Uri, fullscreen.MediaUri);
             Assert.Equal(server.Uri, player.CurrentMediaUri);
-            await WaitUntil(() => fullscreen.Time > 0);
+            await WaitUntilAsync(() => fullscreen.Time > 0);
 
             fullscreen.PlayPauseCommand.Execute();
-            await WaitUntil(() => player.IsPaused && !fullscreen.IsPlaying);
+            await WaitUntilAsync(() => player.IsPaused && !fullscreen.IsPlaying);
             fullscreen.PlayPauseCommand.Execute();
-            await WaitUntil(() => !player.IsPaused && fullscreen.IsPlaying);
+            await WaitUntilAsync(() => !player.IsPaused && fullscreen.IsPlaying);
 
             fullscreen.SkipForwardCommand.Execute();
-            await WaitUntil(() => fullscreen.Time >= 120000);
+            await WaitUntilAsync(() => fullscreen.Time >= 120000);
             fullscreen.SkipBackwardCommand.Execute();
-            await WaitUntil(() => fullscreen.Time < 60000);
+            await WaitUntilAsync(() => fullscreen.Time < 60000);
 
             // The first cycle applies Fill (LibVLC's default), the next 16:9.
             fullscreen.AspectRatioCommand.Execute();
@@ -49,7 +50,7 @@ namespace MyTV.Tests
             Assert.Equal("16:9", player.AspectRatio);
 
             fullscreen.StopCommand.Execute();
-            await WaitUntil(() => player.IsStopped && !fullscreen.IsPlaying && !mini.IsPlaying);
+            await WaitUntilAsync(() => player.IsStopped && !fullscreen.IsPlaying && !mini.IsPlaying);
 
             await ((MvxAsyncCommand)fullscreen.CloseCommand).ExecuteAsync();
             Assert.DoesNotContain(fullscreen, host.Setup.Presenter.Stack);
@@ -66,7 +67,7 @@ namespace MyTV.Tests
 
             await host.Resolve<IMvxNavigationService>().Navigate<FullscreenPlayerViewModel, Uri>(new Uri(Path.Combine(folder, "clip.wav")));
             var fullscreen = (FullscreenPlayerViewModel)host.Setup.Presenter.Stack.Last();
-            await WaitUntil(() => player.IsPlaying && player.Subtitles.Count == 2);
+            await WaitUntilAsync(() => player.IsPlaying && player.Subtitles.Count == 2);
 
             fullscreen.AudioTracksCommand.Execute();
             fullscreen.SubtitleCommand.Execute();
@@ -75,12 +76,12 @@ namespace MyTV.Tests
             Assert.Equal(1, player.CurrentSubtitleTrack.Id);
 
             fullscreen.SelectSubtitleCommand.Execute(fullscreen.SubtitleTracks[0]);
-            await WaitUntil(() => player.CurrentSubtitleTrack.Id == -1);
+            await WaitUntilAsync(() => player.CurrentSubtitleTrack.Id == -1);
             fullscreen.SelectAudioTrackCommand.Execute(fullscreen.AudioTracks[0]);
-            await WaitUntil(() => player.CurrentAudioTrack.Id == -1);
+            await WaitUntilAsync(() => player.CurrentAudioTrack.Id == -1);
 
             fullscreen.StopCommand.Execute();
-            await WaitUntil(() => player.IsStopped);
+            await WaitUntilAsync(() => player.IsStopped);
         }
 
         [Fact]
@@ -118,16 +119,6 @@ namespace MyTV.Tests
             player.Playing += (sender, e) => viewModel.PlayerPlayingReceivedCommand.Execute(e.Uri);
             player.Paused += (sender, e) => viewModel.PlayerPausedReceivedCommand.Execute(e.Uri);
             player.Stopped += (sender, e) => viewModel.PlayerStopReceivedCommand.Execute(e.Uri);
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (!condition())
-            {
-                Assert.True(DateTime.UtcNow < deadline, "timed out");
-                await Task.Delay(50);
-            }
         }
     }
 }

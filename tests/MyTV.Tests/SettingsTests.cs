@@ -18,8 +18,6 @@ namespace MyTV.Tests
             return host.Setup.Presenter.Stack.OfType<T>().Last();
         }
 
-        private static Task<T> WaitForScreenAsync<T>(AppHost host) => host.WaitForScreenAsync<T>();
-
         [Fact]
         public async Task SettingsRowsOpenTheirScreensAndTheSwitchesAreStored()
         {
@@ -28,12 +26,12 @@ namespace MyTV.Tests
             Assert.Equal(new[] { "Streaming", "Download", "Recently watched", "Social", "Custom Programme Guide", "Contact us" }, settings.Settings.Select(s => s.Title));
 
             settings.Settings[4].Command.Execute();
-            var customEpg = await WaitForScreenAsync<CustomEpgViewModel>(host);
+            var customEpg = await host.WaitForScreenAsync<CustomEpgViewModel>();
             Assert.All(new[] { customEpg.SettingsUrlLabel, customEpg.SettingsUrlHintText, customEpg.SettingsIsCompressedLabel, customEpg.SettingsRefreshRateLabel, customEpg.SettingsFileTypeLabel }, Assert.NotEmpty);
             settings.Settings[5].Command.Execute();
-            await WaitForScreenAsync<ServiceDeskViewModel>(host);
+            await host.WaitForScreenAsync<ServiceDeskViewModel>();
             settings.Settings[2].Command.Execute();
-            var recents = await WaitForScreenAsync<SettingsRecentViewModel>(host);
+            var recents = await host.WaitForScreenAsync<SettingsRecentViewModel>();
             Assert.True(recents.IsLiveHistoryEnabled);
 
             await ((MvvmCross.Commands.MvxAsyncCommand)recents.Settings[0].Command).ExecuteAsync();

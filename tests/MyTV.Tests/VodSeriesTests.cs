@@ -13,6 +13,7 @@ using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
@@ -42,18 +43,6 @@ namespace MyTV.Tests
                 },
             });
 
-        private static Task<T> WaitForScreenAsync<T>(AppHost host) => host.WaitForScreenAsync<T>();
-
-        private static Task WaitUntilAsync(Func<bool> condition) => AppHost.WaitUntilAsync(condition);
-
-        private static async Task LoadAsync(ILoadableEntity entity)
-        {
-            var loaded = new TaskCompletionSource<bool>();
-            entity.LoadCompleted += (s, e) => loaded.TrySetResult(true);
-            entity.LoadIfNeededAsync();
-            await loaded.Task.WaitAsync(TimeSpan.FromSeconds(20));
-        }
-
         /// <summary>
         /// Opens the playlist from home, then the section of the given name in the tab of type T.
         /// </summary>
@@ -61,7 +50,7 @@ namespace MyTV.Tests
         {
             var grid = await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators?.Count == 1);
             await grid.OpenPlaylistCommand.ExecuteAsync(grid.Decorators[0]);
-            var tab = await WaitForScreenAsync<T>(host);
+            var tab = await host.WaitForScreenAsync<T>();
             await LoadAsync(tab);
             var section = tab.Sections.Single(s => s.Section.Name == name);
             await tab.OpenItemCommand.ExecuteAsync(section);
@@ -74,9 +63,9 @@ namespace MyTV.Tests
             var playlist = await StorePlaylistAsync(host);
 
             await host.Resolve<IMvxNavigationService>().Navigate<SectionsTabViewModel, Playlist>(playlist);
-            var live = await WaitForScreenAsync<LiveSectionsViewModel>(host);
-            var vod = await WaitForScreenAsync<VodSectionsViewModel>(host);
-            var series = await WaitForScreenAsync<TvSerieSectionsViewModel>(host);
+            var live = await host.WaitForScreenAsync<LiveSectionsViewModel>();
+            var vod = await host.WaitForScreenAsync<VodSectionsViewModel>();
+            var series = await host.WaitForScreenAsync<TvSerieSectionsViewModel>();
             await LoadAsync(vod);
             await LoadAsync(series);
 
@@ -94,12 +83,12 @@ namespace MyTV.Tests
             await StorePlaylistAsync(host);
 
             await OpenSectionAsync<VodSectionsViewModel>(host, "Movies");
-            var films = await WaitForScreenAsync<VodChannelsViewModel>(host);
+            var films = await host.WaitForScreenAsync<VodChannelsViewModel>();
             Assert.Equal(new[] { "Big Buck Bunny (2008)", "Sintel (2010)" }, films.ChannelDecorators.Select(c => c.Name));
 
             // The detail loads the film's info and poster from the backend by title and year.
             await films.MoreCommand.ExecuteAsync(films.ChannelDecorators[0]);
-            var detail = await WaitForScreenAsync<VodChannelDetailViewModel>(host);
+            var detail = await host.WaitForScreenAsync<VodChannelDetailViewModel>();
             await WaitUntilAsync(() => detail.VodChannelDecorator.MovieInfo != null && !detail.IsLoading);
             Assert.Equal("Big Buck Bunny", detail.Title);
             Assert.Equal(10, detail.VodChannelDecorator.MovieInfo.Runtime);
@@ -108,7 +97,7 @@ namespace MyTV.Tests
 
             // Its poster opens full screen; closing it goes back to the detail.
             detail.OpenPosterCommand.Execute();
-            var poster = await WaitForScreenAsync<VodChannelDetailPosterViewModel>(host);
+            var poster = await host.WaitForScreenAsync<VodChannelDetailPosterViewModel>();
             Assert.Equal(detail.VodChannelDecorator.PosterUrl, poster.PosterURL);
             poster.CloseCommand.Execute();
             await WaitUntilAsync(() => !host.Setup.Presenter.Stack.OfType<VodChannelDetailPosterViewModel>().Any());
@@ -128,7 +117,7 @@ namespace MyTV.Tests
             await StorePlaylistAsync(host);
 
             await OpenSectionAsync<TvSerieSectionsViewModel>(host, "Series");
-            var series = await WaitForScreenAsync<TvSerieChannelsViewModel>(host);
+            var series = await host.WaitForScreenAsync<TvSerieChannelsViewModel>();
             Assert.Equal("Series", series.Title);
             var show = Assert.Single(series.Decorators);
             Assert.Equal(2, show.Episodes.Count);
@@ -139,7 +128,7 @@ namespace MyTV.Tests
             Assert.EndsWith("/posters/open-movie.png", show.PosterUrl);
 
             series.MoreCommand.Execute(show);
-            var episodes = await WaitForScreenAsync<TvSerieChannelEpisodesViewModel>(host);
+            var episodes = await host.WaitForScreenAsync<TvSerieChannelEpisodesViewModel>();
             Assert.Equal(new[] { "Open Movie S01 E01", "Open Movie S01 E02" }, episodes.ChannelDecorators.Select(e => e.Name));
 
             // The list refreshes and searches within the serie's section; an episode plays fullscreen.
@@ -168,18 +157,18 @@ namespace MyTV.Tests
             var decorator = host.Setup.IoCProvider.IoCConstruct<VodChannelDecorator>();
             decorator.Channel = film;
             await navigation.Navigate<VodChannelDetailViewModel, VodChannelDecorator>(decorator);
-            var detail = await WaitForScreenAsync<VodChannelDetailViewModel>(host);
+            var detail = await host.WaitForScreenAsync<VodChannelDetailViewModel>();
             detail.FavouriteCommand.Execute();
             await WaitUntilAsync(() => channels.GetByUrlAsync(film.Url).Result.IsFavourite);
             episode.IsFavourite = true;
             await host.Resolve<IChannelCommand>().UpdateChannels(new[] { episode });
 
             // The menu's favourites and recents show each type in its own tab.
-            var menu = await WaitForScreenAsync<MenuViewModel>(host);
+            var menu = await host.WaitForScreenAsync<MenuViewModel>();
             menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Favourites"));
-            var vodFavourites = await WaitForScreenAsync<VodFavoritesViewModel>(host);
+            var vodFavourites = await host.WaitForScreenAsync<VodFavoritesViewModel>();
             Assert.Equal("Sintel (2010)", Assert.Single(vodFavourites.Favorites).Name);
-            var serieFavourites = await WaitForScreenAsync<TvSerieFavoritesViewModel>(host);
+            var serieFavourites = await host.WaitForScreenAsync<TvSerieFavoritesViewModel>();
             Assert.Equal("Open Movie S01 E02", Assert.Single(serieFavourites.Favorites).Name);
 
             // A serie's recent opens all its episodes.
@@ -187,18 +176,18 @@ namespace MyTV.Tests
             await recents.AddToRecentsAsync(film, maxNumberOfItems: 6);
             await recents.AddToRecentsAsync(episode, maxNumberOfItems: 6);
             menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Recently watched"));
-            var vodRecents = await WaitForScreenAsync<VodRecentsViewModel>(host);
+            var vodRecents = await host.WaitForScreenAsync<VodRecentsViewModel>();
             Assert.Equal("Sintel (2010)", Assert.Single(vodRecents.ChannelDecorators).Name);
-            var serieRecents = await WaitForScreenAsync<TvSerieRecentsViewModel>(host);
+            var serieRecents = await host.WaitForScreenAsync<TvSerieRecentsViewModel>();
             serieRecents.MoreCommand.Execute(Assert.Single(serieRecents.ChannelDecorators));
-            var episodes = await WaitForScreenAsync<TvSerieChannelEpisodesViewModel>(host);
+            var episodes = await host.WaitForScreenAsync<TvSerieChannelEpisodesViewModel>();
             await WaitUntilAsync(() => episodes.ChannelDecorators.Count == 2);
 
             // Search: each scope answers with its own type.
             await navigation.Navigate<VodSearchViewModel, Section>(null);
             await navigation.Navigate<TvSerieSearchViewModel, Section>(null);
-            var vodSearch = await WaitForScreenAsync<VodSearchViewModel>(host);
-            var serieSearch = await WaitForScreenAsync<TvSerieSearchViewModel>(host);
+            var vodSearch = await host.WaitForScreenAsync<VodSearchViewModel>();
+            var serieSearch = await host.WaitForScreenAsync<TvSerieSearchViewModel>();
             var messenger = host.Resolve<IMvxMessenger>();
             messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.VodSearch, Query = "bunny" });
             messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.TvSerieSearch, Query = "open" });
