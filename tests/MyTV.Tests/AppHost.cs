@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.Components;
 using MelviTra.Contracts.Core.JobManager;
@@ -92,6 +94,18 @@ namespace MyTV.Tests
             }
 
             Assert.True(condition());
+        }
+
+        /// <summary>
+        /// A port on 127.0.0.1 that nothing listens on, found by letting the system pick one.
+        /// </summary>
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -21,10 +20,7 @@ namespace MyTV.Tests
         {
             this.clip = clip;
             this.live = live;
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            var port = AppHost.FreePort();
             this.Uri = new Uri($"http://127.0.0.1:{port}/clip.wav");
             this.listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             this.listener.Start();

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -152,11 +151,7 @@ namespace MyTV.Tests
             viewModel.AddCommand.Execute();
             Assert.Equal(Text(host, "error_playlist_url_is_file"), LastToast());
 
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            viewModel.Url = $"http://127.0.0.1:{closedPort}/list.m3u";
+            viewModel.Url = $"http://127.0.0.1:{AppHost.FreePort()}/list.m3u";
             await ((MvvmCross.Commands.MvxAsyncCommand)viewModel.AddCommand).ExecuteAsync();
             await Task.Delay(500);
             Assert.Equal(Text(host, "error_playlist_not_valid"), LastToast());
@@ -250,7 +245,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             using var server = new HttpListener();
-            var port = FreePort();
+            var port = AppHost.FreePort();
             server.Prefixes.Add($"http://127.0.0.1:{port}/");
             server.Start();
             var asked = ServeOnceAsync(server, "#EXTM3U\n#EXTINF:-1 tvg-id=\"x.one\" group-title=\"Sport\",Sport One\nhttp://127.0.0.1/sport1.ts\n");
@@ -406,15 +401,6 @@ namespace MyTV.Tests
             public DateTime? EarliestBeginDate { get; }
             public bool Enabled => true;
             public Task<bool> RunAsync(CancellationToken cancelToken = default) { this.runs.Enqueue(this.Identifier); return Task.FromResult(true); }
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private static async Task<string> ServeOnceAsync(HttpListener server, string text)

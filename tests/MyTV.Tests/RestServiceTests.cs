@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.RestService;
@@ -21,10 +19,7 @@ namespace MyTV.Tests
         public async Task ServerDownGivesNoInternetAccess()
         {
             using var host = await AppHost.StartAsync();
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var closedRoot = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}";
-            listener.Stop();
+            var closedRoot = $"http://127.0.0.1:{AppHost.FreePort()}";
             var ioc = host.Setup.IoCProvider;
             ioc.RegisterSingleton<IRestServiceConfig>(new MyTVRestServiceConfig(closedRoot));
             ioc.RegisterSingleton<IMyTVServiceMapping>(new MyTVServiceMapping(closedRoot));
