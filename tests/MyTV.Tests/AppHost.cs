@@ -9,7 +9,10 @@ using MelviTra.Contracts.Core.JobManager;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using MyTV.Backend.StandIn;
+using MyTV.DataModel.Contracts;
 using MyTV.Host;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
 using MyTV.ServiceModel.Settings;
 using Xunit;
 
@@ -95,6 +98,25 @@ namespace MyTV.Tests
 
             Assert.True(condition());
         }
+
+        /// <summary>
+        /// Stores a playlist of those sections, as the retriever does once it has parsed one.
+        /// </summary>
+        public Task<Playlist> StorePlaylistAsync(string name, params Section[] sections) =>
+            this.Resolve<IPlaylistCommand>().SaveAsync(new Playlist { Name = name, M3UUrl = $"http://lists.test/{name.ToLowerInvariant()}.m3u", Sections = sections.ToList() });
+
+        /// <summary>
+        /// A section of those channels, at that place in its playlist.
+        /// </summary>
+        public static Section NewSection(string name, int order, params Channel[] channels) =>
+            new Section { Name = name, Order = order, Channels = channels.ToList() };
+
+        /// <summary>
+        /// A channel named as the parser names it, its name also its indexable name (in lower case)
+        /// and the end of its address.
+        /// </summary>
+        public static Channel NewChannel(string name, ChannelType type, int order = 0) =>
+            new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = "http://streams.test/" + Uri.EscapeDataString(name), ChannelType = type, Order = order };
 
         /// <summary>
         /// A port on 127.0.0.1 that nothing listens on, found by letting the system pick one.

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MyTV.Core.ViewModels;
@@ -19,18 +18,7 @@ namespace MyTV.Tests
     {
         private static async Task<Channel[]> StoreChannelsAsync(AppHost host)
         {
-            Channel NewChannel(string name, ChannelType type) =>
-                new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = $"http://streams.test/{name}", ChannelType = type };
-            var playlist = new Playlist
-            {
-                Name = "Home",
-                M3UUrl = "http://lists.test/home.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "All", Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live), NewChannel("CNN", ChannelType.Live), NewChannel("Alien", ChannelType.Vod) } },
-                },
-            };
-            await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
+            await host.StorePlaylistAsync("Home", NewSection("All", 0, NewChannel("BBC", ChannelType.Live), NewChannel("CNN", ChannelType.Live), NewChannel("Alien", ChannelType.Vod)));
             var query = host.Resolve<IChannelQuery>();
             return new[] { await query.GetByUrlAsync("http://streams.test/BBC"), await query.GetByUrlAsync("http://streams.test/CNN"), await query.GetByUrlAsync("http://streams.test/Alien") };
         }
@@ -87,8 +75,7 @@ namespace MyTV.Tests
             Assert.Equal(new[] { "BBC", "CNN" }, live.ChannelDecorators.Select(c => c.Name));
 
             // Past the limit the oldest recent (CNN, with the film watched since) goes.
-            var more = new Channel { Name = "Sky", NameRaw = "Sky", IndexableName = "sky", Url = "http://streams.test/Sky", ChannelType = ChannelType.Vod };
-            var sky = (await host.Resolve<IChannelCommand>().SaveAllAsync(new[] { more })).Single();
+            var sky = (await host.Resolve<IChannelCommand>().SaveAllAsync(new[] { NewChannel("Sky", ChannelType.Vod) })).Single();
             await recents.AddToRecentsAsync(sky, maxNumberOfItems: 3);
             await WaitUntilAsync(() => live.ChannelDecorators.Count == 1);
             Assert.Equal("BBC", live.ChannelDecorators.Single().Name);

@@ -1,10 +1,6 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MyTV.Core.ViewModels;
-using MyTV.DataModel.Contracts;
-using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using Xunit;
 using static MyTV.Tests.AppHost;
@@ -17,26 +13,12 @@ namespace MyTV.Tests
     /// </summary>
     public class BrowseSearchTests
     {
-        private static async Task<Playlist> StorePlaylistAsync(AppHost host, string name, params (string Name, ChannelType Type)[] channels)
-        {
-            var playlist = new Playlist
-            {
-                Name = name,
-                M3UUrl = $"http://lists.test/{name}.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "All", Channels = channels.Select(c => new Channel { Name = c.Name, NameRaw = c.Name, IndexableName = c.Name.ToLowerInvariant(), Url = $"http://streams.test/{name}/{c.Name}", ChannelType = c.Type }).ToList() },
-                },
-            };
-            return await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
-        }
-
         [Fact]
         public async Task SearchFromTheMenuShowsItsScopesListsWithTheChannelsFoundInTheChosenPlaylists()
         {
             using var host = await AppHost.StartAsync();
-            await StorePlaylistAsync(host, "Home", ("BBC One", ChannelType.Live), ("BBC Films", ChannelType.Vod), ("CNN", ChannelType.Live));
-            await StorePlaylistAsync(host, "Away", ("BBC Two", ChannelType.Live));
+            await host.StorePlaylistAsync("Home", NewSection("All", 0, NewChannel("BBC One", ChannelType.Live), NewChannel("BBC Films", ChannelType.Vod), NewChannel("CNN", ChannelType.Live)));
+            await host.StorePlaylistAsync("Away", NewSection("All", 0, NewChannel("BBC Two", ChannelType.Live)));
             var menu = await host.WaitForScreenAsync<MenuViewModel>();
             menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Search"));
             var parent = await host.WaitForScreenAsync<SearchParentViewModel>();

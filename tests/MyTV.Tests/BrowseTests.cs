@@ -19,32 +19,17 @@ namespace MyTV.Tests
     /// </summary>
     public class BrowseTests
     {
-        private static Channel NewChannel(string name, ChannelType type, int order = 0) =>
-            new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = $"http://streams.test/{name}", ChannelType = type, Order = order };
-
         /// <summary>
-        /// Stores a playlist as the retriever does: News (two lives), Films (a film, an episode).
+        /// Stores a playlist: News (two lives), Films (a film, an episode).
         /// </summary>
-        private static async Task<Playlist> StorePlaylistAsync(AppHost host)
-        {
-            var playlist = new Playlist
-            {
-                Name = "Home",
-                M3UUrl = "http://lists.test/home.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "News", Order = 0, Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live, 0), NewChannel("CNN", ChannelType.Live, 1) } },
-                    new Section { Name = "Films", Order = 1, Channels = new List<Channel> { NewChannel("Alien", ChannelType.Vod), NewChannel("Lost S01E01", ChannelType.TvSerie) } },
-                },
-            };
-            return await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
-        }
+        private static Task<Playlist> StoreNewsAndFilmsAsync(AppHost host) =>
+            host.StorePlaylistAsync("Home", NewSection("News", 0, NewChannel("BBC", ChannelType.Live, 0), NewChannel("CNN", ChannelType.Live, 1)), NewSection("Films", 1, NewChannel("Alien", ChannelType.Vod), NewChannel("Lost S01E01", ChannelType.TvSerie)));
 
         [Fact]
         public async Task LiveChannelsOfASectionShowTheirProgrammesAndFavourites()
         {
             using var host = await AppHost.StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            var playlist = await StoreNewsAndFilmsAsync(host);
             var now = DateTime.UtcNow;
             await host.Resolve<IProgrammeCommand>().SaveAllAsync(new List<Programme>
             {
@@ -79,7 +64,7 @@ namespace MyTV.Tests
         public async Task SectionsCountTheirChannelsOfOneTypeAndTheFavouritesSectionThePlaylistsFavourites()
         {
             using var host = await AppHost.StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            var playlist = await StoreNewsAndFilmsAsync(host);
             var films = (await host.Resolve<ISectionQuery>().GetAllAsync(ChannelType.Vod, playlistId: playlist.Id)).Single();
 
             // The Films section holds one film and one episode: each tab counts only its type.

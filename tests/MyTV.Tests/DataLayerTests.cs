@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MelviTra.ServiceModel.Core.Enums;
@@ -9,6 +8,7 @@ using MyTV.ServiceModel.Enums;
 using MyTV.ServiceModel.Exceptions;
 using SQLite;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
@@ -18,29 +18,14 @@ namespace MyTV.Tests
     /// </summary>
     public class DataLayerTests
     {
-        private static Channel NewChannel(string name, ChannelType type, int order = 0) =>
-            new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = $"http://streams.test/{name}", ChannelType = type, Order = order };
-
-        private static async Task<Playlist> StorePlaylistAsync(AppHost host)
-        {
-            var playlist = new Playlist
-            {
-                Name = "Home",
-                M3UUrl = "http://lists.test/home.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "News", Order = 1, Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live, 2), NewChannel("CNN", ChannelType.Live, 1) } },
-                    new Section { Name = "Films", Order = 0, Channels = new List<Channel> { NewChannel("Alien", ChannelType.Vod), NewChannel("Lost S01E01", ChannelType.TvSerie) } },
-                },
-            };
-            return await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
-        }
+        private static Task<Playlist> StoreNewsAndFilmsAsync(AppHost host) =>
+            host.StorePlaylistAsync("Home", NewSection("News", 1, NewChannel("BBC", ChannelType.Live, 2), NewChannel("CNN", ChannelType.Live, 1)), NewSection("Films", 0, NewChannel("Alien", ChannelType.Vod), NewChannel("Lost S01E01", ChannelType.TvSerie)));
 
         [Fact]
         public async Task PlaylistWithSectionsAndChannelsIsReadBack()
         {
             using var host = await AppHost.StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            var playlist = await StoreNewsAndFilmsAsync(host);
 
             var stored = await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value, recursive: true);
             Assert.Equal("http://lists.test/home.m3u", stored.M3UUrl);
@@ -69,7 +54,7 @@ namespace MyTV.Tests
         public async Task FavouritesAreKeptPerPlaylistAndType()
         {
             using var host = await AppHost.StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            var playlist = await StoreNewsAndFilmsAsync(host);
             var channelQuery = host.Resolve<IChannelQuery>();
 
             var bbc = await channelQuery.GetByUrlAsync("http://streams.test/BBC");
@@ -87,7 +72,7 @@ namespace MyTV.Tests
         public async Task RecentsKeepTheLatestUpToTheLimit()
         {
             using var host = await AppHost.StartAsync();
-            await StorePlaylistAsync(host);
+            await StoreNewsAndFilmsAsync(host);
             var channels = (await host.Resolve<IChannelQuery>().GetAllAsync()).ToArray();
             var recentCommand = host.Resolve<IRecentCommand>();
             var recentQuery = host.Resolve<IRecentQuery>();
@@ -128,7 +113,7 @@ namespace MyTV.Tests
         public async Task ProgrammesAreFoundByChannelAndTime()
         {
             using var host = await AppHost.StartAsync();
-            await StorePlaylistAsync(host);
+            await StoreNewsAndFilmsAsync(host);
             var now = DateTime.UtcNow;
             Programme At(string title, int fromHours, int toHours) =>
                 new Programme { IndexableName = "bbc", Title = title, StartDate = now.AddHours(fromHours), EndDate = now.AddHours(toHours) };

@@ -8,6 +8,7 @@ using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
@@ -16,22 +17,11 @@ namespace MyTV.Tests
     /// </summary>
     public class EpgGridTests
     {
-        private static Channel NewChannel(string name, ChannelType type, int order = 0) =>
-            new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = $"http://streams.test/{name}", ChannelType = type, Order = order };
-
         [Fact]
         public async Task GridShowsTheLiveChannelsOfTheSectionWithTodaysProgrammes()
         {
             using var host = await AppHost.StartAsync();
-            var playlist = await host.Resolve<IPlaylistCommand>().SaveAsync(new Playlist
-            {
-                Name = "Home",
-                M3UUrl = "http://lists.test/home.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "News", Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live, 0), NewChannel("CNN", ChannelType.Live, 1), NewChannel("Alien", ChannelType.Vod, 2) } },
-                },
-            });
+            var playlist = await host.StorePlaylistAsync("Home", NewSection("News", 0, NewChannel("BBC", ChannelType.Live, 0), NewChannel("CNN", ChannelType.Live, 1), NewChannel("Alien", ChannelType.Vod, 2)));
             var today = DateTime.Today.ToUniversalTime();
             await host.Resolve<IProgrammeCommand>().SaveAllAsync(new List<Programme>
             {

@@ -17,6 +17,7 @@ using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using MyTV.ServiceModel.Settings;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
@@ -29,35 +30,12 @@ namespace MyTV.Tests
     {
         private static readonly string[] DemoOne = { "Morning Show", "Cartoons", "Midday News", "Afternoon Film", "Quiz", "Evening News", "Drama", "Late Show" };
 
-        private static Channel Live(string indexableName) =>
-            new Channel { Name = indexableName, NameRaw = indexableName, IndexableName = indexableName, Url = $"http://streams.test/{indexableName}", ChannelType = ChannelType.Live };
-
         /// <summary>
         /// A playlist whose live channels are the guide's: "Live" with demo.one and demo.two, "News"
         /// with demo.news.
         /// </summary>
-        private static async Task<Playlist> StorePlaylistAsync(AppHost host)
-        {
-            var playlist = new Playlist
-            {
-                Name = "Demo",
-                M3UUrl = "http://lists.test/demo.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "Live", Order = 0, Channels = new List<Channel> { Live("demo.one"), Live("demo.two") } },
-                    new Section { Name = "News", Order = 1, Channels = new List<Channel> { Live("demo.news") } },
-                },
-            };
-            return await host.Resolve<IPlaylistCommand>().SaveAsync(playlist);
-        }
-
-        /// <summary>
-        /// Starts the app with no guide fetched yet (each app keeps its settings in its own folder).
-        /// </summary>
-        private static Task<AppHost> StartAsync()
-        {
-            return AppHost.StartAsync();
-        }
+        private static Task<Playlist> StoreGuideChannelsAsync(AppHost host) =>
+            host.StorePlaylistAsync("Demo", NewSection("Live", 0, NewChannel("demo.one", ChannelType.Live), NewChannel("demo.two", ChannelType.Live)), NewSection("News", 1, NewChannel("demo.news", ChannelType.Live)));
 
         private static Task RunJobAsync<TJob>(AppHost host) where TJob : IJob =>
             host.Resolve<IJobResolver>().Get(typeof(TJob).FullName).RunAsync();
@@ -69,8 +47,8 @@ namespace MyTV.Tests
         [Fact]
         public async Task ScheduledJobFetchesAndStoresTheGuideAndTheOpenGridShowsTheDay()
         {
-            using var host = await StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            using var host = await AppHost.StartAsync();
+            var playlist = await StoreGuideChannelsAsync(host);
             var changes = new List<EpgChangedMessage>();
             using var subscription = host.Resolve<IMvxMessenger>().Subscribe<EpgChangedMessage>(changes.Add);
             await host.Resolve<IMvxNavigationService>().Navigate<EPGGridViewModel, Section>(playlist.Sections.Single(s => s.Name == "Live"));
@@ -107,7 +85,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task CleanupJobRemovesProgrammesEndedADayAgo()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var now = DateTime.UtcNow;
             await host.Resolve<IProgrammeCommand>().SaveAllAsync(new[]
             {
@@ -123,8 +101,8 @@ namespace MyTV.Tests
         [Fact]
         public async Task UpdaterWaitsThreeHoursAndUpdatesOneSectionWhenAsked()
         {
-            using var host = await StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            using var host = await AppHost.StartAsync();
+            var playlist = await StoreGuideChannelsAsync(host);
             var news = playlist.Sections.Single(s => s.Name == "News");
             var changes = new List<EpgChangedMessage>();
             using var subscription = host.Resolve<IMvxMessenger>().Subscribe<EpgChangedMessage>(changes.Add);
@@ -146,8 +124,8 @@ namespace MyTV.Tests
         [Fact]
         public async Task UpdaterThatCannotReachTheBackendKeepsTheGuideAndMarksItsTaskErrored()
         {
-            using var host = await StartAsync();
-            await StorePlaylistAsync(host);
+            using var host = await AppHost.StartAsync();
+            await StoreGuideChannelsAsync(host);
             var now = DateTime.UtcNow;
             await host.Resolve<IProgrammeCommand>().SaveAllAsync(new[] { new Programme { IndexableName = "demo.one", Title = "Kept", StartDate = now.AddHours(-1), EndDate = now.AddHours(1) } });
             // The REST service is built on first use from the API root setting: no server listens there.
@@ -164,7 +142,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task CustomEpgRequestIsRefusedWithoutUrlAndSentWhenComplete()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             await host.Resolve<IMvxNavigationService>().Navigate<CustomEpgViewModel>();
             var screen = host.Setup.Presenter.Stack.OfType<CustomEpgViewModel>().Single();
             var dialogs = (UserDialogs)host.Resolve<IUserDialogs>();

@@ -1,36 +1,18 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MyTV.Core;
 using MyTV.Core.Contracts;
 using MyTV.Core.ViewModels;
 using MyTV.DataModel.Contracts;
-using MyTV.Host;
-using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using Xamarin.Essentials;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
     public class HomeTests
     {
-        private static Task<Playlist> StorePlaylistAsync(AppHost host) =>
-            host.Resolve<IPlaylistCommand>().SaveAsync(new Playlist
-            {
-                Name = "Home",
-                M3UUrl = "http://lists.test/home.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "News", Channels = new List<Channel>
-                    {
-                        new Channel { Name = "BBC", NameRaw = "BBC", IndexableName = "bbc", Url = "http://streams.test/bbc", ChannelType = ChannelType.Live },
-                        new Channel { Name = "CNN", NameRaw = "CNN", IndexableName = "cnn", Url = "http://streams.test/cnn", ChannelType = ChannelType.Live, Order = 1 }
-                    } }
-                }
-            });
-
         [Fact]
         public async Task StartGoesHomeToTheMenuAndThePlaylists()
         {
@@ -53,7 +35,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var grid = await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators != null);
-            var playlist = await StorePlaylistAsync(host);
+            var playlist = await host.StorePlaylistAsync("Home", NewSection("News", 0, NewChannel("BBC", ChannelType.Live), NewChannel("CNN", ChannelType.Live, 1)));
 
             grid = await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators.Count == 1);
             var decorator = grid.Decorators.Single();
@@ -81,7 +63,7 @@ namespace MyTV.Tests
             var reviewer = first.Resolve<IRateReviewer>();
 
             Assert.False(await reviewer.ShouldShowAsync());
-            await StorePlaylistAsync(first);
+            await first.StorePlaylistAsync("Home");
             Assert.True(await reviewer.ShouldShowAsync());
             first.Dispose();
 
@@ -90,7 +72,7 @@ namespace MyTV.Tests
             using (var other = await AppHost.StartAsync())
             {
                 await other.WaitForScreenAsync<PlaylistsViewModel>();
-                await StorePlaylistAsync(other);
+                await other.StorePlaylistAsync("Home");
                 Assert.True(await other.Resolve<IRateReviewer>().ShouldShowAsync());
             }
 

@@ -32,23 +32,9 @@ namespace MyTV.Tests
         /// </summary>
         private static async Task<(Playlist Playlist, LiveChannelDecorator[] Channels)> StoreChannelsAsync(AppHost host, ClipServer server)
         {
-            var playlist = await host.Resolve<IPlaylistCommand>().SaveAsync(new Playlist
-            {
-                Name = "Home",
-                M3UUrl = "http://127.0.0.1/home.m3u",
-                Sections = new List<Section>
-                {
-                    new Section
-                    {
-                        Name = "News",
-                        Channels = new List<Channel>
-                        {
-                            new Channel { Name = "One", NameRaw = "One", IndexableName = "one", Url = server.Uri + "?one", ChannelType = ChannelType.Live, Order = 0 },
-                            new Channel { Name = "Two", NameRaw = "Two", IndexableName = "two", Url = server.Uri + "?two", ChannelType = ChannelType.Live, Order = 1 },
-                        },
-                    },
-                },
-            });
+            var (one, two) = (NewChannel("One", ChannelType.Live, 0), NewChannel("Two", ChannelType.Live, 1));
+            (one.Url, two.Url) = (server.Uri + "?one", server.Uri + "?two");
+            var playlist = await host.StorePlaylistAsync("Home", NewSection("News", 0, one, two));
             var section = (await host.Resolve<ISectionQuery>().GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
             var channels = await host.Resolve<IChannelQuery>().GetLivesInSectionAsync(section.Id.Value);
             return (playlist, channels.OrderBy(c => c.Order).Select(channel =>

@@ -15,7 +15,6 @@ using MyTV.Core.Decorators;
 using MyTV.Core.Messages;
 using MyTV.Core.ViewModels;
 using MyTV.DataModel.Contracts;
-using MyTV.RestService;
 using MyTV.RestService.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;

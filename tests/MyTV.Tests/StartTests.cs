@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.FileSystem;
 using MyTV.Core.ViewModels;

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using MelviTra.Contracts.Core.Components;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MyTV.Core.Decorators;
@@ -24,24 +22,13 @@ namespace MyTV.Tests
     /// </summary>
     public class VodSeriesTests
     {
-        private static Channel NewChannel(string name, ChannelType type, int order) =>
-            new Channel { Name = name, NameRaw = name, IndexableName = "ext", Url = $"http://streams.test/{Uri.EscapeDataString(name)}", ChannelType = type, Order = order };
-
         /// <summary>
         /// Stores a playlist: News (a live), Movies (two films), Series (two episodes of a show).
         /// </summary>
-        private static async Task<Playlist> StorePlaylistAsync(AppHost host) =>
-            await host.Resolve<IPlaylistCommand>().SaveAsync(new Playlist
-            {
-                Name = "Home",
-                M3UUrl = "http://lists.test/home.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "News", Order = 0, Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live, 0) } },
-                    new Section { Name = "Movies", Order = 1, Channels = new List<Channel> { NewChannel("Big Buck Bunny (2008)", ChannelType.Vod, 0), NewChannel("Sintel (2010)", ChannelType.Vod, 1) } },
-                    new Section { Name = "Series", Order = 2, Channels = new List<Channel> { NewChannel("Open Movie S01 E01", ChannelType.TvSerie, 0), NewChannel("Open Movie S01 E02", ChannelType.TvSerie, 1) } },
-                },
-            });
+        private static Task<Playlist> StoreFilmsAndSeriesAsync(AppHost host) =>
+            host.StorePlaylistAsync("Home", NewSection("News", 0, NewChannel("BBC", ChannelType.Live, 0)),
+                NewSection("Movies", 1, NewChannel("Big Buck Bunny (2008)", ChannelType.Vod, 0), NewChannel("Sintel (2010)", ChannelType.Vod, 1)),
+                NewSection("Series", 2, NewChannel("Open Movie S01 E01", ChannelType.TvSerie, 0), NewChannel("Open Movie S01 E02", ChannelType.TvSerie, 1)));
 
         /// <summary>
         /// Opens the playlist from home, then the section of the given name in the tab of type T.
@@ -60,7 +47,7 @@ namespace MyTV.Tests
         public async Task SectionsTabsShowTheLiveVodAndSeriesSectionsWithTheirCounts()
         {
             using var host = await AppHost.StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            var playlist = await StoreFilmsAndSeriesAsync(host);
 
             await host.Resolve<IMvxNavigationService>().Navigate<SectionsTabViewModel, Playlist>(playlist);
             var live = await host.WaitForScreenAsync<LiveSectionsViewModel>();
@@ -80,7 +67,7 @@ namespace MyTV.Tests
         public async Task FilmOfAVodSectionShowsItsMovieInfoPosterAndPosterScreen()
         {
             using var host = await AppHost.StartAsync();
-            await StorePlaylistAsync(host);
+            await StoreFilmsAndSeriesAsync(host);
 
             await OpenSectionAsync<VodSectionsViewModel>(host, "Movies");
             var films = await host.WaitForScreenAsync<VodChannelsViewModel>();
@@ -114,7 +101,7 @@ namespace MyTV.Tests
         public async Task SeriesOfASectionGroupTheirEpisodesAndOpenThem()
         {
             using var host = await AppHost.StartAsync();
-            await StorePlaylistAsync(host);
+            await StoreFilmsAndSeriesAsync(host);
 
             await OpenSectionAsync<TvSerieSectionsViewModel>(host, "Series");
             var series = await host.WaitForScreenAsync<TvSerieChannelsViewModel>();
@@ -147,7 +134,7 @@ namespace MyTV.Tests
         public async Task VodAndSeriesFavouritesRecentsAndSearchListTheirOwnType()
         {
             using var host = await AppHost.StartAsync();
-            await StorePlaylistAsync(host);
+            await StoreFilmsAndSeriesAsync(host);
             var channels = host.Resolve<IChannelQuery>();
             var film = await channels.GetByUrlAsync("http://streams.test/Sintel%20%282010%29");
             var episode = await channels.GetByUrlAsync("http://streams.test/Open%20Movie%20S01%20E02");
