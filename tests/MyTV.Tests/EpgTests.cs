@@ -24,7 +24,7 @@ namespace MyTV.Tests
     /// <summary>
     /// The programme guide: the updater fetches it from the backend stand-in (its XMLTV guide of
     /// demo.one, demo.two and demo.news) for the stored live channels, the grid shows it, the
-    /// cleanup job prunes it; the custom EPG request; the start-up download job.
+    /// cleanup job prunes it; the custom EPG request.
     /// </summary>
     public class EpgTests
     {
