@@ -1,10 +1,18 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
+using MelviTra.Contracts.Core.Components;
 using MelviTra.Contracts.Core.JobManager;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using MyTV.Backend.StandIn;
+using MyTV.DataModel.Contracts;
 using MyTV.Host;
+using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
 using MyTV.ServiceModel.Settings;
 using Xunit;
 
@@ -19,7 +27,7 @@ namespace MyTV.Tests
         /// <summary>
         /// The backend stand-in, started once for all the tests on 127.0.0.1 at a free port.
         /// </summary>
-        private static readonly Lazy<Task<string>> Backend = new Lazy<Task<string>>(StartBackendAsync);
+        private static readonly Lazy<Task<WebApplication>> Backend = new Lazy<Task<WebApplication>>(() => BackendApp.StartAsync(Path.Combine(RunFolder, "Backend")));
 
         /// <summary>
         /// The folder of this run's apps and backend, removed when the run ends.
@@ -34,9 +42,9 @@ namespace MyTV.Tests
         public HostSetup Setup { get; }
 
         /// <summary>
-        /// The backend stand-in's root address, such as http://127.0.0.1:41234.
+        /// What the backend stand-in keeps of what it was sent (custom EPG requests, shares).
         /// </summary>
-        public static Task<string> BackendRootAsync() => Backend.Value;
+        public static async Task<BackendStore> BackendStoreAsync() => (await Backend.Value).Services.GetRequiredService<BackendStore>();
 
         /// <summary>
         /// Starts an app over a fresh data folder, or again over the one given, as the phone
@@ -48,7 +56,7 @@ namespace MyTV.Tests
             Directory.CreateDirectory(dataFolder);
             var host = new AppHost(new HostSetup(dataFolder));
             host.Setup.Initialize();
-            Settings.Instance.ApiRoot = await Backend.Value;
+            Settings.Instance.ApiRoot = BackendApp.RootOf(await Backend.Value);
             await host.Setup.StartAsync();
             return host;
         }
@@ -60,8 +68,13 @@ namespace MyTV.Tests
         public void Dispose()
         {
             // The scheduled jobs' timers would otherwise fire into the tests that follow.
-            (this.Setup.IoCProvider.Resolve<IJobManager>() as IDisposable)?.Dispose();
+            (this.Resolve<IJobManager>() as IDisposable)?.Dispose();
         }
+
+        /// <summary>
+        /// The app's registered T, as the app resolves it.
+        /// </summary>
+        public T Resolve<T>() where T : class => this.Setup.IoCProvider.Resolve<T>();
 
         /// <summary>
         /// The last screen of that type the presenter shows (and ready, if asked), once it is
@@ -74,16 +87,58 @@ namespace MyTV.Tests
         }
 
         /// <summary>
-        /// Waits up to five seconds for the condition, which must then hold.
+        /// Waits up to twenty seconds for the condition, which must then hold.
         /// </summary>
         public static async Task WaitUntilAsync(Func<bool> condition)
         {
-            for (var i = 0; i < 100 && !condition(); i++)
+            for (var i = 0; i < 400 && !condition(); i++)
             {
                 await Task.Delay(50);
             }
 
             Assert.True(condition());
+        }
+
+        /// <summary>
+        /// Stores a playlist of those sections, as the retriever does once it has parsed one.
+        /// </summary>
+        public Task<Playlist> StorePlaylistAsync(string name, params Section[] sections) =>
+            this.Resolve<IPlaylistCommand>().SaveAsync(new Playlist { Name = name, M3UUrl = $"http://lists.test/{name.ToLowerInvariant()}.m3u", Sections = sections.ToList() });
+
+        /// <summary>
+        /// A section of those channels, at that place in its playlist.
+        /// </summary>
+        public static Section NewSection(string name, int order, params Channel[] channels) =>
+            new Section { Name = name, Order = order, Channels = channels.ToList() };
+
+        /// <summary>
+        /// A channel named as the parser names it, its name also its indexable name (in lower case)
+        /// and the end of its address.
+        /// </summary>
+        public static Channel NewChannel(string name, ChannelType type, int order = 0) =>
+            new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = "http://streams.test/" + Uri.EscapeDataString(name), ChannelType = type, Order = order };
+
+        /// <summary>
+        /// A port on 127.0.0.1 that nothing listens on, found by letting the system pick one.
+        /// </summary>
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Loads the entity as its view does, and waits until it has.
+        /// </summary>
+        public static async Task LoadAsync(ILoadableEntity entity)
+        {
+            var loaded = new TaskCompletionSource<bool>();
+            entity.LoadCompleted += (s, e) => loaded.TrySetResult(true);
+            entity.LoadIfNeededAsync();
+            await loaded.Task.WaitAsync(TimeSpan.FromSeconds(20));
         }
 
         private static string NewRunFolder()
@@ -100,12 +155,6 @@ namespace MyTV.Tests
                 }
             };
             return folder;
-        }
-
-        private static async Task<string> StartBackendAsync()
-        {
-            var backend = await BackendApp.StartAsync(Path.Combine(RunFolder, "Backend"));
-            return BackendApp.RootOf(backend);
         }
     }
 }

@@ -1,14 +1,13 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using MvvmCross.Navigation;
 using MyTV.Core.ViewModels;
 using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using MyTV.ServiceModel.Exceptions;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
@@ -17,33 +16,12 @@ namespace MyTV.Tests
     /// </summary>
     public class BrowseFavouritesRecentsTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static async Task<Channel[]> StoreChannelsAsync(AppHost host)
         {
-            Channel NewChannel(string name, ChannelType type) =>
-                new Channel { Name = name, NameRaw = name, IndexableName = name.ToLowerInvariant(), Url = $"http://streams.test/{name}", ChannelType = type };
-            var playlist = new Playlist
-            {
-                Name = "Home",
-                M3UUrl = "http://lists.test/home.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "All", Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live), NewChannel("CNN", ChannelType.Live), NewChannel("Alien", ChannelType.Vod) } },
-                },
-            };
-            await Resolve<IPlaylistCommand>(host).SaveAsync(playlist);
-            var query = Resolve<IChannelQuery>(host);
+            await host.StorePlaylistAsync("Home", NewSection("All", 0, NewChannel("BBC", ChannelType.Live), NewChannel("CNN", ChannelType.Live), NewChannel("Alien", ChannelType.Vod)));
+            var query = host.Resolve<IChannelQuery>();
             return new[] { await query.GetByUrlAsync("http://streams.test/BBC"), await query.GetByUrlAsync("http://streams.test/CNN"), await query.GetByUrlAsync("http://streams.test/Alien") };
         }
-
-        private static async Task<T> WaitForScreenAsync<T>(AppHost host)
-        {
-            await host.WaitForScreenAsync<T>();
-            return host.Setup.Presenter.Stack.OfType<T>().Single();
-        }
-
-        private static Task WaitUntilAsync(Func<bool> condition) => AppHost.WaitUntilAsync(condition);
 
         [Fact]
         public async Task LiveFavouritesListTheMarkedLiveChannelsAndDeletingTheLastClosesTheScreen()
@@ -54,10 +32,11 @@ namespace MyTV.Tests
             {
                 channel.IsFavourite = true;
             }
-            await Resolve<IChannelCommand>(host).UpdateChannels(channels);
+            await host.Resolve<IChannelCommand>().UpdateChannels(channels);
 
-            await Resolve<IMvxNavigationService>(host).Navigate<LiveFavoritesViewModel>();
-            var favourites = await WaitForScreenAsync<LiveFavoritesViewModel>(host);
+            var menu = await host.WaitForScreenAsync<MenuViewModel>();
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Favourites"));
+            var favourites = await host.WaitForScreenAsync<LiveFavoritesViewModel>();
             Assert.Equal(new[] { "BBC", "CNN" }, favourites.Favorites.Select(c => c.Name));
             Assert.True(favourites.LoadingViewModel.HasItems);
 
@@ -65,7 +44,7 @@ namespace MyTV.Tests
             favourites.StartEditingCommand.Execute();
             Assert.True(favourites.IsEditing);
             await favourites.DeleteCommand.ExecuteAsync(favourites.Favorites[0]);
-            Assert.False((await Resolve<IChannelQuery>(host).GetByUrlAsync("http://streams.test/BBC")).IsFavourite);
+            Assert.False((await host.Resolve<IChannelQuery>().GetByUrlAsync("http://streams.test/BBC")).IsFavourite);
             await WaitUntilAsync(() => favourites.Favorites.Select(c => c.Name).SequenceEqual(new[] { "CNN" }));
 
             // With the last one deleted the screen closes itself.
@@ -79,14 +58,15 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var channels = await StoreChannelsAsync(host);
-            var recents = Resolve<IRecentCommand>(host);
+            var recents = host.Resolve<IRecentCommand>();
             await recents.AddToRecentsAsync(channels[0], maxNumberOfItems: 3);
             await recents.AddToRecentsAsync(channels[1], maxNumberOfItems: 3);
             await recents.AddToRecentsAsync(channels[2], maxNumberOfItems: 3);
 
             // The film is a recent of the VOD list, not of the live one.
-            await Resolve<IMvxNavigationService>(host).Navigate<LiveRecentsViewModel>();
-            var live = await WaitForScreenAsync<LiveRecentsViewModel>(host);
+            var menu = await host.WaitForScreenAsync<MenuViewModel>();
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Recently watched"));
+            var live = await host.WaitForScreenAsync<LiveRecentsViewModel>();
             await WaitUntilAsync(() => live.ChannelDecorators.Select(c => c.Name).SequenceEqual(new[] { "CNN", "BBC" }));
 
             // Watching BBC again makes it the latest; the open list follows.
@@ -95,8 +75,7 @@ namespace MyTV.Tests
             Assert.Equal(new[] { "BBC", "CNN" }, live.ChannelDecorators.Select(c => c.Name));
 
             // Past the limit the oldest recent (CNN, with the film watched since) goes.
-            var more = new Channel { Name = "Sky", NameRaw = "Sky", IndexableName = "sky", Url = "http://streams.test/Sky", ChannelType = ChannelType.Vod };
-            var sky = (await Resolve<IChannelCommand>(host).SaveAllAsync(new[] { more })).Single();
+            var sky = (await host.Resolve<IChannelCommand>().SaveAllAsync(new[] { NewChannel("Sky", ChannelType.Vod) })).Single();
             await recents.AddToRecentsAsync(sky, maxNumberOfItems: 3);
             await WaitUntilAsync(() => live.ChannelDecorators.Count == 1);
             Assert.Equal("BBC", live.ChannelDecorators.Single().Name);

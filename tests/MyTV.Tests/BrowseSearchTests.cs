@@ -1,12 +1,9 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MyTV.Core.ViewModels;
-using MyTV.DataModel.Contracts;
-using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
@@ -16,42 +13,18 @@ namespace MyTV.Tests
     /// </summary>
     public class BrowseSearchTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
-        private static async Task<Playlist> StorePlaylistAsync(AppHost host, string name, params (string Name, ChannelType Type)[] channels)
-        {
-            var playlist = new Playlist
-            {
-                Name = name,
-                M3UUrl = $"http://lists.test/{name}.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "All", Channels = channels.Select(c => new Channel { Name = c.Name, NameRaw = c.Name, IndexableName = c.Name.ToLowerInvariant(), Url = $"http://streams.test/{name}/{c.Name}", ChannelType = c.Type }).ToList() },
-                },
-            };
-            return await Resolve<IPlaylistCommand>(host).SaveAsync(playlist);
-        }
-
-        private static async Task<T> WaitForScreenAsync<T>(AppHost host)
-        {
-            await host.WaitForScreenAsync<T>();
-            return host.Setup.Presenter.Stack.OfType<T>().Single();
-        }
-
-        private static Task WaitUntilAsync(Func<bool> condition) => AppHost.WaitUntilAsync(condition);
-
         [Fact]
         public async Task SearchFromTheMenuShowsItsScopesListsWithTheChannelsFoundInTheChosenPlaylists()
         {
             using var host = await AppHost.StartAsync();
-            await StorePlaylistAsync(host, "Home", ("BBC One", ChannelType.Live), ("BBC Films", ChannelType.Vod), ("CNN", ChannelType.Live));
-            await StorePlaylistAsync(host, "Away", ("BBC Two", ChannelType.Live));
-            var menu = await WaitForScreenAsync<MenuViewModel>(host);
+            await host.StorePlaylistAsync("Home", NewSection("All", 0, NewChannel("BBC One", ChannelType.Live), NewChannel("BBC Films", ChannelType.Vod), NewChannel("CNN", ChannelType.Live)));
+            await host.StorePlaylistAsync("Away", NewSection("All", 0, NewChannel("BBC Two", ChannelType.Live)));
+            var menu = await host.WaitForScreenAsync<MenuViewModel>();
             menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Search"));
-            var parent = await WaitForScreenAsync<SearchParentViewModel>(host);
-            var live = await WaitForScreenAsync<LiveSearchViewModel>(host);
-            var vod = await WaitForScreenAsync<VodSearchViewModel>(host);
-            await WaitForScreenAsync<TvSerieSearchViewModel>(host);
+            var parent = await host.WaitForScreenAsync<SearchParentViewModel>();
+            var live = await host.WaitForScreenAsync<LiveSearchViewModel>();
+            var vod = await host.WaitForScreenAsync<VodSearchViewModel>();
+            await host.WaitForScreenAsync<TvSerieSearchViewModel>();
             Assert.Empty(live.ChannelDecorators);
 
             // Over all playlists, the live scope finds only the live channels.

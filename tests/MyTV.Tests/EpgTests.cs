@@ -17,52 +17,28 @@ using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using MyTV.ServiceModel.Settings;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
     /// <summary>
     /// The programme guide: the updater fetches it from the backend stand-in (its XMLTV guide of
     /// demo.one, demo.two and demo.news) for the stored live channels, the grid shows it, the
-    /// cleanup job prunes it; the custom EPG request; the start-up download job.
+    /// cleanup job prunes it; the custom EPG request.
     /// </summary>
     public class EpgTests
     {
         private static readonly string[] DemoOne = { "Morning Show", "Cartoons", "Midday News", "Afternoon Film", "Quiz", "Evening News", "Drama", "Late Show" };
 
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
-        private static Channel Live(string indexableName) =>
-            new Channel { Name = indexableName, NameRaw = indexableName, IndexableName = indexableName, Url = $"http://streams.test/{indexableName}", ChannelType = ChannelType.Live };
-
         /// <summary>
         /// A playlist whose live channels are the guide's: "Live" with demo.one and demo.two, "News"
         /// with demo.news.
         /// </summary>
-        private static async Task<Playlist> StorePlaylistAsync(AppHost host)
-        {
-            var playlist = new Playlist
-            {
-                Name = "Demo",
-                M3UUrl = "http://lists.test/demo.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "Live", Order = 0, Channels = new List<Channel> { Live("demo.one"), Live("demo.two") } },
-                    new Section { Name = "News", Order = 1, Channels = new List<Channel> { Live("demo.news") } },
-                },
-            };
-            return await Resolve<IPlaylistCommand>(host).SaveAsync(playlist);
-        }
-
-        /// <summary>
-        /// Starts the app with no guide fetched yet (each app keeps its settings in its own folder).
-        /// </summary>
-        private static Task<AppHost> StartAsync()
-        {
-            return AppHost.StartAsync();
-        }
+        private static Task<Playlist> StoreGuideChannelsAsync(AppHost host) =>
+            host.StorePlaylistAsync("Demo", NewSection("Live", 0, NewChannel("demo.one", ChannelType.Live), NewChannel("demo.two", ChannelType.Live)), NewSection("News", 1, NewChannel("demo.news", ChannelType.Live)));
 
         private static Task RunJobAsync<TJob>(AppHost host) where TJob : IJob =>
-            Resolve<IJobResolver>(host).Get(typeof(TJob).FullName).RunAsync();
+            host.Resolve<IJobResolver>().Get(typeof(TJob).FullName).RunAsync();
 
         /// <summary>
         /// Run under a zone other than UTC (.ci/run does), it checks that the current programme
@@ -71,11 +47,11 @@ namespace MyTV.Tests
         [Fact]
         public async Task ScheduledJobFetchesAndStoresTheGuideAndTheOpenGridShowsTheDay()
         {
-            using var host = await StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            using var host = await AppHost.StartAsync();
+            var playlist = await StoreGuideChannelsAsync(host);
             var changes = new List<EpgChangedMessage>();
-            using var subscription = Resolve<IMvxMessenger>(host).Subscribe<EpgChangedMessage>(changes.Add);
-            await Resolve<IMvxNavigationService>(host).Navigate<EPGGridViewModel, Section>(playlist.Sections.Single(s => s.Name == "Live"));
+            using var subscription = host.Resolve<IMvxMessenger>().Subscribe<EpgChangedMessage>(changes.Add);
+            await host.Resolve<IMvxNavigationService>().Navigate<EPGGridViewModel, Section>(playlist.Sections.Single(s => s.Name == "Live"));
             var grid = host.Setup.Presenter.Stack.OfType<EPGGridViewModel>().Single();
             // What each load shows, read when it completes, as the view does.
             List<EPGGridProgrammeDecorator> demoOne = null;
@@ -83,7 +59,7 @@ namespace MyTV.Tests
 
             await RunJobAsync<IProgrammeUpdaterScheduledJob>(host);
 
-            var programmeQuery = Resolve<IProgrammeQuery>(host);
+            var programmeQuery = host.Resolve<IProgrammeQuery>();
             var current = await programmeQuery.GetCurrentProgrammeForChannelAsync("demo.one");
             Assert.Equal(DemoOne[DateTime.UtcNow.Hour / 3], current.Title);
             var next = await programmeQuery.GetNextProgrammeForChannelAsync("demo.one");
@@ -101,17 +77,17 @@ namespace MyTV.Tests
             Assert.DoesNotContain(demoOne, cell => cell.HasPassed);
 
             Assert.True(Assert.Single(changes).Success);
-            var task = await Resolve<IBackgroundTaskQuery>(host).GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);
+            var task = await host.Resolve<IBackgroundTaskQuery>().GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);
             Assert.Equal(BackgroundTaskState.Completed, task.BackgroundTaskState);
-            Assert.Equal(BackgroundTaskState.Idle, Resolve<IProgrammeUpdater>(host).BackgroundTaskState);
+            Assert.Equal(BackgroundTaskState.Idle, host.Resolve<IProgrammeUpdater>().BackgroundTaskState);
         }
 
         [Fact]
         public async Task CleanupJobRemovesProgrammesEndedADayAgo()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var now = DateTime.UtcNow;
-            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new[]
+            await host.Resolve<IProgrammeCommand>().SaveAllAsync(new[]
             {
                 new Programme { IndexableName = "demo.one", Title = "Old", StartDate = now.AddHours(-30), EndDate = now.AddHours(-25) },
                 new Programme { IndexableName = "demo.one", Title = "Recent", StartDate = now.AddHours(-24), EndDate = now.AddHours(-23) },
@@ -119,19 +95,19 @@ namespace MyTV.Tests
 
             await RunJobAsync<IProgrammeCleanupJob>(host);
 
-            Assert.Equal(new[] { "Recent" }, (await Resolve<IProgrammeQuery>(host).GetAllAsync()).Select(p => p.Title));
+            Assert.Equal(new[] { "Recent" }, (await host.Resolve<IProgrammeQuery>().GetAllAsync()).Select(p => p.Title));
         }
 
         [Fact]
         public async Task UpdaterWaitsThreeHoursAndUpdatesOneSectionWhenAsked()
         {
-            using var host = await StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            using var host = await AppHost.StartAsync();
+            var playlist = await StoreGuideChannelsAsync(host);
             var news = playlist.Sections.Single(s => s.Name == "News");
             var changes = new List<EpgChangedMessage>();
-            using var subscription = Resolve<IMvxMessenger>(host).Subscribe<EpgChangedMessage>(changes.Add);
-            var updater = Resolve<IProgrammeUpdater>(host);
-            var programmeQuery = Resolve<IProgrammeQuery>(host);
+            using var subscription = host.Resolve<IMvxMessenger>().Subscribe<EpgChangedMessage>(changes.Add);
+            var updater = host.Resolve<IProgrammeUpdater>();
+            var programmeQuery = host.Resolve<IProgrammeQuery>();
 
             await updater.ForceUpdateAsync(news.Id);
 
@@ -148,17 +124,17 @@ namespace MyTV.Tests
         [Fact]
         public async Task UpdaterThatCannotReachTheBackendKeepsTheGuideAndMarksItsTaskErrored()
         {
-            using var host = await StartAsync();
-            await StorePlaylistAsync(host);
+            using var host = await AppHost.StartAsync();
+            await StoreGuideChannelsAsync(host);
             var now = DateTime.UtcNow;
-            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new[] { new Programme { IndexableName = "demo.one", Title = "Kept", StartDate = now.AddHours(-1), EndDate = now.AddHours(1) } });
+            await host.Resolve<IProgrammeCommand>().SaveAllAsync(new[] { new Programme { IndexableName = "demo.one", Title = "Kept", StartDate = now.AddHours(-1), EndDate = now.AddHours(1) } });
             // The REST service is built on first use from the API root setting: no server listens there.
             Settings.Instance.ApiRoot = "http://127.0.0.1:9";
 
-            await Resolve<IProgrammeUpdater>(host).ForceUpdateAsync();
+            await host.Resolve<IProgrammeUpdater>().ForceUpdateAsync();
 
-            Assert.Equal("Kept", (await Resolve<IProgrammeQuery>(host).GetCurrentProgrammeForChannelAsync("demo.one")).Title);
-            var task = await Resolve<IBackgroundTaskQuery>(host).GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);
+            Assert.Equal("Kept", (await host.Resolve<IProgrammeQuery>().GetCurrentProgrammeForChannelAsync("demo.one")).Title);
+            var task = await host.Resolve<IBackgroundTaskQuery>().GetByBackgroundTaskTypeAsync(BackgroundTaskType.ProgrammeUpdate);
             Assert.Equal(BackgroundTaskState.Error, task.BackgroundTaskState);
             Assert.Equal(DateTime.MinValue, Settings.LastFidasEpgUpdateTime);
         }
@@ -166,10 +142,10 @@ namespace MyTV.Tests
         [Fact]
         public async Task CustomEpgRequestIsRefusedWithoutUrlAndSentWhenComplete()
         {
-            using var host = await StartAsync();
-            await Resolve<IMvxNavigationService>(host).Navigate<CustomEpgViewModel>();
+            using var host = await AppHost.StartAsync();
+            await host.Resolve<IMvxNavigationService>().Navigate<CustomEpgViewModel>();
             var screen = host.Setup.Presenter.Stack.OfType<CustomEpgViewModel>().Single();
-            var dialogs = (UserDialogs)Resolve<IUserDialogs>(host);
+            var dialogs = (UserDialogs)host.Resolve<IUserDialogs>();
             dialogs.Shown.Clear();
             screen.FileType = CustomEpgFileType.Xmltv;
             screen.RefreshRate = CustomEpgRefreshRate.Daily;
@@ -185,6 +161,8 @@ namespace MyTV.Tests
 
             Assert.Single(dialogs.Shown);
             Assert.DoesNotContain(screen, host.Setup.Presenter.Stack);
+            var sent = (await AppHost.BackendStoreAsync()).CustomEpgs.Last();
+            Assert.Equal(("http://guides.test/guide.xml.gz", CustomEpgFileType.Xmltv, CustomEpgRefreshRate.Daily, (bool?)true), (sent.Url, sent.FileType, sent.RefreshRate, sent.IsCompressed));
         }
     }
 }

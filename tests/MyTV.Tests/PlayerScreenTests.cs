@@ -15,6 +15,7 @@ using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using Xunit;
+using static MyTV.Tests.AppHost;
 using static MyTV.Tests.ClipServer;
 
 namespace MyTV.Tests
@@ -25,33 +26,17 @@ namespace MyTV.Tests
     /// </summary>
     public class PlayerScreenTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         /// <summary>
         /// Stores a playlist with a live section of two channels on the clip, and returns the
         /// channels' decorators as the live sections hand them on.
         /// </summary>
         private static async Task<(Playlist Playlist, LiveChannelDecorator[] Channels)> StoreChannelsAsync(AppHost host, ClipServer server)
         {
-            var playlist = await Resolve<IPlaylistCommand>(host).SaveAsync(new Playlist
-            {
-                Name = "Home",
-                M3UUrl = "http://127.0.0.1/home.m3u",
-                Sections = new List<Section>
-                {
-                    new Section
-                    {
-                        Name = "News",
-                        Channels = new List<Channel>
-                        {
-                            new Channel { Name = "One", NameRaw = "One", IndexableName = "one", Url = server.Uri + "?one", ChannelType = ChannelType.Live, Order = 0 },
-                            new Channel { Name = "Two", NameRaw = "Two", IndexableName = "two", Url = server.Uri + "?two", ChannelType = ChannelType.Live, Order = 1 },
-                        },
-                    },
-                },
-            });
-            var section = (await Resolve<ISectionQuery>(host).GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
-            var channels = await Resolve<IChannelQuery>(host).GetLivesInSectionAsync(section.Id.Value);
+            var (one, two) = (NewChannel("One", ChannelType.Live, 0), NewChannel("Two", ChannelType.Live, 1));
+            (one.Url, two.Url) = (server.Uri + "?one", server.Uri + "?two");
+            var playlist = await host.StorePlaylistAsync("Home", NewSection("News", 0, one, two));
+            var section = (await host.Resolve<ISectionQuery>().GetAllAsync(ChannelType.Live, playlistId: playlist.Id)).Single();
+            var channels = await host.Resolve<IChannelQuery>().GetLivesInSectionAsync(section.Id.Value);
             return (playlist, channels.OrderBy(c => c.Order).Select(channel =>
             {
                 var decorator = host.Setup.IoCProvider.IoCConstruct<LiveChannelDecorator>();
@@ -67,45 +52,45 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(200));
             var (playlist, channels) = await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
-            var recents = Resolve<IRecentQuery>(host);
+            var player = host.Resolve<IPlayerManager>();
+            var recents = host.Resolve<IRecentQuery>();
             channels[0].CurrentProgramme = new Programme { Title = "Morning News", StartDate = DateTime.UtcNow.AddMinutes(-5), EndDate = DateTime.UtcNow.AddMinutes(26) };
-            await Resolve<IProgrammeCommand>(host).SaveAllAsync(new List<Programme>
+            await host.Resolve<IProgrammeCommand>().SaveAllAsync(new List<Programme>
             {
                 new Programme { IndexableName = "two", Title = "Midday", StartDate = DateTime.UtcNow.AddMinutes(-10), EndDate = DateTime.UtcNow.AddMinutes(20) },
                 new Programme { IndexableName = "two", Title = "Sport", StartDate = DateTime.UtcNow.AddMinutes(20), EndDate = DateTime.UtcNow.AddMinutes(50) },
             });
 
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             Assert.True(fullscreen.PlayerInfoDecorator.ShouldShowInfoPanel);
             Assert.Equal("Morning News", fullscreen.PlayerInfoDecorator.CurrentProgrammeTitle);
             Assert.Equal("25 minutes", fullscreen.PlayerInfoDecorator.FinishesIn);
 
             // Playing puts the channel in the recents, with the position it is watched until.
-            await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[0].Channel.Url));
-            await WaitUntil(() => recents.GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
+            await WaitUntilAsync(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[0].Channel.Url));
+            await WaitUntilAsync(() => recents.GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
 
             // The zapping view's choice plays in the same player, which shows the new channel and its
             // programmes.
             var raised = new List<string>();
             fullscreen.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
-            Resolve<IMvxMessenger>(host).Publish(new ZappingMessage(this, channels[1], channels[1].Section));
-            await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
+            host.Resolve<IMvxMessenger>().Publish(new ZappingMessage(this, channels[1], channels[1].Section));
+            await WaitUntilAsync(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
             Assert.Equal(channels[1].Channel, fullscreen.PlayerInfoDecorator.Channel);
             Assert.Equal(("Midday", "Sport"), (fullscreen.PlayerInfoDecorator.CurrentProgrammeTitle, fullscreen.PlayerInfoDecorator.NextProgrammeTitle));
             Assert.Equal(new Uri(channels[1].Channel.Url), fullscreen.MediaUri);
             Assert.Contains(nameof(fullscreen.PlayerInfoDecorator), raised);
-            await WaitUntil(() => recents.GetWithChannelAsync(channels[1].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
+            await WaitUntilAsync(() => recents.GetWithChannelAsync(channels[1].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
             Assert.Equal(2, (await recents.GetAllAsync()).Count());
 
             // Closing the screen stops listening: a later choice plays nowhere.
             await ((MvxAsyncCommand)fullscreen.CloseCommand).ExecuteAsync();
-            Resolve<IMvxMessenger>(host).Publish(new ZappingMessage(this, channels[0], channels[0].Section));
+            host.Resolve<IMvxMessenger>().Publish(new ZappingMessage(this, channels[0], channels[0].Section));
             await Task.Delay(500);
             Assert.Equal(new Uri(channels[1].Channel.Url), player.CurrentMediaUri);
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
+            await WaitUntilAsync(() => player.IsStopped);
         }
 
         [Fact]
@@ -114,7 +99,7 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(200));
             await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
+            var player = host.Resolve<IPlayerManager>();
 
             // Home's grid opens the playlist's tabs; the live tab opens the section's screen,
             // which shows the channel list and the EPG grid of the section.
@@ -122,7 +107,7 @@ namespace MyTV.Tests
             await grid.OpenPlaylistCommand.ExecuteAsync(grid.Decorators[0]);
             var live = await host.WaitForScreenAsync<LiveSectionsViewModel>();
             live.LoadIfNeededAsync();
-            await WaitUntil(() => live.Sections.Any(s => s.Section.Name == "News"));
+            await WaitUntilAsync(() => live.Sections.Any(s => s.Section.Name == "News"));
             await live.OpenItemCommand.ExecuteAsync(live.Sections.Single(s => s.Section.Name == "News"));
             var channels = await host.WaitForScreenAsync<LiveChannelsViewModel>(c => c.ChannelDecorators.Count == 2);
             Assert.Equal("News", (await host.WaitForScreenAsync<EPGGridViewModel>()).SectionName);
@@ -130,7 +115,7 @@ namespace MyTV.Tests
             // The channel chosen plays in the mini player; choosing it again does not restart it.
             await channels.SelectChannelCommand.ExecuteAsync(channels.ChannelDecorators[0]);
             var mini = Assert.IsType<MyTVMiniPlayerViewModel>(host.Setup.Presenter.Stack.Last());
-            await WaitUntil(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(1));
+            await WaitUntilAsync(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(1));
             await channels.SelectChannelCommand.ExecuteAsync(channels.ChannelDecorators[0]);
             Assert.Same(mini, host.Setup.Presenter.Stack.Last());
             Assert.True(player.TimeSpanPosition >= TimeSpan.FromSeconds(1));
@@ -139,7 +124,7 @@ namespace MyTV.Tests
             var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             Assert.Equal(channels.ChannelDecorators[0].Channel, fullscreen.PlayerInfoDecorator.Channel);
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
+            await WaitUntilAsync(() => player.IsStopped);
         }
 
         [Fact]
@@ -148,17 +133,17 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(200));
             var (playlist, channels) = await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
-            await Resolve<IMvxNavigationService>(host).Navigate<SettingsRecentViewModel>();
+            var player = host.Resolve<IPlayerManager>();
+            await host.Resolve<IMvxNavigationService>().Navigate<SettingsRecentViewModel>();
             var history = host.Setup.Presenter.Stack.OfType<SettingsRecentViewModel>().Single();
             await ((MvxAsyncCommand)history.Settings[0].Command).ExecuteAsync();
 
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
-            await WaitUntil(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(2));
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            await WaitUntilAsync(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(2));
 
-            Assert.Empty(await Resolve<IRecentQuery>(host).GetAllAsync());
+            Assert.Empty(await host.Resolve<IRecentQuery>().GetAllAsync());
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
+            await WaitUntilAsync(() => player.IsStopped);
         }
 
         [Fact]
@@ -167,12 +152,12 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(200));
             var (playlist, channels) = await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
-            await Resolve<IRecentCommand>(host).AddToRecentsAsync(channels[0].Channel, position: TimeSpan.FromSeconds(60));
+            var player = host.Resolve<IPlayerManager>();
+            await host.Resolve<IRecentCommand>().AddToRecentsAsync(channels[0].Channel, position: TimeSpan.FromSeconds(60));
 
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVMiniPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVMiniPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             var mini = Assert.IsType<MyTVMiniPlayerViewModel>(host.Setup.Presenter.Stack.Last());
-            await WaitUntil(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(60));
+            await WaitUntilAsync(() => player.IsPlaying && player.TimeSpanPosition >= TimeSpan.FromSeconds(60));
 
             // Fullscreen takes the same channel on where it plays: not started again, nor moved on
             // by the stored position a second time.
@@ -180,19 +165,19 @@ namespace MyTV.Tests
             var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             Assert.Same(mini.PlayerInfoDecorator, fullscreen.PlayerInfoDecorator);
             fullscreen.PlayPauseCommand.Execute();
-            await WaitUntil(() => player.IsPaused);
+            await WaitUntilAsync(() => player.IsPaused);
             fullscreen.PlayPauseCommand.Execute();
-            await WaitUntil(() => player.IsPlaying);
+            await WaitUntilAsync(() => player.IsPlaying);
             await Task.Delay(500);
             Assert.InRange(player.TimeSpanPosition, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(90));
 
             // A channel never watched starts at the beginning.
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[1].ToPlayerInfoDecorator(playlist.Id));
-            await WaitUntil(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[1].ToPlayerInfoDecorator(playlist.Id));
+            await WaitUntilAsync(() => player.IsPlaying && player.CurrentMediaUri == new Uri(channels[1].Channel.Url));
             await Task.Delay(500);
             Assert.InRange(player.TimeSpanPosition, TimeSpan.Zero, TimeSpan.FromSeconds(30));
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
+            await WaitUntilAsync(() => player.IsStopped);
         }
 
         [Fact]
@@ -201,29 +186,29 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(30));
             var (playlist, channels) = await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
-            await WaitUntil(() => player.IsPlaying && player.AudioTracks.Count == 2);
+            var player = host.Resolve<IPlayerManager>();
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            await WaitUntilAsync(() => player.IsPlaying && player.AudioTracks.Count == 2);
 
             // The panels resolve their view models as the fullscreen view does, and show the
             // player's tracks once their show command ran.
-            var audio = Resolve<IAudioTracksViewModel>(host);
+            var audio = host.Resolve<IAudioTracksViewModel>();
             audio.ShowAudioTracksViewCommand.Execute();
             Assert.Equal(new[] { -1, 0 }, audio.AudioTracks.Select(t => t.Id));
             audio.SelectAudioTrackCommand.Execute(audio.AudioTracks[0]);
-            await WaitUntil(() => player.CurrentAudioTrack.Id == -1);
-            var subtitles = Resolve<ISubtitlesViewModel>(host);
+            await WaitUntilAsync(() => player.CurrentAudioTrack.Id == -1);
+            var subtitles = host.Resolve<ISubtitlesViewModel>();
             subtitles.ShowSubtitlesViewCommand.Execute();
             Assert.Empty(subtitles.SubtitleTracks);
 
             // No Chromecast is found on this machine: choosing a name casts nowhere and the media
             // goes on playing here.
-            var discoverer = Resolve<IRemotePlayerDiscoverer>(host);
-            Resolve<IChromecastDiscovererViewModel>(host).RemotePlayerSelectedCommand.Execute("Living Room");
+            var discoverer = host.Resolve<IRemotePlayerDiscoverer>();
+            host.Resolve<IChromecastDiscovererViewModel>().RemotePlayerSelectedCommand.Execute("Living Room");
             Assert.False(discoverer.IsCasting);
             Assert.True(player.IsPlaying);
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
+            await WaitUntilAsync(() => player.IsStopped);
         }
 
         [Fact]
@@ -232,25 +217,15 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             using var server = new ClipServer(Wav(60), live: true);
             var (playlist, channels) = await StoreChannelsAsync(host, server);
-            var player = Resolve<IPlayerManager>(host);
+            var player = host.Resolve<IPlayerManager>();
 
-            await Resolve<IMvxNavigationService>(host).Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
+            await host.Resolve<IMvxNavigationService>().Navigate<MyTVFullscreenPlayerViewModel, PlayerInfoDecorator>(channels[0].ToPlayerInfoDecorator(playlist.Id));
             var fullscreen = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             player.TimeChanged += (sender, e) => fullscreen.PlayerTimeReceivedCommand.Execute(e.Time);
-            await WaitUntil(() => fullscreen.Time >= 1000 && Resolve<IRecentQuery>(host).GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
+            await WaitUntilAsync(() => fullscreen.Time >= 1000 && host.Resolve<IRecentQuery>().GetWithChannelAsync(channels[0].Channel).Result?.Position >= TimeSpan.FromSeconds(1));
             Assert.Equal(0, player.Length);
             player.Stop();
-            await WaitUntil(() => player.IsStopped);
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (!condition())
-            {
-                Assert.True(DateTime.UtcNow < deadline, "timed out");
-                await Task.Delay(50);
-            }
+            await WaitUntilAsync(() => player.IsStopped);
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
-using System.ComponentModel;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -17,7 +15,6 @@ using MyTV.Core.Decorators;
 using MyTV.Core.Messages;
 using MyTV.Core.ViewModels;
 using MyTV.DataModel.Contracts;
-using MyTV.RestService;
 using MyTV.RestService.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
@@ -33,26 +30,9 @@ namespace MyTV.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
-        /// <summary>
-        /// The programme updater the retriever restarts is the EPG's; until it is registered, one
-        /// that does nothing stands in.
-        /// </summary>
-        private static async Task<AppHost> StartAsync()
-        {
-            var host = await AppHost.StartAsync();
-            if (!host.Setup.IoCProvider.CanResolve<IProgrammeUpdater>())
-            {
-                host.Setup.IoCProvider.RegisterSingleton<IProgrammeUpdater>(new IdleProgrammeUpdater());
-            }
-
-            return host;
-        }
-
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
         private static async Task<string> DemoUrlAsync(AppHost host)
         {
-            var mapping = Resolve<IMyTVServiceMapping>(host);
+            var mapping = host.Resolve<IMyTVServiceMapping>();
             return mapping.BaseUrl + mapping.DemoChannelsUrl;
         }
 
@@ -66,7 +46,7 @@ namespace MyTV.Tests
             var shown = new TaskCompletionSource<TViewModel>(TaskCreationOptions.RunContinuationsAsynchronously);
             EventHandler<IMvxViewModel> onShown = (s, vm) => { if (vm is TViewModel typed) shown.TrySetResult(typed); };
             host.Setup.Presenter.Shown += onShown;
-            var result = navigate(Resolve<IMvxNavigationService>(host));
+            var result = navigate(host.Resolve<IMvxNavigationService>());
             var viewModel = await shown.Task.WaitAsync(Wait);
             host.Setup.Presenter.Shown -= onShown;
             return (viewModel, result);
@@ -79,11 +59,11 @@ namespace MyTV.Tests
         {
             var completed = new TaskCompletionSource<PlaylistCompletedMessage>(TaskCreationOptions.RunContinuationsAsynchronously);
             MvxSubscriptionToken token = null;
-            token = Resolve<IMvxMessenger>(host).Subscribe<PlaylistCompletedMessage>(m => { completed.TrySetResult(m); token?.Dispose(); });
+            token = host.Resolve<IMvxMessenger>().Subscribe<PlaylistCompletedMessage>(m => { completed.TrySetResult(m); token?.Dispose(); });
             return completed.Task.WaitAsync(Wait);
         }
 
-        private static string Text(AppHost host, string name) => Resolve<IMvxTextProvider>(host).GetText(name);
+        private static string Text(AppHost host, string name) => host.Resolve<IMvxTextProvider>().GetText(name);
 
         private static string LastToast() => ((UserDialogs)UserDialogs.Instance).Shown.LastOrDefault();
 
@@ -106,13 +86,13 @@ namespace MyTV.Tests
             viewModel.AddCommand.Execute();
             var playlist = await result.WaitAsync(Wait);
             Assert.True((await completed).Success);
-            return await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value, recursive: true);
+            return await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value, recursive: true);
         }
 
         [Fact]
         public async Task PlaylistAddedByUrlIsStoredWithItsSectionsAndChannels()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
 
             var stored = await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
 
@@ -123,19 +103,19 @@ namespace MyTV.Tests
             Assert.Equal((1, 1), (episode.Season, episode.Episode));
             Assert.Equal(new ChannelType?[] { ChannelType.Live, ChannelType.Live, ChannelType.Vod, ChannelType.TvSerie },
                 new[] { 0, 1, 2, 3 }.Select(i => stored.Sections[i].Channels.First().ChannelType));
-            Assert.Equal(5, await Resolve<IPlaylistQuery>(host).NumberOfChannelsAsync(stored.Id.Value));
+            Assert.Equal(5, await host.Resolve<IPlaylistQuery>().NumberOfChannelsAsync(stored.Id.Value));
             Assert.False(host.Setup.Presenter.Stack.OfType<AddPlaylistUrlViewModel>().Any());
 
             // A channel's picon is the logo its playlist gave it, handed on by the backend.
             using var http = new HttpClient();
-            var logo = await http.GetByteArrayAsync(Resolve<IMyTVServiceMapping>(host).BaseUrl + "/posters/channel.png");
+            var logo = await http.GetByteArrayAsync(host.Resolve<IMyTVServiceMapping>().BaseUrl + "/posters/channel.png");
             Assert.Equal(logo, await http.GetByteArrayAsync(PiconUrl(host, stored.Sections[0].Channels[0])));
         }
 
         [Fact]
         public async Task OneDoneTapImportsThePlaylistOnce()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var (viewModel, result) = await ShowAsync<AddPlaylistUrlViewModel>(host, n => n.Navigate<AddPlaylistUrlViewModel, Playlist>());
             viewModel.Name = "Demo";
             viewModel.Url = await DemoUrlAsync(host);
@@ -147,14 +127,14 @@ namespace MyTV.Tests
             await result.WaitAsync(Wait);
             await Task.Delay(500);
 
-            Assert.Equal(1, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+            Assert.Equal(1, await host.Resolve<IPlaylistQuery>().NumberOfPlaylistsAsync());
             Assert.Equal(toasts, ((UserDialogs)UserDialogs.Instance).Shown.Count);
         }
 
         [Fact]
         public async Task AddByUrlRefusesAnEmptyFieldAFileAndAPlaylistThatCannotBeDownloaded()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var (viewModel, result) = await ShowAsync<AddPlaylistUrlViewModel>(host, n => n.Navigate<AddPlaylistUrlViewModel, Playlist>());
 
             viewModel.Url = await DemoUrlAsync(host);
@@ -170,26 +150,22 @@ namespace MyTV.Tests
             viewModel.AddCommand.Execute();
             Assert.Equal(Text(host, "error_playlist_url_is_file"), LastToast());
 
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            viewModel.Url = $"http://127.0.0.1:{closedPort}/list.m3u";
+            viewModel.Url = $"http://127.0.0.1:{AppHost.FreePort()}/list.m3u";
             await ((MvvmCross.Commands.MvxAsyncCommand)viewModel.AddCommand).ExecuteAsync();
             await Task.Delay(500);
             Assert.Equal(Text(host, "error_playlist_not_valid"), LastToast());
 
             Assert.False(result.IsCompleted);
             Assert.Contains(viewModel, host.Setup.Presenter.Stack);
-            Assert.Equal(0, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+            Assert.Equal(0, await host.Resolve<IPlaylistQuery>().NumberOfPlaylistsAsync());
         }
 
         [Fact]
         public async Task EditedUrlReplacesThePlaylistsContent()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var stored = await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
-            var entries = await Resolve<IMyTVRestService>(host).GetFreeIptvEntriesAsync();
+            var entries = await host.Resolve<IMyTVRestService>().GetFreeIptvEntriesAsync();
             var german = entries.Result.Single(e => e.Country == "DE");
 
             var (viewModel, result) = await ShowAsync<EditPlaylistUrlViewModel>(host, n => n.Navigate<EditPlaylistUrlViewModel, Playlist, Playlist>(stored));
@@ -201,7 +177,7 @@ namespace MyTV.Tests
             await result.WaitAsync(Wait);
             Assert.True((await completed).Success);
 
-            var edited = (await Resolve<IPlaylistQuery>(host).GetAllAsync(recursive: true)).Single();
+            var edited = (await host.Resolve<IPlaylistQuery>().GetAllAsync(recursive: true)).Single();
             Assert.Equal((stored.Id, "German news", german.Url), (edited.Id, edited.Name, edited.M3UUrl));
             Assert.DoesNotContain(edited.Sections, s => s.Name == "Live");
             Assert.Equal(PlaylistProcessingState.None, edited.PlaylistProcessingState);
@@ -210,8 +186,8 @@ namespace MyTV.Tests
         [Fact]
         public async Task SharedPlaylistIsAddedByCodeAndPasswordAndAWrongPasswordRefused()
         {
-            using var host = await StartAsync();
-            var ticket = await Resolve<IMyTVRestService>(host).SharePlaylistAsync(new Uri(await DemoUrlAsync(host)), "s3cret");
+            using var host = await AppHost.StartAsync();
+            var ticket = await host.Resolve<IMyTVRestService>().SharePlaylistAsync(new Uri(await DemoUrlAsync(host)), "s3cret");
 
             var (viewModel, result) = await ShowAsync<AddPlaylistCodeViewModel>(host, n => n.Navigate<AddPlaylistCodeViewModel, Playlist>());
             viewModel.Code = ticket.Result;
@@ -224,7 +200,7 @@ namespace MyTV.Tests
             await ((MvvmCross.Commands.MvxAsyncCommand)viewModel.EditCommand).ExecuteAsync();
             Assert.False((await refused).Success);
             Assert.False(result.IsCompleted);
-            Assert.Equal(0, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+            Assert.Equal(0, await host.Resolve<IPlaylistQuery>().NumberOfPlaylistsAsync());
 
             var completed = NextCompletedAsync(host);
             viewModel.Name = "Shared news";
@@ -234,7 +210,7 @@ namespace MyTV.Tests
             var message = await completed;
             Assert.True(message.Success);
             Assert.Equal(ticket.Result, message.TicketId);
-            var stored = await Resolve<IPlaylistQuery>(host).GetByTicketIdAsync(ticket.Result, recursive: true);
+            var stored = await host.Resolve<IPlaylistQuery>().GetByTicketIdAsync(ticket.Result, recursive: true);
             Assert.Equal((playlist.Id, "Shared news"), (stored.Id, stored.Name));
             Assert.Equal(new[] { "Live", "News", "Movies", "Series" }, stored.Sections.Select(s => s.Name));
         }
@@ -242,7 +218,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task FreeIptvPlaylistIsAddedByCountry()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var (viewModel, result) = await ShowAsync<AddPlaylistFreeIptvViewModel>(host, n => n.Navigate<AddPlaylistFreeIptvViewModel, Playlist>());
 
             Assert.Equal(new[] { "DE", "FR", "UK" }, viewModel.AllCountriesAndSubdiv.Select(e => e.Country));
@@ -254,7 +230,7 @@ namespace MyTV.Tests
             var playlist = await result.WaitAsync(Wait);
             Assert.True((await completed).Success);
 
-            var stored = await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value, recursive: true);
+            var stored = await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value, recursive: true);
             Assert.Equal("French news", stored.Name);
             Assert.Equal("FR Info", stored.Sections.Single().Channels.Single().Name);
 
@@ -266,9 +242,9 @@ namespace MyTV.Tests
         [Fact]
         public async Task XtreamCodesPlaylistIsTheAccountsListOnTheServer()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             using var server = new HttpListener();
-            var port = FreePort();
+            var port = AppHost.FreePort();
             server.Prefixes.Add($"http://127.0.0.1:{port}/");
             server.Start();
             var asked = ServeOnceAsync(server, "#EXTM3U\n#EXTINF:-1 tvg-id=\"x.one\" group-title=\"Sport\",Sport One\nhttp://127.0.0.1/sport1.ts\n");
@@ -287,14 +263,14 @@ namespace MyTV.Tests
             Assert.True((await completed).Success);
 
             Assert.Equal("/get.php?username=user&password=p%26ss&type=m3u_plus&output=ts", await asked);
-            var stored = await Resolve<IPlaylistQuery>(host).GetSingleAsync(playlist.Id.Value, recursive: true);
+            var stored = await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value, recursive: true);
             Assert.Equal(("Sport", "Sport One"), (stored.Sections.Single().Name, stored.Sections.Single().Channels.Single().Name));
         }
 
         [Fact]
         public async Task PlaylistsScreensAddCommandOpensTheScreenOfTheKindChosen()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var grid = await host.WaitForScreenAsync<PlaylistsViewModel>();
             var answers = ((UserDialogs)UserDialogs.Instance).Answers;
 
@@ -318,7 +294,7 @@ namespace MyTV.Tests
         [Fact]
         public async Task PlaylistsMoreCommandEditsSetsReloadingSharesReloadsAndDeletesAPlaylist()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
             var grid = await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators?.Count == 1);
             var answers = ((UserDialogs)UserDialogs.Instance).Answers;
@@ -351,7 +327,7 @@ namespace MyTV.Tests
             var code = LastToast().Substring(Text(host, "playlist_share").Length + 2);
             answers.Enqueue(Text(host, "delete"));
             await grid.MoreRowCommand.ExecuteAsync(demo);
-            Assert.Equal(0, await Resolve<IPlaylistQuery>(host).NumberOfPlaylistsAsync());
+            Assert.Equal(0, await host.Resolve<IPlaylistQuery>().NumberOfPlaylistsAsync());
             answers.Enqueue(Text(host, "add_playlist_from_code"));
             grid.AddPlaylistCommand.Execute();
             var add = await host.WaitForScreenAsync<AddPlaylistCodeViewModel>();
@@ -363,9 +339,9 @@ namespace MyTV.Tests
         [Fact]
         public async Task ScheduledReloaderQueuesThePlaylistsDueForReloading()
         {
-            using var host = await StartAsync();
+            using var host = await AppHost.StartAsync();
             var stored = await AddByUrlAsync(host, "Demo", await DemoUrlAsync(host));
-            var playlistCommand = Resolve<IPlaylistCommand>(host);
+            var playlistCommand = host.Resolve<IPlaylistCommand>();
             await playlistCommand.SaveAsync(new Playlist { Name = "Weekly, a day old", M3UUrl = "http://127.0.0.1/weekly.m3u", UpdateFrequency = UpdateFrequency.Weekly, LastRetrieveDate = DateTime.UtcNow.AddDays(-1) });
             await playlistCommand.SaveAsync(new Playlist { Name = "Never reloaded", M3UUrl = "http://127.0.0.1/never.m3u", LastRetrieveDate = DateTime.UtcNow.AddYears(-1) });
             var monthly = await playlistCommand.SaveAsync(new Playlist { Name = "Monthly, two months old", M3UUrl = "http://127.0.0.1/monthly.m3u", UpdateFrequency = UpdateFrequency.Monthly, LastRetrieveDate = DateTime.UtcNow.AddMonths(-2) });
@@ -373,7 +349,7 @@ namespace MyTV.Tests
             var queue = new RecordingQueue();
             host.Setup.IoCProvider.RegisterSingleton<MelviTra.Contracts.Core.QueuedTaskProcessor.IQueuedTaskProcessor>(queue);
 
-            var job = Resolve<MelviTra.Contracts.Core.JobManager.IJobResolver>(host).Get(typeof(IPlaylistReloaderScheduledJob).FullName);
+            var job = host.Resolve<MelviTra.Contracts.Core.JobManager.IJobResolver>().Get(typeof(IPlaylistReloaderScheduledJob).FullName);
             Assert.True(await job.RunAsync());
 
             Assert.Equal(new[] { monthly.Id }, queue.Jobs.OfType<MyTV.Core.Jobs.PlaylistReloaderInProcessJob>().Select(j => j.Identifier).Select(i => (Guid?)Guid.Parse(i.Split('/').Last())));
@@ -384,8 +360,8 @@ namespace MyTV.Tests
         [Fact]
         public async Task QueuedJobRunsFromItsBeginDateOnceAndNotWhenCleared()
         {
-            using var host = await StartAsync();
-            var queue = Resolve<MelviTra.Contracts.Core.QueuedTaskProcessor.IQueuedTaskProcessor>(host);
+            using var host = await AppHost.StartAsync();
+            var queue = host.Resolve<MelviTra.Contracts.Core.QueuedTaskProcessor.IQueuedTaskProcessor>();
             var runs = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var started = DateTime.UtcNow;
 
@@ -426,15 +402,6 @@ namespace MyTV.Tests
             public Task<bool> RunAsync(CancellationToken cancelToken = default) { this.runs.Enqueue(this.Identifier); return Task.FromResult(true); }
         }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         private static async Task<string> ServeOnceAsync(HttpListener server, string text)
         {
             var context = await server.GetContextAsync();
@@ -443,16 +410,6 @@ namespace MyTV.Tests
             await context.Response.OutputStream.WriteAsync(body);
             context.Response.Close();
             return context.Request.RawUrl;
-        }
-
-        private sealed class IdleProgrammeUpdater : IProgrammeUpdater
-        {
-            public event PropertyChangedEventHandler PropertyChanged;
-            public event EventHandler<BackgroundTaskState> BackgroundTaskStateChanged;
-            public BackgroundTaskState BackgroundTaskState => default;
-            public Task ForceUpdateAsync(Guid? sectionId = default, CancellationToken token = default) => Task.CompletedTask;
-            public void Cancel() { }
-            public void Restart() { }
         }
     }
 }

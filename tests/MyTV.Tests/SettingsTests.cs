@@ -14,11 +14,9 @@ namespace MyTV.Tests
     {
         private static async Task<T> ShowAsync<T>(AppHost host) where T : class
         {
-            await host.Setup.IoCProvider.Resolve<IMvxNavigationService>().Navigate(typeof(T));
+            await host.Resolve<IMvxNavigationService>().Navigate(typeof(T));
             return host.Setup.Presenter.Stack.OfType<T>().Last();
         }
-
-        private static Task<T> WaitForScreenAsync<T>(AppHost host) => host.WaitForScreenAsync<T>();
 
         [Fact]
         public async Task SettingsRowsOpenTheirScreensAndTheSwitchesAreStored()
@@ -28,17 +26,17 @@ namespace MyTV.Tests
             Assert.Equal(new[] { "Streaming", "Download", "Recently watched", "Social", "Custom Programme Guide", "Contact us" }, settings.Settings.Select(s => s.Title));
 
             settings.Settings[4].Command.Execute();
-            var customEpg = await WaitForScreenAsync<CustomEpgViewModel>(host);
+            var customEpg = await host.WaitForScreenAsync<CustomEpgViewModel>();
             Assert.All(new[] { customEpg.SettingsUrlLabel, customEpg.SettingsUrlHintText, customEpg.SettingsIsCompressedLabel, customEpg.SettingsRefreshRateLabel, customEpg.SettingsFileTypeLabel }, Assert.NotEmpty);
             settings.Settings[5].Command.Execute();
-            await WaitForScreenAsync<ServiceDeskViewModel>(host);
+            await host.WaitForScreenAsync<ServiceDeskViewModel>();
             settings.Settings[2].Command.Execute();
-            var recents = await WaitForScreenAsync<SettingsRecentViewModel>(host);
+            var recents = await host.WaitForScreenAsync<SettingsRecentViewModel>();
             Assert.True(recents.IsLiveHistoryEnabled);
 
             await ((MvvmCross.Commands.MvxAsyncCommand)recents.Settings[0].Command).ExecuteAsync();
 
-            var stored = await host.Setup.IoCProvider.Resolve<MyTV.DataModel.Contracts.ISettingQuery>().GetBySettingTypeAsync(MyTV.ServiceModel.Enums.SettingType.Recent);
+            var stored = await host.Resolve<MyTV.DataModel.Contracts.ISettingQuery>().GetBySettingTypeAsync(MyTV.ServiceModel.Enums.SettingType.Recent);
             var data = Assert.IsType<MyTV.ServiceModel.RecentSettingData>(stored.SettingData);
             Assert.Equal((0, 6), (data.LiveNumberOfRecents, data.VodNumberOfRecents));
             var reopened = await ShowAsync<SettingsRecentViewModel>(host);
@@ -54,7 +52,7 @@ namespace MyTV.Tests
 
             await download.SaveDownloadPath("Movies");
 
-            var stored = await host.Setup.IoCProvider.Resolve<MyTV.DataModel.Contracts.ISettingQuery>().GetBySettingTypeAsync(MyTV.ServiceModel.Enums.SettingType.Download);
+            var stored = await host.Resolve<MyTV.DataModel.Contracts.ISettingQuery>().GetBySettingTypeAsync(MyTV.ServiceModel.Enums.SettingType.Download);
             var path = Assert.IsType<MyTV.ServiceModel.DownloadSettingData>(stored.SettingData).DownloadPath;
             Assert.Equal(Path.Combine(host.Setup.DataFolder, "Movies"), path);
             Assert.True(Directory.Exists(path));

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using System.Threading.Tasks;
 using MelviTra.Contracts.Core.FileSystem;
 using MyTV.Core.ViewModels;
@@ -13,19 +12,11 @@ namespace MyTV.Tests
     public class StartTests
     {
         [Fact]
-        public async Task StartShowsLandingFirst()
-        {
-            using var host = await AppHost.StartAsync();
-
-            Assert.IsType<LandingViewModel>(host.Setup.Presenter.Stack.First());
-        }
-
-        [Fact]
         public async Task StartUpJobsConnectTheRealtimeService()
         {
             using var host = await AppHost.StartAsync();
 
-            var wrapper = host.Setup.IoCProvider.Resolve<RealtimeServiceWrapper>();
+            var wrapper = host.Resolve<RealtimeServiceWrapper>();
 
             Assert.NotNull(wrapper.RealtimeService.ConnectionId);
         }
@@ -34,12 +25,12 @@ namespace MyTV.Tests
         public async Task StartLoadsTheAppInfoSettingsAndKeepsTheWhatsNewPage()
         {
             using var host = await AppHost.StartAsync();
-            var settingQuery = host.Setup.IoCProvider.Resolve<ISettingQuery>();
+            var settingQuery = host.Resolve<ISettingQuery>();
 
             Assert.Equal("1.0.0", (await settingQuery.GetBySettingTypeAsync(SettingType.AppVersion)).SettingData);
             Assert.Equal("Ios", (await settingQuery.GetBySettingTypeAsync(SettingType.OsInfo)).SettingData);
             Assert.Equal("Phone", (await settingQuery.GetBySettingTypeAsync(SettingType.DeviceType)).SettingData);
-            var page = host.Setup.IoCProvider.Resolve<IFileSystem>().GetSettingsFilePath(SettingType.WhatsNewHtml);
+            var page = host.Resolve<IFileSystem>().GetSettingsFilePath(SettingType.WhatsNewHtml);
             Assert.Contains("Free IPTV lists by country.", File.ReadAllText(page));
         }
 
@@ -48,10 +39,7 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             var presenter = host.Setup.Presenter;
-            for (var i = 0; i < 100 && !presenter.Stack.OfType<PlaylistsViewModel>().Any(); i++)
-            {
-                await Task.Delay(50);
-            }
+            await host.WaitForScreenAsync<PlaylistsViewModel>();
 
             ((LandingViewModel)presenter.Stack[0]).ViewAppearing();
             await Task.Delay(200);

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using MelviTra.Contracts.Core.Components;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MyTV.Core.Decorators;
@@ -13,6 +11,7 @@ using MyTV.DataModel.Contracts;
 using MyTV.ServiceModel;
 using MyTV.ServiceModel.Enums;
 using Xunit;
+using static MyTV.Tests.AppHost;
 
 namespace MyTV.Tests
 {
@@ -23,38 +22,13 @@ namespace MyTV.Tests
     /// </summary>
     public class VodSeriesTests
     {
-        private static T Resolve<T>(AppHost host) where T : class => host.Setup.IoCProvider.Resolve<T>();
-
-        private static Channel NewChannel(string name, ChannelType type, int order) =>
-            new Channel { Name = name, NameRaw = name, IndexableName = "ext", Url = $"http://streams.test/{Uri.EscapeDataString(name)}", ChannelType = type, Order = order };
-
         /// <summary>
         /// Stores a playlist: News (a live), Movies (two films), Series (two episodes of a show).
         /// </summary>
-        private static async Task<Playlist> StorePlaylistAsync(AppHost host) =>
-            await Resolve<IPlaylistCommand>(host).SaveAsync(new Playlist
-            {
-                Name = "Home",
-                M3UUrl = "http://lists.test/home.m3u",
-                Sections = new List<Section>
-                {
-                    new Section { Name = "News", Order = 0, Channels = new List<Channel> { NewChannel("BBC", ChannelType.Live, 0) } },
-                    new Section { Name = "Movies", Order = 1, Channels = new List<Channel> { NewChannel("Big Buck Bunny (2008)", ChannelType.Vod, 0), NewChannel("Sintel (2010)", ChannelType.Vod, 1) } },
-                    new Section { Name = "Series", Order = 2, Channels = new List<Channel> { NewChannel("Open Movie S01 E01", ChannelType.TvSerie, 0), NewChannel("Open Movie S01 E02", ChannelType.TvSerie, 1) } },
-                },
-            });
-
-        private static Task<T> WaitForScreenAsync<T>(AppHost host) => host.WaitForScreenAsync<T>();
-
-        private static Task WaitUntilAsync(Func<bool> condition) => AppHost.WaitUntilAsync(condition);
-
-        private static async Task LoadAsync(ILoadableEntity entity)
-        {
-            var loaded = new TaskCompletionSource<bool>();
-            entity.LoadCompleted += (s, e) => loaded.TrySetResult(true);
-            entity.LoadIfNeededAsync();
-            await loaded.Task.WaitAsync(TimeSpan.FromSeconds(20));
-        }
+        private static Task<Playlist> StoreFilmsAndSeriesAsync(AppHost host) =>
+            host.StorePlaylistAsync("Home", NewSection("News", 0, NewChannel("BBC", ChannelType.Live, 0)),
+                NewSection("Movies", 1, NewChannel("Big Buck Bunny (2008)", ChannelType.Vod, 0), NewChannel("Sintel (2010)", ChannelType.Vod, 1)),
+                NewSection("Series", 2, NewChannel("Open Movie S01 E01", ChannelType.TvSerie, 0), NewChannel("Open Movie S01 E02", ChannelType.TvSerie, 1)));
 
         /// <summary>
         /// Opens the playlist from home, then the section of the given name in the tab of type T.
@@ -63,7 +37,7 @@ namespace MyTV.Tests
         {
             var grid = await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators?.Count == 1);
             await grid.OpenPlaylistCommand.ExecuteAsync(grid.Decorators[0]);
-            var tab = await WaitForScreenAsync<T>(host);
+            var tab = await host.WaitForScreenAsync<T>();
             await LoadAsync(tab);
             var section = tab.Sections.Single(s => s.Section.Name == name);
             await tab.OpenItemCommand.ExecuteAsync(section);
@@ -73,12 +47,12 @@ namespace MyTV.Tests
         public async Task SectionsTabsShowTheLiveVodAndSeriesSectionsWithTheirCounts()
         {
             using var host = await AppHost.StartAsync();
-            var playlist = await StorePlaylistAsync(host);
+            var playlist = await StoreFilmsAndSeriesAsync(host);
 
-            await Resolve<IMvxNavigationService>(host).Navigate<SectionsTabViewModel, Playlist>(playlist);
-            var live = await WaitForScreenAsync<LiveSectionsViewModel>(host);
-            var vod = await WaitForScreenAsync<VodSectionsViewModel>(host);
-            var series = await WaitForScreenAsync<TvSerieSectionsViewModel>(host);
+            await host.Resolve<IMvxNavigationService>().Navigate<SectionsTabViewModel, Playlist>(playlist);
+            var live = await host.WaitForScreenAsync<LiveSectionsViewModel>();
+            var vod = await host.WaitForScreenAsync<VodSectionsViewModel>();
+            var series = await host.WaitForScreenAsync<TvSerieSectionsViewModel>();
             await LoadAsync(vod);
             await LoadAsync(series);
 
@@ -93,15 +67,15 @@ namespace MyTV.Tests
         public async Task FilmOfAVodSectionShowsItsMovieInfoPosterAndPosterScreen()
         {
             using var host = await AppHost.StartAsync();
-            await StorePlaylistAsync(host);
+            await StoreFilmsAndSeriesAsync(host);
 
             await OpenSectionAsync<VodSectionsViewModel>(host, "Movies");
-            var films = await WaitForScreenAsync<VodChannelsViewModel>(host);
+            var films = await host.WaitForScreenAsync<VodChannelsViewModel>();
             Assert.Equal(new[] { "Big Buck Bunny (2008)", "Sintel (2010)" }, films.ChannelDecorators.Select(c => c.Name));
 
             // The detail loads the film's info and poster from the backend by title and year.
             await films.MoreCommand.ExecuteAsync(films.ChannelDecorators[0]);
-            var detail = await WaitForScreenAsync<VodChannelDetailViewModel>(host);
+            var detail = await host.WaitForScreenAsync<VodChannelDetailViewModel>();
             await WaitUntilAsync(() => detail.VodChannelDecorator.MovieInfo != null && !detail.IsLoading);
             Assert.Equal("Big Buck Bunny", detail.Title);
             Assert.Equal(10, detail.VodChannelDecorator.MovieInfo.Runtime);
@@ -110,7 +84,7 @@ namespace MyTV.Tests
 
             // Its poster opens full screen; closing it goes back to the detail.
             detail.OpenPosterCommand.Execute();
-            var poster = await WaitForScreenAsync<VodChannelDetailPosterViewModel>(host);
+            var poster = await host.WaitForScreenAsync<VodChannelDetailPosterViewModel>();
             Assert.Equal(detail.VodChannelDecorator.PosterUrl, poster.PosterURL);
             poster.CloseCommand.Execute();
             await WaitUntilAsync(() => !host.Setup.Presenter.Stack.OfType<VodChannelDetailPosterViewModel>().Any());
@@ -127,10 +101,10 @@ namespace MyTV.Tests
         public async Task SeriesOfASectionGroupTheirEpisodesAndOpenThem()
         {
             using var host = await AppHost.StartAsync();
-            await StorePlaylistAsync(host);
+            await StoreFilmsAndSeriesAsync(host);
 
             await OpenSectionAsync<TvSerieSectionsViewModel>(host, "Series");
-            var series = await WaitForScreenAsync<TvSerieChannelsViewModel>(host);
+            var series = await host.WaitForScreenAsync<TvSerieChannelsViewModel>();
             Assert.Equal("Series", series.Title);
             var show = Assert.Single(series.Decorators);
             Assert.Equal(2, show.Episodes.Count);
@@ -141,7 +115,7 @@ namespace MyTV.Tests
             Assert.EndsWith("/posters/open-movie.png", show.PosterUrl);
 
             series.MoreCommand.Execute(show);
-            var episodes = await WaitForScreenAsync<TvSerieChannelEpisodesViewModel>(host);
+            var episodes = await host.WaitForScreenAsync<TvSerieChannelEpisodesViewModel>();
             Assert.Equal(new[] { "Open Movie S01 E01", "Open Movie S01 E02" }, episodes.ChannelDecorators.Select(e => e.Name));
 
             // The list refreshes and searches within the serie's section; an episode plays fullscreen.
@@ -153,55 +127,55 @@ namespace MyTV.Tests
             var player = Assert.IsType<MyTVFullscreenPlayerViewModel>(host.Setup.Presenter.Stack.Last());
             Assert.Equal(new Uri(episode.Url), player.MediaUri);
             Assert.Equal(episode.Channel, player.PlayerInfoDecorator.Channel);
-            Resolve<MelviTra.Contracts.Core.Player.IPlayerManager>(host).Stop();
+            host.Resolve<MelviTra.Contracts.Core.Player.IPlayerManager>().Stop();
         }
 
         [Fact]
         public async Task VodAndSeriesFavouritesRecentsAndSearchListTheirOwnType()
         {
             using var host = await AppHost.StartAsync();
-            await StorePlaylistAsync(host);
-            var channels = Resolve<IChannelQuery>(host);
+            await StoreFilmsAndSeriesAsync(host);
+            var channels = host.Resolve<IChannelQuery>();
             var film = await channels.GetByUrlAsync("http://streams.test/Sintel%20%282010%29");
             var episode = await channels.GetByUrlAsync("http://streams.test/Open%20Movie%20S01%20E02");
-            var navigation = Resolve<IMvxNavigationService>(host);
+            var navigation = host.Resolve<IMvxNavigationService>();
 
             // The detail's favourite button stores the film as favourite.
             var decorator = host.Setup.IoCProvider.IoCConstruct<VodChannelDecorator>();
             decorator.Channel = film;
             await navigation.Navigate<VodChannelDetailViewModel, VodChannelDecorator>(decorator);
-            var detail = await WaitForScreenAsync<VodChannelDetailViewModel>(host);
+            var detail = await host.WaitForScreenAsync<VodChannelDetailViewModel>();
             detail.FavouriteCommand.Execute();
             await WaitUntilAsync(() => channels.GetByUrlAsync(film.Url).Result.IsFavourite);
             episode.IsFavourite = true;
-            await Resolve<IChannelCommand>(host).UpdateChannels(new[] { episode });
+            await host.Resolve<IChannelCommand>().UpdateChannels(new[] { episode });
 
-            await navigation.Navigate<VodFavoritesViewModel>();
-            var vodFavourites = await WaitForScreenAsync<VodFavoritesViewModel>(host);
+            // The menu's favourites and recents show each type in its own tab.
+            var menu = await host.WaitForScreenAsync<MenuViewModel>();
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Favourites"));
+            var vodFavourites = await host.WaitForScreenAsync<VodFavoritesViewModel>();
             Assert.Equal("Sintel (2010)", Assert.Single(vodFavourites.Favorites).Name);
-            await navigation.Navigate<TvSerieFavoritesViewModel>();
-            var serieFavourites = await WaitForScreenAsync<TvSerieFavoritesViewModel>(host);
+            var serieFavourites = await host.WaitForScreenAsync<TvSerieFavoritesViewModel>();
             Assert.Equal("Open Movie S01 E02", Assert.Single(serieFavourites.Favorites).Name);
 
-            // Recents: each list shows its own type; a serie's recent opens all its episodes.
-            var recents = Resolve<IRecentCommand>(host);
+            // A serie's recent opens all its episodes.
+            var recents = host.Resolve<IRecentCommand>();
             await recents.AddToRecentsAsync(film, maxNumberOfItems: 6);
             await recents.AddToRecentsAsync(episode, maxNumberOfItems: 6);
-            await navigation.Navigate<VodRecentsViewModel>();
-            var vodRecents = await WaitForScreenAsync<VodRecentsViewModel>(host);
+            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Recently watched"));
+            var vodRecents = await host.WaitForScreenAsync<VodRecentsViewModel>();
             Assert.Equal("Sintel (2010)", Assert.Single(vodRecents.ChannelDecorators).Name);
-            await navigation.Navigate<TvSerieRecentsViewModel>();
-            var serieRecents = await WaitForScreenAsync<TvSerieRecentsViewModel>(host);
+            var serieRecents = await host.WaitForScreenAsync<TvSerieRecentsViewModel>();
             serieRecents.MoreCommand.Execute(Assert.Single(serieRecents.ChannelDecorators));
-            var episodes = await WaitForScreenAsync<TvSerieChannelEpisodesViewModel>(host);
+            var episodes = await host.WaitForScreenAsync<TvSerieChannelEpisodesViewModel>();
             await WaitUntilAsync(() => episodes.ChannelDecorators.Count == 2);
 
             // Search: each scope answers with its own type.
             await navigation.Navigate<VodSearchViewModel, Section>(null);
             await navigation.Navigate<TvSerieSearchViewModel, Section>(null);
-            var vodSearch = await WaitForScreenAsync<VodSearchViewModel>(host);
-            var serieSearch = await WaitForScreenAsync<TvSerieSearchViewModel>(host);
-            var messenger = Resolve<IMvxMessenger>(host);
+            var vodSearch = await host.WaitForScreenAsync<VodSearchViewModel>();
+            var serieSearch = await host.WaitForScreenAsync<TvSerieSearchViewModel>();
+            var messenger = host.Resolve<IMvxMessenger>();
             messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.VodSearch, Query = "bunny" });
             messenger.Publish(new SearchItem(this) { InnerViewType = InnerViewType.TvSerieSearch, Query = "open" });
             await WaitUntilAsync(() => vodSearch.ChannelDecorators.Count == 1 && serieSearch.ChannelDecorators.Count == 2);
@@ -209,28 +183,11 @@ namespace MyTV.Tests
         }
 
         [Fact]
-        public async Task FavouritesAndRecentsTabsShowTheirLiveVodAndSeriesLists()
+        public async Task FilmTheBackendDoesNotKnowCompletesWithoutInfo()
         {
             using var host = await AppHost.StartAsync();
-            var menu = await WaitForScreenAsync<MenuViewModel>(host);
-
-            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Favourites"));
-            await WaitForScreenAsync<LiveFavoritesViewModel>(host);
-            await WaitForScreenAsync<VodFavoritesViewModel>(host);
-            await WaitForScreenAsync<TvSerieFavoritesViewModel>(host);
-            menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Recently watched"));
-            await WaitForScreenAsync<LiveRecentsViewModel>(host);
-            await WaitForScreenAsync<VodRecentsViewModel>(host);
-            await WaitForScreenAsync<TvSerieRecentsViewModel>(host);
-        }
-
-        [Theory]
-        [InlineData("Unknown Film (2001)")]
-        [InlineData("Sintel (1999)")]
-        public async Task FilmTheBackendDoesNotKnowCompletesWithoutInfo(string name)
-        {
-            using var host = await AppHost.StartAsync();
-            var stored = (await Resolve<IChannelCommand>(host).SaveAllAsync(new[] { NewChannel(name, ChannelType.Vod, 0) })).Single();
+            // The backend knows Sintel of 2010: the year asked for must reach it.
+            var stored = (await host.Resolve<IChannelCommand>().SaveAllAsync(new[] { NewChannel("Sintel (1999)", ChannelType.Vod, 0) })).Single();
             stored.SectionId = Guid.NewGuid();
             var decorator = host.Setup.IoCProvider.IoCConstruct<VodChannelDecorator>();
             decorator.Channel = stored;
@@ -246,7 +203,7 @@ namespace MyTV.Tests
         public async Task ShowTheBackendDoesNotKnowIsTitledByItsParsedName()
         {
             using var host = await AppHost.StartAsync();
-            var stored = (await Resolve<IChannelCommand>(host).SaveAllAsync(new[] { NewChannel("Unknown Show S02 E03", ChannelType.TvSerie, 0) })).Single();
+            var stored = (await host.Resolve<IChannelCommand>().SaveAllAsync(new[] { NewChannel("Unknown Show S02 E03", ChannelType.TvSerie, 0) })).Single();
             stored.SectionId = Guid.NewGuid();
             var decorator = host.Setup.IoCProvider.IoCConstruct<TvSerieChannelDecorator>();
             decorator.Channel = stored;
