@@ -129,7 +129,7 @@ namespace MyTV.Tests
             var now = DateTime.UtcNow;
             await host.Resolve<IProgrammeCommand>().SaveAllAsync(new[] { new Programme { IndexableName = "demo.one", Title = "Kept", StartDate = now.AddHours(-1), EndDate = now.AddHours(1) } });
             // The REST service is built on first use from the API root setting: no server listens there.
-            Settings.Instance.ApiRoot = "http://127.0.0.1:9";
+            Settings.Instance.ApiRoot = $"http://127.0.0.1:{AppHost.FreePort()}";
 
             await host.Resolve<IProgrammeUpdater>().ForceUpdateAsync();
 
