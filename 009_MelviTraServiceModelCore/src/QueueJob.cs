@@ -10,12 +10,12 @@ namespace MelviTra.ServiceModel.Core
         Task _task;
         string _name;
 
-        public Guid? Id { get => _id; set => _id = value; }
+        public Guid? Id { set => _id = value; }
 
         /// <summary>
         /// The task is only stored. It is neither started nor awaited here.
         /// </summary>
-        public Task Task { get => _task; set => _task = value; }
+        public Task Task { set => _task = value; }
 
         public string Name { get => _name; set => _name = value; }
 

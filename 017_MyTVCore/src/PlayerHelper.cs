@@ -32,8 +32,6 @@ namespace MyTV.Core
         protected PlayerInfoDecorator PlayerInfoDecorator
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return this.playerInfoDecorator; }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set { this.playerInfoDecorator = value; }
         }
 

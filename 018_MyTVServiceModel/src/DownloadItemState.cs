@@ -24,11 +24,11 @@ namespace MyTV.ServiceModel
         // P - PROPERTIES
         // -----------------------
 
-        public DownloadStatus Status { get => _item.DownloadStatus; set => _item.DownloadStatus = value; }
+        public DownloadStatus Status => _item.DownloadStatus;
 
-        public string Url { get => _item.Url; set => _item.Url = value; }
+        public string Url => _item.Url;
 
-        public string FileName { get => _item.Path; set => _item.Path = value; }
+        public string FileName => _item.Path;
 
         public DownloadItemProgress Progress => new DownloadItemProgress(_item);
     }

@@ -188,7 +188,7 @@ namespace MelviTra.Player.Core
         /// <value>
         /// The position.
         /// </value>
-        public float Position { get => MediaPlayer.Position; [MethodImpl(MethodImplOptions.NoInlining)] set => MediaPlayer.Position = value; }
+        public float Position { [MethodImpl(MethodImplOptions.NoInlining)] set => MediaPlayer.Position = value; }
 
         /// <summary>
         /// Gets the playback rate.

@@ -1,5 +1,3 @@
-using System;
-
 namespace Backend.Abstractions.DataModel;
 
 /// <summary>
@@ -7,5 +5,4 @@ namespace Backend.Abstractions.DataModel;
 /// </summary>
 public interface IHasLastModifiedDate
 {
-    DateTime LastModifiedDate { get; set; }
 }

@@ -23,14 +23,7 @@ namespace Acr.UserDialogs
     public enum InputType
     {
         Default,
-        EmailAddress,
-        Name,
-        Number,
-        DecimalNumber,
-        Password,
-        NumericPassword,
-        Phone,
-        Url
+        Password
     }
 
     /// <summary>
@@ -47,8 +40,6 @@ namespace Acr.UserDialogs
         public bool Ok { get; }
 
         public string Text { get; }
-
-        public string Value => this.Text;
     }
 
     public class UserDialogs : IUserDialogs

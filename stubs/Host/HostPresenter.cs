@@ -93,8 +93,6 @@ namespace MyTV.Host
             return Task.FromResult(true);
         }
 
-        public Task<bool> ChangePresentation(MvxPresentationHint hint) => Task.FromResult(true);
-
         private static void Appear(IMvxViewModel viewModel)
         {
             var outer = Appearing.Value;

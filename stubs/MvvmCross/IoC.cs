@@ -12,8 +12,6 @@ namespace MvvmCross
     public static class Mvx
     {
         public static IMvxIoCProvider IoCProvider { get; set; }
-
-        public static T GetSingleton<T>() where T : class => IoCProvider.Resolve<T>();
     }
 }
 
@@ -31,7 +29,6 @@ namespace MvvmCross.IoC
         void RegisterSingleton<TInterface>(TInterface instance) where TInterface : class;
         void RegisterSingleton<TInterface>(Func<TInterface> factory) where TInterface : class;
         void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface;
-        void ConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface;
         void RegisterType<TInterface, TType>() where TInterface : class where TType : class, TInterface;
         void RegisterType<TInterface>(Func<TInterface> factory) where TInterface : class;
         void RegisterType(Type interfaceType, Type implementationType);
@@ -98,9 +95,6 @@ namespace MvvmCross.IoC
 
         public void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface =>
             this.factories[typeof(TInterface)] = Lazy(() => this.IoCConstruct(typeof(TType)));
-
-        public void ConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface =>
-            this.RegisterSingleton<TInterface>((TInterface)this.IoCConstruct(typeof(TType)));
 
         public void RegisterType<TInterface, TType>() where TInterface : class where TType : class, TInterface =>
             this.RegisterType(typeof(TInterface), typeof(TType));

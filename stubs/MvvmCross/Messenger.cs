@@ -32,7 +32,6 @@ namespace MvvmCross.Plugin.Messenger
         void Publish<TMessage>(TMessage message) where TMessage : MvxMessage;
         MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage;
         MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage;
-        void Unsubscribe<TMessage>(MvxSubscriptionToken token) where TMessage : MvxMessage;
     }
 
     /// <summary>
@@ -62,7 +61,5 @@ namespace MvvmCross.Plugin.Messenger
 
         public MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage =>
             this.Subscribe(deliveryAction);
-
-        public void Unsubscribe<TMessage>(MvxSubscriptionToken token) where TMessage : MvxMessage => token.Dispose();
     }
 }

@@ -28,8 +28,6 @@ namespace MvvmCross.Navigation
         Task<bool> Close(IMvxViewModel viewModel, CancellationToken cancellationToken = default);
 
         Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result, CancellationToken cancellationToken = default);
-
-        Task<bool> ChangePresentation(MvxPresentationHint hint, CancellationToken cancellationToken = default);
     }
 
     /// <summary>
@@ -99,9 +97,6 @@ namespace MvvmCross.Navigation
             return closed;
         }
 
-        public Task<bool> ChangePresentation(MvxPresentationHint hint, CancellationToken cancellationToken = default) =>
-            this.Presenter.ChangePresentation(hint);
-
         protected async Task<bool> ShowAsync(IMvxViewModel viewModel, IMvxBundle presentationBundle)
         {
             await viewModel.Initialize().ConfigureAwait(false);
@@ -132,6 +127,5 @@ namespace MvvmCross.Views
     {
         Task<bool> Show(MvxViewModelRequest request);
         Task<bool> Close(IMvxViewModel viewModel);
-        Task<bool> ChangePresentation(MvxPresentationHint hint);
     }
 }

@@ -10,7 +10,6 @@ namespace MvvmCross.Converters
     public interface IMvxValueConverter
     {
         object Convert(object value, Type targetType, object parameter, CultureInfo culture);
-        object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
     }
 
     public abstract class MvxValueConverter<TFrom, TTo> : IMvxValueConverter
@@ -18,15 +17,8 @@ namespace MvvmCross.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
             this.Convert(value is TFrom from ? from : default, targetType, parameter, culture);
 
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
-            this.ConvertBack(value is TTo to ? to : default, targetType, parameter, culture);
-
         protected virtual TTo Convert(TFrom value, Type targetType, object parameter, CultureInfo culture) =>
-            throw new NotSupportedException();
-
-        protected virtual TFrom ConvertBack(TTo value, Type targetType, object parameter, CultureInfo culture) =>
-            throw new NotSupportedException();
-    }
+            throw new NotSupportedException();    }
 }
 
 namespace MvvmCross.Localization
@@ -56,7 +48,6 @@ namespace MvvmCross.Base
 {
     public interface IMvxMainThreadAsyncDispatcher
     {
-        bool IsOnMainThread { get; }
         Task ExecuteOnMainThreadAsync(Action action, bool maskExceptions = true);
         Task ExecuteOnMainThreadAsync(Func<Task> action, bool maskExceptions = true);
     }
@@ -67,8 +58,6 @@ namespace MvvmCross.Base
     /// </summary>
     public class MvxMainThreadAsyncDispatcher : IMvxMainThreadAsyncDispatcher
     {
-        public bool IsOnMainThread => true;
-
         public Task ExecuteOnMainThreadAsync(Action action, bool maskExceptions = true) =>
             this.ExecuteOnMainThreadAsync(() =>
             {
@@ -95,7 +84,6 @@ namespace MvvmCross.Presenters.Attributes
     public abstract class MvxBasePresentationAttribute : Attribute
     {
         public Type ViewModelType { get; set; }
-        public Type ViewType { get; set; }
     }
 }
 

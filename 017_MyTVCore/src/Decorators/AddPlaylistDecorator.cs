@@ -11,7 +11,6 @@ namespace MyTV.Core.Decorators
 
         public Playlist Playlist
         {
-            get => playlist;
             set
             {
                 playlist = value;

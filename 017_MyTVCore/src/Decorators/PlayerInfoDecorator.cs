@@ -21,7 +21,7 @@ namespace MyTV.Core.Decorators
       Section _section;
       public Section Section
       {
-         get => _section; set => _section = value;
+         set => _section = value;
       }
 
       Channel _channel;
@@ -33,7 +33,7 @@ namespace MyTV.Core.Decorators
       MovieInfo _movieInfo;
       public MovieInfo MovieInfo
       {
-         get => _movieInfo; set => _movieInfo = value;
+         set => _movieInfo = value;
       }
 
       Uri _mediaUri;
@@ -49,13 +49,13 @@ namespace MyTV.Core.Decorators
       Programme _currentProgramme;
       public Programme CurrentProgramme
       {
-         get => _currentProgramme; set => _currentProgramme = value;
+         set => _currentProgramme = value;
       }
 
       Programme _nextProgramme;
       public Programme NextProgramme
       {
-         get => _nextProgramme; set => _nextProgramme = value;
+         set => _nextProgramme = value;
       }
 
       public string CurrentProgrammeTitle => _currentProgramme == null

@@ -22,7 +22,6 @@ namespace MyTV.Core.Decorators
       PlaylistAction _playlistAction;
       public PlaylistAction PlaylistAction
       {
-         get => _playlistAction;
          set => _playlistAction = value;
       }
 

@@ -11,28 +11,24 @@ namespace MyTV.Core.Decorators
       EPGGridProgrammeDecorator programmeDecorator;
       public EPGGridProgrammeDecorator ProgrammeDecorator
       {
-         get => programmeDecorator;
          set => programmeDecorator = value;
       }
 
       IMvxCommand doReminderRequestedCommand;
       public IMvxCommand DoReminderRequestedCommand
       {
-         get => doReminderRequestedCommand;
          set => doReminderRequestedCommand = value;
       }
 
       IMvxCommand doCancelDownloadProgrammeCommand;
       public IMvxCommand DoCancelDownloadProgrammeCommand
       {
-         get => doCancelDownloadProgrammeCommand;
          set => doCancelDownloadProgrammeCommand = value;
       }
 
       IMvxCommand doDownloadProgrammeAsyncCommand;
       public IMvxCommand DoDownloadProgrammeAsyncCommand
       {
-         get => doDownloadProgrammeAsyncCommand;
          set => doDownloadProgrammeAsyncCommand = value;
       }
 

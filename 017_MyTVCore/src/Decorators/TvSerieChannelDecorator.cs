@@ -68,7 +68,6 @@ namespace MyTV.Core.Decorators
 		private bool isSelected;
 		public bool IsSelected
 		{
-			get => isSelected;
 			set => isSelected = value;
 		}
 

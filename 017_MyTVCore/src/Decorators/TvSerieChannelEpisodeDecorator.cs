@@ -11,7 +11,6 @@ namespace MyTV.Core.Decorators
 		/// </summary>
 		public TvShowInfo MovieInfo
 		{
-			get => movieInfo;
 			set
 			{
 				movieInfo = value;

@@ -872,24 +872,6 @@ namespace MyTV.Core.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Insert your username here.
-        /// </summary>
-        internal static string playlist_username_hint {
-            get {
-                return ResourceManager.GetString("playlist_username_hint", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Insert your password here.
-        /// </summary>
-        internal static string playlist_password_hint {
-            get {
-                return ResourceManager.GetString("playlist_password_hint", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Looks up a localized string similar to The recovery code is wrong or corresponds to no data in our database.
         ///
         ///Please contact our customer care for help..

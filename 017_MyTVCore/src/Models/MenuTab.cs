@@ -11,7 +11,7 @@ namespace MyTV.Core.Models
         private string title;
         private IMvxCommand command;
 
-        public string Title { get => title; set => title = value; }
-        public IMvxCommand Command { get => command; set => command = value; }
+        public string Title { set => title = value; }
+        public IMvxCommand Command { set => command = value; }
     }
 }

@@ -31,17 +31,11 @@ namespace MyTV.Core.ViewModels
 			this.logger = logger;
 			this.CloseCommand = new MvxAsyncCommand(() => this.NavigationService.Close(this));
 			this.DoneCommand = new MvxAsyncCommand(this.DoDoneCommandAsync);
-			this.RefreshRatePickerViewSelectedChangedCommand = new MvxCommand<CustomEpgRefreshRate>(this.DoRefreshRatePickerViewSelectedChangedCommand);
-			this.FileTypePickerViewSelectedChangedCommand = new MvxCommand<CustomEpgFileType>(this.DoFileTypePickerViewSelectedChangedCommand);
 		}
 
 		public IMvxCommand CloseCommand { get; }
 
 		public IMvxCommand DoneCommand { get; }
-
-		public IMvxCommand<CustomEpgRefreshRate> RefreshRatePickerViewSelectedChangedCommand { get; }
-
-		public IMvxCommand<CustomEpgFileType> FileTypePickerViewSelectedChangedCommand { get; }
 
 		public string SettingsName => this.textProvider.GetText("settings_customepg_title");
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using MyTV.ServiceModel;
 
@@ -10,21 +9,9 @@ namespace MyTV.Core.ViewModels
     /// </summary>
     public class FreeIptvViewModel : MvxNavigationViewModel<IList<FreeIptvEntry>, FreeIptvEntry>
     {
-        public FreeIptvViewModel()
-        {
-            this.SelectCommand = new MvxCommand<FreeIptvEntry>(entry => this.NavigationService.Close(this, entry));
-        }
-
-        public IList<FreeIptvEntry> Entries { get; private set; }
-
-        /// <summary>
-        /// Closes with the chosen entry.
-        /// </summary>
-        public IMvxCommand<FreeIptvEntry> SelectCommand { get; }
-
 		public override void Prepare(IList<FreeIptvEntry> parameter)
 		{
-			this.Entries = parameter;
+			
 		}
 
 	}

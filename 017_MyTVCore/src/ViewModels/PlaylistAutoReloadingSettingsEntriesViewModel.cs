@@ -5,6 +5,7 @@ using MvvmCross.Commands;
 using MvvmCross.Localization;
 using MvvmCross.ViewModels;
 using MyTV.Core.Decorators;
+using MyTV.Core.Extensions;
 using MyTV.Core.Models;
 using MyTV.ServiceModel.Enums;
 
@@ -22,24 +23,8 @@ namespace MyTV.Core.ViewModels
         /// </summary>
         public TaskCompletionSource<object> CloseCompletionSource { set; get; }
 
-        public PlaylistAutoReloadingSettingsEntriesViewModel()
-        {
-            this.SelectCommand = new MvxCommand<UpdateFrequency>(frequency => this.NavigationService.Close(this, new Selection<UpdateFrequency>(frequency)));
-        }
-
-        /// <summary>
-        /// The update frequencies offered.
-        /// </summary>
-        public IList<UpdateFrequency> Entries { get; private set; }
-
-        /// <summary>
-        /// Closes with the chosen frequency.
-        /// </summary>
-        public IMvxCommand<UpdateFrequency> SelectCommand { get; }
-
         public void Prepare(IList<UpdateFrequency> parameter)
         {
-            this.Entries = parameter;
         }
     }
 }

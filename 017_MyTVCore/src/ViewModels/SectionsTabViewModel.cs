@@ -34,11 +34,6 @@ namespace MyTV.Core.ViewModels
 
 		public Playlist Playlist { get; private set; }
 
-		/// <summary>
-		/// The live channel the player zapped to last.
-		/// </summary>
-		public LiveChannelDecorator PlayingChannel { get; private set; }
-
 		#endregion
 
 		#region Constructors
@@ -103,7 +98,6 @@ namespace MyTV.Core.ViewModels
 		/// </summary>
 		private Task LoadPlayingProgram(LiveChannelDecorator liveChannelDecorator)
 		{
-			PlayingChannel = liveChannelDecorator;
 			liveChannelDecorator.LoadIfNeededAsync();
 			return Task.CompletedTask;
 		}

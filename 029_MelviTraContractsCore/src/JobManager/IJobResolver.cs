@@ -8,7 +8,6 @@ namespace MelviTra.Contracts.Core.JobManager
     /// </summary>
     public interface IJobResolver
     {
-        IEnumerable<IJob> GetAll();
         IJob Get(string identifier);
         IEnumerable<IJob> GetByType(JobType jobType, string identifier = null);
     }

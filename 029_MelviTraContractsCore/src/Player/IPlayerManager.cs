@@ -31,18 +31,12 @@ namespace MelviTra.Contracts.Core.Player
 
         TrackDescription CurrentSubtitleTrack { get; }
 
-        float Position { get; set; }
-
-        float PlaybackRate { get; }
-
         /// <summary>
         /// The media's length in milliseconds; 0 while unknown or for a live stream.
         /// </summary>
         long Length { get; }
 
         TimeSpan TimeSpanPosition { get; }
-
-        bool IsSeekable { get; }
 
         bool IsPaused { get; }
 
@@ -56,11 +50,7 @@ namespace MelviTra.Contracts.Core.Player
 
         event EventHandler<MediaPlayerMediaEventArgs> Paused;
 
-        event EventHandler<MediaPlayerMediaEventArgs> WillStop;
-
         event EventHandler<MediaPlayerMediaEventArgs> Stopped;
-
-        event EventHandler<MediaPlayerBufferingMediaEventArgs> Buffering;
 
         void CycleAspectRatios();
 
@@ -71,8 +61,6 @@ namespace MelviTra.Contracts.Core.Player
         void SetAudioTrack(TrackDescription trackDescription);
 
         void SetSubtitleTrack(TrackDescription trackDescription);
-
-        void StartDummyPlayer();
 
         void StopDummyPlayer();
     }

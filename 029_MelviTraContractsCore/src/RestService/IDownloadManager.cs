@@ -10,8 +10,6 @@ namespace MelviTra.Contracts.Core.RestService
     /// </summary>
     public interface IDownloadManager
     {
-        void CancelDownload(string url);
-
         /// <summary>
         /// The status of the channel's download; none when it is not queued.
         /// </summary>
