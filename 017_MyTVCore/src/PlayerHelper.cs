@@ -25,6 +25,7 @@ namespace MyTV.Core
         private PlayerInfoDecorator playerInfoDecorator;
         private int? watchedUntilPosition;
         private int? writtenPosition;
+        private int maxNumberOfRecents;
 
         /// <summary>
         /// The decorator of the item being played, as PrepareAsync took it.
@@ -65,6 +66,10 @@ namespace MyTV.Core
             this.watchedUntilPosition = isPlaying ? null
                 : await this.GetWatchedUntilPositionAsync(decorator, token).ConfigureAwait(false);
             this.writtenPosition = null;
+            // The history limit stored for the item's kind, the app's own until one is stored.
+            var limits = (await this.settingQuery.GetBySettingTypeAsync(SettingType.Recent, token).ConfigureAwait(false))?.SettingData as RecentSettingData;
+            this.maxNumberOfRecents = limits == null ? this.appConfig.MaxNumberOfRecents
+                : decorator.Channel?.ChannelType == ChannelType.Live ? limits.LiveNumberOfRecents : limits.VodNumberOfRecents;
             this.PlayerInfoDecorator = decorator;
         }
 
@@ -116,18 +121,14 @@ namespace MyTV.Core
                 position = TimeSpan.FromSeconds(seconds);
             }
 
-            // The history limit stored for the channel's kind, the app's own until one is stored;
-            // a history turned off (0) keeps no recent.
-            var limits = (await this.settingQuery.GetBySettingTypeAsync(SettingType.Recent).ConfigureAwait(false))?.SettingData as RecentSettingData;
-            var maxNumberOfItems = limits == null ? this.appConfig.MaxNumberOfRecents
-                : decorator.Channel.ChannelType == ChannelType.Live ? limits.LiveNumberOfRecents : limits.VodNumberOfRecents;
-            if (maxNumberOfItems == 0)
+            // A history turned off (0) keeps no recent.
+            if (this.maxNumberOfRecents == 0)
                 return;
 
             try
             {
                 await this.recentCommand.AddToRecentsAsync(decorator.Channel, position: position,
-                    maxNumberOfItems: maxNumberOfItems).ConfigureAwait(false);
+                    maxNumberOfItems: this.maxNumberOfRecents).ConfigureAwait(false);
             }
             catch (RecordExistsException)
             {
