@@ -91,12 +91,28 @@ namespace MyTV.Tests
         /// </summary>
         public static async Task WaitUntilAsync(Func<bool> condition)
         {
-            for (var i = 0; i < 400 && !condition(); i++)
+            for (var i = 0; i < 400 && !Holds(condition); i++)
             {
                 await Task.Delay(50);
             }
 
             Assert.True(condition());
+        }
+
+        /// <summary>
+        /// A condition may read a list while the app's own thread refills it; such a read counts
+        /// as not yet.
+        /// </summary>
+        private static bool Holds(Func<bool> condition)
+        {
+            try
+            {
+                return condition();
+            }
+            catch (Exception e) when (e is ArgumentOutOfRangeException or InvalidOperationException)
+            {
+                return false;
+            }
         }
 
         /// <summary>

@@ -59,26 +59,26 @@ namespace MyTV.Tests
             using var host = await AppHost.StartAsync();
             var channels = await StoreChannelsAsync(host);
             var recents = host.Resolve<IRecentCommand>();
-            await recents.AddToRecentsAsync(channels[0], maxNumberOfItems: 3);
-            await recents.AddToRecentsAsync(channels[1], maxNumberOfItems: 3);
-            await recents.AddToRecentsAsync(channels[2], maxNumberOfItems: 3);
+            await recents.AddToRecentsAsync(channels[0], maxNumberOfItems: 2);
+            await recents.AddToRecentsAsync(channels[1], maxNumberOfItems: 2);
 
-            // The film is a recent of the VOD list, not of the live one.
+            // The film counts against its own kind's limit, so it drops no live recent, and it is
+            // a recent of the VOD list, not of the live one.
+            await recents.AddToRecentsAsync(channels[2], maxNumberOfItems: 2);
             var menu = await host.WaitForScreenAsync<MenuViewModel>();
             menu.SelectMenuItemCommand.Execute(menu.MenuItems.Single(m => m.Title == "Recently watched"));
             var live = await host.WaitForScreenAsync<LiveRecentsViewModel>();
             await WaitUntilAsync(() => live.ChannelDecorators.Select(c => c.Name).SequenceEqual(new[] { "CNN", "BBC" }));
 
             // Watching BBC again makes it the latest; the open list follows.
-            await Assert.ThrowsAsync<RecordExistsException>(() => recents.AddToRecentsAsync(channels[0], maxNumberOfItems: 3));
-            await WaitUntilAsync(() => live.ChannelDecorators.FirstOrDefault()?.Name == "BBC");
-            Assert.Equal(new[] { "BBC", "CNN" }, live.ChannelDecorators.Select(c => c.Name));
+            await Assert.ThrowsAsync<RecordExistsException>(() => recents.AddToRecentsAsync(channels[0], maxNumberOfItems: 2));
+            await WaitUntilAsync(() => live.ChannelDecorators.Select(c => c.Name).SequenceEqual(new[] { "BBC", "CNN" }));
 
-            // Past the limit the oldest recent (CNN, with the film watched since) goes.
-            var sky = (await host.Resolve<IChannelCommand>().SaveAllAsync(new[] { NewChannel("Sky", ChannelType.Vod) })).Single();
-            await recents.AddToRecentsAsync(sky, maxNumberOfItems: 3);
-            await WaitUntilAsync(() => live.ChannelDecorators.Count == 1);
-            Assert.Equal("BBC", live.ChannelDecorators.Single().Name);
+            // A live channel past the live limit drops the oldest live recent (CNN), not the film.
+            var sky = (await host.Resolve<IChannelCommand>().SaveAllAsync(new[] { NewChannel("Sky", ChannelType.Live) })).Single();
+            await recents.AddToRecentsAsync(sky, maxNumberOfItems: 2);
+            await WaitUntilAsync(() => live.ChannelDecorators.Select(c => c.Name).SequenceEqual(new[] { "Sky", "BBC" }));
+            Assert.Contains(channels[2].Id.ToString(), (await host.Resolve<IRecentQuery>().GetAllAsync()).Select(r => r.EntityUrn));
         }
     }
 }

@@ -73,17 +73,18 @@ namespace MyTV.Tests
         {
             using var host = await AppHost.StartAsync();
             await StoreNewsAndFilmsAsync(host);
-            var channels = (await host.Resolve<IChannelQuery>().GetAllAsync()).ToArray();
+            // Films and episodes count together against the limit of the channels that are not live.
+            var channels = (await host.Resolve<IChannelQuery>().GetAllAsync()).Where(c => c.ChannelType != ChannelType.Live).ToArray();
             var recentCommand = host.Resolve<IRecentCommand>();
             var recentQuery = host.Resolve<IRecentQuery>();
 
-            foreach (var channel in channels.Take(3))
+            foreach (var channel in channels)
             {
-                await recentCommand.AddToRecentsAsync(channel, maxNumberOfItems: 2);
+                await recentCommand.AddToRecentsAsync(channel, maxNumberOfItems: 1);
             }
 
             var recents = (await recentQuery.GetAllAsync()).ToArray();
-            Assert.Equal(new[] { channels[2].Id.ToString(), channels[1].Id.ToString() }, recents.Select(r => r.EntityUrn));
+            Assert.Equal(new[] { channels[1].Id.ToString() }, recents.Select(r => r.EntityUrn));
             Assert.Null(await recentQuery.GetWithChannelAsync(channels[0]));
 
             // A channel already in recents keeps one entry: its position is updated, then the

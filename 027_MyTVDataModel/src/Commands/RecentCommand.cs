@@ -4,6 +4,7 @@ using MvvmCross.Base;
 using MyTV.DataModel.Contracts;
 using MyTV.DataModel.Dao;
 using MyTV.ServiceModel;
+using MyTV.ServiceModel.Enums;
 using MyTV.ServiceModel.Exceptions;
 using System;
 using System.Linq;
@@ -32,7 +33,7 @@ namespace MyTV.DataModel.Commands
         /// <summary>
         /// An existing record updates the position and then throws RecordExistsException. Only a
         /// new record returns a Recent. A recent is known by its channel's id; past
-        /// maxNumberOfItems the oldest recents go.
+        /// maxNumberOfItems the oldest recents of the channel's kind go.
         /// </summary>
         public async Task<Recent> AddToRecentsAsync(Channel channel, CancellationToken token = default, TimeSpan? position = null, int maxNumberOfItems = 10)
         {
@@ -61,8 +62,11 @@ namespace MyTV.DataModel.Commands
             var recent = new Recent { EntityUrn = entityUrn, Position = position };
             await SaveAsync(recent, token).ConfigureAwait(false);
 
-            // The oldest recents past the limit go.
-            if (await connection.ExecuteAsync("DELETE FROM [DbRecent] WHERE [Id] NOT IN (SELECT [Id] FROM [DbRecent] ORDER BY [LastModifiedDate] DESC LIMIT ?)", maxNumberOfItems).ConfigureAwait(false) > 0)
+            // The oldest recents of the channel's kind past the limit go: live channels count
+            // against the live limit, all others (films, episodes) against theirs.
+            var isLive = channel.ChannelType == ChannelType.Live;
+            if (await connection.ExecuteAsync("DELETE FROM [DbRecent] WHERE [Id] IN (SELECT [DbRecent].[Id] FROM [DbRecent] LEFT JOIN [DbChannel] ON [DbChannel].[Id] = [DbRecent].[EntityUrn] " +
+                "WHERE IFNULL([DbChannel].[ChannelType] = ?, 0) = ? ORDER BY [DbRecent].[LastModifiedDate] DESC LIMIT -1 OFFSET ?)", (int)ChannelType.Live, isLive, maxNumberOfItems).ConfigureAwait(false) > 0)
             {
                 RaiseDataModelChanged();
             }
