@@ -318,8 +318,9 @@ namespace MyTV.Tests
             await grid.MoreRowCommand.ExecuteAsync(grid.Decorators[0]);
             Assert.True((await reloaded).Success);
 
-            // Shared under a password, then deleted, its code adds it again from the add command.
-            var demo = (await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators.Count == 1)).Decorators[0];
+            // The grid ends on the reloaded playlist and its count. Shared under a password, then
+            // deleted, its code adds it again from the add command.
+            var demo = (await host.WaitForScreenAsync<PlaylistsViewModel>(g => g.Decorators.SingleOrDefault()?.NumberOfChannels == 5)).Decorators[0];
             answers.Enqueue(Text(host, "playlist_share"));
             answers.Enqueue(Text(host, "ok"));
             answers.Enqueue("s3cret");

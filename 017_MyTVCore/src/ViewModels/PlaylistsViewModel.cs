@@ -10,6 +10,7 @@ using MyTV.DataModel.Contracts;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Threading.Tasks;
 using MyTV.Core.Decorators;
 using MvvmCross.ViewModels;
@@ -29,6 +30,11 @@ namespace MyTV.Core.ViewModels
         private readonly INavigationManager navigationManager;
         private readonly IUserDialogs userDialogs;
         private readonly IAppConfig appConfig;
+
+        /// <summary>
+        /// One rebuild at a time, in the order of the changes, so the grid ends on the store as it is.
+        /// </summary>
+        private readonly SemaphoreSlim loading = new SemaphoreSlim(1, 1);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PlaylistsViewModel(IPlaylistQuery playlistQuery, IPlaylistCommand playlistCommand, INavigationManager navigationManager,
@@ -73,10 +79,18 @@ namespace MyTV.Core.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task PrepareAsync()
         {
-            var decorators = await CreatePlaylistDecorators();
-            // Replaced whole, so a bound view sees one change.
-            Decorators = decorators;
-            await RaisePropertyChanged(nameof(Decorators));
+            await loading.WaitAsync();
+            try
+            {
+                var decorators = await CreatePlaylistDecorators();
+                // Replaced whole, so a bound view sees one change.
+                Decorators = decorators;
+                await RaisePropertyChanged(nameof(Decorators));
+            }
+            finally
+            {
+                loading.Release();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
