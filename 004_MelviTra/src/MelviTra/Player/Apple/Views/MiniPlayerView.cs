@@ -25,6 +25,8 @@ namespace MelviTra.Player.Apple.Views
 
         public IMvxCommand FullscreenCommand { set; private get; }
 
+        private NSObject _orientationObserver;
+
         // MARK: - Protected properties
 
         protected MiniPlayerActionView PlayerActionView { get; private set; }
@@ -224,7 +226,7 @@ namespace MelviTra.Player.Apple.Views
         private void SetupConstraints()
         {
             // Add observer to device orientation changes
-            NSNotificationCenter.DefaultCenter.AddObserver(PlayerConstants.OrientationChangedNotification, DeviceRotated);
+            _orientationObserver = NSNotificationCenter.DefaultCenter.AddObserver(PlayerConstants.OrientationChangedNotification, DeviceRotated);
 
             // The player sits at _playerFrame's origin and size, and BottomControlView fills the
             // space from under it to the bottom edge.
@@ -235,7 +237,6 @@ namespace MelviTra.Player.Apple.Views
             PlayerView.Height().EqualTo(_playerFrame.Height);
 
             BottomControlView.AtLeftTo(this);
-            BottomControlView.AtTopTo(PlayerView);
             BottomControlView.Below(PlayerView, UIConstants.PaddingNone);
             BottomControlView.AtBottomTo(this);
             BottomControlView.AtRightTo(this);
@@ -339,9 +340,6 @@ namespace MelviTra.Player.Apple.Views
 
         private void SetupBindings()
         {
-            // Setup shadow view fullscreen command
-            ShadowView.FullscreenCommand = FullscreenCommand;
-
             var set = this.CreateBindingSet<MiniPlayerView, MiniPlayerViewModel>();
             {
                 set.Bind().For(b => b.Media).To(vm => vm.MediaUri);
@@ -352,6 +350,20 @@ namespace MelviTra.Player.Apple.Views
                 set.Bind().For(b => b.ChromecastDiscovererCommand).To(vm => vm.ChromecastFlingCommand);
             }
             set.Apply();
+
+            // Setup shadow view fullscreen command
+            ShadowView.FullscreenCommand = FullscreenCommand;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _orientationObserver != null)
+            {
+                NSNotificationCenter.DefaultCenter.RemoveObserver(_orientationObserver);
+                _orientationObserver = null;
+            }
+
+            base.Dispose(disposing);
         }
 
         private void DoCycleResumePause()
