@@ -162,8 +162,8 @@ namespace MelviTra.Player.Apple.Views
                 _stopButton.Width().EqualTo().HeightOf(this).Priority(UIConstants.ControlStatePriorityDefaultLow);
                 _stopButton.WithPriority((float)UILayoutPriority.DefaultHigh - 1);
 
-                // Play/pause is constrained to sit below the stop button.
-                _playPauseButton.Below(_stopButton);
+                // The stop button is constrained to sit below play/pause.
+                _stopButton.Below(_playPauseButton);
 
                 _stopButton.TouchUpInside += (sender, args) => StopCommand?.Execute();
             }
@@ -217,9 +217,9 @@ namespace MelviTra.Player.Apple.Views
                     leadingButtonView.Below(_sliderView);
 
                     var skipBackwardButton = _playerActionButtons.FirstOrDefault((button) => (int)button.Tag == (int)PlayerActionType.SkipBackward);
-                    // FixHeight reads the box's Frame height at setup time as a constant, not as a
-                    // live constraint.
-                    skipBackwardButton.RightTo(leadingButtonView, -UIConstants.PaddingDouble).FixHeight(_rewindForwardButtonBounds.Frame.Height);
+                    // The button height follows the box's height as a live constraint.
+                    skipBackwardButton.RightTo(leadingButtonView, -UIConstants.PaddingDouble);
+                    skipBackwardButton.Height().EqualTo().HeightOf(_rewindForwardButtonBounds);
                     skipBackwardButton.WithSameCenterY(_rewindForwardButtonBounds);
                     skipBackwardButton.Below(_sliderView);
                 }
@@ -238,7 +238,8 @@ namespace MelviTra.Player.Apple.Views
                     trailingButtonView.Below(_sliderView);
 
                     var skipForwardButton = _playerActionButtons.FirstOrDefault((button) => (int)button.Tag == (int)PlayerActionType.SkipForward);
-                    skipForwardButton.LeftTo(trailingButtonView, UIConstants.PaddingDouble).FixHeight(_rewindForwardButtonBounds.Frame.Height);
+                    skipForwardButton.LeftTo(trailingButtonView, UIConstants.PaddingDouble);
+                    skipForwardButton.Height().EqualTo().HeightOf(_rewindForwardButtonBounds);
                     skipForwardButton.WithSameCenterY(_rewindForwardButtonBounds);
                     skipForwardButton.Below(_sliderView);
                 }
