@@ -48,8 +48,8 @@ namespace MelviTra.Player.Apple.Views
             TotalLabel.AtBottomTo(this, UIConstants.PaddingNone);
             TotalLabel.AtRightTo(this, -UIConstants.PaddingDefault);
 
-            Slider.Below(ProgressLabel);
-            Slider.Below(TotalLabel);
+            ProgressLabel.Below(Slider);
+            TotalLabel.Below(Slider);
         }
     }
 }
