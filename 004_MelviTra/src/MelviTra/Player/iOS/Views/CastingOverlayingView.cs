@@ -18,6 +18,25 @@ namespace MelviTra.Player.iOS.Views
 {
     public class CastingOverlayingView : UIView
     {
+        private NSObject _isCastingObserver;
+        private bool _isCastingObserverRemoved;
+
+        public override void MovedToWindow()
+        {
+            base.MovedToWindow();
+            if (Window == null && _isCastingObserver != null)
+            {
+                NSNotificationCenter.DefaultCenter.RemoveObserver(_isCastingObserver);
+                _isCastingObserver = null;
+                _isCastingObserverRemoved = true;
+            }
+            else if (Window != null && _isCastingObserverRemoved)
+            {
+                _isCastingObserverRemoved = false;
+                SetupBindings();
+            }
+        }
+
         private void Setup()
         {
             SetupConstraints();
@@ -34,7 +53,7 @@ namespace MelviTra.Player.iOS.Views
         private void SetupBindings()
         {
             // A missing object, or one that is not an NSNumber, counts as not casting.
-            NSNotificationCenter.DefaultCenter.AddObserver(ChromecastController.IsCastingChangedNotification, (notification) => IsCastingChanged(notification.Object, (notification.Object as NSNumber)?.BoolValue ?? false));
+            _isCastingObserver = NSNotificationCenter.DefaultCenter.AddObserver(ChromecastController.IsCastingChangedNotification, (notification) => IsCastingChanged(notification.Object, (notification.Object as NSNumber)?.BoolValue ?? false));
         }
 
         private void IsCastingChanged(object sender, bool isCasting)
