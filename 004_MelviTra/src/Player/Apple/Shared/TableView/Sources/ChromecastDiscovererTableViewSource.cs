@@ -13,20 +13,26 @@ namespace Player.Apple.Shared.TableView.Sources
         /// </summary>
         public ChromecastDiscovererTableViewSource(UITableView tableView) : base(tableView, typeof(UITableViewCell)) { }
 
+        private const int CheckButtonTag = 7301;
+
         public override void WillDisplay(UITableView tableView, UITableViewCell cell, NSIndexPath indexPath)
         {
             cell.BackgroundColor = UIColor.Clear;
             tableView.SeparatorInset = UIEdgeInsets.Zero;
             cell.LayoutMargins = UIEdgeInsets.Zero;
 
+            if (cell.ViewWithTag(CheckButtonTag) != null)
+                return;
+
             var wideView = new UIView(cell.Frame);
             wideView.BackgroundColor = UIColor.LightGray;
-            cell.Add(wideView);
+            cell.InsertSubview(wideView, 0);
 
             // The button is added to the cell itself but constrained against its ContentView, so
             // both must share one hierarchy.
             var filterButton = new UIButton();
             filterButton.TranslatesAutoresizingMaskIntoConstraints = false;
+            filterButton.Tag = CheckButtonTag;
             filterButton.ContentMode = UIViewContentMode.ScaleAspectFit;
             filterButton.TintColor = UIColor.White;
             filterButton.SetTitle("✓", UIControlState.Normal);
