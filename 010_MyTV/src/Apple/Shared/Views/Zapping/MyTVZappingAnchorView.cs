@@ -13,7 +13,7 @@ namespace MyTV.Apple.Shared.Views.Zapping
     /// </summary>
     public class MyTVZappingAnchorView : MvxView
     {
-        private readonly UIBlurEffect blurVisualEffect;
+        private readonly UIBlurEffect blurVisualEffect = UIBlurEffect.FromStyle(UIBlurEffectStyle.Dark);
         private UIVisualEffectView blurView;
         private UIVisualEffectView vibrancyView;
         /// <summary>
