@@ -26,7 +26,7 @@ namespace MyTV.Apple.Shared.Views.Zapping
     /// </summary>
     public class MyTVZappingView : MvxView
     {
-        private readonly UIBlurEffect blurVisualEffect;
+        private readonly UIBlurEffect blurVisualEffect = UIBlurEffect.FromStyle(UIBlurEffectStyle.Dark);
         private UIVisualEffectView blurView;
         private UIVisualEffectView vibrancyView;
         private LoadableEntityTableViewSource tableViewSource;
@@ -136,12 +136,6 @@ namespace MyTV.Apple.Shared.Views.Zapping
                 TranslatesAutoresizingMaskIntoConstraints = false
             };
 
-            tableViewSource = new LoadableEntityTableViewSource(
-                tableView,
-                new EPGGuideCell.Binder(),
-                new EmptyState(() => { })
-            );
-            tableViewSource.RowSelected += OnChannelSelected;
             tableView = new UITableView()
             {
                 RowHeight = EPGGuideCell.RowHeight,
@@ -150,9 +144,15 @@ namespace MyTV.Apple.Shared.Views.Zapping
                 BackgroundColor = Color.EpgBackground,
                 TranslatesAutoresizingMaskIntoConstraints = false,
                 Hidden = true,
-                AllowsSelection = true,
-                Source = tableViewSource
+                AllowsSelection = true
             };
+            tableViewSource = new LoadableEntityTableViewSource(
+                tableView,
+                new EPGGuideCell.Binder(),
+                new EmptyState(() => { })
+            );
+            tableViewSource.RowSelected += OnChannelSelected;
+            tableView.Source = tableViewSource;
 
             vibrancyView = new UIVisualEffectView(UIVibrancyEffect.FromBlurEffect(blurVisualEffect))
             {
