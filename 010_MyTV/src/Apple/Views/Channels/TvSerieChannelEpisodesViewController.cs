@@ -46,6 +46,8 @@ namespace MyTV.Apple.Views.Channels
             base.ViewDidLoad();
 
             NavigationItem.RightBarButtonItem = new UIBarButtonItem();
+
+            SetupBindings();
         }
 
         public override void ViewDidAppear(bool animated)
