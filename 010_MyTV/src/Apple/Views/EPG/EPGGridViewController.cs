@@ -70,10 +70,10 @@ namespace MyTV.Apple.Views.EPG
                     DateTime.Now.Hour,
                     DateTime.Now.Minute,
                     0,
-                    DateTimeKind.Utc
+                    DateTimeKind.Local
                 );
 
-                return (date - DateTime.Today.ToUniversalTime()).TotalSeconds * MyTVConstants.Epg.PixelsPerSecond;
+                return (date - DateTime.Today).TotalSeconds * MyTVConstants.Epg.PixelsPerSecond;
             }
         }
 
@@ -156,11 +156,18 @@ namespace MyTV.Apple.Views.EPG
             base.ViewWillAppear(animated);
 
             Title = ViewModel.SectionName;
+
+            UpdateTimeIndicatorView();
+            timer?.Invalidate();
+            timer = NSTimer.CreateRepeatingScheduledTimer(TimeSpan.FromMinutes(1), UpdateTimeIndicatorView);
         }
 
         public override void ViewWillDisappear(bool animated)
         {
             base.ViewWillDisappear(animated);
+
+            timer?.Invalidate();
+            timer = null;
         }
 
         public override void ViewWillTransitionToSize(CGSize toSize, IUIViewControllerTransitionCoordinator coordinator)
@@ -264,7 +271,7 @@ namespace MyTV.Apple.Views.EPG
 
             timeIndicatorView.TopAnchor.ConstraintEqualTo(collectionViewContainer.TopAnchor).Active = true;
             timeIndicatorView.BottomAnchor.ConstraintEqualTo(collectionViewContainer.BottomAnchor).Active = true;
-            // x = current time offset + TickWidth, computed once here.
+            // x = current time offset + TickWidth, kept current by UpdateTimeIndicatorView.
             timeIndicatorViewLeadingConstraint = timeIndicatorView.LeadingAnchor.ConstraintEqualTo(collectionViewContainer.LeadingAnchor, (nfloat)CurrentTimePosition + collectionViewLayout.TickWidth);
             timeIndicatorViewLeadingConstraint.Active = true;
 
@@ -281,6 +288,7 @@ namespace MyTV.Apple.Views.EPG
         private void OnScrolled(object sender, EventArgs e)
         {
             collectionView.ContentOffset = new CGPoint(headerScrollView.ContentOffset.X, collectionView.ContentOffset.Y);
+            UpdateTimeIndicatorView();
         }
 
         private void OnLoadCompleted(object sender, EventArgs e)
@@ -306,11 +314,12 @@ namespace MyTV.Apple.Views.EPG
 
             var position = CurrentTimePosition - safeAreaPosition;
             
-            headerScrollView.ScrollRectToVisible(new CGRect(position, 0, 0, 0), animated: true);
+            headerScrollView.ScrollRectToVisible(new CGRect(position, 0, headerScrollView.Bounds.Width, headerScrollView.Bounds.Height), animated: true);
         }
 
         private void UpdateTimeIndicatorView(NSTimer t = null)
         {
+            timeIndicatorViewLeadingConstraint.Constant = (nfloat)CurrentTimePosition + collectionViewLayout.TickWidth - headerScrollView.ContentOffset.X;
         }
 
         /// <summary>
@@ -332,8 +341,8 @@ namespace MyTV.Apple.Views.EPG
         {
             var newEvent = eventStore.EventsMatching(
                 eventStore.PredicateForEvents(
-                    (NSDate)DateTime.UtcNow.Add(MyTVConstants.Epg.ProgramReminderDefaultDuration),
-                    (NSDate)DateTime.UtcNow.Add(MyTVConstants.Epg.ProgramReminderDefaultDuration),
+                    (NSDate)programme.ToServiceModel().StartDateTime,
+                    (NSDate)programme.ToServiceModel().StopDateTime,
                     eventStore.Calendars
                 )
             ).FirstOrDefault(x => (DateTime)x.StartDate == programme.ToServiceModel().StartDateTime);
