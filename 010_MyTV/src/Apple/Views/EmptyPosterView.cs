@@ -68,7 +68,7 @@ namespace MyTV.Apple.Views
                     ParagraphStyle = new NSMutableParagraphStyle
                     {
                         LineSpacing = 5,
-                        LineHeightMultiple = 16,
+                        MinimumLineHeight = 16,
                     }
                 };
 
