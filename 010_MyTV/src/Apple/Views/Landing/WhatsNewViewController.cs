@@ -141,7 +141,7 @@ namespace MyTV.Apple.Views.Landing
                 containerStackView.AutoPinEdgesToSuperviewSafeArea(15, new UIEdgeInsets(30, 30, 0, 30));
 
                 // Places the announcements section 25 points below the what's new section.
-                announcementsStackView.AutoPinEdge(ALEdge.Top, ALEdge.Bottom, whatsNewStackView, 25);
+                containerStackView.SetCustomSpacing(25, whatsNewStackView);
 
                 constraintSetup = true;
             }
