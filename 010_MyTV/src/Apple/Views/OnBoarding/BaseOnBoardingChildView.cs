@@ -100,9 +100,9 @@ namespace MyTV.Apple.Views.OnBoarding
 
                 indicator.TriangleDirection(indicatorDirection);
                 indicator.AutoSetDimensions(new CoreGraphics.CGSize(IndicatorHeight, IndicatorHeight));
-                // Left and Top triangles are centred on the horizontal axis, and Right and Bottom
+                // Left and Right triangles are centred on the horizontal axis, and Top and Bottom
                 // triangles on the vertical axis.
-                indicator.AutoAlignAxis(TriangleViewDirection.Left == indicatorDirection || TriangleViewDirection.Top == indicatorDirection ? ALAxis.Horizontal : ALAxis.Vertical, this);
+                indicator.AutoAlignAxis(TriangleViewDirection.Left == indicatorDirection || TriangleViewDirection.Right == indicatorDirection ? ALAxis.Horizontal : ALAxis.Vertical, this);
 
                 blurEffectView.AutoSetDimensions(size);
                 blurEffectView.AutoCenterInSuperView();
@@ -120,7 +120,11 @@ namespace MyTV.Apple.Views.OnBoarding
         void Setup()
         {
             Layer.CornerRadius = 10;
-            Layer.MasksToBounds = true;
+            Layer.MasksToBounds = false;
+            blurEffectView.Layer.CornerRadius = 10;
+            blurEffectView.Layer.MasksToBounds = true;
+            vibrancyEffectView.Layer.CornerRadius = 10;
+            vibrancyEffectView.Layer.MasksToBounds = true;
 
             AddSubviews(blurEffectView, vibrancyEffectView, indicator);
 
