@@ -40,8 +40,14 @@ namespace MyTV.Apple.Views.OnBoarding
         public override void ViewWillDisappear(bool animated)
         {
             base.ViewWillDisappear(animated);
-            // The view is disposed on every disappearance, so it must not be used after this.
-            OnBoardingView.Dispose();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            // The view is disposed together with the controller, so it must not be used after this.
+            if (disposing)
+                OnBoardingView?.Dispose();
+            base.Dispose(disposing);
         }
     }
 }
