@@ -73,7 +73,8 @@ namespace MyTV.Apple.Views.OnBoarding
         /// </summary>
         protected override void AddToLayer()
         {
-            var blurEffect = UIBlurEffect.FromStyle(UIBlurEffectStyle.Regular);
+            var blurEffect = visualEffectView.Effect;
+            visualEffectView.RemoveFromSuperview();
             visualEffectView = new UIVisualEffectView(blurEffect)
             {
                 Frame = Bounds
