@@ -74,7 +74,8 @@ namespace MyTV.Apple.Views.OnBoarding
             // The image starts 10 points below the container top and ends where the label begins.
             // The label fills the bottom.
             imageView.AutoPinEdge(ALEdge.Top, ALEdge.Top, containerView, 10);
-            imageView.AutoPinEdgesToSuperviewEdges(ExcludingEdge.Bottom);
+            imageView.AutoPinEdge(ALEdge.Leading, ALEdge.Leading, containerView, 0);
+            imageView.AutoPinEdge(ALEdge.Trailing, ALEdge.Trailing, containerView, 0);
             imageView.AutoPinEdge(ALEdge.Bottom, ALEdge.Top, label);
 
             label.AutoPinEdgesToSuperviewEdges(ExcludingEdge.Top);
