@@ -12,6 +12,8 @@ namespace MyTV.Apple.Views.OnBoarding
         public CAShapeLayer ShapeLayer { get; }
         public ShapeLayerView(CGRect frame) : base(frame)
         {
+            ShapeLayer = new CAShapeLayer();
+            Layer.AddSublayer(ShapeLayer);
         }
     }
 }
