@@ -16,6 +16,7 @@ namespace MyTV.Apple.Views.Playlists
             MinimumInteritemSpacing = 10;
             MinimumLineSpacing = 10;
             ScrollDirection = UICollectionViewScrollDirection.Vertical;
+            base.PrepareLayout();
         }
     }
 }
