@@ -27,6 +27,14 @@ namespace MyTV.Apple.Views.Sections
                 BackgroundColor = Color.Background,
             };
 
+            tableView = new UITableView
+            {
+                TranslatesAutoresizingMaskIntoConstraints = false,
+                RowHeight = SectionCell.RowHeight,
+                SeparatorColor = Color.CellSeparator,
+                BackgroundColor = Color.Background,
+            };
+
             tableViewSource = new LoadableEntityTableViewSource(
                 tableView,
                 new SectionCell.Binder(),
@@ -38,14 +46,7 @@ namespace MyTV.Apple.Views.Sections
                 ItemsSource = ViewModel.Sections
             };
 
-            tableView = new UITableView
-            {
-                TranslatesAutoresizingMaskIntoConstraints = false,
-                RowHeight = SectionCell.RowHeight,
-                SeparatorColor = Color.CellSeparator,
-                BackgroundColor = Color.Background,
-                Source = tableViewSource,
-            };
+            tableView.Source = tableViewSource;
         }
 
         public override void ViewDidLoad()
