@@ -20,10 +20,17 @@ namespace MyTV.iOS.Utils
             if (string.IsNullOrEmpty(identifier))
                 return false;
 
-            // The whole time range in all calendars is searched, because a null calendar list
+            // The range around the current date in all calendars is searched, because a null calendar list
             // means every calendar. A null result counts as no events.
-            return (store.EventsMatching(store.PredicateForEvents(NSDate.DistantPast, NSDate.DistantFuture, null)) ?? new EKEvent[0])
+            return (store.EventsMatching(CurrentRangePredicate(store)) ?? new EKEvent[0])
                     .Where((EKEvent matched) => matched.Notes != null && matched.Notes.Contains(identifier)).Any();
+        }
+
+        // EventKit searches at most four years, so the range spans 730 days either side of now.
+        private static NSPredicate CurrentRangePredicate(EKEventStore store)
+        {
+            const double span = 730.0 * 24 * 60 * 60;
+            return store.PredicateForEvents(NSDate.FromTimeIntervalSinceNow(-span), NSDate.FromTimeIntervalSinceNow(span), null);
         }
 
         public static void RemoveEventByUrl(EKEventStore store, string identifier)
@@ -31,7 +38,7 @@ namespace MyTV.iOS.Utils
             if (string.IsNullOrEmpty(identifier))
                 return;
             foreach (var calendar in (store.EventsMatching(
-                store.PredicateForEvents(NSDate.DistantPast, NSDate.DistantFuture, null)) ?? new EKEvent[0])
+                CurrentRangePredicate(store)) ?? new EKEvent[0])
                 .Where((EKEvent matched) => matched.Notes != null && matched.Notes.Contains(identifier)))
             {
                 // Each matching event is removed and committed at once. Any error from the removal
