@@ -1,4 +1,5 @@
 using System;
+using Foundation;
 using MelviTra.Components.Apple.Helpers;
 using CoreGraphics;
 using EventKit;
@@ -104,6 +105,18 @@ namespace MyTV.iOS.Views.Details
             set.Bind(imageView).For(v => v.ImageUrl).To(vm => vm.PosterURL);
 
             set.Apply();
+        }
+
+        [Export("viewForZoomingInScrollView:")]
+        public UIView ViewForZoomingInScrollView(UIScrollView sv)
+        {
+            return imageView;
+        }
+
+        [Export("scrollViewDidZoom:")]
+        public void DidZoom(UIScrollView sv)
+        {
+            ScrollViewDidZoom(sv, EventArgs.Empty);
         }
 
         private void ScrollViewDidZoom(object sender, EventArgs e)
