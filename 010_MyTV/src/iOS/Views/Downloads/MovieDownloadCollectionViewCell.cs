@@ -45,9 +45,7 @@ namespace MyTV.iOS.Views.Downloads
                 DownloadSizeLabel.WithSameVerticalCenter(TitleLabel);
                 DayCounterLabel.ToRightOf(TitleLabel);
                 DayCounterLabel.Below(DownloadSizeLabel);
-                DayCounterLabel.WithSameTop(DownloadSizeLabel);
                 DayCounterLabel.WithSameLeft(DownloadSizeLabel);
-                DayCounterLabel.WithSameVerticalCenter(DownloadSizeLabel);
                 // The switch is inset 25 points from the right, not the 16 used elsewhere.
                 ActionSwitch.AtRightOf(ContentView, 25f);
                 ActionSwitch.AtTopOf(ContentView, defaultOffset);
