@@ -203,7 +203,7 @@ namespace MyTV.iOS.Views.Downloads
                             UIApplication.SharedApplication.OpenUrl(new NSUrl(FileSystem.GetUrl(decorator.Model.Path)));
                             break;
                         default:
-                            QuickLookController.Instance.Show(this, ViewModel.EditManager.SelectedItems.Select(d =>  d.Model.Path), index: collectionViewSource.SelectedItemPath.Row);
+                            QuickLookController.Instance.Show(this, ViewModel.GroupedDownloads.Select(d =>  d.Model.Path), index: collectionViewSource.SelectedItemPath.Row);
                             break;
                     }
                 }
