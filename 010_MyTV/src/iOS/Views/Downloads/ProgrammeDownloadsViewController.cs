@@ -61,6 +61,7 @@ namespace MyTV.iOS.Views.Downloads
 
             tableViewSource = new ActionableTableViewSource(tableView, ProgrammeDownloadedTableViewCell.Key);
             tableViewSource.AddTabBarVerticalSpace();
+            tableView.Source = tableViewSource;
 
             // After confirmation, RemoveAll is called with no filter, so every download goes, not
             // a selection. The badge is then refreshed and the table emptied.
