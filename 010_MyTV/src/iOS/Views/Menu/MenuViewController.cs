@@ -59,6 +59,8 @@ namespace MyTV.iOS.Views.Menu
             // The count passed here matches the number of identifiers registered in LoadView.
             tableView.Source = new MenuItemTableViewSource(tableView, ViewModel.MenuItems, this, numberOfMenuItems);
 
+            this.SetupConstraints();
+
             // Setup Bindings
             this.SetupBindings();
         }
@@ -83,7 +85,9 @@ namespace MyTV.iOS.Views.Menu
             // TableView
             View.AddConstraints(new[]
             {
-                tableView.CenterYAnchor.ConstraintEqualTo(this.View.CenterYAnchor)
+                tableView.CenterYAnchor.ConstraintEqualTo(this.View.CenterYAnchor),
+                tableView.LeadingAnchor.ConstraintEqualTo(this.View.LeadingAnchor),
+                tableView.TrailingAnchor.ConstraintEqualTo(this.View.TrailingAnchor)
             });
         }
 
