@@ -171,15 +171,15 @@ namespace MyTV.iOS.Views.PlaylistChooser
             this.TranslatesAutoresizingMaskIntoConstraints = false;
             tableView.TranslatesAutoresizingMaskIntoConstraints = false;
 
-            this.AddConstraint(NSLayoutConstraint.Create(this, NSLayoutAttribute.Left, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Left, 1.0f, 0.0f));
-            this.AddConstraint(NSLayoutConstraint.Create(this, NSLayoutAttribute.Right, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Right, 1.0f, 0.0f));
-            this.AddConstraint(NSLayoutConstraint.Create(this, NSLayoutAttribute.Top, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Top, 1.0f, 0.0f));
-            this.AddConstraint(NSLayoutConstraint.Create(this, NSLayoutAttribute.Height, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Height, 1.0f, 0.0f));
+            this.Superview.AddConstraint(NSLayoutConstraint.Create(this, NSLayoutAttribute.Left, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Left, 1.0f, 0.0f));
+            this.Superview.AddConstraint(NSLayoutConstraint.Create(this, NSLayoutAttribute.Right, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Right, 1.0f, 0.0f));
+            this.Superview.AddConstraint(NSLayoutConstraint.Create(this, NSLayoutAttribute.Top, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Top, 1.0f, 0.0f));
+            this.Superview.AddConstraint(NSLayoutConstraint.Create(this, NSLayoutAttribute.Height, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Height, 1.0f, 0.0f));
 
-            this.AddConstraint(NSLayoutConstraint.Create(tableView, NSLayoutAttribute.Left, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Left, 1.0f, 0.0f));
-            this.AddConstraint(NSLayoutConstraint.Create(tableView, NSLayoutAttribute.Right, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Right, 1.0f, 0.0f));
-            this.AddConstraint(NSLayoutConstraint.Create(tableView, NSLayoutAttribute.Top, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Top, 1.0f, 0.0f));
-            this.AddConstraint(NSLayoutConstraint.Create(tableView, NSLayoutAttribute.Height, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Height, 1.0f, 0.0f));
+            this.Superview.AddConstraint(NSLayoutConstraint.Create(tableView, NSLayoutAttribute.Left, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Left, 1.0f, 0.0f));
+            this.Superview.AddConstraint(NSLayoutConstraint.Create(tableView, NSLayoutAttribute.Right, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Right, 1.0f, 0.0f));
+            this.Superview.AddConstraint(NSLayoutConstraint.Create(tableView, NSLayoutAttribute.Top, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Top, 1.0f, 0.0f));
+            this.Superview.AddConstraint(NSLayoutConstraint.Create(tableView, NSLayoutAttribute.Height, NSLayoutRelation.Equal, this.Superview, NSLayoutAttribute.Height, 1.0f, 0.0f));
         }
     }
 }
