@@ -89,6 +89,7 @@ namespace MyTV.iOS.Views.Playlists
             // Call order only sets subview order; the vertical placement comes from the anchors in
             // SetupConstraints.
             this.SetupPlaylistCountryViews();
+            this.SetupConstraints();
 
             // Setup Bindings
             this.SetupBindings();
