@@ -97,6 +97,8 @@ namespace MyTV.iOS.Views.Playlists
             this.SetupPlaylistUsernameViews();
             this.SetupPlaylistPasswordViews();
 
+            this.SetupConstraints();
+
             // Setup Bindings
             this.SetupBindings();
         }
