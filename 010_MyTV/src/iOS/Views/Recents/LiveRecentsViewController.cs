@@ -51,6 +51,7 @@ namespace MyTV.iOS.Views.Recents
             this.View.BackgroundColor = this.Theme().ColorBackground;
 
             this.tableView = new UITableView(CGRect.Empty, UITableViewStyle.Plain);
+            this.tableView.TranslatesAutoresizingMaskIntoConstraints = false;
             this.tableView.BackgroundColor = this.Theme().ColorBackground;
             // Creates the refresh control that SetupBindings binds. It must run in LoadView,
             // before ViewDidLoad calls SetupBindings.
