@@ -73,6 +73,7 @@ namespace MyTV.iOS.Views.Settings
             this.closeBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Close, CloseBarButtonItemClicked);
             this.doneBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Done, DoneBarButtonItemClicked);
             this.NavigationItem.LeftBarButtonItem = this.closeBarButtonItem;
+            this.NavigationItem.RightBarButtonItem = this.doneBarButtonItem;
 
             this.scrollView = new UIScrollView();
             // Stays hidden until ViewDidLoad has applied constraints and bindings, so the form is
@@ -301,8 +302,8 @@ namespace MyTV.iOS.Views.Settings
             this.View.AddConstraints(new[]
             {
                 this.scrollView.AtTopOf(this.View, Tokens.LevelThin),
-                this.scrollView.AtLeadingOf(this.View, Tokens.LevelThin),
-                this.scrollView.AtTrailingOf(this.View, Tokens.LevelThin),
+                this.scrollView.AtLeadingOf(this.View),
+                this.scrollView.AtTrailingOf(this.View),
                 this.scrollView.AtBottomOf(this.View),
                 this.scrollView.WithSameWidth(this.View),
             });
