@@ -55,8 +55,8 @@ namespace MyTV.iOS.Views.Settings
             }).CancelsTouchesInView = false;
 
             // Navigation items
-            this.closeBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Close, CloseBarButtonItemClicked);
-            this.doneBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Done, DoneBarButtonItemClicked);
+            this.closeBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Close);
+            this.doneBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Done);
             this.NavigationItem.LeftBarButtonItem = this.closeBarButtonItem;
             this.NavigationItem.RightBarButtonItem = this.doneBarButtonItem;
 
@@ -212,9 +212,9 @@ namespace MyTV.iOS.Views.Settings
             this.descriptionTextView.ReturnKeyType = UIReturnKeyType.Default;
             this.descriptionTextView.AutocorrectionType = UITextAutocorrectionType.Yes;
             this.descriptionTextView.BackgroundColor = this.theme.ColorBackground;
-            // With ClearsOnInsertion on, inserting text replaces the whole existing content
-            // instead of appending to it.
-            this.descriptionTextView.ClearsOnInsertion = true;
+            // With ClearsOnInsertion off, inserting text adds to the existing content
+            // instead of replacing it.
+            this.descriptionTextView.ClearsOnInsertion = false;
             this.descriptionTextView.Layer.BorderWidth = 1;
             this.descriptionTextView.Layer.BorderColor = this.theme.ColorSecondary.CGColor;
             this.descriptionTextView.Layer.CornerRadius = this.theme.LevelXThin;
@@ -246,7 +246,7 @@ namespace MyTV.iOS.Views.Settings
             this.senderTextField.Font = this.theme.FontTextBody;
             this.senderTextField.TextColor = this.theme.ColorForeground;
             this.senderTextField.BorderStyle = UITextBorderStyle.Line;
-            this.senderTextField.Hidden = true;
+            this.senderTextField.Hidden = false;
             // Email keyboard with no autocapitalisation, so a typed address is kept as entered.
             this.senderTextField.KeyboardType = UIKeyboardType.EmailAddress;
             this.senderTextField.ReturnKeyType = UIReturnKeyType.Done;
@@ -270,8 +270,8 @@ namespace MyTV.iOS.Views.Settings
             this.View.AddConstraints(new[]
             {
                 this.scrollView.AtTopOf(this.View, Tokens.LevelThin),
-                this.scrollView.AtLeadingOf(this.View, Tokens.LevelThin),
-                this.scrollView.AtTrailingOf(this.View, Tokens.LevelThin),
+                this.scrollView.AtLeadingOf(this.View),
+                this.scrollView.AtTrailingOf(this.View),
                 this.scrollView.AtBottomOf(this.View),
                 this.scrollView.WithSameWidth(this.View),
             });
