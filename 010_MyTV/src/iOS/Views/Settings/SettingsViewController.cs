@@ -32,6 +32,7 @@ namespace MyTV.iOS.Views.Settings
             this.View.BackgroundColor = theme.ColorBackground;
 
             this.tableView = new UITableView(CGRect.Empty, UITableViewStyle.Grouped);
+            this.tableView.TranslatesAutoresizingMaskIntoConstraints = false;
             this.tableView.BackgroundColor = theme.ColorBackground;
             this.tableView.AccessibilityIdentifier = "RecentsTableView_TableView";
             // Every key returned by the EntityContainer switch must be registered here. Dequeuing
