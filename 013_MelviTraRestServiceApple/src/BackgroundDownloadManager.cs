@@ -179,9 +179,12 @@ namespace MelviTra.RestService.Apple
                 return;
             }
 
-            // The status is set to Failed whether or not error is null, so the report below always
-            // carries Failed.
-            downloadEntry.Status = DownloadStatus.Failed;
+            // The status is set to Failed only when error is not null, so a successful completion
+            // keeps the status set while finishing the download.
+            if (error != null)
+            {
+                downloadEntry.Status = DownloadStatus.Failed;
+            }
             if (downloadEntry.DownloadProgressHandler != null)
             {
                 downloadEntry.DownloadProgressHandler.HandleDownloadProgress(0.0, 0, downloadEntry.TotalExpectedBytes, downloadEntry.DownloadRetry, downloadEntry.Status.GetValueOrDefault());
@@ -213,7 +216,7 @@ namespace MelviTra.RestService.Apple
                 this.logger.LogInformation("DownloadSuccess: " + task.DebugDescription);
             }
 
-            if (downloadItem != null)
+            if (downloadItem != null && downloadEntry.Status != DownloadStatus.Downloaded && downloadEntry.Status != DownloadStatus.Cancelled)
             {
                 await this.helper.MarkAsDownloadedAndExtractAsync(downloadItem);
             }
@@ -242,12 +245,16 @@ namespace MelviTra.RestService.Apple
                 return;
             }
 
+            // The system removes the file at location once this method returns, so it is moved first.
+            var downloadedPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + System.IO.Path.GetExtension(location.Path));
+            System.IO.File.Move(location.Path, downloadedPath);
+
             var downloadingItem = await this.helper.GetDownloadItem(Convert.ToInt32(downloadEntry.DownloadingItemId));
             DownloadResult result = DownloadResult.Ok;
             try
             {
                 this.logger.LogInformation("Download of file succeed " + downloadEntry.DownloadUrl);
-                result = await this.helper.HandleDownloadResponse(downloadingItem, location.Path);
+                result = await this.helper.HandleDownloadResponse(downloadingItem, downloadedPath);
 
                 // Ensures that we can cancel a download before it finishes downloaded locally
                 if (downloadEntry.Status != DownloadStatus.Cancelled)
