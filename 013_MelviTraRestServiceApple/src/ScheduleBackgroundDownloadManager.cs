@@ -37,6 +37,7 @@ namespace MelviTra.RestService.Apple
         /// stored URL must equal that form.
         /// </summary>
         private readonly ConcurrentDictionary<string, ScheduleDownloadEntry> downloadEntries;
+        private readonly ConcurrentDictionary<nuint, long> receivedBytes = new ConcurrentDictionary<nuint, long>();
 
         private NSUrlSession urlSession;
         private Action backgroundSessionCompletionHandler;
@@ -72,9 +73,10 @@ namespace MelviTra.RestService.Apple
                 // Attached before the restored status is assigned, so that assignment can already
                 // reach this handler. A restored Downloaded or Failed status can start extraction
                 // at once.
+                var restoring = true;
                 downloadEntry.StatusChanged += async (sender, status) =>
                 {
-                    if ((status == DownloadStatus.Downloaded || status == DownloadStatus.Failed) && sender is ScheduleDownloadEntry)
+                    if (restoring && (status == DownloadStatus.Downloaded || status == DownloadStatus.Failed) && sender is ScheduleDownloadEntry)
                     {
                         ScheduleDownloadEntry downloadEntry = sender as ScheduleDownloadEntry;
                         await this.helper.MarkAsDownloadedAndExtractAsync(downloadEntry.DownloadingItem);
@@ -86,6 +88,7 @@ namespace MelviTra.RestService.Apple
                 // registered. A duplicate URL keeps the first entry.
                 this.downloadEntries.TryAdd(DownloadUrl, downloadEntry);
                 downloadEntry.Status = status;
+                restoring = false;
             }
         }
 
@@ -173,8 +176,8 @@ namespace MelviTra.RestService.Apple
                 return;
             }
 
-            // Failed is set whether or not error is null.
-            scheduleDownloadEntry.Status = DownloadStatus.Failed;
+            // Failed is set only when error is not null; a success sets Downloaded.
+            scheduleDownloadEntry.Status = error == null ? DownloadStatus.Downloaded : DownloadStatus.Failed;
             if (scheduleDownloadEntry.DownloadProgressHandler != null)
             {
                 scheduleDownloadEntry.DownloadProgressHandler.HandleDownloadProgress(0.0, 0, scheduleDownloadEntry.TotalExpectedBytes, scheduleDownloadEntry.DownloadRetry, scheduleDownloadEntry.Status.GetValueOrDefault());
@@ -182,6 +185,7 @@ namespace MelviTra.RestService.Apple
 
             // Removed before the awaits, so later callbacks for this URL return early.
             this.downloadEntries.Remove(scheduleDownloadEntry.DownloadUrl, out _);
+            this.receivedBytes.TryRemove(task.TaskIdentifier, out _);
             var downloadItem = await this.helper.GetDownloadItem(scheduleDownloadEntry.DownloadUrl);
 
             if (error != null)
@@ -230,8 +234,7 @@ namespace MelviTra.RestService.Apple
             Stream stream = null;
             // Receives the response's expected length, which is -1 when the server sends none.
             var receivedLength = 0L;
-            // Starts at zero on every call, so it counts only this chunk: a 16384-byte chunk gives
-            // 16384 regardless of earlier ones.
+            // Holds the total received so far for this task once the chunk is written.
             var bytesReceived = 0L;
 
             try
@@ -253,7 +256,7 @@ namespace MelviTra.RestService.Apple
                 // Save data to stream.
                 var chunk = data.ToArray();
                 await stream.WriteAsync(chunk, 0, chunk.Length);
-                bytesReceived += chunk.Length;
+                bytesReceived = this.receivedBytes.AddOrUpdate(task.TaskIdentifier, chunk.Length, (key, total) => total + chunk.Length);
 
                 if (downloadEntry.DownloadProgressHandler != null)
                 {
@@ -290,9 +293,13 @@ namespace MelviTra.RestService.Apple
             }
             finally
             {
-                // Called after every chunk, not only the last. The stream is closed so the next
-                // chunk can reopen the file.
-                downloadEntry.DownloadProgressHandler?.HandleDownloadCompleted(downloadingItem, result);
+                // Called on a failure or once the expected length is reached; when the length is
+                // unknown, after every chunk. The stream is closed so the next chunk can reopen the file.
+                if (result != DownloadResult.Ok || receivedLength <= 0 || bytesReceived >= receivedLength)
+                {
+                    downloadEntry.DownloadProgressHandler?.HandleDownloadCompleted(downloadingItem, result);
+                }
+
                 stream?.Dispose();
             }
         }
