@@ -9,6 +9,6 @@ namespace MelviTra.RestService.Apple
         /// <summary>
         /// Only the identifier is overridden; the queue and configuration come from the base.
         /// </summary>
-        public override string SessionIdentifier { get; }
+        public override string SessionIdentifier { get; } = typeof(ScheduleDownloadServiceSession).FullName;
     }
 }
