@@ -23,14 +23,16 @@ namespace MyTV.Core.ViewModels
             // reads TvChannel.
             if (progress.TvChannel != null)
             {
+                var notificationHandlersAdded = false;
                 progress.TvChannel.StatusChanged += (sender, status) =>
                 {
                     if (progress.DownloadStatus == DownloadStatus.Downloading)
                     {
                         // Progress notifications are set up only for .ts files, and only when the
                         // status change arrives while the download is running.
-                        if (progress.TvChannel.FileName.IsTsFileName())
+                        if (!notificationHandlersAdded && progress.TvChannel.FileName.IsTsFileName())
                         {
+                            notificationHandlersAdded = true;
                             progress.DownloadProgressChanged += async (send, e) =>
                             {
                                 // Updates run when Progress is 1 or a multiple of 10, e.g. 1, 10,
