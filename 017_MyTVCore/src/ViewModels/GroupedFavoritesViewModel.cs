@@ -77,11 +77,12 @@ namespace MyTV.Core.ViewModels
             if (int.TryParse(((EventTimerShort) e).Text.Split(':')[1], out int seconds) && seconds >= 5)
             {
                 var favouriteChannels = DataModelManager.Favourites.Select(r => r.Item).ToList();
-                // With no favourites the command is cleared and the existing ItemsSource is left
-                // untouched.
+                // With no favourites the command is cleared and the existing ItemsSource is
+                // emptied.
                 if (favouriteChannels.Count == 0)
                 {
                     SelectionChangedCommand = null;
+                    ItemsSource.Clear();
                     return;
                 }
                 var channelDecorator = favouriteChannels.Select(i => GenericPlayer.GenerateChannelDecorator(i, UserSessionManager));
