@@ -52,9 +52,9 @@ namespace MyTV.Core.ViewModels
 			// are needed before anything runs.
 			if (int.TryParse(((EventTimerShort) e).Text.Split(':')[1], out int seconds) && seconds >= 5)
 			{
-				// Recents must hold at least one entry here, since First() throws on an empty
-				// list. A refresh is started only when the newest recent has no LastViewedOffset.
-				if (!DataModelManager.Recents.First().LastViewedOffset.HasValue)
+				// An empty Recents list starts nothing. A refresh is started only when the newest
+				// recent has no LastViewedOffset.
+				if (DataModelManager.Recents.FirstOrDefault()?.LastViewedOffset.HasValue == false)
 				{
                     Task.Factory.StartNew(async () => await RefreshDataModel());
                 }
@@ -98,12 +98,12 @@ namespace MyTV.Core.ViewModels
                     var list = new List<AsyncSeekableStream<PlayerStreamResponse>>();
                     foreach (var m in await PlayerRequest.SearchHLSStreamAsync(list, search))
                     {
-                        // Only the first match is used, because of the break. Reading task.Result
-                        // blocks until that download has finished.
+                        // Only the first match is used, because of the break. Awaiting the task
+                        // waits until that download has finished.
                         var task = m.DownloadStreamAsync();
                         decorator.IndirectDispose = m;
 
-                        BasePlayer.Instance.FixHttpTimestamper(((DateTime) task.Result.UtcDateCreated).ToLocalTime());
+                        BasePlayer.Instance.FixHttpTimestamper(((DateTime) (await task).UtcDateCreated).ToLocalTime());
                         MainActivity.IsDvr = false;
                         MainActivity.IsPeak2Peak = m is PeakToPeakStream;
                         BasePlayer.Instance.AsyncSeekableStream = m;
