@@ -17,7 +17,8 @@ namespace MelviTra.Components.Apple.Extensions
             var subView = new UIView(new CGRect(view.Bounds.GetMinX(), view.Bounds.GetMinY(),
                 view.Bounds.GetMaxX(), view.Bounds.GetMaxY()))
             {
-                BackgroundColor = color
+                BackgroundColor = color,
+                AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight
             };
 
             // The background view is inserted at index 0, so it draws behind every other subview.
