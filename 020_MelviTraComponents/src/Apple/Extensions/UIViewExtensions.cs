@@ -10,13 +10,17 @@ namespace MelviTra.Components.Apple.Extensions
     {
         #region Methods
 
-        public static Task<UIImage> CaptureUIImage(this UIView view) =>
-            Task<UIImage>.Factory.StartNew(() =>
+        public static Task<UIImage> CaptureUIImage(this UIView view)
+        {
+            UIImage image = null;
+            view.InvokeOnMainThread(() =>
             {
                 // The image has the size of the view's bounds, in points.
                 var renderer = new UIGraphicsImageRenderer(view.Bounds.Size);
-                return renderer.CreateImage(ctx => { view.Layer.RenderInContext(ctx.CGContext); });
+                image = renderer.CreateImage(ctx => { view.Layer.RenderInContext(ctx.CGContext); });
             });
+            return Task.FromResult(image);
+        }
 
         #endregion
     }
