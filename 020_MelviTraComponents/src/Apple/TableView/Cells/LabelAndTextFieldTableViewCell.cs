@@ -102,8 +102,8 @@ namespace MelviTra.Components.Apple.TableView.Cells
                 // fresh label and field instances. Set these properties after that point.
                 if (this.titleLabel is not null)
                 {
-                    // Taken out of the arrangement before the new label is appended at the end.
-                    this.stackView.RemoveArrangedSubview(this.titleLabel);
+                    // Taken out of the stack and its arrangement before the new label is appended at the end.
+                    this.titleLabel.RemoveFromSuperview();
                 }
 
                 this.titleLabel = value;
