@@ -21,12 +21,12 @@ namespace MelviTra.Components.Apple.TableView.Cells
         /// <summary>
         /// Title label
         /// </summary>
-        UILabel titleLabel;
+        UILabel titleLabel = new UILabel();
 
         /// <summary>
         /// Description label
         /// </summary>
-        UILabel descriptionLabel;
+        UILabel descriptionLabel = new UILabel();
 
         /// <summary>
         /// Stack view
@@ -46,13 +46,13 @@ namespace MelviTra.Components.Apple.TableView.Cells
         /// Sets the title label
         /// </summary>
         /// <value>The title label</value>
-        public UILabel TitleLabel { set => titleLabel = value; }
+        public UILabel TitleLabel { set { titleLabel = value; constraintsSetup = false; UpdateConstraints(); } }
 
         /// <summary>
         /// Sets the description label
         /// </summary>
         /// <value>The description label</value>
-        public UILabel DescriptionLabel { set => descriptionLabel = value; }
+        public UILabel DescriptionLabel { set { descriptionLabel = value; constraintsSetup = false; UpdateConstraints(); } }
 
         #endregion
 
@@ -160,11 +160,11 @@ namespace MelviTra.Components.Apple.TableView.Cells
             }
             else
             {
-                // The border is cleared only once, on the first pass, before the views are built.
+                // The border is cleared each time, before the views are built.
                 Layer.BorderColor = ColorConstants.Clear;
                 Layer.BorderWidth = 0f;
 
-                stackView.RemoveFromSuperview();
+                stackView?.RemoveFromSuperview();
                 // SetupViews always creates a new stackView. Detaching the previous one first
                 // keeps ContentView from holding two stacks.
                 SetupViews();
@@ -218,6 +218,15 @@ namespace MelviTra.Components.Apple.TableView.Cells
             // Subviews go into ContentView, not the cell itself, so UIKit can shrink them when it
             // shows editing controls or an accessory.
             ContentView.Add(stackView);
+
+            stackView.TranslatesAutoresizingMaskIntoConstraints = false;
+            NSLayoutConstraint.ActivateConstraints(new[]
+            {
+                stackView.TopAnchor.ConstraintEqualTo(ContentView.LayoutMarginsGuide.TopAnchor),
+                stackView.BottomAnchor.ConstraintEqualTo(ContentView.LayoutMarginsGuide.BottomAnchor),
+                stackView.LeadingAnchor.ConstraintEqualTo(ContentView.LayoutMarginsGuide.LeadingAnchor),
+                stackView.TrailingAnchor.ConstraintEqualTo(ContentView.LayoutMarginsGuide.TrailingAnchor)
+            });
         }
 
         #endregion
