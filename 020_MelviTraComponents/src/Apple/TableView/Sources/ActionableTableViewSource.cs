@@ -102,9 +102,9 @@ namespace MelviTra.Components.Apple.TableView.Sources
             switch (editingStyle)
             {
                 case UITableViewCellEditingStyle.Delete:
-                    // The command runs on a thread-pool task, outside the table view callback. If
+                    // The command runs on the main thread, inside the table view callback. If
                     // DeleteCommand is null, nothing happens.
-                    Task.Factory.StartNew(() => DeleteCommand?.Execute(ItemsSource.ElementAt(indexPath.Row)));
+                    DeleteCommand?.Execute(ItemsSource.ElementAt(indexPath.Row));
                     break;
 
                 // Only the Delete editing style triggers a command.
@@ -145,19 +145,14 @@ namespace MelviTra.Components.Apple.TableView.Sources
         /// </summary>
         /// <param name="action">Action</param>
         /// <param name="path">Path</param>
-        async void DeleteRowAsync(UITableViewRowAction action, NSIndexPath path)
+        void DeleteRowAsync(UITableViewRowAction action, NSIndexPath path)
         {
-            await Task.Factory.StartNew(() =>
-            {
-                // The row is checked again inside the task, because rows can change between the
-                // swipe and the moment the task runs.
-                if (path == null || path.Row >= ItemsSource.Count())
-                    return;
+            // The row is checked again on the main thread, right before the command runs there,
+            // so the rows cannot change in between.
+            if (path == null || path.Row >= ItemsSource.Count())
+                return;
 
-                // The inner task is not awaited, so DeleteRowAsync completes before the command
-                // runs. CS4014 is disabled at the top of the file for this.
-                Task.Factory.StartNew(() => DeleteCommand?.Execute(ItemsSource.ElementAt(path.Row)));
-            });
+            DeleteCommand?.Execute(ItemsSource.ElementAt(path.Row));
         }
 
         /// <summary>
