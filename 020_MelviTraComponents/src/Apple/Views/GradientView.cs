@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using CoreAnimation;
@@ -13,6 +14,8 @@ namespace MelviTra.Components.Apple.Views
     /// </summary>
     public class GradientView : UIView
     {
+        private readonly List<CAGradientLayer> gradientLayers = new List<CAGradientLayer>();
+
         #region Constructors
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -45,7 +48,7 @@ namespace MelviTra.Components.Apple.Views
             // by default the left-centre point (0, 0.5).
             colors = colors.Select(color => color.Copy()).Reverse().ToArray();
 
-            // The frame is copied from Bounds once, at the time of the call.
+            // The frame is copied from Bounds now and kept in step with it on each layout pass.
             var gradientLayer = new CAGradientLayer
             {
                 Colors = colors,
@@ -57,6 +60,16 @@ namespace MelviTra.Components.Apple.Views
 
             // Each call inserts another layer at the back, beneath any added earlier.
             this.Layer.InsertSublayer(gradientLayer, index: 0);
+            this.gradientLayers.Add(gradientLayer);
+        }
+
+        public override void LayoutSubviews()
+        {
+            base.LayoutSubviews();
+            foreach (var gradientLayer in this.gradientLayers)
+            {
+                gradientLayer.Frame = this.Bounds;
+            }
         }
 
         #endregion
