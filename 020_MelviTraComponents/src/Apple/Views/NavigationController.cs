@@ -79,7 +79,7 @@ namespace MelviTra.Components.Apple.Views
             });
             // The bar tint switches to BarSelectedColor while the back item is selected and
             // returns to BarColor when it is unselected.
-            this.NavigationBar.BackItem.SetBackButtonTitle(
+            this.NavigationBar.BackItem?.SetBackButtonTitle(
                 selectedChangedEvent: delegate
                 {
                     this.NavigationBar.TintColor = this.Theme.BarSelectedColor.Value;
