@@ -65,8 +65,8 @@ namespace Components.Apple.Shared.CollectionView.Layout
             newlyVisible.ForEach(indexPathItem =>
             {
                 var layoutAttribute = this.LayoutAttributesForItem(indexPathItem);
-                // The spring is anchored at the frame's origin point.
-                var spring = new UIAttachmentBehavior(layoutAttribute, layoutAttribute.Frame.Location);
+                // The spring is anchored at the item's center point.
+                var spring = new UIAttachmentBehavior(layoutAttribute, layoutAttribute.Center);
                 // Zero length holds the item at the anchor with no slack. The 1000 Hz frequency
                 // makes the spring very stiff, and 0.8 damping settles it quickly.
                 spring.Length = 0;
