@@ -21,16 +21,18 @@ namespace MelviTra.Components.iOS.AutoMapper.Profile
             CreateMap<UIKeyboardType, MelviTra.Contracts.Core.Common.Input.KeyboardType>()
                 .ConvertUsing(src =>
                 {
-                    // Only the five listed keyboard types map to core values. Any other value,
-                    // including UIKeyboardType.Default and EmailAddress, throws
-                    // NotSupportedException.
+                    // Only the listed keyboard types map to core values. Any other value
+                    // throws NotSupportedException.
                     switch (src)
                     {
                         // ASCIICapable always maps back to Default. As a result, core Email does
                         // not survive a round trip: Email becomes ASCIICapable, which comes back
                         // as Default.
+                        case UIKeyboardType.Default:
                         case UIKeyboardType.ASCIICapable:
                             return(MelviTra.Contracts.Core.Common.Input.KeyboardType.Default);
+                        case UIKeyboardType.EmailAddress:
+                            return(MelviTra.Contracts.Core.Common.Input.KeyboardType.Email);
                         case UIKeyboardType.URL:
                             return(MelviTra.Contracts.Core.Common.Input.KeyboardType.Url);
                         case UIKeyboardType.NumbersAndPunctuation:
