@@ -1,3 +1,4 @@
+using Foundation;
 using MvvmCross.Platforms.Ios.Views;
 using MvvmCross.ViewModels;
 using UIKit;
@@ -7,6 +8,9 @@ namespace MelviTra.Components.iOS.Controllers
     public abstract class BaseKeyboardViewController<TModel> : MvxViewController<TModel>
         where TModel : class, IMvxViewModel
     {
+        NSObject willShowObserver;
+        NSObject willHideObserver;
+
         #region Methods
 
         public override void ViewDidLoad()
@@ -14,8 +18,20 @@ namespace MelviTra.Components.iOS.Controllers
             base.ViewDidLoad();
 
             // Keyboard show and hide events both go to the same handler.
-            UIKeyboard.Notifications.ObserveWillShow(OnKeyboardNotification);
-            UIKeyboard.Notifications.ObserveWillHide(OnKeyboardNotification);
+            willShowObserver = UIKeyboard.Notifications.ObserveWillShow(OnKeyboardNotification);
+            willHideObserver = UIKeyboard.Notifications.ObserveWillHide(OnKeyboardNotification);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                willShowObserver?.Dispose();
+                willShowObserver = null;
+                willHideObserver?.Dispose();
+                willHideObserver = null;
+            }
+            base.Dispose(disposing);
         }
 
         void OnKeyboardNotification(object sender, UIKeyboardEventArgs eventArgs)
