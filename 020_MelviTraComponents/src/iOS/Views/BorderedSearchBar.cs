@@ -13,7 +13,7 @@ namespace MelviTra.Components.iOS.Views
 
         #region Properties
 
-        public UIColor BorderColor { set => borderColor = value; }
+        public UIColor BorderColor { set { borderColor = value; SetNeedsLayout(); } }
 
         #endregion
 
@@ -25,7 +25,11 @@ namespace MelviTra.Components.iOS.Views
 
         #region Methods
 
-        public override void LayoutSubviews() => base.LayoutSubviews();
+        public override void LayoutSubviews()
+        {
+            base.LayoutSubviews();
+            Setup();
+        }
 
         void Setup()
         {
