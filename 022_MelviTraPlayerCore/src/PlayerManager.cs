@@ -172,7 +172,7 @@ namespace MelviTra.Player.Core
         /// <value>
         /// The current audio track.
         /// </value>
-        public TrackDescription CurrentAudioTrack { [MethodImpl(MethodImplOptions.NoInlining)] get => MediaPlayer.AudioTrackDescription.First(a => a.Id == MediaPlayer.AudioTrack); }
+        public TrackDescription CurrentAudioTrack { [MethodImpl(MethodImplOptions.NoInlining)] get => MediaPlayer.AudioTrackDescription.FirstOrDefault(a => a.Id == MediaPlayer.AudioTrack); }
 
         /// <summary>
         /// Gets the current subtitle track.
