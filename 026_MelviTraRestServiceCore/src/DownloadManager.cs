@@ -26,6 +26,8 @@ namespace MelviTra.RestService.Core
         private readonly ConcurrentQueue<DownloadEntry> concurrentQueue;
         private DownloadEntry currentDownloadEntry;
         private bool isRunning;
+        private CancellationTokenSource downloadCancellation = new CancellationTokenSource();
+        private Task runningStart = Task.CompletedTask;
 
         public DownloadManager(
             IDownloadService downloadService,
@@ -75,14 +77,17 @@ namespace MelviTra.RestService.Core
 
                     // Cleared before Start, which sets it again at the top of each pass.
                     isRunning = false;
-                    await Start().ConfigureAwait(false);
+                    await Task.WhenAny(runningStart).ConfigureAwait(false);
+                    downloadCancellation = new CancellationTokenSource();
+                    runningStart = Start(downloadCancellation.Token);
+                    await runningStart.ConfigureAwait(false);
                 }
             );
         }
 
         private Task StopCurrentDownload(string url)
         {
-            var cancellationTokenSource = new CancellationTokenSource();
+            var cancellationTokenSource = downloadCancellation;
             cancellationTokenSource.Cancel();
             // The finished-download record is saved before the cache entry is removed. The
             // returned task completes after both calls.
@@ -141,11 +146,13 @@ namespace MelviTra.RestService.Core
                 {
                     // On cancellation the loop stops without recording the download as finished
                     // and leaves the notification shown. Other exceptions propagate out of Start.
+                    concurrentQueue.TryDequeue(out _);
                     isRunning = false;
                     break;
                 }
 
                 await helper.SaveFinishedDownloads(currentDownloadEntry.Url).ConfigureAwait(false);
+                concurrentQueue.TryDequeue(out _);
 
                 if (concurrentQueue.IsEmpty)
                 {
