@@ -69,8 +69,7 @@ namespace MyTV.DataModel.Dao
         /// <summary>
         /// Gets or sets the title
         /// </summary>
-        [Indexed(Name = "MovieInfo_Title_Index", Unique = true)]
-        [Unique]
+        [Indexed(Name = "MovieInfo_Title_Index", Unique = false)]
         public string Title { get; set; }
 
         /// <summary>
