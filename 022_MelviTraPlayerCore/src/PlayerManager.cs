@@ -180,7 +180,7 @@ namespace MelviTra.Player.Core
         /// <value>
         /// The current subtitle track.
         /// </value>
-        public TrackDescription CurrentSubtitleTrack { [MethodImpl(MethodImplOptions.NoInlining)] get => MediaPlayer.SpuDescription.First(a => a.Id == MediaPlayer.Spu); }
+        public TrackDescription CurrentSubtitleTrack { [MethodImpl(MethodImplOptions.NoInlining)] get => MediaPlayer.SpuDescription.FirstOrDefault(a => a.Id == MediaPlayer.Spu); }
 
         /// <summary>
         /// Gets or sets the position.
