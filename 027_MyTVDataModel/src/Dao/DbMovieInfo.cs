@@ -53,7 +53,6 @@ namespace MyTV.DataModel.Dao
         /// <summary>
         /// Gets or sets the original title
         /// </summary>
-        [Unique]
         public string OriginalTitle { get; set; }
 
         /// <summary>
