@@ -70,8 +70,8 @@ namespace MyTV.iOS.Views.Settings
             }).CancelsTouchesInView = false;
 
             // Navigation items
-            this.closeBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Close, CloseBarButtonItemClicked);
-            this.doneBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Done, DoneBarButtonItemClicked);
+            this.closeBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Close);
+            this.doneBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Done);
             this.NavigationItem.LeftBarButtonItem = this.closeBarButtonItem;
             this.NavigationItem.RightBarButtonItem = this.doneBarButtonItem;
 
