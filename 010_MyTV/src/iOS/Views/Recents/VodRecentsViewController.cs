@@ -57,6 +57,7 @@ namespace MyTV.iOS.Views.Recents
             // value holds until the first rotation.
             this.collectionViewLayout = new VodChannelCollectionVerticalLayout(0);
             this.collectionView = new UICollectionView(CGRect.Empty, this.collectionViewLayout);
+            this.collectionView.TranslatesAutoresizingMaskIntoConstraints = false;
             this.collectionView.BackgroundColor = this.Theme().ColorBackground;
             this.collectionView.AccessibilityIdentifier = "VodRecentsView_CollectionView";
             this.collectionView.AllowsMultipleSelection = false;

@@ -42,6 +42,7 @@ namespace MyTV.iOS.Views.Search
             this.View.BackgroundColor = theme.ColorBackground;
 
             this.tableView = new UITableView();
+            this.tableView.TranslatesAutoresizingMaskIntoConstraints = false;
             this.tableView.BackgroundColor = theme.ColorBackground;
             this.tableView.AccessibilityIdentifier = "LiveSearchView_TableView";
             // Existing delegate and data source are cleared before BindDelegate and BindDataSource
