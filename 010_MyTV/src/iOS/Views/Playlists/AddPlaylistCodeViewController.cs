@@ -91,6 +91,8 @@ namespace MyTV.iOS.Views.Playlists
             this.SetupPlaylistCodeViews();
             this.SetupPlaylistPwdViews();
 
+            this.SetupConstraints();
+
             // Setup Bindings
             this.SetupBindings();
         }

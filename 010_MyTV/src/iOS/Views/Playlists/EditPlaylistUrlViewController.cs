@@ -84,6 +84,8 @@ namespace MyTV.iOS.Views.Playlists
             // SetupConstraints.
             this.SetupPlaylistUrlViews();
 
+            this.SetupConstraints();
+
             // Setup Bindings
             this.SetupBindings();
         }
