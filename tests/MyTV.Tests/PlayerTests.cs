@@ -64,6 +64,9 @@ namespace MyTV.Tests
             File.WriteAllBytes(Path.Combine(folder, "clip.wav"), Wav(30));
             File.WriteAllText(Path.Combine(folder, "clip.srt"), "1\n00:00:00,000 --> 00:00:30,000\nHello\n\n");
             var player = host.Resolve<IPlayerManager>();
+            // Before any media is loaded no track is current, and reading one does not throw.
+            Assert.Null(player.CurrentAudioTrack.Name);
+            Assert.Null(player.CurrentSubtitleTrack.Name);
 
             await host.Resolve<IMvxNavigationService>().Navigate<FullscreenPlayerViewModel, Uri>(new Uri(Path.Combine(folder, "clip.wav")));
             var fullscreen = (FullscreenPlayerViewModel)host.Setup.Presenter.Stack.Last();
