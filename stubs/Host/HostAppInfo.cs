@@ -1,4 +1,4 @@
-// Stand-in for the phone's app info (014's AppInfo, read from the bundle): this build's version,
+// Stand-in for the phone's app info (MelviTraAppInfoApple's AppInfo, read from the bundle): this build's version,
 // and the folder the host runs from.
 using System;
 using MelviTra.Contracts.Core.AppInfo;

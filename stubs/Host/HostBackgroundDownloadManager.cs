@@ -1,4 +1,4 @@
-// Stand-in for 013's BackgroundDownloadManager (the phone's background download session, over
+// Stand-in for MelviTraRestServiceApple's BackgroundDownloadManager (the phone's background download session, over
 // NSUrlSession): the download items it keeps across starts are the ones the data layer stores.
 // On a fresh install it finds none.
 using System.Collections.Generic;

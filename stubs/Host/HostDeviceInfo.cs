@@ -1,4 +1,4 @@
-// Stand-in for the phone's device info (028's BaseDeviceInfo): this machine, with an identifier
+// Stand-in for the phone's device info (MelviTraDeviceInfoApple's BaseDeviceInfo): this machine, with an identifier
 // kept in the data folder so it stays the same across starts.
 using System;
 using System.IO;

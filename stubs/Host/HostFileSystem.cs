@@ -1,4 +1,4 @@
-// Stand-in for the phone's file system (012's AppleFileSystem): the app's files live under the
+// Stand-in for the phone's file system (MelviTraFileSystem's AppleFileSystem): the app's files live under the
 // host's data folder.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for 010_MyTV's IosIoCRegistry: registers the phone's services, as stand-ins, where
+// Stand-in for MyTV's IosIoCRegistry: registers the phone's services, as stand-ins, where
 // the iOS registry registers the native ones.
 using System.IO;
 using Acr.UserDialogs;

@@ -1,4 +1,4 @@
-// Stand-in for the phone's job manager (024's JobManager over iOS background tasks): runs the
+// Stand-in for the phone's job manager (MelviTraJobManagerApple's JobManager over iOS background tasks): runs the
 // start-up jobs one after another, in their order, and the scheduled ones on timers.
 using System;
 using System.Collections.Generic;

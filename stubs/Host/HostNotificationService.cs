@@ -1,4 +1,4 @@
-// Stand-in for 015's NotificationService (the phone's local notifications, over
+// Stand-in for MelviTraNotificationServiceApple's NotificationService (the phone's local notifications, over
 // UNUserNotificationCenter): it keeps the downloading notification it shows.
 using MelviTra.Contracts.Core.NotificationService;
 

@@ -1,4 +1,4 @@
-// Stand-in for the phone's player options: the core's options (022's PlayerConfig), with video
+// Stand-in for the phone's player options: the core's options (MelviTraPlayerCore's PlayerConfig), with video
 // and audio going to LibVLC's dummy outputs, as this machine has no screen or sound.
 using System.Linq;
 using MelviTra.Contracts.Core.Player;

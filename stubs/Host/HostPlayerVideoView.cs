@@ -1,4 +1,4 @@
-// Stand-in for 004's PlayerVideoView (a LibVLCSharp VideoView on the phone): there is no screen,
+// Stand-in for MelviTra's PlayerVideoView (a LibVLCSharp VideoView on the phone): there is no screen,
 // so the view only holds the player it is given.
 using LibVLCSharp.Shared;
 using MelviTra.Contracts.Core.Player;

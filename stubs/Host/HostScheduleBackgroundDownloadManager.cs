@@ -1,6 +1,6 @@
-// Stand-in for 013's ScheduleBackgroundDownloadManager (the phone's background session for
+// Stand-in for MelviTraRestServiceApple's ScheduleBackgroundDownloadManager (the phone's background session for
 // downloads that start at a given time, over NSUrlSession): at the start time it downloads the
-// URL to the file over HttpClient (026's DownloadService) and keeps the item's status.
+// URL to the file over HttpClient (MelviTraRestServiceCore's DownloadService) and keeps the item's status.
 using System;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;

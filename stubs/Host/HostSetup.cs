@@ -1,4 +1,4 @@
-// Stand-in for 010_MyTV's Setup (MvxIosSetup<App>): builds the IoC container, registers
+// Stand-in for MyTV's Setup (MvxIosSetup<App>): builds the IoC container, registers
 // MvvmCross's services and the app's, creates App and starts it.
 using System;
 using System.IO;

@@ -1,5 +1,5 @@
-// Part of the MyTV backend stand-in: its calls, at the paths of 001's MyTVServiceMapping. Bodies
-// are JSON with dates as Unix seconds, as 026's UnixTimestampConverter reads and writes them; a
+// Part of the MyTV backend stand-in: its calls, at the paths of MyTVRestService's MyTVServiceMapping. Bodies
+// are JSON with dates as Unix seconds, as MelviTraRestServiceCore's UnixTimestampConverter reads and writes them; a
 // refused call answers 4xx with an Error (Description, Message), custom EPG with its field errors.
 using System;
 using System.Collections.Generic;

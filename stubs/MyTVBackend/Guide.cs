@@ -1,5 +1,5 @@
 // Part of the MyTV backend stand-in: the programme guide, read from the XMLTV file Data/guide.xml
-// with 025's XMLTV parser. The file holds one day; the guide replays it on today and tomorrow
+// with MyTVBackendParser's XMLTV parser. The file holds one day; the guide replays it on today and tomorrow
 // (UTC), so that its programmes stay current.
 using System;
 using System.Collections.Generic;

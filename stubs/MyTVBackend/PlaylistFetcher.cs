@@ -1,4 +1,4 @@
-// Part of the MyTV backend stand-in: fetches a playlist from its URL and parses it with 025's
+// Part of the MyTV backend stand-in: fetches a playlist from its URL and parses it with MyTVBackendParser's
 // M3U parsers, learning each channel's picon (its tvg-logo) on the way.
 using System;
 using System.Collections.Concurrent;

@@ -1,6 +1,6 @@
 // Stand-in for the MyTV backend, the vendor's own server that IMyTVRestService calls and that is
 // not in the repository. It serves each call with real work over the small data files in Data/:
-// playlists fetched from their URL and parsed with 025's parsers, their channels' picons from the
+// playlists fetched from their URL and parsed with MyTVBackendParser's parsers, their channels' picons from the
 // logos they give, shared playlists stored by code and password, countries and free IPTV lists,
 // a programme guide read from an XMLTV file, movie and TV show info and posters, custom EPG
 // requests validated and stored, the settings pages, and the realtime socket that names each

@@ -113,7 +113,7 @@ namespace MyTV.Tests
         }
 
         /// <summary>
-        /// Hands the player's events to the view model, as 004's BasePlayerView does.
+        /// Hands the player's events to the view model, as MelviTra's BasePlayerView does.
         /// </summary>
         private static void AttachAsView(IPlayerManager player, MiniPlayerViewModel viewModel)
         {
