@@ -52,9 +52,9 @@ namespace MelviTra.Player.Core
         private Media currentMedia;
 
         /// <summary>
-        /// The current aspect ratio mask.
+        /// The index of the next aspect ratio.
         /// </summary>
-        private int currentAspectRatioMask;
+        private int nextAspectRatioIndex;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="PlayerManager"/> class.
@@ -103,7 +103,7 @@ namespace MelviTra.Player.Core
 
             // Index of the next entry CycleAspectRatios applies; 0 means the first AspectRatio
             // value comes next.
-            currentAspectRatioMask = 0;
+            nextAspectRatioIndex = 0;
 
             Setup();
         }
@@ -366,16 +366,16 @@ namespace MelviTra.Player.Core
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CycleAspectRatios()
         {
-            // The mask wraps at the number of enum values. With three values, successive calls
+            // The index wraps at the number of enum values. With three values, successive calls
             // apply indexes 0, 1, 2, 0.
             var length = SupportedAspectRatios.Length;
-            if (currentAspectRatioMask >= length)
-                currentAspectRatioMask = 0;
+            if (nextAspectRatioIndex >= length)
+                nextAspectRatioIndex = 0;
 
-            // The applied string is the enum value's description; the mask then points at the next
+            // The applied string is the enum value's description; the index then points at the next
             // entry.
-            MediaPlayer.AspectRatio = SupportedAspectRatios[currentAspectRatioMask].GetDescription();
-            currentAspectRatioMask++;
+            MediaPlayer.AspectRatio = SupportedAspectRatios[nextAspectRatioIndex].GetDescription();
+            nextAspectRatioIndex++;
         }
 
         /// <summary>

@@ -140,8 +140,8 @@ namespace MelviTra.RestService.Apple
             {
                 // This is a fraction, not a percentage: 25 of 100 bytes gives 0.25. Double
                 // division does not throw on a zero total.
-                double progressPercentage = (double)totalBytesWritten / totalBytesExpectedToWrite;
-                downloadEntry.DownloadProgressHandler.HandleDownloadProgress(progressPercentage, bytesWritten, totalBytesExpectedToWrite, downloadEntry.DownloadRetry, downloadEntry.Status.GetValueOrDefault());
+                double progressFraction = (double)totalBytesWritten / totalBytesExpectedToWrite;
+                downloadEntry.DownloadProgressHandler.HandleDownloadProgress(progressFraction, bytesWritten, totalBytesExpectedToWrite, downloadEntry.DownloadRetry, downloadEntry.Status.GetValueOrDefault());
             }
         }
 

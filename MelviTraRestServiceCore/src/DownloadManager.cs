@@ -102,7 +102,7 @@ namespace MelviTra.RestService.Core
 
         private async Task Start(CancellationToken token = new CancellationToken())
         {
-            var queueCount = 0;
+            var passNumber = 0;
             // Texts are loaded once. The format gets the pass number as {0} and the queue length
             // as {1}; for example, the third pass with five entries queued gives 3 and 5.
             var downloadingItemMsgFormat = resourceLoader.GetText("DownloadItem2Msg");
@@ -110,13 +110,13 @@ namespace MelviTra.RestService.Core
 
             while (true)
             {
-                queueCount++;
+                passNumber++;
                 isRunning = true;
 
                 concurrentQueue.Enqueue(currentDownloadEntry);
                 var downloadingItemMsg = string.Format(
                     downloadingItemMsgFormat,
-                    queueCount,
+                    passNumber,
                     concurrentQueue.Count
                 );
 

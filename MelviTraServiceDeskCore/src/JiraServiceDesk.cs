@@ -56,8 +56,8 @@ namespace MelviTra.ServiceDesk.Core
       string description,
       CancellationToken token)
     {
-      string soruceSource   = await fileSystem.ReadFileAsync(deviceInfo.SourceCodePath, token);
-      var    zippedContents = new PutBlob { Contents = await zipper.ZipFileContentsAsync(soruceSource) };
+      string sourceCode     = await fileSystem.ReadFileAsync(deviceInfo.SourceCodePath, token);
+      var    zippedContents = new PutBlob { Contents = await zipper.ZipFileContentsAsync(sourceCode) };
 
       // The archive is uploaded before the request exists, and the returned value is then attached
       // to the new request.

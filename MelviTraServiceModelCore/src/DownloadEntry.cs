@@ -58,7 +58,7 @@ namespace MelviTra.ServiceModel.Core
         DownloadStatus? _downloadStatus;
         string _requestIdentifier = null;
 
-        DownloadingItem _localizationDataBinding;
+        DownloadingItem _downloadingItem;
 
         #region Public Properties
 
@@ -74,7 +74,7 @@ namespace MelviTra.ServiceModel.Core
 
         public string RequestIdentifier { set => _requestIdentifier = value; }
 
-        public DownloadingItem DownloadingItem { get => _localizationDataBinding; set => _localizationDataBinding = value; }
+        public DownloadingItem DownloadingItem { get => _downloadingItem; set => _downloadingItem = value; }
 
         #endregion
 

@@ -35,9 +35,9 @@ namespace MelviTra.Zipper.Core
                 foreach (string filename in files)
                 {
                     zipStream.PutNextEntry(new ZipEntry(ZipEntry.CleanName(Path.GetFileName(filename))));
-                    using (Stream streamReader = fileSystem.File.OpenRead(filename))
+                    using (Stream fileStream = fileSystem.File.OpenRead(filename))
                     {
-                        StreamUtils.Copy(streamReader, zipStream, buffer);
+                        StreamUtils.Copy(fileStream, zipStream, buffer);
                     }
                     zipStream.CloseEntry();
                 }
@@ -85,9 +85,9 @@ namespace MelviTra.Zipper.Core
                 zipStream.PutNextEntry(newEntry);
 
                 byte[] buffer = new byte[4096];
-                using (Stream streamReader = fileSystem.File.OpenRead(filename))
+                using (Stream fileStream = fileSystem.File.OpenRead(filename))
                 {
-                    StreamUtils.Copy(streamReader, zipStream, buffer);
+                    StreamUtils.Copy(fileStream, zipStream, buffer);
                 }
                 // Finishes this entry so the next PutNextEntry starts a fresh one.
                 zipStream.CloseEntry();
@@ -121,9 +121,9 @@ namespace MelviTra.Zipper.Core
 
                 byte[] bytes = fileSystem.File.ReadAllBytes(entry);
                 // FileMode.Create overwrites any existing file at destPath.
-                using (FileStream SourceStream = new FileStream(destPath, FileMode.Create, FileAccess.Write))
+                using (FileStream destinationStream = new FileStream(destPath, FileMode.Create, FileAccess.Write))
                 {
-                    await SourceStream.WriteAsync(bytes, 0, bytes.Length);
+                    await destinationStream.WriteAsync(bytes, 0, bytes.Length);
                 }
             }
         }

@@ -37,13 +37,13 @@ namespace MyTV.iOS.Utils
         {
             if (string.IsNullOrEmpty(identifier))
                 return;
-            foreach (var calendar in (store.EventsMatching(
+            foreach (var calendarEvent in (store.EventsMatching(
                 CurrentRangePredicate(store)) ?? new EKEvent[0])
                 .Where((EKEvent matched) => matched.Notes != null && matched.Notes.Contains(identifier)))
             {
                 // Each matching event is removed and committed at once. Any error from the removal
                 // is discarded.
-                store.RemoveEvent(calendar, EKSpan.ThisEvent, true, out NSError _);
+                store.RemoveEvent(calendarEvent, EKSpan.ThisEvent, true, out NSError _);
             }
         }
     }

@@ -394,9 +394,9 @@ namespace MyTV.iOS.Views.Settings
             // cast throw.
             this.fileTypePickerViewModel.ItemDisplay = (item) =>
             {
-                var disoveredLiveFileType = (Backend.Enums.CustomEpgFileType)item;
+                var fileType = (Backend.Enums.CustomEpgFileType)item;
 
-                return disoveredLiveFileType.ToString();
+                return fileType.ToString();
             };
 
             set.Bind(this.refreshRatePickerView).For(control => control.BackgroundColor).To(vm => vm.Theme.ColorBackground);

@@ -310,9 +310,9 @@ namespace MelviTra.Player.Apple.Views
         private void DoShowSubtitlesPanel()
         {
             DoShowSettingsPanels();
-            var audioSubtitlesViewModel = Mvx.IoCProvider.Resolve<ISubtitlesViewModel>();
-            if (audioSubtitlesViewModel.ShowSubtitlesViewCommand.CanExecute())
-                audioSubtitlesViewModel.ShowSubtitlesViewCommand.Execute();
+            var subtitlesViewModel = Mvx.IoCProvider.Resolve<ISubtitlesViewModel>();
+            if (subtitlesViewModel.ShowSubtitlesViewCommand.CanExecute())
+                subtitlesViewModel.ShowSubtitlesViewCommand.Execute();
         }
 
         /// <summary>

@@ -30,21 +30,21 @@ namespace Player.Apple.Shared.TableView.Sources
 
             // The button is added to the cell itself but constrained against its ContentView, so
             // both must share one hierarchy.
-            var filterButton = new UIButton();
-            filterButton.TranslatesAutoresizingMaskIntoConstraints = false;
-            filterButton.Tag = CheckButtonTag;
-            filterButton.ContentMode = UIViewContentMode.ScaleAspectFit;
-            filterButton.TintColor = UIColor.White;
-            filterButton.SetTitle("✓", UIControlState.Normal);
-            filterButton.TitleLabel.Font = UIFont.SystemFontOfSize(22);
-            filterButton.SetTitleColor(UIColor.White, UIControlState.Normal);
-            cell.Add(filterButton);
+            var checkButton = new UIButton();
+            checkButton.TranslatesAutoresizingMaskIntoConstraints = false;
+            checkButton.Tag = CheckButtonTag;
+            checkButton.ContentMode = UIViewContentMode.ScaleAspectFit;
+            checkButton.TintColor = UIColor.White;
+            checkButton.SetTitle("✓", UIControlState.Normal);
+            checkButton.TitleLabel.Font = UIFont.SystemFontOfSize(22);
+            checkButton.SetTitleColor(UIColor.White, UIControlState.Normal);
+            cell.Add(checkButton);
             // Places the check button 12 points in from the content view's trailing edge, centered
             // vertically, at a fixed 40 by 40 points.
-            filterButton.TrailingAnchor.ConstraintEqualTo(cell.ContentView.TrailingAnchor, -12).Active = true;
-            filterButton.CenterYAnchor.ConstraintEqualTo(cell.ContentView.CenterYAnchor).Active = true;
-            filterButton.WidthAnchor.ConstraintEqualTo(40).Active = true;
-            filterButton.HeightAnchor.ConstraintEqualTo(40).Active = true;
+            checkButton.TrailingAnchor.ConstraintEqualTo(cell.ContentView.TrailingAnchor, -12).Active = true;
+            checkButton.CenterYAnchor.ConstraintEqualTo(cell.ContentView.CenterYAnchor).Active = true;
+            checkButton.WidthAnchor.ConstraintEqualTo(40).Active = true;
+            checkButton.HeightAnchor.ConstraintEqualTo(40).Active = true;
         }
     }
 }
