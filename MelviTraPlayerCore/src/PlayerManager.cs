@@ -524,8 +524,7 @@ namespace MelviTra.Player.Core
                 IsPaused = false;
                 IsStopped = false;
 
-                var mediaPlayer = MediaPlayer;
-                if (mediaPlayer == null)
+                if (MediaPlayer == null)
                     return;
 
                 Playing?.Invoke(this, new MediaPlayerMediaEventArgs
@@ -539,8 +538,7 @@ namespace MelviTra.Player.Core
             {
                 IsPaused = true;
 
-                var mediaPlayer = MediaPlayer;
-                if (mediaPlayer == null)
+                if (MediaPlayer == null)
                     return;
 
                 Paused?.Invoke(this, new MediaPlayerMediaEventArgs
@@ -556,8 +554,7 @@ namespace MelviTra.Player.Core
                 IsStopped = true;
                 IsPaused = false;
 
-                var mediaPlayer = MediaPlayer;
-                if (mediaPlayer == null)
+                if (MediaPlayer == null)
                     return;
 
                 // Any stop of the main player also stops the dummy player.
@@ -572,8 +569,7 @@ namespace MelviTra.Player.Core
 
             MediaPlayer.Buffering += async (object sender, MediaPlayerBufferingEventArgs args) =>
             {
-                var mediaPlayer = MediaPlayer;
-                if (mediaPlayer == null)
+                if (MediaPlayer == null)
                     return;
 
                 // Awaited per event; the cache value from args is captured for the main-thread

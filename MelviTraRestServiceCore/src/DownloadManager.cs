@@ -87,17 +87,14 @@ namespace MelviTra.RestService.Core
 
         private Task StopCurrentDownload(string url)
         {
-            var cancellationTokenSource = downloadCancellation;
-            cancellationTokenSource.Cancel();
+            downloadCancellation.Cancel();
             // The finished-download record is saved before the cache entry is removed. The
             // returned task completes after both calls.
-            var task = Task.Run(async () => 
+            return Task.Run(async () => 
             {
                 await helper.SaveFinishedDownloads(url).ConfigureAwait(false);
                 await helper.RemoveFromCache(url).ConfigureAwait(false);
             });
-
-            return task;
         }
 
         private async Task Start(CancellationToken token = new CancellationToken())

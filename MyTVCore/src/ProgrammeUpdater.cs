@@ -202,7 +202,7 @@ namespace MyTV.Core
 			try
 			{
 				// For example, 250 IDs with a batch size of 100 give requests of 100, 100 and 50.
-				var splitIds = ids.Result.Batch((int)Settings.RequiredProgrammesIds);
+				var splitIds = ids.Result.Batch(Settings.RequiredProgrammesIds);
 
 				foreach (var chunk in splitIds)
 				{

@@ -89,9 +89,8 @@ namespace MyTV.Core.Decorators
       {
          get
          {
-            var shouldShowInfoPanelForChannel = _channel != null &&
+            return _channel != null &&
                (_channel.ChannelType == ChannelType.Live);
-            return shouldShowInfoPanelForChannel;
          }
       }
 
@@ -103,10 +102,9 @@ namespace MyTV.Core.Decorators
       {
          get
          {
-            var shouldShowZappingView = _section != null
+            return _section != null
                 && _section.CustomSectionType == MyTV.ServiceModel
                     .Enums.CustomSectionType.RecentChannels;
-            return shouldShowZappingView;
          }
       }
 

@@ -94,7 +94,7 @@ namespace MyTV.Core.ViewModels
                     controller.Semantify(MainActivity.PlayerSemanticDescription);
                     
                     var search = $@"{MyTVConstants.CDN_FEED_URL}/peak/latest/*/{
-                                       ((GroupedChannelsDecorator) decorator).Title}*.m3u8";
+                                       groupedDecorator.Title}*.m3u8";
                     var list = new List<AsyncSeekableStream<PlayerStreamResponse>>();
                     foreach (var m in await PlayerRequest.SearchHLSStreamAsync(list, search))
                     {
@@ -136,7 +136,7 @@ namespace MyTV.Core.ViewModels
                 {
                     // Runs on every path, including the early return and the error path, so the
                     // cached stream entry for this channel is always dropped.
-                    _cache.Remove($"mediastream-{GenericPlayer.GenerateChannelUri((BaseChannelDecorator) decorator)}");
+                    _cache.Remove($"mediastream-{GenericPlayer.GenerateChannelUri(decorator)}");
                 }
             }
         }

@@ -20,9 +20,7 @@ namespace MyTV.Core.ViewModels
             {
                 // The method is static, so the repository is resolved from the container on each
                 // call.
-                var _internalRepository = Mvx.IoCProvider.Resolve<IInternalRepository>();
-
-                _internalRepository.UpdateMenuTab(menuTab);
+                Mvx.IoCProvider.Resolve<IInternalRepository>().UpdateMenuTab(menuTab);
             }
         }
     }

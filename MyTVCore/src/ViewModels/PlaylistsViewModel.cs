@@ -82,9 +82,8 @@ namespace MyTV.Core.ViewModels
             await loading.WaitAsync();
             try
             {
-                var decorators = await CreatePlaylistDecorators();
                 // Replaced whole, so a bound view sees one change.
-                Decorators = decorators;
+                Decorators = await CreatePlaylistDecorators();
                 await RaisePropertyChanged(nameof(Decorators));
             }
             finally

@@ -40,8 +40,7 @@ namespace MyTV.DataModel.Queries
                 .GetReadConnection()
                 .QueryAsync<DbChannel>(InPlaylist + " AND [DbChannel].[Url] = ?", playlistId, url)
                 .ConfigureAwait(true);
-			var channel = mapper.Map<Channel>(query.FirstOrDefault());
-			return channel;
+			return mapper.Map<Channel>(query.FirstOrDefault());
 		}
 
 		/// <summary>
@@ -72,8 +71,7 @@ namespace MyTV.DataModel.Queries
                 .Where(dbChannel => dbChannel.ChannelType == ChannelType.Live && dbChannel.IndexableName != null && dbChannel.IndexableName != "")
                 .ToListAsync()
                 .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(query);
-			return channels;
+			return mapper.Map<Channel[]>(query);
 		}
 
 		/// <summary>
@@ -88,8 +86,7 @@ namespace MyTV.DataModel.Queries
                 .OrderBy(dbChannel => dbChannel.Order)
                 .ToListAsync()
                 .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(query);
-			return channels;
+			return mapper.Map<Channel[]>(query);
 		}
 
 		public Task<Channel[]> GetLivesInSectionAsync(Guid sectionId, CancellationToken cancellationToken = default(CancellationToken))
@@ -116,8 +113,7 @@ namespace MyTV.DataModel.Queries
                 .OrderBy(dbChannel => dbChannel.Order)
                 .ToListAsync()
                 .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(query);
-			return channels;
+			return mapper.Map<Channel[]>(query);
 		}
 
 		public Task<Channel[]> GetFavouritesInSectionAsync(Guid sectionId, ChannelType channelType, CancellationToken cancellationToken = default(CancellationToken))
@@ -131,8 +127,7 @@ namespace MyTV.DataModel.Queries
                 .GetReadConnection()
                 .QueryAsync<DbChannel>(InPlaylist + " AND [DbChannel].[IsFavourite] = 1 ORDER BY [DbChannel].[Order]", playlistId)
                 .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(query);
-			return channels;
+			return mapper.Map<Channel[]>(query);
 		}
 
 		public async Task<Channel[]> GetFavouritesInPlaylistAsync(Guid playlistId, ChannelType channelType, CancellationToken cancellationToken = default(CancellationToken))
@@ -141,8 +136,7 @@ namespace MyTV.DataModel.Queries
                 .GetReadConnection()
                 .QueryAsync<DbChannel>(InPlaylist + " AND [DbChannel].[IsFavourite] = 1 AND [DbChannel].[ChannelType] = ? ORDER BY [DbChannel].[Order]", playlistId, channelType)
                 .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(query);
-			return channels;
+			return mapper.Map<Channel[]>(query);
 		}
 
 		/// <summary>
@@ -160,8 +154,7 @@ namespace MyTV.DataModel.Queries
                 .OrderBy(dbChannel => dbChannel.Name)
                 .ToListAsync()
                 .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(query);
-			return channels;
+			return mapper.Map<Channel[]>(query);
 		}
 
 		public Task<int> NumberOfFavouriteChannelsAsync(Guid playlistId, ChannelType channelType, CancellationToken cancellationToken = default(CancellationToken))
@@ -200,8 +193,7 @@ namespace MyTV.DataModel.Queries
                 .GetReadConnection()
                 .QueryAsync<DbChannel>(InPlaylist + " ORDER BY [DbSection].[Order], [DbChannel].[Order] LIMIT 1", playlistId)
                 .ConfigureAwait(true);
-			var channel = mapper.Map<Channel>(query.FirstOrDefault());
-			return channel;
+			return mapper.Map<Channel>(query.FirstOrDefault());
 		}
 
 		/// <summary>
@@ -216,8 +208,7 @@ namespace MyTV.DataModel.Queries
                 .OrderBy(dbChannel => dbChannel.Order)
                 .ToListAsync()
                 .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(result);
-			return channels;
+			return mapper.Map<Channel[]>(result);
 		}
 
 		private async Task<Channel[]> GetInSection(Guid sectionId, ChannelType channelType, bool favouritesOnly)
@@ -232,8 +223,7 @@ namespace MyTV.DataModel.Queries
                 .OrderBy(dbChannel => dbChannel.Order)
                 .ToListAsync()
                 .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(query);
-			return channels;
+			return mapper.Map<Channel[]>(query);
 		}
 
 		/// <summary>
@@ -272,8 +262,7 @@ namespace MyTV.DataModel.Queries
                 .GetReadConnection()
                 .QueryAsync<DbChannel>(query.ToString(), args.ToArray())
                 .ConfigureAwait(true);
-			var channels = mapper.Map<Channel[]>(result);
-			return channels;
+			return mapper.Map<Channel[]>(result);
 		}
 
 		/// <summary>

@@ -27,11 +27,10 @@ namespace MyTV.DataModel.Queries
         public async Task<ServiceModel.Recent> GetWithChannelAsync(Channel channel, CancellationToken token = default(CancellationToken))
         {
             var entityUrn = channel.Id.ToString();
-            var item =  mapper.Map<ServiceModel.Recent>((await databaseManager
+            return mapper.Map<ServiceModel.Recent>((await databaseManager
                             .GetReadConnection()
                             .QueryAsync<DbRecent>("SELECT * FROM [DbRecent] WHERE [EntityUrn] = ?",entityUrn).ConfigureAwait(false))
                         .FirstOrDefault());
-            return item;
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace MyTV.DataModel.AutoMapper.Profiles
             // callers should pass Local or Utc values.
             CreateMap<BackgroundTask, DbBackgroundTask>()
                 .ForMember(dao => dao.Id, opt => opt.MapFrom((dto) => dto.Id))
-                .ForMember(dao => dao.LastModifiedDate, opt => opt.MapFrom((dto) => ((DateTime?)dto.LastModifiedDate != null) ? new DateTime?(dto.LastModifiedDate.Value.ToUniversalTime()) : null));
+                .ForMember(dao => dao.LastModifiedDate, opt => opt.MapFrom((dto) => (dto.LastModifiedDate != null) ? new DateTime?(dto.LastModifiedDate.Value.ToUniversalTime()) : null));
 
             // The reverse map converts stored UTC times to local time.
             CreateMap<DbBackgroundTask, BackgroundTask>()

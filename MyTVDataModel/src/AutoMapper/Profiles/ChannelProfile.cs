@@ -27,7 +27,7 @@ namespace MyTV.DataModel.AutoMapper.Profiles
 			// stays null rather than becoming 0.
 			CreateMap<Channel, DbChannel>()
 				.ForMember(dest => dest.Id, opt => opt.Ignore())
-				.ForMember(dest => dest.ChannelType, opt => opt.MapFrom(src => src.ChannelType.HasValue ? (ChannelType?)src.ChannelType : null))
+				.ForMember(dest => dest.ChannelType, opt => opt.MapFrom(src => src.ChannelType))
 				.ForMember(dest => dest.LogoUrl, opt => opt.MapFrom(src => src.Logo))
 				.ForMember(dest => dest.EpisodeNumber, opt => opt.MapFrom(src => src.Episode))
 				.ForMember(dest => dest.SeasonNumber, opt => opt.MapFrom(src => src.Season))

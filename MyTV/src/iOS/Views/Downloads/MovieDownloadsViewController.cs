@@ -89,7 +89,6 @@ namespace MyTV.iOS.Views.Downloads
                     // Deletion needs confirmation. Choosing NO dismisses the alert and leaves
                     // everything untouched.
                     var resourcLoader = Mvx.IoCProvider.Resolve<IMvxTextProvider>();
-                    var view = this;
                     var alertController = UIAlertController.Create(
                           resourcLoader.GetText("DELETE_ALL_MOVIES_DOWNLOADED_REQ"),
                           resourcLoader.GetText("DELETE_ALL_MOVIES_DOWNLOADED_DSC"),
@@ -111,7 +110,7 @@ namespace MyTV.iOS.Views.Downloads
                         ViewModel.EditManager.StopEditingCommand.Execute();
                     }));
 
-                    view.PresentViewController(alertController, true, null);
+                    PresentViewController(alertController, true, null);
                 }),
             }, false);
 

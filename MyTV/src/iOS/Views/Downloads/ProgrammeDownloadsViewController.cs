@@ -68,7 +68,6 @@ namespace MyTV.iOS.Views.Downloads
             NavigationItem.RightBarButtonItem = new UIBarButtonItem("ALL_DELETE_DOWNLOAD".Localize(), UIBarButtonItemStyle.Plain, (s, e) =>
             {
                 var resourcLoader = Mvx.IoCProvider.Resolve<IMvxTextProvider>();
-                var view = this;
                 var alertController = UIAlertController.Create(
                       resourcLoader.GetText("DELETE_ALL_EVENTS_DOWNLOADED_REQ"),
                       resourcLoader.GetText("DELETE_ALL_EVENTS_DOWNLOADED_DSC"),
@@ -86,7 +85,7 @@ namespace MyTV.iOS.Views.Downloads
                     (tableView.Source as ActionableTableViewSource).ItemsSource.Clear();
                 }));
 
-                view.PresentViewController(alertController, true, null);
+                PresentViewController(alertController, true, null);
             });
             NavigationItem.RightBarButtonItem.TintColor = Theme.PrimaryForegroundColor;
 

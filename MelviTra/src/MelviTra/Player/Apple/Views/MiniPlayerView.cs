@@ -103,7 +103,7 @@ namespace MelviTra.Player.Apple.Views
                 // DefaultLow at 250 this is 249.
                 float widthPriority = (float)UILayoutPriority.DefaultLow - 1;
 
-                controlViewWidthConstraint = _playerControlsSpacer.AtRightTo(BottomControlView, UIConstants.PaddingNone, relatedBy: NSLayoutRelation.GreaterThanOrEqual).WithPriority((float)widthPriority).GetConstraints()[0];
+                controlViewWidthConstraint = _playerControlsSpacer.AtRightTo(BottomControlView, UIConstants.PaddingNone, relatedBy: NSLayoutRelation.GreaterThanOrEqual).WithPriority(widthPriority).GetConstraints()[0];
 
                 // Multipliers come from the frame width at the first layout pass. A width of 300
                 // gives 3.0 here and (300 / 3) * 2 = 200 on the next line.
