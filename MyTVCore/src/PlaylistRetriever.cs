@@ -198,16 +198,16 @@ namespace MyTV.Core
 		}
 
 		/// <summary>
-		/// e carries the ticket ID, used to tag the failure message.
+		/// ticketId tags the failure message.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void OnM3UParseError(object s, string e)
+		private void OnM3UParseError(object s, string ticketId)
 		{
 			userDialogs.Toast(resourceLoader.GetText("error_playlist_not_valid"));
 			messenger.Publish(new PlaylistCompletedMessage(this)
 			{
 				Success = false,
-				TicketId = e
+				TicketId = ticketId
 			});
 		}
 
@@ -334,12 +334,12 @@ namespace MyTV.Core
 								}
 								else
 								{
-									var m3u8 = await ParseAsync(m3uResult.Result, token);
+									var sections = await ParseAsync(m3uResult.Result, token);
 
-									if (m3u8 == null)
+									if (sections == null)
 										throw new Exception("Invalid M3u has been provided");
 
-									p.Sections = m3u8;
+									p.Sections = sections;
 								}
 							};
 

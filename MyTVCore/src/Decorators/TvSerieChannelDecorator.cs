@@ -137,22 +137,22 @@ namespace MyTV.Core.Decorators
 
 			try
 			{
-				RestResult<TvShowInfo, Error> uriResult = default;
+				RestResult<TvShowInfo, Error> tvShowInfoResult = default;
 
 				// The backend looks the show up by the title, year and season of the channel's
 				// name.
 				var name = nameParser.Parse(Name);
 				int? year = int.TryParse(name.Year, out var parsedYear) ? parsedYear : null;
 
-				uriResult = await restService.GetTvShowInfoAsync(name.Title, cancellationTokenSource.Token, name.Episode, name.Season, year);
+				tvShowInfoResult = await restService.GetTvShowInfoAsync(name.Title, cancellationTokenSource.Token, name.Episode, name.Season, year);
 
 				// Go on when the backend knows the show.
-				if (uriResult?.IsValid is true)
+				if (tvShowInfoResult?.IsValid is true)
 				{
 					if (IsDisposed)
 						return;
 
-					MovieInfo = uriResult.Result;
+					MovieInfo = tvShowInfoResult.Result;
 				}
 
 				// A show the backend does not know is titled by the name parsed from its channel's.

@@ -216,36 +216,36 @@ namespace MyTV.Core.Decorators
 				var downloadItemTask = downloadItemQuery.GetByUrlAsync(Url);
 				int retry = 0;
 
-				RestResult<MovieInfo, Error> uriResult = default;
-				MovieInfo channel = default;
+				RestResult<MovieInfo, Error> movieInfoResult = default;
+				MovieInfo storedMovieInfo = default;
 
 				// The backend looks the film up by the title and year of the channel's name.
 				var name = nameParser.Parse(Name);
 				int? year = int.TryParse(name.Year, out var parsedYear) ? parsedYear : null;
 
-				for (; retry < MAX_RETRIES && !(uriResult?.IsValid ?? false); retry++)
+				for (; retry < MAX_RETRIES && !(movieInfoResult?.IsValid ?? false); retry++)
 				{
 					if (IsDisposed)
 						return;
 
-					uriResult = await restService.GetMovieInfoAsync(name.Title, cancellationTokenSource.Token, year: year);
+					movieInfoResult = await restService.GetMovieInfoAsync(name.Title, cancellationTokenSource.Token, year: year);
 				}
 
 				// Go on when the backend knows the film, or, if it does not, when a movieInfoQuery
 				// can read the stored metadata instead.
-				if (uriResult?.IsValid is true || ((uriResult is null || !uriResult.IsValid) && movieInfoQuery != default))
+				if (movieInfoResult?.IsValid is true || ((movieInfoResult is null || !movieInfoResult.IsValid) && movieInfoQuery != default))
 				{
 					if (IsDisposed)
 						return;
 
-					if (uriResult is null || !uriResult.IsValid)
-						channel = await movieInfoQuery.GetWithEntityUrnAsync(EntityUrn, cancellationTokenSource.Token);
+					if (movieInfoResult is null || !movieInfoResult.IsValid)
+						storedMovieInfo = await movieInfoQuery.GetWithEntityUrnAsync(EntityUrn, cancellationTokenSource.Token);
 
 					if (IsDisposed)
 						return;
 
 					// The stored metadata wins; otherwise the backend's is used.
-					MovieInfo = channel ?? uriResult.Result;
+					MovieInfo = storedMovieInfo ?? movieInfoResult.Result;
 				}
 
 				// Without metadata no download item is attached, but the finally block still

@@ -33,7 +33,7 @@ namespace MyTV.Core.Jobs
             var data = (await playlistQuery.GetAllAsync(token)).Where(PlaylistReloaderInProcessJob.IsDue);
             // The list is built before the queue is cleared, so clearing pending tasks cannot
             // affect the playlists being read.
-            var offlinePlaylists = data.ToList();
+            var duePlaylists = data.ToList();
 
             //remove all pending tasks from Queue
             await jobManager.ClearPendingTasksAsync(token);
@@ -43,7 +43,7 @@ namespace MyTV.Core.Jobs
             int delay = 10;
             // New tasks go in after the clear, so they are not removed by it. Re-enqueuing this
             // instance keeps the EarliestBeginDate set when it was built.
-            foreach (var playlist in offlinePlaylists)
+            foreach (var playlist in duePlaylists)
             {
                 delay += 10;
                 await jobManager.EnqueueAsync(new PlaylistReloaderInProcessJob(playlist)

@@ -50,8 +50,8 @@ namespace MyTV.Core.ViewModels
 				}
 
 				// One custom section a custom type (favourites, recents), counted within the playlist.
-				var genericSections = Enum.GetValues<CustomSectionType>().Select(type => new Section { Name = type == CustomSectionType.RecentChannels ? LangResources.recents : LangResources.favourites, CustomSectionType = type });
-				foreach (var section in genericSections)
+				var customSections = Enum.GetValues<CustomSectionType>().Select(type => new Section { Name = type == CustomSectionType.RecentChannels ? LangResources.recents : LangResources.favourites, CustomSectionType = type });
+				foreach (var section in customSections)
 				{
 					// Their custom type flags them as custom, which is what lets a later clearing
 					// pass find and delete them.

@@ -26,7 +26,7 @@ namespace MyTV.Core.ViewModels
 
 		private readonly IChannelQuery channelQuery;
 		private readonly IProgrammeQuery programmeQuery;
-		private readonly IProgrammeCommand gridService;
+		private readonly IProgrammeCommand programmeCommand;
 		private Section section;
 
 		/// <summary>
@@ -38,11 +38,11 @@ namespace MyTV.Core.ViewModels
 		/// The guide of the section's live channels comes from the stored channels and programmes;
 		/// a change of the stored programmes loads it again.
 		/// </summary>
-		public EPGGridViewModel(IChannelQuery channelQuery, IProgrammeQuery programmeQuery, IProgrammeCommand gridService)
+		public EPGGridViewModel(IChannelQuery channelQuery, IProgrammeQuery programmeQuery, IProgrammeCommand programmeCommand)
 		{
 			this.channelQuery = channelQuery;
 			this.programmeQuery = programmeQuery;
-			this.gridService = gridService;
+			this.programmeCommand = programmeCommand;
 		}
 
 		/// <summary>
@@ -61,7 +61,7 @@ namespace MyTV.Core.ViewModels
 			base.Prepare(parameter);
 
 			section = parameter;
-			gridService.DataModelChanged += OnDataModelChanged;
+			programmeCommand.DataModelChanged += OnDataModelChanged;
 		}
 
 		public override Task Initialize() => LoadAsync();
@@ -103,7 +103,7 @@ namespace MyTV.Core.ViewModels
 			base.ViewDestroy(viewFinishing);
 
 			// Once detached, SetupCompleted is no longer raised for the destroyed view.
-			gridService.DataModelChanged -= OnDataModelChanged;
+			programmeCommand.DataModelChanged -= OnDataModelChanged;
 		}
 
 		private async void OnDataModelChanged(object sender, EventArgs e)

@@ -69,7 +69,7 @@ namespace MyTV.Core.ViewModels
             
             if (decorator is GroupedChannelsDecorator groupedDecorator)
             {
-                var controller = DependencyService.Resolve<ISemanticScreenReaderService>();
+                var screenReader = DependencyService.Resolve<ISemanticScreenReaderService>();
                 try
                 {
                     // While a player is being built, the busy state is shown and pending commands
@@ -90,8 +90,8 @@ namespace MyTV.Core.ViewModels
                         AccessibilityTextFormatter.For(this.GetType()).Format(Region.MainPlayingControls, MelviTra.Contracts.Core.Enums.Action.Time, Preferences.Get(MyTVConstants.PLAYING_MEDIA_TIME_IN_SECONDS, string.Empty));
                     MainActivity.PlayerSemanticDescription = 
                         AccessibilityTextFormatter.For(this.GetType()).Format(Region.MoreMenu, MelviTra.Contracts.Core.Enums.Action.Tap);
-                    controller.Semantify(MainActivity.PlayerSemanticTitle);
-                    controller.Semantify(MainActivity.PlayerSemanticDescription);
+                    screenReader.Semantify(MainActivity.PlayerSemanticTitle);
+                    screenReader.Semantify(MainActivity.PlayerSemanticDescription);
                     
                     var search = $@"{MyTVConstants.CDN_FEED_URL}/peak/latest/*/{
                                        groupedDecorator.Title}*.m3u8";
@@ -128,7 +128,7 @@ namespace MyTV.Core.ViewModels
                 }
                 catch (Exception exc)
                 {
-                    controller.Semantify(AccessibilityTextFormatter.For(this.GetType()).Format(Region.MainPlayingControls, MelviTra.Contracts.Core.Enums.Action.Finish));
+                    screenReader.Semantify(AccessibilityTextFormatter.For(this.GetType()).Format(Region.MainPlayingControls, MelviTra.Contracts.Core.Enums.Action.Finish));
                     MessengerHub.PublishOnMainThread(new ActivityIndicatorMessaging(this) { Busy = false });
                     PopupService.Show(PopupTitle.ThereIsAProblem, Strings.ErrorMessage_NotSupported);
                 }

@@ -58,7 +58,7 @@ namespace MyTV.Core.ViewModels
         /// <summary>
         /// Whether a frequency is chosen, which the Done button needs.
         /// </summary>
-        public bool CurrentUpdateFrequency => this.SelectedUpdateFrequency.HasValue;
+        public bool HasSelectedUpdateFrequency => this.SelectedUpdateFrequency.HasValue;
 
         /// <summary>
         /// Stores the chosen frequency and closes.
@@ -86,7 +86,7 @@ namespace MyTV.Core.ViewModels
                 item.IsSelected = item.UpdateFrequency == frequency;
             }
 
-            this.RaisePropertyChanged(nameof(this.CurrentUpdateFrequency));
+            this.RaisePropertyChanged(nameof(this.HasSelectedUpdateFrequency));
         }
 
         public override void Prepare(PlaylistDecorator decorator)

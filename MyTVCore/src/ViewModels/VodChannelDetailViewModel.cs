@@ -108,7 +108,7 @@ namespace MyTV.Core.ViewModels
                     {
                         // Snapshot taken before the optimistic change so a failed store can roll
                         // it back.
-                        var preFavours  = VodChannelDecorator.IsFavourite;
+                        var wasFavourite  = VodChannelDecorator.IsFavourite;
                         try
                         {
                             // Optimistic toggle shown before the store answers.
@@ -118,7 +118,7 @@ namespace MyTV.Core.ViewModels
                         }
                         catch(Exception e)
                         {
-                            VodChannelDecorator.IsFavourite = preFavours;
+                            VodChannelDecorator.IsFavourite = wasFavourite;
                             logger.LogError(e, "A problem occurred storing the movie as favourite");
 #pragma warning disable 4014
                             userDialogs.AlertAsync(

@@ -48,11 +48,11 @@ namespace MyTV.DataModel.Queries
 		/// </summary>
 		public async Task<bool> IsChannelInPlaylist(Guid playlistId, string channelUrl, CancellationToken token = default(CancellationToken))
 		{
-			var query = await databaseManager
+			var count = await databaseManager
                 .GetReadConnection()
                 .ExecuteScalarAsync<int>("SELECT COUNT(*) FROM [DbChannel] JOIN [DbSection] ON [DbSection].[Id] = [DbChannel].[SectionId] WHERE [DbSection].[PlaylistId] = ? AND [DbChannel].[Url] = ?", playlistId, channelUrl)
                 .ConfigureAwait(true);
-			return query > 0;
+			return count > 0;
 		}
 
 		public Task<Channel[]> GetLivesAsync(CancellationToken cancellationToken = default(CancellationToken))

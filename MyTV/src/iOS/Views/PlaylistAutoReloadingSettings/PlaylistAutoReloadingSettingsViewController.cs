@@ -86,8 +86,8 @@ namespace MyTV.iOS.Views.PlaylistAutoReloadingSettings
 
             set.Bind(NavigationItem).For(v => v.Title).To(vm => vm.Name);
 
-            // The Done button appears or disappears according to CurrentUpdateFrequency.
-            set.Bind(NavigationItem).For(v => v.RightBarButtonItem).To(vm => vm.CurrentUpdateFrequency).WithConversion<BoolValueConverter<UIBarButtonItem>>(doneBarButtonItem, null);
+            // The Done button appears or disappears according to HasSelectedUpdateFrequency.
+            set.Bind(NavigationItem).For(v => v.RightBarButtonItem).To(vm => vm.HasSelectedUpdateFrequency).WithConversion<BoolValueConverter<UIBarButtonItem>>(doneBarButtonItem, null);
 
             set.Bind(tableView.Source as UpdateFrequencyTableViewSource<IUpdateFrequencyItemViewModel>).For(v => v.ItemsSource).To(vm => vm.UpdateFrequencies);
             set.Apply();
