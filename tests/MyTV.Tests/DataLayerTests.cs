@@ -13,7 +13,7 @@ using static MyTV.Tests.AppHost;
 namespace MyTV.Tests
 {
     /// <summary>
-    /// The data layer as the jobs reach it: queries and commands resolved from the app's
+    /// The data layer as the app reaches it: queries and commands resolved from the app's
     /// container, over a fresh database file each.
     /// </summary>
     public class DataLayerTests

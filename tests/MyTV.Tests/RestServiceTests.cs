@@ -10,7 +10,7 @@ using Xunit;
 namespace MyTV.Tests
 {
     /// <summary>
-    /// What of MyTVRestService no job's test reaches: the REST service with the server down, the M3U
+    /// What of MyTVRestService the other tests do not reach: the REST service with the server down, the M3U
     /// validator and resolver.
     /// </summary>
     public class RestServiceTests

@@ -108,12 +108,12 @@ namespace MyTV.iOS
             // Appearance proxies only affect views created after this call, so Apply has to run
             // before the first navigation or tab bar is built.
             UINavigationBar.Appearance.BarStyle = UIBarStyle.Default;
-            UINavigationBar.Appearance.TintColor = FromHex(0xD42228).ToNativeColor();
-            UINavigationBar.Appearance.BarTintColor = FromHex(0x202020).ToNativeColor();
+            UINavigationBar.Appearance.TintColor = TintColor.ToNativeColor();
+            UINavigationBar.Appearance.BarTintColor = BarTintColor.ToNativeColor();
 
             // MvxTabBarViewController
             UITabBar.Appearance.BarStyle = UIBarStyle.Default;
-            UITabBar.Appearance.BarTintColor = FromHex(0x202020).ToNativeColor();
+            UITabBar.Appearance.BarTintColor = BarTintColor.ToNativeColor();
             // An empty image is assigned as the tab bar shadow image, so no default shadow image
             // is drawn.
             UITabBar.Appearance.ShadowImage = new UIImage();

@@ -81,8 +81,6 @@ namespace MyTV.iOS.Views.Playlists
         public override void ViewWillTransitionToSize(CGSize toSize, IUIViewControllerTransitionCoordinator coordinator)
         {
             /*
-             * DocTag: CO-TAGS: COLLECTION VIEW: 2 of 6
-             * 
              * Use callback to regenerate cell dimensions if you're using a waterfall layout
              * On iPad, this is especially important as device rotation will affect cell sizes
              * View controller rotation event is the best place to do this task.
