@@ -431,16 +431,6 @@ namespace MyTV.iOS.Views.Settings
             this.ViewModel.RaisePropertyChanged(nameof(this.ViewModel.RefreshRate));
         }
 
-        private void CloseBarButtonItemClicked(object sender, EventArgs args)
-        {
-            this.ViewModel.CloseCommand.Execute();
-        }
-
-        private void DoneBarButtonItemClicked(object sender, EventArgs args)
-        {
-            this.ViewModel.DoneCommand.Execute();
-        }
-
         /// <summary>
         /// Flipping Hidden on an arranged subview makes the stack expand to show the picker or
         /// collapse it again.

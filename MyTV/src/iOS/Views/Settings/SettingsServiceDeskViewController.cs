@@ -343,16 +343,6 @@ namespace MyTV.iOS.Views.Settings
             set.Apply();
         }
 
-        private void CloseBarButtonItemClicked(object sender, EventArgs args)
-        {
-            this.ViewModel.CloseCommand.Execute();
-        }
-
-        private void DoneBarButtonItemClicked(object sender, EventArgs args)
-        {
-            this.ViewModel.DoneCommand.Execute();
-        }
-
         /// <summary>
         /// Builds the version as Major.Minor.Patch, for example 2.4.1. The build number is not
         /// included.
