@@ -48,6 +48,10 @@ namespace MyTV.Tests
             await host.Resolve<IPlaylistCommand>().DeleteAsync(playlist.Id.Value, recursive: true);
             Assert.Null(await host.Resolve<IPlaylistQuery>().GetSingleAsync(playlist.Id.Value));
             Assert.Empty(await channelQuery.GetLivesAsync());
+
+            // A database error reaches the caller instead of passing for an empty result.
+            var databaseManager = host.Resolve<IDatabaseManager>();
+            await Assert.ThrowsAsync<SQLiteException>(() => databaseManager.ExecuteAsync(() => databaseManager.GetReadConnection().ExecuteScalarAsync<long>("SELECT COUNT(*) FROM [Missing]")));
         }
 
         [Fact]

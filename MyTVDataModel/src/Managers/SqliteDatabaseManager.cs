@@ -69,7 +69,10 @@ namespace MyTV.DataModel.Managers
                 await action().ConfigureAwait(false);
             }
             catch (Exception ex)
-            { }
+            {
+                logger.LogError(ex, "Database operation failed");
+                throw;
+            }
             finally
             {
                 // Release only after a successful wait so the semaphore count never rises above
@@ -81,8 +84,7 @@ namespace MyTV.DataModel.Managers
             }
         }
         /// <summary>
-        /// Same as the overload above, but returns the action's result, or default(T) when no
-        /// result was produced.
+        /// Same as the overload above, but returns the action's result.
         /// </summary>
         private async Task<T> RunWithSemaphore<T>(Func<Task<T>> action)
         {
@@ -95,7 +97,10 @@ namespace MyTV.DataModel.Managers
                 result = await action().ConfigureAwait(false);
             }
             catch (Exception ex)
-            { }
+            {
+                logger.LogError(ex, "Database operation failed");
+                throw;
+            }
             finally
             {
                 if (entered)
