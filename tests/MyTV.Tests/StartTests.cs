@@ -22,7 +22,7 @@ namespace MyTV.Tests
         }
 
         [Fact]
-        public async Task StartLoadsTheAppInfoSettingsAndKeepsTheWhatsNewPage()
+        public async Task StartLoadsTheAppInfoSettingsAndKeepsTheConsentAndWhatsNewPages()
         {
             using var host = await AppHost.StartAsync();
             var settingQuery = host.Resolve<ISettingQuery>();
@@ -32,6 +32,8 @@ namespace MyTV.Tests
             Assert.Equal("Phone", (await settingQuery.GetBySettingTypeAsync(SettingType.DeviceType)).SettingData);
             var page = host.Resolve<IFileSystem>().GetSettingsFilePath(SettingType.WhatsNewHtml);
             Assert.Contains("Free IPTV lists by country.", File.ReadAllText(page));
+            var consentPage = host.Resolve<IFileSystem>().GetSettingsFilePath(SettingType.ConsentHtml);
+            Assert.Contains("Your data", File.ReadAllText(consentPage));
         }
 
         [Fact]

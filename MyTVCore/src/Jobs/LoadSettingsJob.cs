@@ -71,7 +71,7 @@ namespace MyTV.Core.Jobs
             DownloadSettingData consentUrlData = new DownloadSettingData
             {
                 Url = $"{Settings.Instance.ApiRoot}/consent.html",
-                FilePath = fileSystem.GetSettingsFilePath(SettingType.WhatsNewHtml)
+                FilePath = fileSystem.GetSettingsFilePath(SettingType.ConsentHtml)
             };
 
             DownloadSettingData whatsNewData = new DownloadSettingData

@@ -1,7 +1,7 @@
 namespace MyTV.ServiceModel.Enums
 {
     /// <summary>
-    /// The twenty-two implicit values run from 0 to 21. Insert new members only at the end so stored
+    /// The twenty-three implicit values run from 0 to 22. Insert new members only at the end so stored
     /// settings keep their meaning.
     /// </summary>
     public enum SettingType
@@ -27,6 +27,7 @@ namespace MyTV.ServiceModel.Enums
         AppVersion,
         DeviceType,
         OsInfo,
-        WhatsNewHtml
+        WhatsNewHtml,
+        ConsentHtml
     }
 }
