@@ -135,8 +135,11 @@ namespace MyTV.Core
 		{
 			Setup();
 
-			if (Settings.AutoUpdateProgrammes)
-				await UpdateProgrammes(cancellationTokenSource.Token);
+			// Cancel on another thread may clear the source once Setup has run; a cancelled run
+			// updates nothing.
+			var token = cancellationTokenSource?.Token ?? new CancellationToken(true);
+			if (Settings.AutoUpdateProgrammes && !token.IsCancellationRequested)
+				await UpdateProgrammes(token);
 
 			BackgroundTaskState = BackgroundTaskState.Idle;
 		}
@@ -173,110 +176,121 @@ namespace MyTV.Core
 				return;
 			}
 
-			var count = 0;
-			var before = DateTime.Now;
-			var backgroundTask = await backgroundTaskCommand.CreateBackgroundTask(new BackgroundTask { BackgroundTaskType = BackgroundTaskType.ProgrammeUpdate, BackgroundTaskState = BackgroundTaskState.Starting });
-
-			// Awaiting StartNew with an async lambda yields the inner task, so ids.Result below
-			// waits for the query and the status update.
-			var ids = await Task.Factory.StartNew(async () =>
+			// A storage error outside the batches' own handling still frees the updater for the
+			// next run.
+			try
 			{
-				var parentId = sectionId.GetValueOrDefault();
-				IEnumerable<Channel> channels = await channelQuery.GetLivesWithValidIndexableNameAsync();
+				var count = 0;
+				var before = DateTime.Now;
+				var backgroundTask = await backgroundTaskCommand.CreateBackgroundTask(new BackgroundTask { BackgroundTaskType = BackgroundTaskType.ProgrammeUpdate, BackgroundTaskState = BackgroundTaskState.Starting });
 
-				// With a section, only the channels of that section are kept.
-				if (sectionId != default)
-					channels = channels.Where(ch => ch.SectionId == parentId);
+				// Awaiting StartNew with an async lambda yields the inner task, so ids.Result below
+				// waits for the query and the status update.
+				var ids = await Task.Factory.StartNew(async () =>
+				{
+					var parentId = sectionId.GetValueOrDefault();
+					IEnumerable<Channel> channels = await channelQuery.GetLivesWithValidIndexableNameAsync();
 
-				var ids = channels.Select(c => c.IndexableName).ToArray();
+					// With a section, only the channels of that section are kept.
+					if (sectionId != default)
+						channels = channels.Where(ch => ch.SectionId == parentId);
 
-				backgroundTask.BackgroundTaskState = BackgroundTaskState.Downloading;
-				backgroundTask.LastModifiedDate = DateTime.UtcNow;
+					var ids = channels.Select(c => c.IndexableName).ToArray();
+
+					backgroundTask.BackgroundTaskState = BackgroundTaskState.Downloading;
+					backgroundTask.LastModifiedDate = DateTime.UtcNow;
+					await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
+
+					return ids;
+				});
+
+				var aggregatedDictionary = new ConcurrentDictionary<string, Programme[]>();
+
+				try
+				{
+					// For example, 250 IDs with a batch size of 100 give requests of 100, 100 and 50.
+					var splitIds = ids.Result.Batch(Settings.RequiredProgrammesIds);
+
+					foreach (var chunk in splitIds)
+					{
+						// Cancellation is checked only between batches; the request itself gets no
+						// token.
+						if (token.IsCancellationRequested)
+							throw new OperationCanceledException();
+
+						var result = await restService.GetProgrammesAsync(chunk, DateTime.UtcNow.Date, DateTime.UtcNow.Date.AddDays(Settings.Days));
+
+						if (!result.IsValid)
+							throw new Exception($"{result.Error.Description} - {result.Error.Message}");
+
+						count += result.Result.Values.Aggregate(0, (total, p) => total + p.Length);
+						// A key returned again by a later batch replaces the earlier entry.
+						result.Result.ForEach(x => aggregatedDictionary[x.Key] = x.Value);
+					}
+				}
+				catch (Exception e)
+				{
+					// Nothing is written to stored programmes when a download fails; the task is only
+					// marked Errored.
+					logger.LogError(e, "Error while updating programmes");
+	                backgroundTask.BackgroundTaskState = BackgroundTaskState.Error;
+
+	                await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
+
+	                BackgroundTaskState = BackgroundTaskState.Idle;
+	                semaphoreSlim.Release();
+	                return;
+				}
+
+				backgroundTask.BackgroundTaskState = BackgroundTaskState.Updating;
 				await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
 
-				return ids;
-			});
-
-			var aggregatedDictionary = new ConcurrentDictionary<string, Programme[]>();
-
-			try
-			{
-				// For example, 250 IDs with a batch size of 100 give requests of 100, 100 and 50.
-				var splitIds = ids.Result.Batch(Settings.RequiredProgrammesIds);
-
-				foreach (var chunk in splitIds)
+				try
 				{
-					// Cancellation is checked only between batches; the request itself gets no
-					// token.
-					if (token.IsCancellationRequested)
-						throw new OperationCanceledException();
+					var aggregated = aggregatedDictionary.SelectMany(x => x.Value);
 
-					var result = await restService.GetProgrammesAsync(chunk, DateTime.UtcNow.Date, DateTime.UtcNow.Date.AddDays(Settings.Days));
+					if (Settings.ClearEpgCache)
+						await programmeCommand.DeleteProgrammesAsync(DateTime.MaxValue);
 
-					if (!result.IsValid)
-						throw new Exception($"{result.Error.Description} - {result.Error.Message}");
+					await programmeCommand.SaveAllAsync(aggregated.ToList());
 
-					count += result.Result.Values.Aggregate(0, (total, p) => total + p.Length);
-					// A key returned again by a later batch replaces the earlier entry.
-					result.Result.ForEach(x => aggregatedDictionary[x.Key] = x.Value);
+					logger.LogInformation($"{count} Programmes inserted in {DateTime.Now.Subtract(before).TotalSeconds}s");
+
+					if (sectionId != default)
+						messenger.Publish(new EpgChangedMessage(sectionId.Value)
+						{
+							Success = true
+						});
+					else
+						messenger.Publish(new EpgChangedMessage(this)
+						{
+							Success = true
+						});
+
+					// Set only after insertion succeeded, so a failed run is retried on the next tick.
+					Settings.LastFidasEpgUpdateTime = DateTime.UtcNow;
 				}
+				catch (Exception e)
+				{
+					logger.LogError(e, "Error while updating programmes");
+	                backgroundTask.BackgroundTaskState = BackgroundTaskState.Error;
+
+	                await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
+
+	                BackgroundTaskState = BackgroundTaskState.Idle;
+	                semaphoreSlim.Release();
+	                return;
+	            }
+
+				backgroundTask.BackgroundTaskState = BackgroundTaskState.Completed;
+				await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
 			}
-			catch (Exception e)
+			catch
 			{
-				// Nothing is written to stored programmes when a download fails; the task is only
-				// marked Errored.
-				logger.LogError(e, "Error while updating programmes");
-                backgroundTask.BackgroundTaskState = BackgroundTaskState.Error;
-
-                await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
-
-                BackgroundTaskState = BackgroundTaskState.Idle;
-                semaphoreSlim.Release();
-                return;
+				BackgroundTaskState = BackgroundTaskState.Idle;
+				semaphoreSlim.Release();
+				throw;
 			}
-
-			backgroundTask.BackgroundTaskState = BackgroundTaskState.Updating;
-			await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
-
-			try
-			{
-				var aggregated = aggregatedDictionary.SelectMany(x => x.Value);
-
-				if (Settings.ClearEpgCache)
-					await programmeCommand.DeleteProgrammesAsync(DateTime.MaxValue);
-
-				await programmeCommand.SaveAllAsync(aggregated.ToList());
-
-				logger.LogInformation($"{count} Programmes inserted in {DateTime.Now.Subtract(before).TotalSeconds}s");
-
-				if (sectionId != default)
-					messenger.Publish(new EpgChangedMessage(sectionId.Value)
-					{
-						Success = true
-					});
-				else
-					messenger.Publish(new EpgChangedMessage(this)
-					{
-						Success = true
-					});
-
-				// Set only after insertion succeeded, so a failed run is retried on the next tick.
-				Settings.LastFidasEpgUpdateTime = DateTime.UtcNow;
-			}
-			catch (Exception e)
-			{
-				logger.LogError(e, "Error while updating programmes");
-                backgroundTask.BackgroundTaskState = BackgroundTaskState.Error;
-
-                await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
-
-                BackgroundTaskState = BackgroundTaskState.Idle;
-                semaphoreSlim.Release();
-                return;
-            }
-
-			backgroundTask.BackgroundTaskState = BackgroundTaskState.Completed;
-			await backgroundTaskCommand.UpdateBackgroundTask(backgroundTask);
 
 			semaphoreSlim.Release();
 			BackgroundTaskState = BackgroundTaskState.Completed;
