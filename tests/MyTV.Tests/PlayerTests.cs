@@ -52,6 +52,12 @@ namespace MyTV.Tests
             fullscreen.StopCommand.Execute();
             await WaitUntilAsync(() => player.IsStopped && !fullscreen.IsPlaying && !mini.IsPlaying);
 
+            // Play after a stop plays the media again.
+            fullscreen.PlayPauseCommand.Execute();
+            await WaitUntilAsync(() => player.IsPlaying && fullscreen.IsPlaying);
+            fullscreen.StopCommand.Execute();
+            await WaitUntilAsync(() => player.IsStopped);
+
             await ((MvxAsyncCommand)fullscreen.CloseCommand).ExecuteAsync();
             Assert.DoesNotContain(fullscreen, host.Setup.Presenter.Stack);
         }

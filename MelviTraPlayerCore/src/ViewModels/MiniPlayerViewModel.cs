@@ -67,7 +67,7 @@ namespace MelviTra.Player.Core.ViewModels
         private void DoPlayPause()
         {
             // IsPlaying is checked first. IsPaused comes from the Paused event and is cleared on
-            // Stopped, so after a stop or before the first play the command does nothing.
+            // Stopped, so after a stop or before the first play the media is played again.
             if (PlayerManager.IsPlaying)
             {
                 logger.LogDebug("IsPlaying, beginning to pause");
@@ -79,6 +79,12 @@ namespace MelviTra.Player.Core.ViewModels
                 logger.LogDebug("IsPaused, beginning to play");
 
                 PlayerManager.Resume();
+            }
+            else
+            {
+                logger.LogDebug("IsStopped, beginning to play");
+
+                PlayerManager.Play(MediaUri);
             }
         }
 
