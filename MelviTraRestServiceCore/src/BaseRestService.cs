@@ -24,8 +24,8 @@ namespace MelviTra.RestService.Core
         private readonly ILogger logger;
         private readonly IHttpClientFactory clientFactory;
         /// <summary>
-        /// While this is zero, an unauthorized response may trigger a token refresh. It is only
-        /// ever incremented, so the refresh-and-retry path runs at most once per instance.
+        /// While this is zero, an unauthorized response may trigger a token refresh. It stays raised
+        /// until that refresh and its repeated call are over, so each call refreshes at most once.
         /// </summary>
         private int unauthRetryCount;
 
@@ -99,18 +99,26 @@ namespace MelviTra.RestService.Core
             {
                 logger.LogError($"Unauthorized {requestMessage.RequestUri} {stopWatch.Elapsed.TotalSeconds}s");
                 unauthRetryCount++;
-                var newAccessToken = await NewAccessTokenRequiredAsync().ConfigureAwait(false);
-                // With no new token, the original 401 response is parsed and returned as the error
-                // result.
-                if (string.IsNullOrEmpty(newAccessToken))
+                try
                 {
-                    return await ParseResultAsync<TItem, TError>(response, token).ConfigureAwait(false);
-                }
+                    var newAccessToken = await NewAccessTokenRequiredAsync().ConfigureAwait(false);
+                    // With no new token, the original 401 response is parsed and returned as the error
+                    // result.
+                    if (string.IsNullOrEmpty(newAccessToken))
+                    {
+                        return await ParseResultAsync<TItem, TError>(response, token).ConfigureAwait(false);
+                    }
 
-                // The 401 response is released before the repeat. The request message stays alive
-                // until the recursive call returns.
-                response.Dispose();
-                return await PostAsync<TItem, TError>(url, multipartContent, token).ConfigureAwait(false);
+                    // The 401 response is released before the repeat. The request message stays alive
+                    // until the recursive call returns.
+                    response.Dispose();
+                    return await PostAsync<TItem, TError>(url, multipartContent, token).ConfigureAwait(false);
+                }
+                finally
+                {
+                    // The refresh and its repeat are over, so a later 401 may refresh again.
+                    unauthRetryCount = 0;
+                }
             }
 
             logger.LogInformation($"Response: {requestMessage.RequestUri} {stopWatch.Elapsed.TotalSeconds}s");
@@ -160,14 +168,22 @@ namespace MelviTra.RestService.Core
             {
                 logger.LogError($"Unauthorized {request.RequestUri} {stopWatch.Elapsed.TotalSeconds}s");
                 unauthRetryCount++;
-                var newAccessToken = await NewAccessTokenRequiredAsync().ConfigureAwait(false);
-                if (string.IsNullOrEmpty(newAccessToken))
+                try
                 {
-                    return await ParseResultAsync<TItem, TError>(response, token).ConfigureAwait(false);
-                }
+                    var newAccessToken = await NewAccessTokenRequiredAsync().ConfigureAwait(false);
+                    if (string.IsNullOrEmpty(newAccessToken))
+                    {
+                        return await ParseResultAsync<TItem, TError>(response, token).ConfigureAwait(false);
+                    }
 
-                response.Dispose();
-                return await GetAsync<TItem, TError>(apiUrl, token).ConfigureAwait(false);
+                    response.Dispose();
+                    return await GetAsync<TItem, TError>(apiUrl, token).ConfigureAwait(false);
+                }
+                finally
+                {
+                    // The refresh and its repeat are over, so a later 401 may refresh again.
+                    unauthRetryCount = 0;
+                }
             }
 
             logger.LogInformation($"Response: {request.RequestUri} {stopWatch.Elapsed.TotalSeconds}s");
@@ -216,14 +232,22 @@ namespace MelviTra.RestService.Core
                 {
                     logger.LogError($"Unauthorized {requestMessage.RequestUri} {stopWatch.Elapsed.TotalSeconds}s");
                     unauthRetryCount++;
-                    var newAccessToken = await NewAccessTokenRequiredAsync().ConfigureAwait(false);
-                    if (string.IsNullOrEmpty(newAccessToken))
+                    try
                     {
-                        return await ParseResultAsync<TItem, TError>(response, token).ConfigureAwait(false);
-                    }
+                        var newAccessToken = await NewAccessTokenRequiredAsync().ConfigureAwait(false);
+                        if (string.IsNullOrEmpty(newAccessToken))
+                        {
+                            return await ParseResultAsync<TItem, TError>(response, token).ConfigureAwait(false);
+                        }
 
-                    response.Dispose();
-                    return await RequestAsync<TRequest, TItem, TError>(url, httpMethod, request, token).ConfigureAwait(false);
+                        response.Dispose();
+                        return await RequestAsync<TRequest, TItem, TError>(url, httpMethod, request, token).ConfigureAwait(false);
+                    }
+                    finally
+                    {
+                        // The refresh and its repeat are over, so a later 401 may refresh again.
+                        unauthRetryCount = 0;
+                    }
                 }
 
                 logger.LogInformation($"Response: {requestMessage.RequestUri} {stopWatch.Elapsed.TotalSeconds}s");
