@@ -25,13 +25,13 @@ namespace MyTV.iOS.Views.Search
                 if (SearchLayoutType == EnumRepositoryLayoutType.BOXSET)
                 {
                     // The row indexes only the items whose exact type is
-                    // SearchResultCardDecorator, so subclasses are skipped. The row must be less
-                    // than the size of this filtered list.
+                    // SearchResultCardDecorator, so subclasses are skipped. A row past the end of
+                    // this filtered list gives no item.
                     var currentItems = Repository.Items.Where(x => x.GetType() == typeof(SearchResultCardDecorator)).ToList();
-                    var item = currentItems[indexPath.Row] as BaseChannelDecorator;
+                    var item = currentItems.ElementAtOrDefault(indexPath.Row) as BaseChannelDecorator;
                     
-                    // Any exception while binding is discarded, including a null item from the
-                    // cast, and the cell is left as it is.
+                    // Any exception while binding is discarded, including one for a missing item,
+                    // and the cell is left as it is.
                     try
                     {
                         myCell.MovieDynamicHorizontalStackView.BindImageIfAvailable(item.ImageData, indexPath);
@@ -60,7 +60,7 @@ namespace MyTV.iOS.Views.Search
                     // Uses the same filtered index as WillDisplayCell, so a row resolves to the
                     // same item when it is unbound.
                     var currentItems = Repository.Items.Where(x => x.GetType() == typeof(SearchResultCardDecorator)).ToList();
-                    var item = currentItems[indexPath.Row] as BaseChannelDecorator;
+                    var item = currentItems.ElementAtOrDefault(indexPath.Row) as BaseChannelDecorator;
 
                     try
                     {
