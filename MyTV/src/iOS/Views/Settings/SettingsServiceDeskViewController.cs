@@ -80,7 +80,7 @@ namespace MyTV.iOS.Views.Settings
 
             this.scrollView.Hidden = false;
             // The description text view also starts hidden. It is revealed together with the
-            // scroll view, after the AttributedText binding is applied.
+            // scroll view, after the Text binding is applied.
             this.descriptionTextView.Hidden = false;
         }
 
@@ -332,9 +332,8 @@ namespace MyTV.iOS.Views.Settings
             set.Bind(this.appVersionTextField).To(vm => vm.SettingsAppVersion);
 
             set.Bind(this.descriptionLabel).For(control => control.Text).To(vm => vm.SettingsDescriptionLabel);
-            // Bound through AttributedText rather than Text, so SettingsDescription supplies the
-            // styled content.
-            set.Bind(this.descriptionTextView).For(control => control.AttributedText).To(vm => vm.SettingsDescription);
+            // With no For(), this binds the view's Text two-way to SettingsDescription.
+            set.Bind(this.descriptionTextView).To(vm => vm.SettingsDescription);
 
             set.Bind(this.senderLabel).For(control => control.Text).To(vm => vm.SettingsSenderLabel);
             set.Bind(this.senderTextField).For(control => control.Placeholder).To(vm => vm.SettingsSenderHintText);
