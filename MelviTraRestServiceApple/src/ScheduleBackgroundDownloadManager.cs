@@ -242,9 +242,9 @@ namespace MelviTra.RestService.Apple
                 // Retrieve file length.
                 receivedLength = task.Response.ExpectedContentLength;
 
-                // An existing file is appended to, so chunks accumulate across calls. A file left
-                // from an earlier attempt is extended, not replaced.
-                if (this.fileSystem.FileExists(outputLocation))
+                // Chunks after this task's first are appended, so they accumulate across calls. A
+                // file left from an earlier attempt is replaced by the first chunk, not extended.
+                if (this.receivedBytes.ContainsKey(task.TaskIdentifier) && this.fileSystem.FileExists(outputLocation))
                 {
                     stream = this.fileSystem.OpenForAppend(outputLocation);
                 }
