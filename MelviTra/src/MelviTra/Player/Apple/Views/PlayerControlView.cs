@@ -40,6 +40,8 @@ namespace MelviTra.Player.Apple.Views
         public IMvxCommand SkipBackwardCommand { set; private get; }
         public IMvxCommand ChromecastDiscovererCommand { set; private get; }
 
+        private NSObject _remotePlayerDiscovererObserver;
+
         // MARK: - Public properties
 
         public bool IsSeekable
@@ -100,6 +102,17 @@ namespace MelviTra.Player.Apple.Views
             }
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _remotePlayerDiscovererObserver != null)
+            {
+                NSNotificationCenter.DefaultCenter.RemoveObserver(_remotePlayerDiscovererObserver);
+                _remotePlayerDiscovererObserver = null;
+            }
+
+            base.Dispose(disposing);
+        }
+
         // MARK: - Public methods
 
         public void LayoutForPortrait()
@@ -124,7 +137,7 @@ namespace MelviTra.Player.Apple.Views
             // Discoverer notifications are observed only when a route picker exists.
             if (_routePicker != null)
             {
-                NSNotificationCenter.DefaultCenter.AddObserver(RemotePlayerDiscoverer.ChangedNotification, OnRemotePlayerDiscovererChanged);
+                _remotePlayerDiscovererObserver = NSNotificationCenter.DefaultCenter.AddObserver(RemotePlayerDiscoverer.ChangedNotification, OnRemotePlayerDiscovererChanged);
             }
         }
 
