@@ -82,7 +82,7 @@ namespace MelviTra.Player.Core.ViewModels
             }
             else
             {
-                logger.LogDebug("IsStopped, beginning to play");
+                logger.LogDebug("Neither playing nor paused, beginning to play");
 
                 PlayerManager.Play(MediaUri);
             }
